@@ -1,0 +1,9 @@
+public enum AdType {
+	None,
+	UnityAds,
+	AdMobAds,
+	AdMobInterstitial,
+	ZenmerexHouseAds,
+	FacebookInterstitial,
+	AdMobMediationInterstitial
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+[ExecuteInEditMode]
+public class AdjustGuiStyle : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+public enum ArtifactKind {
+	None,
+	Crown,
+	DeadlyRuby,
+	Ring,
+	Ruby,
+	RubyRing,
+	UltimateRuby,
+	UnlockerRuby,
+	RubyMultiplier,
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class ArtifactsConfig
+{
+    public String Icon;
+}

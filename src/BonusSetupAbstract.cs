@@ -1,0 +1,3 @@
+public abstract class BonusSetupAbstract {
+    public abstract Bonus GetBonus(BonusKind bonusKind);
+}

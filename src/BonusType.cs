@@ -1,0 +1,7 @@
+public enum BonusType {
+	PER_DAY,
+	PER_DAY_CHAINED,
+	ONE_TIME,
+	REFERRAL,
+	VIP,
+}

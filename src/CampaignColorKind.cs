@@ -1,0 +1,6 @@
+public enum CampaignColorKind {
+	Default = 0,
+	Shadow = 1,
+	Static = 2,
+	Reversed = 3,
+}

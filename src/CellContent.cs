@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public abstract class CellContent : MonoBehaviour {
+	private static int nameIndex = 0;
+	internal Cell cell;
+
+	// ignore combos with specified id
+	protected int ignoreCombo;
+
+	public virtual void ManualStart(Cell cell1) {
+		name = string.Format("{0} ({1}x{2}){3}", GetType().Name, cell1.column, cell1.row, nameIndex++);
+		cell = cell1;
+	}
+
+	public abstract void OnCandyKilled();
+
+	public abstract bool CanMove();
+
+	public virtual void Kill() {
+		cell.content = null;
+		Destroy(gameObject);
+	}
+
+	public abstract void OnNeighbourKilled(int comboId);
+
+	public void IgnoreCombo(int comboId) {
+		ignoreCombo = comboId;
+	}
+
+	public abstract void ClearContent();
+	public abstract int GetEstimatedScore();
+	public abstract int GetNeighbourEstimatedScore();
+}

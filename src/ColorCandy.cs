@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class ColorCandy : BaseColorCandy {
+    internal ColorKind Color;
+
+    protected void ManualStart(Cell cell, ColorKind color) {
+        Color = color;
+        ManualStart(cell);
+    }
+
+    public override void CheckBurnPrivate(bool forced) {
+        CheckBurnPrivateWithColor(Color, forced);
+    }
+
+    protected override bool ActivateOnSwapPrivate(CandyObject b) {
+        return false;
+    }
+
+    public override ColorKind GetColor() {
+        return Color;
+    }
+
+    public override bool CanBurn() {
+        return CanBurnWithColor(Color, false);
+    }
+
+    protected override bool CanBurnLine(bool checkReady = true) {
+        return GetBurnLineLength(checkReady) >= 3;
+    }
+
+    protected override int GetBurnLineLength(bool checkReady = true) {
+        int a = GetMaxLine(Color, checkReady);
+        int b = 1 + a;
+        return b;
+    }
+
+    protected override List<CandyObject> GetBurnAffectedCandies() {
+        List<CandyObject> a = GetMaxLineCandies(Color, true);
+        a.Add(this);
+        return a;
+    }
+
+    public override bool FitColor(ColorKind checkColor) {
+        return !killed && !needToKill && Color == checkColor;
+    }
+
+    protected void BringToFrontRenderer() {
+        var spriteRenderer = NGUITools.FindInParents<SpriteRenderer>(gameObject);
+        if (spriteRenderer != null) {
+            spriteRenderer.sortingLayerName = "Effects";
+            spriteRenderer.sortingOrder = 10;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+public enum CornerFillKind {
+	Default = 0,
+	Random = 1,
+	Anternation = 2
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+class Creme2Candy : AbstractCremeCandy {
+    private ItemKind transformToKind;
+
+    public void ManualStart(Cell cell, ItemKind kind1, ItemKind transformToKind1) {
+        transformToKind = transformToKind1;
+        base.ManualStart(cell, kind1);
+    }
+
+    protected override void OnKill(int? comboId = null) {
+        base.OnKill(comboId);
+        var cell = Cell;
+        if (cell == null) {
+            Debug.LogError("Cell = null");
+        }
+        Kill(false, null, true);
+        The.gameLogic.AddScoreNoMult(ScoresSetup.cremeStateKill, gameObject, GetColor(), true);
+        cell.FillCandy(null, null, transformToKind, null, true, null);
+    }
+}

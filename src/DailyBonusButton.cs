@@ -1,0 +1,96 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class DailyBonusButton : MonoBehaviour
+{
+	public UILabel label;
+
+	public UILabel labelCount;
+
+	public UILabel dayNumberLabel;
+
+	public UISprite icon;
+
+	public TextureStates texture;
+
+	public int day;
+
+	private void Awake()
+	{
+		Check();
+	}
+
+	private void Check()
+	{
+		if (!Application.isPlaying)
+		{
+			if (texture == null)
+			{
+				texture = base.transform.GetComponentInChildren<TextureStates>();
+			}
+			if (label == null)
+			{
+				label = texture.transform.FindChild("InfoLabel").GetComponent<UILabel>();
+			}
+			if (labelCount == null)
+			{
+				Transform transform = texture.transform.FindChild("InfoLabelCount");
+				if (transform != null)
+				{
+					labelCount = transform.GetComponent<UILabel>();
+				}
+			}
+			if (dayNumberLabel == null)
+			{
+				dayNumberLabel = texture.transform.FindChild("Label").GetComponent<UILabel>();
+			}
+			UIUtils.Localize(dayNumberLabel, "Daily" + (day + 1) + "day");
+			if (icon == null)
+			{
+				Transform transform2 = base.transform.FindChild("Icon");
+				if (transform2 != null)
+				{
+					icon = transform2.GetComponent<UISprite>();
+				}
+			}
+		}
+	}
+
+	public void SetConfig(DailyBonusConfig cfg)
+	{
+		BonusResponse bonusResponse = null;
+		bonusResponse = ((cfg != null) ? cfg.ToBonusResponse(day) : Bonuses.GetChainedBonusInformation(day));
+		if (label != null)
+		{
+			label.text = RewardHelper.GetRewardName(bonusResponse);
+		}
+		if (labelCount != null)
+		{
+			labelCount.text = RewardHelper.GetRewardAmount(bonusResponse);
+		}
+		SetSprite(RewardHelper.GetRewardSpriteName(bonusResponse));
+	}
+
+	private void SetSprite(string spriteName)
+	{
+		if (icon != null && !string.IsNullOrEmpty(spriteName))
+		{
+			icon.spriteName = spriteName;
+		}
+	}
+
+	public void SetPastDesign()
+	{
+		texture.SetState(WidgetState.Normal);
+	}
+
+	public void SetTodaysDesign()
+	{
+		texture.SetState(WidgetState.Active);
+	}
+
+	public void SetFutureDesign()
+	{
+		texture.SetState(WidgetState.Passive);
+	}
+}

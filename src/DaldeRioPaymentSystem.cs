@@ -1,0 +1,4 @@
+public enum DaldeRioPaymentSystem {
+	Paypal,
+	Xsolla,
+}

@@ -1,0 +1,3 @@
+public interface Ferr2D_IPath {
+	void RecreatePath(bool aFullRebuild);
+}

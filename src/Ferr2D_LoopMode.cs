@@ -1,0 +1,5 @@
+public enum Ferr2D_LoopMode {
+	Stop = 0,
+	Loop = 1,
+	Next = 2,
+}

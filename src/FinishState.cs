@@ -1,0 +1,3 @@
+public enum FinishState {
+	None, Win, Disconnected, Lose //Не переупорядочивать, т.к. возможно сравнение на больше-меньше
+}

@@ -1,0 +1,26 @@
+public enum Flag {
+	None = 0,
+	DynamicDifficulty = 1,
+	AUTH_DISABLED = 2,
+	AUTHORIZE_BY_GOOGLE = 3,
+	LOCAL_BONUSES = 4,
+	PUBLISH_ACTIONS = 5,
+	SHOW_HOUSEADS = 6,
+	SPAWN_TEXT_STAR = 7,
+	MULTIPLE_WORLDMAPS = 8,
+	SHOW_TUTORIAL = 9,
+	VIP_ENABLED = 10,
+	HasStarring = 11,
+	GUI_BOUNCE_BUTTONS = 12,
+	SkipGiftPopups = 13,
+	MapLog = 14,
+	HasGiftConfirmations = 15,
+	ShowMailBox = 16,
+	VideoAds = 17, //use flag here because this code will be shared across projects
+	IgnoreGCM = 18, //do not init GCM for Amazon
+	AvocadoSupport = 19,
+	ShowBannerAds = 20,
+	HasUserAgreementPopup = 21,
+	AdMobVideoAds = 22,
+	ShowInterstitialAds = 23,
+}

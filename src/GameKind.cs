@@ -1,0 +1,6 @@
+public enum GameKind {
+	Dev,
+	Campaign = 1,
+	Editor,
+	RandomServerLevel
+}

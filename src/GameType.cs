@@ -1,0 +1,8 @@
+public enum GameType {
+	None = 0,
+	Dev,
+	Skirmish,
+	Campaign,
+	Network,
+	AfterNetwork
+}

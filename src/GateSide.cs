@@ -1,0 +1,6 @@
+public enum GateSide {
+	Up = 0,
+	Right,
+	Down,
+	Left
+}

@@ -1,0 +1,5 @@
+public enum GeneratorState {
+	Default = 0,
+	ForceEnabled,
+	ForceDisabled
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using Boomlagoon.JSON;
+
+public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
+{
+    public List<FriendInfo> friends;
+
+    #region Constructors
+
+    public GetFriendsResponse()
+    {
+    }
+
+    #endregion
+
+    #region Deserializers
+
+    public static GetFriendsResponse Deserialize(string s)
+    {
+        return DeserializeJson(JsonObject.Parse(s));
+    }
+
+    public static GetFriendsResponse DeserializeJson(JsonObject source)
+    {
+        if (source == null)
+            return null;
+        GetFriendsResponse result = new GetFriendsResponse();
+        JSONArray jsonArray = source.GetArray("friends");
+        if (jsonArray != null)
+        {
+            result.friends = new List<FriendInfo>();
+            foreach (JSONValue var in jsonArray)
+            {
+                FriendInfo tmp0 = FriendInfo.DeserializeJson(var.Obj);
+                result.friends.Add(tmp0);
+            }
+        }
+        result.OnDeserialized();
+        return result;
+    }
+
+    #endregion
+
+    #region Serializers
+
+    public override string Serialize()
+    {
+        return SerializeJson().ToString();
+    }
+
+    public JsonObject SerializeJson()
+    {
+        JsonObject jsonObject = new JsonObject();
+        jsonObject.Add("_t", "GetFriendsResponse");
+        if (friends != null)
+        {
+            JSONArray tmp0 = new JSONArray();
+            foreach (FriendInfo var in friends)
+            {
+                if (var != null)
+                    tmp0.Add(var.SerializeJson());
+                else
+                    tmp0.Add(new JSONValue((JsonObject)null));
+            }
+            jsonObject.Add("friends", tmp0);
+        }
+        return jsonObject;
+    }
+
+    #endregion
+}

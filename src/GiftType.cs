@@ -1,0 +1,3 @@
+public enum GiftType {
+	LIFE, GIFT, ACCEPT, REJECT, UNLOCK, UNLOCK_ACCEPTED, MESSAGE
+}

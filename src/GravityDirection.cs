@@ -1,0 +1,6 @@
+public enum GravityDirection {
+	Down = 0,
+    Right,
+    Up,
+    Left
+}

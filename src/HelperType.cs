@@ -1,0 +1,12 @@
+public enum HelperType {
+	Cube,
+	Sphere,
+	WireCube,
+	WireSphere,
+	Dot,
+	Cross,
+	X,
+	Circle,
+	Polygon,
+	None,
+}

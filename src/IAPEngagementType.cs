@@ -1,0 +1,10 @@
+/// <summary>
+/// Defines the payment UI offer position
+/// </summary>
+public enum IAPEngagementType
+{
+	NONE,
+	OVERLAY,
+	END_CARD,
+	AUTOMATIC
+}

@@ -1,0 +1,7 @@
+public interface IResourcesListener {
+	void RemoveResourceListener();
+	void AddResourceListener();
+	void UpdateResources();
+	void AnimateListener();
+	ResourceType GetResourceType();
+}

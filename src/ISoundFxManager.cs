@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ISoundFxManager {
+	AudioClip GetGotStar1();
+	AudioClip GetGotStar2();
+	AudioClip GetGotStar3();
+}

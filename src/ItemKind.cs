@@ -1,0 +1,33 @@
+public enum ItemKind {
+	#region  Must correspond to Candies.prefab
+	None,
+	Normal,
+	LineCandy,
+	Mega,
+	Cake,
+	Fantik,
+	Joker,
+	Harvest,
+	LineHorizontal, // Обратная совместимость с линейными конфетами с раздельными ориентациями
+	LineVertical,
+	BonusTime,
+	BonusTurn,
+	BonusBooster,
+	Dummy,
+	Score,
+	Jelly,
+	Chocolate,
+	MovingJelly,
+	Creme1,
+	Creme2,
+	Creme3,
+	Creme4,
+	NormalWithChangeling,
+	Bomb,
+	BombDefused,
+	ChocolateGenerator,
+	AnyChangeling,
+	Gold,
+	Negative,
+	#endregion
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using Boomlagoon.JSON;
+
+public class LevelConfigPatchResponse
+{
+
+	public int patchVersion;
+
+	public List<LevelConfigPatch> levels;
+
+	public LevelConfigPatchResponse()
+	{
+
+	}
+
+	// AUTO GENERATED MEMBER SERIALIZATION
+	public static LevelConfigPatchResponse Deserialize(string s)
+	{
+		return DeserializeJson(JsonObject.Parse(s));
+	}
+
+	public static LevelConfigPatchResponse DeserializeJson(JsonObject source)
+	{
+		if (source == null) {
+			return null;
+		}
+
+		var result = new LevelConfigPatchResponse();
+		result.patchVersion = (int)source.GetLong("patchVersion");
+		var levels2 = source.GetArray("levels");
+		if (levels2 != null) {
+			result.levels = new List<LevelConfigPatch>();
+			foreach (var pairvalue in levels2) {
+				var value = LevelConfigPatch.DeserializeJson(pairvalue.Obj);
+				result.levels.Add(value);
+			}
+		
+		}
+
+		
+
+		return result;
+	}
+
+	public string Serialize()
+	{
+		return SerializeJson().ToString();
+	}
+
+	public JsonObject SerializeJson()
+	{
+		var result = new JsonObject();
+		result.Add("_t", "LevelConfigPatchResponse");
+		if (patchVersion != 0) {
+			result.Add("patchVersion", (long)patchVersion);
+		}
+
+		if (levels != null) {
+			var levels2 = new JSONArray();
+			foreach (var pairvalue in levels) {
+				if (pairvalue != null) {
+				levels2.Add(pairvalue.SerializeJson());
+				} else {
+				levels2.Add(new JSONValue((JsonObject) null));
+				}
+			}
+			
+			result.Add("levels", levels2);
+		}
+
+
+		return result;
+	}
+
+}

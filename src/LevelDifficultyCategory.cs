@@ -1,0 +1,8 @@
+public enum LevelDifficultyCategory {
+	None = 0,
+    Tutorial,
+    Easy,
+    Normal,
+    Blocker,
+    NewMechanics
+}

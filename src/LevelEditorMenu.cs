@@ -1,0 +1,9 @@
+enum LevelEditorMenu {
+	Help,
+	Quit,
+	Create,
+	Load,
+	Edit,
+	Play,
+	Publish,
+}

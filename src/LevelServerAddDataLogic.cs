@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using Boomlagoon.JSON;
+
+
+public class LevelUpdateInfo
+{
+    public int version;
+
+    public Dictionary<string, int> levels = new Dictionary<string, int>();
+
+
+    public static LevelUpdateInfo Deserialize(string s)
+    {
+        return DeserializeJson(JsonObject.Parse(s));
+    }
+
+    public static LevelUpdateInfo DeserializeJson(JsonObject source)
+    {
+        if (source == null) return null;
+
+        LevelUpdateInfo obj = new LevelUpdateInfo();
+        obj.version = (int)source.GetLong("version");
+        JsonObject levelsObj = source.GetObject("levels");
+        if (levelsObj != null)
+        {
+            obj.levels = new Dictionary<string, int>();
+            foreach (KeyValuePair<string, JSONValue> pair in levelsObj)
+            {
+                String key = pair.Key;
+                int value = (int)pair.Value.Long;
+                obj.levels.Add(key, value);
+            }
+        }
+        return obj;
+    }
+
+    public string Serialize()
+    {
+        return SerializeJson().ToString();
+    }
+
+    public Boomlagoon.JSON.JsonObject SerializeJson()
+    {
+        JsonObject obj = new JsonObject();
+        obj.Add("_t", (JSONValue)("LevelUpdateInfo"));
+        if (this.version != 0)
+        {
+            obj.Add("version", (JSONValue)((long)this.version));
+        }
+        if (this.levels != null)
+        {
+            JsonObject levelsObject = new JsonObject();
+            foreach (KeyValuePair<string, int> pair in levels)
+            {
+                levelsObject.Add(pair.Key.ToString(), (JSONValue)((long)pair.Value));
+            }
+            obj.Add("levels", (JSONValue)(levelsObject));
+        }
+        return obj;
+    }
+}
+public class ServerLevelInfo
+{
+    public Dictionary<int, float> levelWinLoseRate = new Dictionary<int, float>();
+
+    public string Serialize()
+    {
+        return SerializeJson().ToString();
+    }
+
+    public Boomlagoon.JSON.JsonObject SerializeJson()
+    {
+        JsonObject obj = new JsonObject();
+        obj.Add("_t", (JSONValue)("ServerLevelInfo"));
+        if (this.levelWinLoseRate != null)
+        {
+            JsonObject levelsObject = new JsonObject();
+            foreach (KeyValuePair<int, float> pair in levelWinLoseRate)
+            {
+                levelsObject.Add(pair.Key.ToString(), (JSONValue)(pair.Value.ToString()));
+            }
+            obj.Add("levelWinLoseRate", (JSONValue)(levelsObject));
+        }
+        return obj;
+    }
+}

@@ -1,0 +1,6 @@
+public enum LevelStatus {
+	Unknown = 0,
+	Locked = 1,
+	Unlocked = 2,
+	Completed = 3
+}

@@ -1,0 +1,4 @@
+public enum LineCandyOrientation {
+	Vertical = 0,
+	Horizontal
+}

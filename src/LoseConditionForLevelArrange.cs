@@ -1,0 +1,3 @@
+public enum LoseConditionForLevelArrange {
+	None = 0, Moves = 1, Time = 2
+}

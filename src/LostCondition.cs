@@ -1,0 +1,3 @@
+public enum LostCondition {
+	TimeOut, MovesOut, ManualLost, NoPossibleMoves, NoPossibleHarvest
+}

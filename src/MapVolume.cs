@@ -1,0 +1,3 @@
+public enum MapVolume {
+	_2D, _3D
+}

@@ -1,0 +1,9 @@
+public enum MultiplayerKind {
+	None,
+	Skirmish,
+	Deathmatch,
+	Cooperative,
+	QuickPlay,
+	DuelHuman,
+	DuelNature,
+}

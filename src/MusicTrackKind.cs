@@ -1,0 +1,8 @@
+public enum MusicTrackKind {
+	None,
+	MainMenu,
+	InGame,
+	FinalScreen,
+	Map,
+	Starring
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class NegativeCandy : ColorCandy {
+
+	private ItemKind itemKind = ItemKind.Negative;
+
+	public void ManualStart (Cell cell, ItemKind kind)
+	{
+		ManualStart(cell);
+		itemKind = kind;
+	}
+
+	public override ItemKind GetKind ()
+	{
+		return itemKind;
+	}
+
+	public override ColorKind GetColor ()
+	{
+		return (ColorKind)(10 + (int)itemKind);
+	}
+}

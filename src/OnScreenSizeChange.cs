@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback for screen size change event
+/// </summary>
+public delegate void OnScreenSizeChange();

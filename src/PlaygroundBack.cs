@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlaygroundBack : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

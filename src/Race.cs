@@ -1,0 +1,3 @@
+public enum Race {
+	None = 0,
+}

@@ -1,0 +1,13 @@
+public enum ResourceType {
+	Ruby,
+	Life,
+	PremiumAccount,
+	Gift,
+	Star,
+	Gold,
+	Friends,
+	Campaigns,
+	Mail,
+	Booster,
+	Artifact
+}

@@ -1,0 +1,3 @@
+public enum RewardType {
+	RUBIES, GOLD, ITEM, LIFE, STARS, UNLIMITED_LIVES, BOOSTER
+}

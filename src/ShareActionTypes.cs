@@ -1,0 +1,20 @@
+public enum ShareActionTypes
+{
+	BonusDaily,
+	BonusReferral,
+	BonusPerDay,
+    BonusOneTime,
+	BonusVip,
+	CollectArtifact,
+	UnlockMonster,
+	UnlockSpell,
+	UnlockBuilding,
+	UpgradeMonster,
+	UpgradeSpell,
+	UpgradeBuilding,
+	BuyItem,
+	BuyVip,
+	LevelUp,
+	Win,
+    BuyNoAds,
+}

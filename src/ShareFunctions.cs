@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+
+public static class ShareFunctions
+{
+    public static string GetImageFolder()
+    {
+        ShareImageSize imageSize = The.partnerSetup.currentPartnerConfig.shareImageSize;
+
+        Language language = The.languageSetup.CurrentLanguage;
+
+        string folder = "wallImages50x50/";
+
+        if (imageSize == ShareImageSize.Size100x100)
+        {
+            switch (language)
+            {
+                case Language.English:
+                case Language.Russian:
+                    folder = "wallImages/" + language + "/";
+                    break;
+
+                default:
+                    folder = "wallImages/" + Language.English + "/";
+                    break;
+            }
+        }
+
+        return GetDomain() + "public/images/" + folder;
+    }
+
+    public static ShareObject GetShareObjectLevelUp(int level)
+    {
+        Dictionary<string, string> arr = new Dictionary<string, string>();
+        arr.Add("level", level.ToString());
+
+        string imageUrl = GetImageFolder() + "LevelUp/LevelUp" + ProgressLogic.GetMaxUnlockedCampaign() + ".png";
+
+        return new ShareObject(ShareActionTypes.LevelUp, imageUrl, arr)
+        {
+            currentHeroLevel = level
+        };
+    }
+
+    public static ShareObject GetShareObjectBonus(BonusResponse kind)
+    {
+        Dictionary<string, string> arr = new Dictionary<string, string>();
+
+        string imageUrl = GetImageFolder() + "Bonus/" + kind.rewardType + ".png"; 
+		
+		arr.Add("day", (kind.day + 1).ToString());
+						
+        arr.Add("bonusAmount", RewardHelper.GetRewardName(kind,false));	
+				
+		if (kind.rewardType == RewardType.ITEM)
+		{
+            imageUrl = GetImageFolder() + "Artifact/" + kind.GetArtifactKind() + ".png";             
+		}
+				
+        switch (kind.bonusType)
+        {
+            case BonusType.PER_DAY_CHAINED:                
+                ShareObject sh = new ShareObject(ShareActionTypes.BonusDaily, imageUrl, arr);
+                UnityEngine.Debug.Log(sh);
+                return sh;                
+            case BonusType.REFERRAL:
+                return new ShareObject(ShareActionTypes.BonusReferral, imageUrl, arr);                
+            case BonusType.PER_DAY:
+                return new ShareObject(ShareActionTypes.BonusPerDay, imageUrl, arr);
+            case BonusType.ONE_TIME:
+                return new ShareObject(ShareActionTypes.BonusOneTime, imageUrl, arr);   
+            case BonusType.VIP:
+                return new ShareObject(ShareActionTypes.BonusVip, imageUrl, arr);
+            default:
+                return null;
+        }
+    }
+
+    public static ShareObject GetShareObjectBuyItem(PurchaseKind itemType)
+    {		
+		Dictionary<string, string> arr = new Dictionary<string, string>();
+
+        ItemPrice itemPrice = The.partnerSetup.currentPartnerConfig.prices[itemType];
+					
+		string kind = PurchaseKind.purchase_rubies.ToString();
+		ShareActionTypes action = ShareActionTypes.BuyItem;	
+		
+		if (itemType == PurchaseKind.premium_account) 
+		{
+            kind = PurchaseKind.premium_account.ToString();
+            action = ShareActionTypes.BuyVip;
+        } 
+		else if (itemType == PurchaseKind.no_ads) 
+		{
+            kind = PurchaseKind.no_ads.ToString();            
+            action = ShareActionTypes.BuyNoAds;
+        } 
+		else 
+		{
+            arr.Add("rubies", (itemPrice.baseRubies + itemPrice.bonusRubies).ToString()); 
+        }		
+		
+		string imageUrl = GetImageFolder() + "Items/" + kind + ".png";                                      
+		
+		return new ShareObject (action, imageUrl, arr) {
+			itemType = itemType
+		};
+    }
+
+    /// <summary>
+    /// Не гарантирует конца строки домен будет разным
+    /// </summary>    
+    public static string GetDomain()
+    {
+        if (string.IsNullOrEmpty(GlobalSetup.projectConfig.contentUrl))
+        {
+            UnityEngine.Debug.LogError("Please add contentUrl to BuildSetup - showing default");
+
+            return "http://content.example/default/";
+        }
+
+        return GlobalSetup.projectConfig.contentUrl;
+     
+    }
+}

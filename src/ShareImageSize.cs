@@ -1,0 +1,5 @@
+public enum ShareImageSize
+{
+	Standart,
+	Small,
+}

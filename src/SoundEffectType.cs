@@ -1,0 +1,6 @@
+public enum SoundEffectType {
+	None,
+	Music,
+	Sounds,
+	Voices,
+}

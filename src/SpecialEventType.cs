@@ -1,0 +1,3 @@
+public enum SpecialEventType {
+	SALE_POPUP, FAST_REFILL, ITEM_BONUS, VIDEO_AD
+}

@@ -1,0 +1,3 @@
+public enum SpecialSaleZone {
+	WIN, LOSE, LIFE
+}

@@ -1,0 +1,8 @@
+public enum StatisticsKind {
+	None,
+	Splunk,
+	Umeng,
+	PHP,
+	Kakao,
+	Firebase
+}

@@ -1,0 +1,10 @@
+public enum TestCellResult {
+	None,
+	Killed,
+    Alive,
+    AssertFieldObject,
+	CakeLives,
+	AssertCellContent,
+	AssertCage,
+	AssertMovingJelly,
+}

@@ -1,0 +1,14 @@
+public class UnregisterFCMRequest: AbstractRequest {
+	public override string url {
+		get {
+			return "gcm/unregister";
+		}
+	}
+
+	public static AbstractRequest CreateRequest() {
+		if (Auth.currentAuth == null)
+			return null;
+		
+		return Server.WrapRequest(new UnregisterFCMRequest());
+	}
+}
