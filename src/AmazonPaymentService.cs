@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using AmazonIntegration;
 
 internal class AmazonPaymentService : ProxyPaymentService {
 

@@ -1,7 +1,6 @@
 using System;
 using Boomlagoon.JSON;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 internal static class Auth{
 	public static AuthData currentAuth;

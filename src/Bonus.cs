@@ -84,6 +84,5 @@ public class OneTimeBonus : Bonus {
 	public override void Process(BonusHistoryHolder historyHolder) {
 		Auth.loginData.bonuses.Add(BonusResponse.GetAsBonusResponse(this));
 		Integration.ShowGiftsAndBonusesPopup();
-		reward.Process();
 	}
 }

@@ -13,14 +13,13 @@ internal static class Bonuses
 
     public static BonusHistoryHolder GetBonusHistory()
     {
-        return BonusHistoryHolder.Deserialize(Prefs.GetString(PrefsKind.bonusHistory, string.Empty));
+        return BonusHistoryHolder.Deserialize(Prefs.GetString(PrefsKind.bonusHistory, string.Empty)) ?? new BonusHistoryHolder();
     }
 
     public static List<BonusResponse> ProcessAndGetPremiumBonuses()
     {
         var bonus = The.bonusSetup.GetBonus(BonusKind.VipBonusRubies);
         var result = new List<BonusResponse>() {BonusResponse.GetAsBonusResponse(bonus)};
-        bonus.Process(GetBonusHistory());
         return result;
     }
 
@@ -148,7 +147,7 @@ internal static class Bonuses
                     else if (nowDay - usedDay > 1)
                     {
                         history.lastUsed = DateTime.UtcNow;
-                        history.chainedUse = history.chainedUse + 1;
+                        history.chainedUse = 0;
                     }
                     else if (nowDay == usedDay)
                     {

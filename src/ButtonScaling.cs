@@ -26,7 +26,7 @@ public class ButtonScaling : MonoBehaviour
         parentScaleTransform.localScale = Vector3.one;
         parentScaleTransform.localPosition = Vector3.zero;
         thistransform.parent = parentScaleTransform;
-        return thistransform;
+        return parentScaleTransform;
     }
 
     void Start()

@@ -4,5 +4,6 @@ public enum Campaign {
 	SecondCampaign = 2,
 	ThirdCampaign = 3,
 	Update = 6,
-	FourthCampaign = 5
+	FourthCampaign = 5,
+	SecondUpdate = 7
 }

@@ -8,5 +8,7 @@ public enum ColorKind {
 	Violet3 = 4,
 	Orange4 = 5,
 	Blue5 = 6,
-	Special = 10
+	Special = 10,
+	Default = Random,
+	None = Random
 }

@@ -2,5 +2,6 @@ public enum GameKind {
 	Dev,
 	Campaign = 1,
 	Editor,
-	RandomServerLevel
+	RandomServerLevel,
+	NotInGame
 }

@@ -91,7 +91,7 @@ public static class GlobalLogic
 
 	private static void ApplyBonusIfPossible(BonusResponse bonusResponse)
 	{
-		if (bonusResponse.rewardType == RewardType.WEALTH)
+		if (bonusResponse.rewardType == RewardType.RUBIES || bonusResponse.rewardType == RewardType.LIFE)
 		{
 			// partners without separate backend must update actual wealth themselves
 			if (The.partnerSetup.currentPartnerConfig.localWealth)
@@ -542,7 +542,7 @@ public static class GlobalLogic
 		int needForTest = count - hasMore;
 		if (needForTest > 0)
 		{
-			GlobalLogic.AddTempBooster(spellKind, count);
+			GlobalLogic.AddTempBooster(spellKind, needForTest);
 		}
 	}
 
@@ -579,6 +579,6 @@ public static class GlobalLogic
 
 	public static int GetResourceCount(SpellKind spellKind)
 	{
-		return GetBoosterCount(SpellKind.AddMoves);
+		return GetBoosterCount(spellKind);
 	}
 }

@@ -29,5 +29,6 @@ public enum ItemKind {
 	AnyChangeling,
 	Gold,
 	Negative,
+	Null = None,
 	#endregion
 }

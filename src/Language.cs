@@ -11,4 +11,5 @@ public enum Language {
 	Dutch,
 	French,
 	German,
+	NoLanguage = None,
 }

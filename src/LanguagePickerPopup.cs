@@ -54,7 +54,7 @@ public class LanguagePickerPopup : IngamePopup {
 		var languages = Enum.GetValues(typeof (Language));
 		List<Language> languageList = new List<Language>();
 		foreach (Language language in languages) {
-			if (The.languageSetup.IsLanguageAllowed(language) && language != Language.NoLanguage && language != Language.All) {
+			if (The.languageSetup.IsLanguageAllowed(language) && language != Language.None && language != Language.All) {
 				languageList.Add(language);
 			}
 		}

@@ -113,9 +113,7 @@ public class LevelProgress
 		PintHelper.PushMemberName("stars");
 		if (stars != null) {
 			PintHelper.PushMemberName("stars");
-			if (stars != 0) {
-				result.Add("stars", (long) stars);
-			}
+			result.Add("stars", (long) stars);
 
 			PintHelper.PopMemberName();
 		}

@@ -50,7 +50,7 @@ using UnityEngine;
 			Debug.Log ("Total friends with keys:" + Friends.ListFriendsKeys ());
 			Debug.Log ("currentKeys:" + currentKeys+" neededKeys:"+neededKeys+" maxFriends:"+maxFriends);
 			foreach (FriendInfo friend in Friends.ListFriendsKeys()) {
-				FriendButton friendScore = NGUITools.AddChild (friendListPanel, friendScorePrefab).GetComponent <FriendButton>();
+				FriendButton friendScore = NGUITools.AddChild (friendListPanel, GetFriendScorePrefab ()).GetComponent <FriendButton>();
 				friendScore.SetFriendInfo (friend);
 				friendScores.Add (friendScore);
 				friendsCount++;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public class LoaderLogic : MonoBehaviour {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 
 public class LoaderWithLogo : MonoBehaviour
 {

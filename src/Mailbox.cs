@@ -108,7 +108,7 @@ public class Mailbox
         {
             foreach (var savedMailItem in items)
             {
-                if (savedMailItem.type == GiftType.UNLOCK && savedMailItem.senderUid == gift.sender)
+                if (savedMailItem.type == GiftType.UNLOCK && savedMailItem.senderUid == gift.uid)
                 {
                     Saves.SaveProgress();
                     return true;

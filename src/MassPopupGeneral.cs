@@ -49,7 +49,7 @@ public class MassPopupGeneral : IngamePopup
 		{
             Friends.RequestGifts(checkedFriends, giftType, Close);
 		}
-        else if (giftType == GiftType.HELP)
+        else if (giftType == GiftType.LIFE)
 		{
 			Friends.SendGifts(checkedFriends, Close);
 		}
@@ -136,7 +136,7 @@ public class MassPopupGeneral : IngamePopup
             UnityEngine.Debug.LogError("Friend list is empty");
             AddFriendButtons();
             if (sendGiftsButton != null)
-                AutoFocusButton.Set(sendGiftsButton.gameObject);
+                global::AutoFocusButton.Set(sendGiftsButton.gameObject);
         }
     }
 

@@ -81,7 +81,7 @@ public abstract class ProgressAbstract
     public bool CanInvite(string uid)
     {
         FriendInvitation invitation;
-        var inviterWasInvited = The.progress.InvitedFriends.TryGetValue(uid, out invitation);
+        var inviterWasInvited = InvitedFriends.TryGetValue(uid, out invitation);
         if (!inviterWasInvited)
             return true;
 
@@ -288,7 +288,7 @@ public abstract class ProgressAbstract
                         continue;
                     if (levelProgress.StarsInitialized())
                         continue;
-                    if (serverResponse.stars.ContainsKey(campaignProgressPair.Key) && serverResponse.stars[campaignProgressPair.Key].ContainsKey(levelProgressPair.Key))
+                    if (serverResponse != null && serverResponse.stars != null && serverResponse.stars.ContainsKey(campaignProgressPair.Key) && serverResponse.stars[campaignProgressPair.Key].ContainsKey(levelProgressPair.Key))
                     {
                         var serverScore = serverResponse.stars[campaignProgressPair.Key][levelProgressPair.Key];
                         if (serverScore > 0)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Analytics;
-using Integration;
 
 public class RemoveAdsButton : SimpleButton
 {

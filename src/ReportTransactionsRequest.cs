@@ -7,8 +7,11 @@ public class ReportTransactionsRequest : AbstractRequest
 	{
 	}
 
+	public List<AbstractRequest> transactions = new List<AbstractRequest>();
+
 	public ReportTransactionsRequest(List<AbstractRequest> transactions)
 	{
+		this.transactions = transactions;
 	}
 
 	#region Deserializers
@@ -39,7 +42,9 @@ public class ReportTransactionsRequest : AbstractRequest
 	
 	public JsonObject SerializeJson()
 	{
-		return new JsonObject() { { "_t", "ReportTransactionsRequest" } };
+		JSONArray list = new JSONArray();
+		transactions.ForEach(transaction => list.Add(JsonObject.Parse(transaction.Serialize())));
+		return new JsonObject() { { "_t", "ReportTransactionsRequest" }, { "transactions", list } };
 	}
 	#endregion
 

@@ -30,7 +30,7 @@ public class Reward {
 	}
 
 	public void Process() {
-		RewardHelper.Process(rewardType, amount, boosterType, artifactKind);
+		RewardHelper.Process(rewardType, amount, boosterType, artifactKind, amount);
 	}
 
 	public override string ToString() {

@@ -11,7 +11,7 @@ public class RewardHelper
      		bonus.amount,
      		bonus.rewardType == RewardType.BOOSTER ? bonus.GetSpellKind() : SpellKind.None,
      		bonus.rewardType == RewardType.ITEM ? bonus.GetArtifactKind() : ArtifactKind.None,
-     		0
+     		bonus.amount
      	);
      }
      
@@ -222,7 +222,7 @@ public class RewardHelper
 
 	public static void Process(Reward reward, int count)
 	{
-		Process(reward.rewardType, reward.amount * count, reward.boosterType, reward.artifactKind, 0);
+		Process(reward.rewardType, reward.amount * count, reward.boosterType, reward.artifactKind, reward.amount * count);
 	}
 	#endregion
 }

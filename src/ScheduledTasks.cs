@@ -33,18 +33,18 @@ public class ScheduledTasks
                 return false;
             }
 
-            long taskId = (int) extra[ParamTaskId];
+            long taskId = Convert.ToInt32(extra[ParamTaskId]);
             if (extra.ContainsKey(ParamVideoAdReward))
             {
-                var rubies = (int) extra[ParamVideoAdReward];
+                var rubies = Convert.ToInt32(extra[ParamVideoAdReward]);
                 ProcessExtraVideoAds(taskId, rubies);
                 result = true;
             }
 
             if (extra.ContainsKey(ParamRubiesMultiplier))
             {
-                var multiplier = (int) extra[ParamRubiesMultiplier];
-                var duration = (int) extra[ParamRubiesMultiplierDuration];
+                var multiplier = Convert.ToInt32(extra[ParamRubiesMultiplier]);
+                var duration = Convert.ToInt32(extra[ParamRubiesMultiplierDuration]);
                 ProcessExtraRubiesMultiplier(taskId, multiplier, duration);
                 result = true;
             }

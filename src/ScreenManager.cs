@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public delegate void OnScreenSizeChange();
 
 public class ScreenManager : MonoBehaviour
 {

@@ -17,7 +17,7 @@ public class SettingsPopup : IngamePopup
 
     protected override void ManualOnDestroy()
     {
-        base.ManualAwake();
+        base.ManualOnDestroy();
         KakaoPaymentServiceUnity.onChangeBlockedMessagesState -= SyncBlockedMessagesFunction;
     }
 

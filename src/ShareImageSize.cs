@@ -2,4 +2,5 @@ public enum ShareImageSize
 {
 	Standart,
 	Small,
+	Size100x100,
 }

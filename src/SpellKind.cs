@@ -27,4 +27,5 @@ public enum SpellKind {
 	KillColor = 309,
 	BombSpawner = 310,
 	MegaCandySpawner = 311,
+	NONE = None,
 }

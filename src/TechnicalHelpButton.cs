@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Game.Data.Firebase;
-using Integration;
 
-using Temp_Code;
 
 using LitJson;
 

@@ -131,8 +131,8 @@ public class TextureStates : MonoBehaviour
                 if (statesSprite2DDics.ContainsKey(key))
                 {
 
-                    statesList[index].state = GetNewState(key);
-                    key = statesList[index].state;
+                    spriteStatesList[index].state = GetNewState(key);
+                    key = spriteStatesList[index].state;
                 }
                 if (!statesSprite2DDics.ContainsKey(key))
                 {

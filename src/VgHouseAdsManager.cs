@@ -1,5 +1,4 @@
 using UnityEngine;
-using LanlerenAPIs;
 using System.Xml;
 using System.Collections;
 

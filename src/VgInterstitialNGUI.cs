@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using LitJson;
-using LanlerenAPIs;
 
 public class VgInterstitialNGUI : MonoBehaviour
 {

@@ -598,8 +598,10 @@ public class WorldMapLogic : MonoBehaviour
 	{
 		foreach (LevelConfigAbstract level in The.campaigns.GetAllLevels())
 		{
-			ProgressLogic.SetLevelCompleted(level.Campaign, 1, 0);
+			ProgressLogic.GetCampaignProgress(level.Campaign).levelProgress.Remove(level.Index);
 		}
+		ProgressLogic.UnlockLevel(Campaign.FirstCampaign, 1);
+		Saves.SaveProgressToServer();
 		Debug.Log("CHEAT reset all levels");
 	}
 	

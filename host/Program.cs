@@ -1,0 +1,292 @@
+// The start: plays Unity's part for the game (scene table, inspector placeholders, frames, typed commands).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class HostScenes
+{
+	const string Usage = "usage: host [--data DIR] [--server URL] [--partner NAME]";
+	static Assembly game;
+	static List<Component> unfilled = new List<Component>();
+	static Dictionary<string, int> lengths = new Dictionary<string, int>
+	{
+		{ "playingObjectPrefabs", 7 }, { "fantikPrefabs", 7 }, { "horizontalPrefabs", 7 }, { "verticalPrefabs", 7 },
+		{ "bomb", 7 }, { "bonusTimeCandyPrefabs", 7 }, { "bonusMoveCandyPrefabs", 7 }, { "Harvest", 7 }, { "Cake", 7 },
+		{ "jelly", 4 }, { "creme", 4 }, { "gravityPrefabs", 4 }
+	};
+
+	public static void Main(string[] args)
+	{
+		if (!Start(args))
+		{
+			Environment.ExitCode = 1;
+			return;
+		}
+		for (string line; !Player.quitting && (line = Console.ReadLine()) != null;)
+		{
+			try
+			{
+				Console.Write(Execute(line));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine(e);
+			}
+		}
+	}
+
+	// Parses the command line, resets the player, registers the scenes and ProjectConfig, applies the settings, loads scene 0.
+	public static bool Start(params string[] args)
+	{
+		string data = "data", server = null, partner = "PlaystoreAndroid";
+		for (int i = 0; i < args.Length; i += 2)
+		{
+			string value = i + 1 < args.Length ? args[i + 1] : null;
+			if (value != null && args[i] == "--data")
+				data = value;
+			else if (value != null && args[i] == "--server")
+				server = value;
+			else if (value != null && args[i] == "--partner")
+				partner = value;
+			else
+			{
+				Console.WriteLine(Usage);
+				return false;
+			}
+		}
+		Type kind = Find("PartnerKind");
+		if (partner.Equals("Cheats", StringComparison.OrdinalIgnoreCase) || kind != null && !Enum.TryParse(kind, partner, true, out object _))
+		{
+			Console.WriteLine("host: partner " + partner + " refused: name a PartnerKind other than Cheats");
+			return false;
+		}
+		Player.Reset();
+		Application.persistentDataPath = Directory.CreateDirectory(Path.GetFullPath(data)).FullName;
+		Register();
+		if (server != null && !Set("The.setup.LobbyServerAddress", server))
+			Console.WriteLine("host: The.setup.LobbyServerAddress is not built yet, --server skipped");
+		if (!(Set("The.config.partner", partner) | Set("The.partnerSetup.partner", partner)))
+			Console.WriteLine("host: The partner setting is not built yet, --partner skipped");
+		Player.LoadScene(0);
+		return true;
+	}
+
+	public static void Register()
+	{
+		Scene(0, "Loader", () => Root("Loader", "LoaderSelector"));
+		Scene(1, "Menu", () =>
+		{
+			Root("ScreenManager", "ScreenManager");
+			Component ui = Root("MainMenuUi", "MainMenuUi", "LoginButtons");
+			Component logic = Root("MainMenu", "MainMenuLogic");
+			if (ui != null && logic != null)
+				logic.GetType().GetField("mainMenuButton").SetValue(logic, ui);
+		});
+		Scene(2, "Game", () =>
+		{
+			Root("GamePrefabs", "GamePrefabs");
+			Root("GameGui", "GameGui");
+			Root("GameLogic", "GameLogic");
+		});
+		Scene(3, "WorldMap", () =>
+		{
+			Root("ScreenManager", "ScreenManager");
+			Root("WorldMap", "WorldMapLogic");
+		});
+		Scene(4, "Editor", () =>
+		{
+			Root("GamePrefabs", "GamePrefabs");
+			Root("RuntimeLevelEditor", "RuntimeLevelEditor");
+		});
+		GameObject config = Player.Prefab("ProjectConfig");
+		if (Add(config, "ProjectConfig") != null)
+			Resources.Register("ProjectConfig", config);
+		Fill();
+	}
+
+	// One typed command; returns what it prints.
+	public static string Execute(string command)
+	{
+		string line = command.Trim();
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space), rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+		StringBuilder o = new StringBuilder();
+		switch (verb)
+		{
+			case "":
+				break;
+			case "frames":
+				if (int.TryParse(rest, out int n))
+					Player.Run(n);
+				else
+					o.AppendLine("frames needs a number");
+				break;
+			case "screen":
+				foreach (GameObject g in Player.Roots)
+					Print(o, g, 0);
+				break;
+			case "click":
+			case "send":
+				int cut = verb == "click" ? rest.Length : rest.LastIndexOf(' ');
+				GameObject target = cut > 0 ? GameObject.Find(rest.Substring(0, cut)) : null;
+				if (target == null)
+					o.AppendLine("no active object at " + (cut > 0 ? rest.Substring(0, cut) : rest));
+				else
+					target.SendMessage(verb == "click" ? "OnClick" : rest.Substring(cut + 1));
+				break;
+			case "key":
+				if (Enum.TryParse(rest, out KeyCode key))
+					Input.Press(key);
+				else
+					o.AppendLine("unknown key " + rest);
+				break;
+			case "quit":
+				Player.quitting = true;
+				break;
+			default:
+				o.AppendLine("unknown command; commands: frames N, screen, click PATH, send PATH MESSAGE, key NAME, quit");
+				break;
+		}
+		return o.ToString();
+	}
+
+	static void Print(StringBuilder o, GameObject g, int depth)
+	{
+		if (!g.activeSelf)
+			return;
+		o.Append(' ', depth * 2).Append(g.name);
+		UILabel label = g.GetComponent<UILabel>();
+		UISprite sprite = g.GetComponent<UISprite>();
+		if (label != null)
+			o.Append(" \"").Append(label.text).Append('"');
+		if (sprite != null)
+			o.Append(" [").Append(sprite.spriteName).Append(']');
+		o.AppendLine();
+		for (int i = 0; i < g.transform.childCount; i++)
+			Print(o, g.transform.GetChild(i).gameObject, depth + 1);
+	}
+
+	static void Scene(int index, string name, Action build)
+	{
+		Player.AddScene(index, name, () =>
+		{
+			build();
+			Fill();
+		});
+	}
+
+	static Component Root(string name, params string[] components)
+	{
+		GameObject go = new GameObject(name);
+		Component first = null;
+		foreach (string type in components)
+		{
+			Component c = Add(go, type);
+			first = first ?? c;
+		}
+		return first;
+	}
+
+	static Type Find(string name)
+	{
+		try
+		{
+			game = game ?? Assembly.Load("Game");
+		}
+		catch (IOException)
+		{
+			return null;
+		}
+		return game.GetType(name);
+	}
+
+	static Component Add(GameObject go, string type)
+	{
+		Type t = Find(type);
+		if (t == null)
+		{
+			Console.WriteLine("host: " + type + " is not built yet, skipped");
+			return null;
+		}
+		Component c = go.AddComponent(t);
+		unfilled.Add(c);
+		return c;
+	}
+
+	// Sets a static path such as The.setup.LobbyServerAddress (fields or properties); false when a part is missing.
+	static bool Set(string path, string value)
+	{
+		string[] names = path.Split('.');
+		Type type = Find(names[0]);
+		object target = null;
+		for (int i = 1; type != null; i++)
+		{
+			MemberInfo m = type.GetMember(names[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).FirstOrDefault();
+			FieldInfo f = m as FieldInfo;
+			PropertyInfo p = m as PropertyInfo;
+			Type t = f != null ? f.FieldType : p?.PropertyType;
+			if (t == null)
+				return false;
+			if (i < names.Length - 1)
+			{
+				target = f != null ? f.GetValue(target) : p.GetValue(target);
+				type = target?.GetType();
+				continue;
+			}
+			object v = t.IsEnum ? Enum.Parse(t, value, true) : value;
+			if (f != null && !f.IsInitOnly && !f.IsLiteral)
+				f.SetValue(target, v);
+			else if (p != null && p.CanWrite)
+				p.SetValue(target, v);
+			else
+				return false;
+			return true;
+		}
+		return false;
+	}
+
+	static void Fill()
+	{
+		foreach (Component c in unfilled.ToArray())
+			Fill(c, 0);
+		unfilled.Clear();
+	}
+
+	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type.
+	static void Fill(Component c, int depth)
+	{
+		Type popup = Find("IngamePopup");
+		for (Type t = c.GetType(); depth < 4 && t.Assembly == game; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+				object v = f.GetValue(c);
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField)) || (v is IList l ? l.Count > 0 : (v as UnityEngine.Object) != null))
+					continue;
+				if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || e.IsAbstract))
+					continue;
+				bool many = e != f.FieldType;
+				Type[] kinds = many && e == popup ? game.GetTypes().Where(k => k.IsSubclassOf(popup) && !k.IsAbstract).OrderBy(k => k.Name).ToArray()
+					: Enumerable.Repeat(e, many && lengths.TryGetValue(f.Name, out int n) ? n : 1).ToArray();
+				Array made = Array.CreateInstance(e, kinds.Length);
+				for (int i = 0; i < kinds.Length; i++)
+				{
+					string name = kinds[i] != e ? kinds[i].Name : many ? f.Name + i : f.Name;
+					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || popup != null && popup.IsAssignableFrom(kinds[i]);
+					GameObject go = asset ? Player.Prefab(name) : new GameObject(name);
+					if (!asset)
+						go.transform.SetParent(c.transform, false);
+					Component added = kinds[i] == typeof(GameObject) ? null : kinds[i] == typeof(Transform) ? go.transform : go.AddComponent(kinds[i]);
+					made.SetValue(added == null ? go : (object)added, i);
+					if (added != null && kinds[i].Assembly == game)
+						Fill(added, depth + 1);
+				}
+				f.SetValue(c, f.FieldType.IsArray ? made : many ? Activator.CreateInstance(f.FieldType, new object[] { made }) : made.GetValue(0));
+			}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Logic.Purchasing
+{
+	public static class CommonScript
+	{
+		public static void SetDeviceID()
+		{
+			GlobalSetup.deviceID = DeviceUniqueIdentifier.Get();
+		}
+	}
+}

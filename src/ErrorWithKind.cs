@@ -1,0 +1,5 @@
+public class ErrorWithKind
+{
+	public ErrorKind ErrorKind;
+	public string Message;
+}

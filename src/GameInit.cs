@@ -1,0 +1,4 @@
+public class GameInit : GameStat
+{
+	public int diamonds;
+}

@@ -1,9 +1,0 @@
-enum LevelEditorMenu {
-	Help,
-	Quit,
-	Create,
-	Load,
-	Edit,
-	Play,
-	Publish,
-}

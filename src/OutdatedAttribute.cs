@@ -1,0 +1,11 @@
+using System;
+
+public class OutdatedAttribute : Attribute
+{
+	public readonly string reason;
+
+	public OutdatedAttribute(string reason)
+	{
+		this.reason = reason;
+	}
+}

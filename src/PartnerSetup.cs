@@ -1,0 +1,5 @@
+public class PartnerSetup
+{
+	public PartnerKind partner = PartnerKind.PlaystoreAndroid;
+	public PartnerConfig currentPartnerConfig = new PartnerConfig();
+}

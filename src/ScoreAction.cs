@@ -1,0 +1,7 @@
+using System;
+
+public class ScoreAction
+{
+	public int NeededScores;
+	public Action action;
+}

@@ -1,0 +1,13 @@
+public enum TransactionType
+{
+	BonusIncome,
+	SpendLife,
+	PurchaseRubies,
+	LifeIncomeByTimer,
+	LifeGift,
+	ConvertRubiesToKeys,
+	ConvertRubiesToLives,
+	BuyArtifact,
+	BuyBooster,
+	Cheats,
+}

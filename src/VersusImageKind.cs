@@ -1,0 +1,5 @@
+public enum VersusImageKind
+{
+	Normal,
+	Small,
+}

@@ -1,0 +1,9 @@
+public enum WidgetState
+{
+	Normal,
+	Hover,
+	Active,
+	Pressed,
+	Passive,
+	Disabled,
+}

@@ -1,0 +1,12 @@
+namespace GameLogicBase
+{
+	public struct lfloat
+	{
+		private pfloat value;
+
+		public static implicit operator lfloat(qfloat v)
+		{
+			return new lfloat { value = v.value };
+		}
+	}
+}
