@@ -17,7 +17,7 @@ public static class HostScenes
 	{
 		{ "playingObjectPrefabs", 7 }, { "fantikPrefabs", 7 }, { "horizontalPrefabs", 7 }, { "verticalPrefabs", 7 },
 		{ "bomb", 7 }, { "bonusTimeCandyPrefabs", 7 }, { "bonusMoveCandyPrefabs", 7 }, { "Harvest", 7 }, { "Cake", 7 },
-		{ "jelly", 4 }, { "creme", 4 }, { "gravityPrefabs", 4 }
+		{ "jelly", 4 }, { "creme", 4 }, { "gravityPrefabs", 4 }, { "TextMeshesShadow", 8 }
 	};
 
 	public static void Main(string[] args)
@@ -78,7 +78,11 @@ public static class HostScenes
 
 	public static void Register()
 	{
-		Scene(0, "Loader", () => Root("Loader", "LoaderSelector"));
+		Scene(0, "Loader", () =>
+		{
+			Root("Loader", "LoaderSelector");
+			Root("LogoScene", "LogoScene");
+		});
 		Scene(1, "Menu", () =>
 		{
 			Root("ScreenManager", "ScreenManager");
@@ -96,13 +100,25 @@ public static class HostScenes
 		Scene(3, "WorldMap", () =>
 		{
 			Root("ScreenManager", "ScreenManager");
+			Component map = Root("CampaignMap", "CampaignMapUnity");
+			for (int i = 1; map != null && i <= 20; i++)
+			{
+				Component button = Root("LevelButton" + i, "LevelButtonWithTotalIndex"), inner = Root("levelButton", "LevelButtonNewUnity");
+				button.transform.SetParent(map.transform, false);
+				button.transform.localPosition = new Vector3(i % 2 * 2 - 1, 2 * i, 0);
+				inner.transform.SetParent(button.transform, false);
+				button.GetType().GetField("totalIndex").SetValue(button, i);
+				button.GetType().GetField("levelButton").SetValue(button, inner);
+			}
 			Root("WorldMap", "WorldMapLogic");
 		});
 		Scene(4, "Editor", () =>
 		{
 			Root("GamePrefabs", "GamePrefabs");
-			Root("RuntimeLevelEditor", "RuntimeLevelEditor");
+			Root("RuntimeLevelEditor", "RuntimeLevelEditor", "ScreenshotEditor");
 		});
+		Scene(5, "Starring", () => Root("Starring", "Comix"));
+		Scene(6, "Comix", () => Root("Comix", "Comix"));
 		GameObject config = Player.Prefab("ProjectConfig");
 		if (Add(config, "ProjectConfig") != null)
 			Resources.Register("ProjectConfig", config);
@@ -145,11 +161,17 @@ public static class HostScenes
 				else
 					o.AppendLine("unknown key " + rest);
 				break;
+			case "gui":
+				if (rest == "")
+					GUI.Controls.ForEach(c => o.AppendLine(c));
+				else
+					GUI.Queue(rest.Split('=')[0], rest.Contains('=') ? rest.Substring(rest.IndexOf('=') + 1) : null);
+				break;
 			case "quit":
 				Player.quitting = true;
 				break;
 			default:
-				o.AppendLine("unknown command; commands: frames N, screen, click PATH, send PATH MESSAGE, key NAME, quit");
+				o.AppendLine("unknown command; commands: frames N, screen, click PATH, send PATH MESSAGE, key NAME, gui [CAPTION[=TEXT]], quit");
 				break;
 		}
 		return o.ToString();

@@ -79,6 +79,7 @@ public abstract class AbstractPaymentService : MonoBehaviour {
 					global::Auth.currentAuth = new AuthData(resp.loginToken);
 					global::Auth.loginData = new LoginData(resp);
 					AllLevels.instance.OnConnectedToServer();
+					Integration.OnAuthorizationSuccessSaveReady();
 					OnAuthorized();
 					FCMBridge.Register();
 					if (The.progress != null) {
@@ -215,7 +216,7 @@ public abstract class AbstractPaymentService : MonoBehaviour {
 	}
 
 	public virtual string GetCurrencySymbol() {
-		return Encoding.Default.GetString(new byte[]{128});
+		return "\u20ac";
 	}
 
 	public virtual float GetAuthTimeout() {

@@ -44,7 +44,7 @@ public class AllLevels : MonoBehaviour
 
     public LevelConfigAbstract GetLevel(int index)
     {
-        return Levels[index];
+        return index >= 0 && index < Levels.Count ? Levels[index] : null;
     }
 
     public void Clear()
@@ -67,7 +67,22 @@ public class AllLevels : MonoBehaviour
 
     void Awake()
     {
+        if (Levels == null || Levels.Count == 0)
+        {
+            Levels = LoadLevels();
+        }
         SortLevels();
+    }
+
+    // The built-in levels ship as Resources/Levels/<level name>.json, named as LevelConfigAbstract.Name names them.
+    static List<LevelConfigAbstract> LoadLevels()
+    {
+        var levels = new List<LevelConfigAbstract>();
+        for (TextAsset json; (json = Resources.Load<TextAsset>(string.Format("Levels/{0}{1:00}", The.config.codename, levels.Count + 1))) != null;)
+        {
+            levels.Add(GlobalLogic.CreateLevelFromJson(json.text));
+        }
+        return levels;
     }
 
     internal void Initialize()
@@ -217,7 +232,6 @@ public class AllLevels : MonoBehaviour
                 if (level != null)
                 {
                     hashSource.AppendFormat("{0};", level.version);
-                    updated++;
                 }
                 else
                 {
@@ -368,6 +382,7 @@ public class AllLevels : MonoBehaviour
         if (!string.IsNullOrEmpty(json))
         {
             level = GlobalLogic.CreateLevelFromJson(json);
+            if (level == null) return null;
 
             string hash = GetLevelHash(level.Campaign, level.Index, json);
             string savedHash = PlayerPrefs.GetString(GetLevelHashKey(level.Campaign, level.Index, UpdateKind.Complete));
@@ -476,7 +491,7 @@ public class AllLevels : MonoBehaviour
 
         GlobalSetup.CheckProjectSettings();
 
-        instance = Instantiate(The.config.allLevelsPrefab.gameObject).GetComponent<AllLevels>();
+        instance = The.config.allLevelsPrefab != null ? Instantiate(The.config.allLevelsPrefab.gameObject).GetComponent<AllLevels>() : new GameObject("AllLevels").AddComponent<AllLevels>();
         DontDestroyOnLoad(instance.gameObject);
         instance.Initialize();
     }

@@ -25,6 +25,7 @@ public class BonusCandy : NormalCandy {
     }
 
     public override void Kill(bool killNeighbours, int? comboId = default(int?), bool killJelly = true) {
+        if (killed || needToKill) return;
         base.Kill(killNeighbours, comboId, killJelly);
         The.gameLogic.AddScoreNoMult(ScoresSetup.bonusCandyKill, gameObject, GetColor(), true);
 

@@ -113,7 +113,7 @@ public abstract class CandyObject : MonoBehaviour
 
 	#region check burn
 
-	public void CheckBurn(bool forced)
+	public void CheckBurn(bool forced = false)
 	{
 		if (killed)
 		{
@@ -317,7 +317,7 @@ public abstract class CandyObject : MonoBehaviour
 
 	#region cell
 
-	public void SetCell(Cell newCell, Action onReady, bool bounce, bool forced, bool skipAnimation = false)
+	public void SetCell(Cell newCell, Action onReady = null, bool bounce = false, bool forced = true, bool skipAnimation = false)
 	{
 		SetCellRaw(newCell);
 		NormalizePosition(onReady, bounce, forced, skipAnimation);
@@ -364,7 +364,7 @@ public abstract class CandyObject : MonoBehaviour
 
 	#region move
 
-	public void NormalizePosition(Action onReady, bool bounce, bool forced, bool skipAnimation = false)
+	public void NormalizePosition(Action onReady = null, bool bounce = false, bool forced = true, bool skipAnimation = false)
 	{
 		Action a = () =>
 		{
@@ -564,7 +564,7 @@ public abstract class CandyObject : MonoBehaviour
 
 	#region destroy candy
 
-	public void CandyKill(bool forced, bool stopCoroutines, bool effect, int comboId, bool killNeighbours, bool killJelly = true)
+	public void CandyKill(bool forced, bool stopCoroutines, bool effect, int comboId, bool killNeighbours = true, bool killJelly = true)
 	{
 		willBeKilled = true;
 		if (!killed && !needToKill)
@@ -586,7 +586,7 @@ public abstract class CandyObject : MonoBehaviour
 		}
 	}
 
-	public virtual void Kill(bool killNeighbours, int? comboId = null, bool killJelly = true)
+	public virtual void Kill(bool killNeighbours = true, int? comboId = null, bool killJelly = true)
 	{
 		var cid = comboId ?? The.gameLogic.GenerateComboId();
 		CandyKill(false, true, true, cid, killNeighbours, killJelly);
@@ -760,7 +760,7 @@ public abstract class CandyObject : MonoBehaviour
 		}
 	}
 
-	protected void OnCandyKilled(int comboId, bool killNeighbours, bool prekill = false, bool killJelly = true)
+	protected void OnCandyKilled(int comboId, bool killNeighbours = true, bool prekill = false, bool killJelly = true)
 	{
 		if (AllowCellOnCandyKilled())
 		{
@@ -784,7 +784,7 @@ public abstract class CandyObject : MonoBehaviour
 		OnCandyKilled(comboId, killNeighbours, prekill: true);
 	}
 
-	public virtual void KillSilent(bool stopCoroutines, bool effect)
+	public virtual void KillSilent(bool stopCoroutines = true, bool effect = false)
 	{
 	    ClearSelection();
 	    willBeKilled = true;
@@ -958,7 +958,7 @@ public abstract class CandyObject : MonoBehaviour
 	{
 		The.gameLogic.OnHarvestCollected(this);
 		Kill(false);
-		The.gameLogic.AddScoreNoMult(GetScore(), gameObject, GetColor(), ignoreCollectable: true);
+		The.gameLogic.AddScoreNoMult(GetScore(), gameObject, GetColor(), useInStreak: false);
 	}
 
 	#endregion

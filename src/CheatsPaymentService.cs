@@ -98,7 +98,7 @@ class CheatsPaymentService : StandalonePaymentService
                 requets.Add(new SyncFriend(sf.uid, sf.name, sf.photo, sf.lastName, null));
             }
 
-            Server.SendPostRequestArray(SyncFriendsRequest.CreateSyncFriendsRequest(), requets, (request) => 
+            Server.SendPostRequestArray(SyncFriendsRequest.CreateSyncFriendsRequest(null), requets, (request) => 
             {
                 GetFriendsResponse response = WWWRequestEncoder.DecodeResponse<GetFriendsResponse>(request, GetFriendsResponse.Deserialize);
                 if (response.friends != null)

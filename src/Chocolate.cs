@@ -83,7 +83,7 @@ public class Chocolate : CandyObject {
                     break;
                 }
                 case 2: {
-                    startColor = new Color(1f, 1f, 0.0f);
+                    startColor = new Color(1f, 0.0f, 0.0f);
                     break;
                 }
                 case 3: {

@@ -25,6 +25,7 @@ public class ColorlessBonusCandy : BonusCandy {
     }
 
     public override void Kill(bool killNeighbours, int? comboId = null, bool killJelly = true) {
+        if (killed || needToKill) return;
         base.Kill(killNeighbours, comboId, killJelly);
         switch (type) {
             case ItemKind.BonusBooster: {

@@ -52,6 +52,8 @@ public class Comix : MonoBehaviour {
 		LeftPageShowTime -= Time.fixedDeltaTime;
 		if (LeftPageShowTime <= 0)
 		{
+			if (ActivePageIndex == Pages.Count - 1 && The.scenesLogic.afterComixAction != null)
+				The.scenesLogic.afterComixAction();
 			ActivePageIndex++;
 			LeftPageShowTime = PageShowTime;
 		}

@@ -201,18 +201,15 @@ public abstract class EditorGui
         GUILayout.BeginVertical();
         StringField("LevelAuthor", ref level.author, x =>
             {
-                Utils.LimitLength(x, 40);
-                return x;
+                return Utils.LimitLength(x, 40);
             });
         StringField("LevelAuthorEmail", ref level.authorEmail, x =>
             {
-                Utils.LimitLength(x, 50);
-                return x;
+                return Utils.LimitLength(x, 50);
             });
         StringField("LevelDescription", ref level.description, x =>
             {
-                Utils.LimitLength(x, 200);
-                return x;
+                return Utils.LimitLength(x, 200);
             });
         IntField("EditorMoveLimit", ref level.MoveLimit);
         IntField("EditorTimeLimit", ref level.TimeLimit);

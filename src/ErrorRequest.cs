@@ -1,7 +1,7 @@
 using System.Text;
 using Boomlagoon.JSON;
 
-public class ErrorRequest : RequestDecoder<GameUpdate>
+public class ErrorRequest : RequestDecoder<ErrorRequest>
 {
 	public int code;
 	public string error;

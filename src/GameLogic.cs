@@ -74,7 +74,7 @@ public class GameLogic : GameLogicAbstract {
 	/// a counter.
 	/// </summary>
 	internal int TotalNoOfChocolate {
-		get { return Chocolate.Instances.Count; }
+		get { return Chocolate.Instances.FindAll(x => !(x is ChocolateGenerator)).Count; }
 	}
 
 	internal int TotalNoOfJellies {
@@ -321,9 +321,12 @@ public class GameLogic : GameLogicAbstract {
 		GameGui.instance.SetWinCondition(The.level.WinCondition);
 		BoosterPanel.UpdateBoosterButtons();
 
+		if (The.config.HasFlag(Flag.SHOW_TUTORIAL) && (The.level.tutorial.Count > 0)) {
+			SetFixedRandom(The.level.tutorialRandomSeed);
+		}
 		CreateField();
 		BlockInput();
-		bool hideMissionPopup = true;
+		bool hideMissionPopup = false;
 		if (The.config.HasFlag(Flag.SHOW_TUTORIAL)) {
 			hideMissionPopup = tutorial.CreateTutorial();
 		}
@@ -2066,6 +2069,15 @@ public class GameLogic : GameLogicAbstract {
 		killerActivated = true;
 		NGUITools.SetActive(GameGui.instance.KillerHelper, true);
 		BoosterPanel.SetBoosterActiveState(SpellKind.Killer, true);
+	}
+
+	protected internal override void UnCastBooster(SpellKind booster) {
+		if ((booster == SpellKind.Killer) && killerActivated) {
+			killerActivated = false;
+			castingBooster = false;
+			NGUITools.SetActive(GameGui.instance.KillerHelper, false);
+			BoosterPanel.SetBoosterActiveState(booster, false);
+		}
 	}
 
 	public void BoosterBestHint() {

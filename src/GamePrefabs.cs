@@ -153,6 +153,8 @@ public class GamePrefabs : GamePrefabsAbstract
                 return creme != null && creme.Length > 3 ? creme[3] : null;
             case ItemKind.Gold:
                 return goldCandy;
+            case ItemKind.Negative:
+                return negativeCandy;
             default:
                 return null;
         }

@@ -26,6 +26,7 @@ public class GameSetup
 
 	public LevelConfigAbstract DeserializeLevelConfig(string json, GameObject go, out LevelConfigAbstract rawLevel)
 	{
-		throw new NotImplementedException("GameSetup.DeserializeLevelConfig comes with LevelConfig");
+		rawLevel = LevelConfig.Deserialize(json, go);
+		return rawLevel;
 	}
 }

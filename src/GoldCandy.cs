@@ -9,8 +9,8 @@ public class GoldCandy : ColorCandy {
   ItemKind itemKind;
 
   public void ManualStart(Cell cell, ItemKind kind) {
-    ManualStart(cell);
     itemKind = kind;
+    ManualStart(cell);
   }
 
   public override ItemKind GetKind() {
@@ -25,7 +25,8 @@ public class GoldCandy : ColorCandy {
   }
 
   public override void KillSilent(bool stopCoroutines, bool effect) {
-    RewardHelper.Process(RewardType.GOLD, 1, string.Empty, String.Empty);
+    if (!killed && The.gameLogic.gameStarted)
+      RewardHelper.Process(RewardType.GOLD, 1, string.Empty, String.Empty);
     base.KillSilent(stopCoroutines, effect);
   }
 }

@@ -152,7 +152,7 @@ public class GooglePlus : ProxyPaymentService
 
             Debug.Log("Will sync " + requets.Count + " friends");
 
-            Server.SendPostRequestArray(SyncFriendsRequest.CreateSyncFriendsRequest(), requets, (request) => 
+            Server.SendPostRequestArray(SyncFriendsRequest.CreateSyncFriendsRequest(null), requets, (request) => 
             {
 				if(request == null)
 				{

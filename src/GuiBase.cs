@@ -104,6 +104,7 @@ public static class GuiBase
 				ShowLifeAndVipPopup();
 				break;
 			case PopupKind.PremiumPopup:
+			case PopupKind.NoAdsPopup:
 				PremiumPopup.ShowPremiumAndAdsPopup();
 				break;
 			case PopupKind.LanguagePickerPopup:

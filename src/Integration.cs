@@ -8,7 +8,7 @@ public class Integration : MonoBehaviour
 {
 	public static Integration instance;
 	public static List<CustomPrice> customPrices = new List<CustomPrice>();
-	private static List<SpecialEvent> specialEvents = new List<SpecialEvent>();
+	internal static List<SpecialEvent> specialEvents = new List<SpecialEvent>();
 	private bool started;
 	private bool progressReady;
 
@@ -37,7 +37,7 @@ public class Integration : MonoBehaviour
 		StatisticCollector.Init();
 		Payments.CreatePaymentService(instance.gameObject);
 		IntegrationCallbacks.OnPaymentSystemInit();
-		Server.SendPostRequest(CustomPricesRequest.CreateRequest(GlobalSetup.gameId), r => customPrices = WWWRequestEncoder.DecodeResponseArray(r, CustomPrice.DeserializeJson));
+		Server.SendPostRequest(CustomPricesRequest.CreateRequest(GlobalSetup.gameId), r => customPrices = DecodeList(r, CustomPrice.DeserializeJson));
 		StartCoroutine(instance.AuthTimeout());
 		StartCoroutine(instance.Ping());
 		Payments.InitPaymentService();
@@ -71,7 +71,7 @@ public class Integration : MonoBehaviour
 	{
 		while (true)
 		{
-			if (The.progress != null && Payments.PaymentServiceExists())
+			if (Auth.IsAuthorized() && The.progress != null)
 				Server.SendPostRequest(Server.WrapRequest(new AbstractRequest("integration/ping", new JsonObject { { "_t", "PingRequest" } })), OnGifts);
 			yield return new WaitForSeconds(30);
 		}
@@ -107,7 +107,7 @@ public class Integration : MonoBehaviour
 	{
 		Server.SendPostRequest(SpecialEventRequest.CreateRequest(GlobalSetup.gameId), r =>
 		{
-			specialEvents = WWWRequestEncoder.DecodeResponseArray(r, json => AutoJsonDecoder.DeserializeJson(json, json.GetString("_t")) as SpecialEvent);
+			specialEvents = DecodeList(r, json => AutoJsonDecoder.DeserializeJson(json, json.GetString("_t")) as SpecialEvent);
 			foreach (SpecialEvent e in specialEvents)
 			{
 				VideoAdEvent videoAd = e as VideoAdEvent;
@@ -115,6 +115,19 @@ public class Integration : MonoBehaviour
 					UnityAdManager.SetConfig(videoAd.place, videoAd);
 			}
 		});
+	}
+
+	private static List<T> DecodeList<T>(WWWRequest request, Func<JsonObject, T> decoder)
+	{
+		try
+		{
+			return WWWRequestEncoder.DecodeResponseArray(request, decoder);
+		}
+		catch (ErrorException e)
+		{
+			Debug.LogWarning(request.www.url + ": " + e);
+			return new List<T>();
+		}
 	}
 
 	public static bool FastRefillActive()
@@ -170,10 +183,7 @@ public class Integration : MonoBehaviour
 
 	public static void ActivateGiftCard(string code)
 	{
-		AbstractRequest request = Server.WrapRequest(new AbstractRequest("account/giftCard", new JsonObject { { "_t", "GiftCardRequest" }, { "code", code } }));
-		if (request == null)
-			IntegrationCallbacks.OnLoginFailed("GiftCardNeedsLogin");
-		Server.SendPostRequest(request, OnGifts);
+		Server.SendPostRequest(Server.WrapRequest(new AbstractRequest("account/giftCard", new JsonObject { { "_t", "GiftCardRequest" }, { "code", code } })), OnGifts);
 	}
 
 	public static IEnumerator FakeAuth()

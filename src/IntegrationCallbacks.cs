@@ -20,6 +20,6 @@ public static class IntegrationCallbacks
     public static Action OnLiveGained = () => {};
 
     public delegate void ShowPopupAction(PopupKind popupKind);
-    public static ShowPopupAction ShowPopup = (kind) => Debug.LogError("Failed to show popup: " + kind);
+    public static ShowPopupAction ShowPopup = GuiBase.ShowPopup;
     public static Action<SpellKind> UpdateBoosterButton = s => Debug.Log("UpdateBoosterButton");
 }

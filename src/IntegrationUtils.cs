@@ -34,7 +34,7 @@ public static class IntegrationUtils
             return decoder(json);
         } catch(Exception e) {
             Debug.LogWarning(e);
-            return decoder(json);
+            return allowNulls ? null : decoder("");
         }
     }
 

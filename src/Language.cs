@@ -11,5 +11,4 @@ public enum Language {
 	Dutch,
 	French,
 	German,
-	NoLanguage = None,
 }

@@ -41,7 +41,7 @@ public abstract class LevelButtonLoaderUnityAbstract : MonoBehaviour
         CampaignMapUnity map;
 
         map = CampaignMapUnity.GetInstance();
-        if (map != null && map.mapVolume == CampaignMapUnity.MapVolume.MAIN)
+        if (map != null && map.mapVolume == MapVolume._2D)
         {
             // Only on the main map with sortZ does z become y/100, e.g. y=250 gives z=2.5, so
             // higher buttons get larger z.

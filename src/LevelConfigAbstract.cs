@@ -64,9 +64,9 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 		MoveLimit = Mathf.Max(0, MoveLimit);
 		TimeLimit = Mathf.Max(0, TimeLimit);
 		TargetScore = Mathf.Max(1, TargetScore);
-		Utils.LimitLength(author, AuthorMaxLength);
-		Utils.LimitLength(authorEmail, AuthorEmailMaxLength);
-		Utils.LimitLength(description, DescriptionMaxLength);
+		author = Utils.LimitLength(author, AuthorMaxLength);
+		authorEmail = Utils.LimitLength(authorEmail, AuthorEmailMaxLength);
+		description = Utils.LimitLength(description, DescriptionMaxLength);
 		if (WinCondition == WinCondition.Unknown)
 		{
 			WinCondition = WinCondition.Scores;

@@ -27,8 +27,6 @@ public class LogoScene : Script
 
 	void Awake()
 	{
-		NGUITools.SetActiveSelf(gameObject, false);
-
 		if	(Auth.GetCurrentPartnerKind() != PartnerKind.Nopay)
 		{
 			NGUITools.SetActiveSelf(gameObject, false);

@@ -10,6 +10,7 @@ Dictionary<string, CellConfigSprite> cells = new Dictionary<string, CellConfigSp
 
     internal override void SetLevelConfig(LevelConfigAbstract newlevelConfig)
     {
+        mapDrawn = mapDrawn && levelConfig == newlevelConfig;
         levelConfig = (LevelConfig)newlevelConfig;
         DrawMap();
     }

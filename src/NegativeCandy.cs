@@ -6,8 +6,8 @@ public class NegativeCandy : ColorCandy {
 
 	public void ManualStart (Cell cell, ItemKind kind)
 	{
-		ManualStart(cell);
 		itemKind = kind;
+		ManualStart(cell);
 	}
 
 	public override ItemKind GetKind ()

@@ -38,6 +38,7 @@ public class PaymentSystemFactory
 			Debug.LogError("Cannot use " + The.partnerSetup.partner + " in unknown target");
 			break;
 		}
+		(abstractPaymentService as ProxyPaymentService)?.SetPaymentService(gameObject.AddComponent<AndroidPlayStoreLegacy>());
 		return abstractPaymentService;
 	}
 }

@@ -66,6 +66,7 @@ public class RuntimeLevelEditor : MonoBehaviour
     private void Start()
     {
         The.gameKind = GameKind.Editor;
+        The.editorGui = The.editorGui ?? new LevelEditorGui();
         ServerLevels.error = string.Empty;
         IntegrationCallbacks.OnProgressReady = () => { };
         IntegrationCallbacks.OnLoginFailed = s => { };
@@ -170,7 +171,7 @@ public class RuntimeLevelEditor : MonoBehaviour
             case LevelEditorMenu.Edit:
                 if (level != null)
                 {
-                    The.editorGui.DrawEditor(new Vector2(Screen.width,Screen.height), GetTexture2D, GamePrefabs.instance, () => { Save(level); }, 100);
+                    The.editorGui.DrawEditor(new Vector2(Screen.width,Screen.height), GetTexture2D, GamePrefabs.instance, () => { Save(level); }, 100, skin);
                 }
                 break;
         }

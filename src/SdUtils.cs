@@ -25,4 +25,9 @@ public static class SdUtils
 	{
 		return value.ToString("00");
 	}
+
+	public static void AppendSemicolon(this System.Text.StringBuilder builder, string value)
+	{
+		builder.Append(value).Append(';');
+	}
 }

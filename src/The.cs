@@ -14,7 +14,7 @@ public static class The
 	public static ISoundFxManager soundManager;
 	public static AbstractPaymentService paymentService;
 	public static Progress progress;
-	public static GameKind gameKind;
+	public static GameKind gameKind = GameKind.NotInGame;
 	public static GameLogicAbstract gameLogicAbstract;
 	public static LevelConfigAbstract levelAbstract;
 	public static LevelConfigAbstract nextLevel;

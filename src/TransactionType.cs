@@ -10,4 +10,6 @@ public enum TransactionType
 	BuyArtifact,
 	BuyBooster,
 	Cheats,
+	ConvertRubiesToGold,
+	ConvertRubiesToStars,
 }

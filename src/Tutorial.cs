@@ -82,7 +82,6 @@ public class Tutorial : MonoBehaviour {
 	
 	public bool CreateTutorial() {
 		if (The.level.tutorial.Count > 0) {
-			The.gameLogic.SetFixedRandom(The.level.tutorialRandomSeed);
 			foreach(var booster in The.level.freeBoosters) {
 				GlobalLogic.AddTempBooster(booster.spellKind, booster.count);
 			}

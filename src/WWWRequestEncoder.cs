@@ -67,7 +67,7 @@ public static class WWWRequestEncoder
 		if (text.StartsWith("{"))
 		{
 			JsonObject json = JsonObject.Parse(text);
-			if (json != null && json.ContainsKey("_t") && json.GetString("_t") == "Error")
+			if (json != null && json.GetString("_t") == "Error")
 			{
 				throw ErrorException.DeserializeJson(json);
 			}

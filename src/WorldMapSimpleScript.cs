@@ -113,7 +113,7 @@ public class WorldMapSimpleScript : MonoBehaviour
             campaignName.text = Localization.Get("Campaign" + (int)campaign + "Name");
         } else
         {
-            campaignName.text = Localization.Get("Campaign" + (int)campaign + "Name") + " " + page + "/" + maxPages;
+            campaignName.text = Localization.Get("Campaign" + (int)campaign + "Name") + " " + (page + 1) + "/" + (maxPages + 1);
         }
 
 		for (int i = 0; i < perPage; i++)

@@ -11,6 +11,16 @@ namespace Boomlagoon.JSON
 		readonly List<string> keys = new List<string>();
 		readonly Dictionary<string, JSONValue> values = new Dictionary<string, JSONValue>();
 
+		public JsonObject()
+		{
+		}
+
+		public JsonObject(IDictionary<string, string> pairs)
+		{
+			foreach (var pair in pairs)
+				Add(pair.Key, pair.Value);
+		}
+
 		public static JsonObject Parse(string jsonString)
 		{
 			var value = JSONValue.Parse(jsonString);

@@ -38,6 +38,7 @@ namespace UnityEngine
 					data = File.ReadAllBytes(uri.LocalPath);
 					return;
 				}
+				if (uri.Host == HouseAdsServer.Host) { data = HouseAdsServer.Answer(uri); return; }
 				HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
 				if (postData != null)
 				{

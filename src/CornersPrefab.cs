@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CornersPrefab : MonoBehaviour
+{
+	public Corners corners;
+	public bool invert;
+}

@@ -1,0 +1,5 @@
+public enum TutorialKind
+{
+	Move = 0,
+	BoosterTutorial
+}

@@ -1,0 +1,7 @@
+public enum VideoAdsPlace
+{
+	None,
+	WinLevelAuto,
+	LoseLevelAuto,
+	ScheduledGift
+}
