@@ -197,6 +197,7 @@ public static class HostScenes
 	{
 		Player.AddScene(index, name, () =>
 		{
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 			build();
 			Fill();
 		});
@@ -301,6 +302,8 @@ public static class HostScenes
 					string name = kinds[i] != e ? kinds[i].Name : many ? f.Name + i : f.Name;
 					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || popup != null && popup.IsAssignableFrom(kinds[i]);
 					GameObject go = asset ? Player.Prefab(name) : new GameObject(name);
+					if (popup != null && popup.IsAssignableFrom(kinds[i]))
+						go.AddComponent<UIPanel>();
 					if (!asset)
 						go.transform.SetParent(c.transform, false);
 					Component added = kinds[i] == typeof(GameObject) ? null : kinds[i] == typeof(Transform) ? go.transform : go.AddComponent(kinds[i]);

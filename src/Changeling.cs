@@ -5,6 +5,12 @@ public class Changeling : MonoBehaviour {
 
 	public void OnChange() {
 		var cell = candy.Cell;
+		if (cell == null) {
+			// the candy died while it was changing
+			The.gameLogic.Unlock();
+			Destroy(gameObject);
+			return;
+		}
 		for(var i = 0; i < 20; i++) {
 			// generate new random non-burning candy
 			var tmp = cell.candy;

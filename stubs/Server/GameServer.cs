@@ -44,11 +44,13 @@ public class GameServer
 	public readonly Dictionary<string, List<JsonObject>> GiftCards = new Dictionary<string, List<JsonObject>>();
 	public readonly List<JsonObject> CustomPrices = new List<JsonObject>(), SpecialEvents = new List<JsonObject>(), TaskStatuses = new List<JsonObject>();
 	public readonly List<string> LevelUpdates = new List<string>(), PublishedLevels = new List<string>(), CheckedLevels = new List<string>(), Logs = new List<string>();
+	public int Port;
 	HttpListener listener;
 	int giftCount;
 
 	public void Start(int port)
 	{
+		Port = port;
 		listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();

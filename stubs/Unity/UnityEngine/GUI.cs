@@ -30,13 +30,14 @@ namespace UnityEngine
 			if (queuedAt != Time.frames)
 				queued.Clear();
 			queuedAt = Time.frames;
-			queued[(text == null ? "" : "=") + caption] = text ?? "";
+			queued[(text == null ? "" : "=") + caption.Trim()] = text ?? "";
 		}
 
-		// Records a control of this frame; returns what the host queued for it ("" for a press), or null.
+		// Records a control of this frame under its trimmed caption; returns what the host queued for it ("" for a press), or null.
 		internal static string Draw(string kind, string caption, string value = null)
 		{
 			Begin();
+			caption = (caption ?? "").Trim();
 			if (kind == "label")
 			{
 				lastLabel = caption;

@@ -1,0 +1,22 @@
+using System.Linq;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void StartReachesTheMenuSignedInAndAStartAgainSignsInToTheSameAccount()
+	{
+		GameServer server = Session.StartServer();
+		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
+		Session.Play(game =>
+		{
+			string menu = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
+			Assert.Contains("playButton", menu);
+			Assert.NotNull(The.progress);
+		}, server, data);
+		string account = server.Accounts.Keys.Single();
+		Session.Play(game => game.Run("frames 150"), server, data);
+		Assert.Equal(account, server.Accounts.Keys.Single());
+		server.Stop();
+	}
+}
