@@ -90,10 +90,12 @@ public static class HostScenes
 			Component logic = Root("MainMenu", "MainMenuLogic");
 			if (ui != null && logic != null)
 				logic.GetType().GetField("mainMenuButton").SetValue(logic, ui);
+			if (ui != null)
+				Button(ui, "playButton", "PlayGame");
 		});
 		Scene(2, "Game", () =>
 		{
-			Root("GamePrefabs", "GamePrefabs");
+			Root("GamePrefabs", "GamePrefabs", "SoundFxManager");
 			Root("GameGui", "GameGui");
 			Root("GameLogic", "GameLogic");
 		});
@@ -203,6 +205,15 @@ public static class HostScenes
 		});
 	}
 
+	// A UIButton in a component's field with onClick set to one of its methods, as the scene's inspector wires it.
+	static void Button(Component c, string field, string method)
+	{
+		UIButton b = new GameObject(field).AddComponent<UIButton>();
+		b.transform.SetParent(c.transform, false);
+		c.GetType().GetField(field).SetValue(c, b);
+		EventDelegate.Set(b.onClick, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, method));
+	}
+
 	static Component Root(string name, params string[] components)
 	{
 		GameObject go = new GameObject(name);
@@ -307,6 +318,10 @@ public static class HostScenes
 					if (!asset)
 						go.transform.SetParent(c.transform, false);
 					Component added = kinds[i] == typeof(GameObject) ? null : kinds[i] == typeof(Transform) ? go.transform : go.AddComponent(kinds[i]);
+					if (added is UIProgressBar bar)
+						bar.foregroundWidget = go.AddComponent<UIWidget>();
+					if (added is UISprite sprite)
+						sprite.atlas = go.AddComponent<UIAtlas>();
 					made.SetValue(added == null ? go : (object)added, i);
 					if (added != null && kinds[i].Assembly == game)
 						Fill(added, depth + 1);

@@ -93,6 +93,7 @@ public abstract class BaseColorCandy : CandyObject
 			candy.PreKillCandy(comboId, true);
 		}
 		bool special = (fantik || line) && GetKind() == ItemKind.Normal && !survivesCombo;
+		Cell cell = Cell;
 		The.gameLogic.AddScore(ScoresSetup.normalCandyKill * candies.Count, gameObject, color);
 		foreach (var candy in candies)
 		{
@@ -105,10 +106,12 @@ public abstract class BaseColorCandy : CandyObject
 				candy.BurnCoroutine(false, false, comboId);
 			}
 		}
-		if (special)
+		if (special && !killed)
 		{
-			Cell cell = Cell;
 			CandyKill(true, true, false, comboId, false);
+		}
+		if (special && cell.candy == null)
+		{
 			if (fantik)
 			{
 				cell.FillCandy(candy: ItemKind.Fantik, color: color);

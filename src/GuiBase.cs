@@ -206,7 +206,7 @@ public static class GuiBase
 		}
 		if (onClose != null)
 		{
-			onClose();
+			UIUtils.SetTimeout(onClose, 0, "GiftPopupClosed");
 		}
 	}
 

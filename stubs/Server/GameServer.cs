@@ -42,9 +42,10 @@ public class GameServer
 	public readonly Dictionary<string, JsonObject> Gifts = new Dictionary<string, JsonObject>();
 	public readonly List<KeyValuePair<string, string>> Requests = new List<KeyValuePair<string, string>>();
 	public readonly Dictionary<string, List<JsonObject>> GiftCards = new Dictionary<string, List<JsonObject>>();
-	public readonly List<JsonObject> CustomPrices = new List<JsonObject>(), SpecialEvents = new List<JsonObject>(), TaskStatuses = new List<JsonObject>();
+	public readonly List<JsonObject> CustomPrices = new List<JsonObject>(), SpecialEvents = new List<JsonObject>(), TaskStatuses = new List<JsonObject>(), LevelPatches = new List<JsonObject>();
 	public readonly List<string> LevelUpdates = new List<string>(), PublishedLevels = new List<string>(), CheckedLevels = new List<string>(), Logs = new List<string>();
 	public int Port;
+	public string SignInError;
 	HttpListener listener;
 	int giftCount;
 
@@ -243,7 +244,7 @@ public class GameServer
 				stars[campaign.Key] = new JsonObject(campaign.Value.Select(pair => new KeyValuePair<string, JsonNode>(pair.Key.ToString(), pair.Value[1])));
 			return new JsonObject { ["_t"] = "GetStarsResponse", ["stars"] = stars }.ToJsonString();
 		case "game/levelConfigPatchNew":
-			return new JsonObject { ["_t"] = "LevelConfigPatchResponse", ["patchVersion"] = (int?)json["patch"] ?? 0, ["levels"] = new JsonArray() }.ToJsonString();
+			return new JsonObject { ["_t"] = "LevelConfigPatchResponse", ["patchVersion"] = LevelPatches.Select(patch => (int)patch["patchVersion"]).Append((int?)json["patch"] ?? 0).Max(), ["levels"] = Array(LevelPatches.Where(patch => (int)patch["patchVersion"] > ((int?)json["patch"] ?? 0))) }.ToJsonString();
 		case "save":
 			string previous = me.save != null ? Str(me.save, "currentSaveHash") : "";
 			me.save = (JsonObject)json;
@@ -280,6 +281,8 @@ public class GameServer
 	string SignIn(string method, JsonNode json)
 	{
 		string uid = Str(json, "uid");
+		if (SignInError != null)
+			throw new Fault(403, SignInError);
 		if (uid == "")
 			throw new Fault(400, "InvalidArguments");
 		Account account;

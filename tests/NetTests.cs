@@ -1,0 +1,199 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class NetTests
+{
+	const string Device = "00000000-0000-4000-8000-000000000001", FbUser = "100000000000001";
+
+	static string Menu(Session game)
+	{
+		return game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
+	}
+
+	static GameServer.Account Seed(GameServer server, string uid, string name, params string[] friends)
+	{
+		GameServer.Account account = new GameServer.Account { uid = uid, name = name, token = uid + "-token" };
+		account.friends.AddRange(friends);
+		server.Accounts[uid] = account;
+		return account;
+	}
+
+	[Fact]
+	public void WithTheServerDownTheMenuStillShowsItsButtonsUnsignedIn()
+	{
+		Session.Play(game =>
+		{
+			Assert.Contains("playButton", Menu(game));
+			Assert.Null(Server.WrapRequest(new AbstractRequest()));
+		}, null, null, "--server", "http://127.0.0.1:9/");
+	}
+
+	[Fact]
+	public void SignInErrorsShowTheMenuUnsignedAndWrongCredentialsAreForgotten()
+	{
+		GameServer server = Session.StartServer();
+		server.SignInError = "TooManyDevices";
+		Session.Play(game =>
+		{
+			Assert.Contains("playButton", Menu(game));
+			Assert.Null(Server.WrapRequest(new AbstractRequest()));
+		}, server);
+		server.SignInError = "LoginCredentialsWrong";
+		Session.Play(game =>
+		{
+			Prefs.SetString(PrefsKind.login, "player@example.org");
+			Menu(game);
+			Assert.Equal("", Prefs.GetString(PrefsKind.login, ""));
+			Assert.Null(Server.WrapRequest(new AbstractRequest()));
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void FacebookSignInSyncsMyInfoAndFriendsAndSendsAFriendALife()
+	{
+		GameServer server = Session.StartServer();
+		Seed(server, FbUser, "", "friend1");
+		GameServer.Account friend = Seed(server, "friend1", "Ann", FbUser);
+		Session.Play(game =>
+		{
+			Menu(game);
+			string screen = game.Run("click MainMenuUi/fbLoginButton", "frames 100", "screen");
+			Assert.Contains("Logged in with Facebook", screen);
+			Assert.Equal("Ann", Friends.GetFriends().Single().name);
+			Friends.SendGifts(Friends.GetFriends(), null);
+			game.Run("frames 30");
+		}, server);
+		Assert.Equal("Player", server.Accounts[FbUser].name);
+		Assert.Equal("LIFE", (string)friend.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
+	public void SignInRegistersPushAndTheSaveComesBackOnAnotherDevice()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 5000);
+			Saves.SaveProgressToServer();
+			game.Run("frames 30");
+		}, server);
+		Assert.Equal("stand-in-fcm-token", server.Accounts[Device].pushToken);
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(1, ProgressLogic.GetTotalCompletedLevelsCount(The.progress));
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void PingedGiftsRunAScheduledTaskAndAFriendsLifeRequestInTheMailboxIsAccepted()
+	{
+		GameServer server = Session.StartServer();
+		GameServer.Account me = Seed(server, Device, "", "friend1");
+		GameServer.Account friend = Seed(server, "friend1", "Ann", Device);
+		server.Send(null, me, "MESSAGE", "{\"extra\":\"{\\\"taskid\\\":7,\\\"rubiesMultiplier\\\":2,\\\"rubiesMultiplierDuration\\\":60}\"}");
+		server.Send(friend, me, "GIFT", "");
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("frames 900");
+			MailboxItem item = The.progress.mailbox.items.Single();
+			Friends.AcceptGiftRequest(new System.Collections.Generic.List<FriendInfo> { new FriendInfo { uid = "friend1" } }, item.id);
+			game.Run("frames 30");
+		}, server);
+		Assert.Equal(7, (int)server.TaskStatuses.Single()["taskId"]);
+		Assert.Equal("LIFE", (string)friend.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
+	public void StatisticsReachTheUdpAndPhpReporters()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+			{
+				The.setup.statisticsKind = new System.Collections.Generic.List<StatisticsKind> { StatisticsKind.Splunk, StatisticsKind.PHP };
+				The.setup.splunkPort = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+				udp.Client.ReceiveTimeout = 5000;
+				Menu(game);
+				IPEndPoint from = null;
+				Assert.Contains("GameInit", Encoding.UTF8.GetString(udp.Receive(ref from)));
+			}
+		}, server);
+		Assert.Contains(server.Logs, log => log.Contains("GameInit"));
+		server.Stop();
+	}
+
+	[Fact]
+	public void LevelUpdatesAndPatchesFromTheServerReplaceTheLevels()
+	{
+		GameServer server = Session.StartServer();
+		server.LevelPatches.Add(new JsonObject { ["_t"] = "LevelConfigPatch", ["level"] = 3, ["campaign"] = "FirstCampaign", ["moves"] = 7, ["patchVersion"] = 1 });
+		Session.Play(game =>
+		{
+			LevelConfigAbstract level = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, true);
+			level.MoveLimit = 33;
+			level.version = 1000;
+			game.Server.LevelUpdates.Add(level.Serialize());
+		}, server);
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(33, The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, true).MoveLimit);
+			Assert.Equal(7, The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 3, true).MoveLimit);
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AFriendsProfileShowsTheirScoresAndAskingOrDecliningReachesThem()
+	{
+		GameServer server = Session.StartServer();
+		GameServer.Account me = Seed(server, FbUser, "", "friend1");
+		GameServer.Account friend = Seed(server, "friend1", "Ann", FbUser);
+		friend.levels["FirstCampaign"] = new System.Collections.Generic.SortedDictionary<int, int[]> { { 4, new[] { 4200, 3 } } };
+		server.Send(friend, me, "GIFT", "");
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/fbLoginButton", "frames 100");
+			FriendInfo ann = Friends.GetFriends().Single();
+			FriendInfoResponse profile = null;
+			ann.GetAdditionalData((response, info) => profile = response, true);
+			game.Run("frames 30");
+			Assert.Equal(4, profile.campaigns.levels[Campaign.FirstCampaign].lastLevel);
+			Assert.Equal(4200, profile.campaigns.levels[Campaign.FirstCampaign].levelScores[4]);
+			Friends.RequestGifts(Friends.GetFriends(), GiftType.GIFT, null);
+			Friends.RejectGiftRequest(Friends.GetFriends(), "gift1");
+			game.Run("frames 30");
+		}, server);
+		Assert.Equal("GIFT", (string)friend.gifts.Single()["type"]);
+		Assert.Contains(server.Requests, request => request.Key == "integration/gift" && request.Value.Contains("REJECT"));
+		server.Stop();
+	}
+
+	[Fact]
+	public void GoogleSignInFromTheMenusLoginButtonSignsInTheGoogleUser()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			UnityEngine.Object.FindObjectOfType<PartnerLoginButton>().partner = PartnerKind.GooglePlus;
+			Assert.Contains("Logged in with Google\"", game.Run("click MainMenuUi/partnerButtons0/button", "frames 100", "screen"));
+		}, server);
+		Assert.Contains(server.Requests, request => request.Key == "integration/syncFriends");
+		Assert.Equal(2, server.Accounts.Count);
+		server.Stop();
+	}
+}

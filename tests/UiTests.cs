@@ -1,0 +1,151 @@
+using System;
+using Xunit;
+
+public class UiTests
+{
+	static void Menu(Session game)
+	{
+		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+	}
+
+	[Fact]
+	public void ConfirmAndSmallItemPopupsRunTheirButtonsAndBackClosesTheLastPopup()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			int confirmed = 0, closed = 0;
+			string chosen = null;
+			ConfirmPopup.ShowPopup("Quit the level?", "Quit", () => confirmed++, () => closed++);
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("Header \"Quit the level?\"", shown);
+			Assert.Contains("ConfirmLabel \"Quit\"", shown);
+			game.Run("click ConfirmPopup/ConfirmButton", "frames 20");
+			Assert.Equal(1, confirmed);
+			Assert.Equal(0, closed);
+			Assert.DoesNotContain("ConfirmPopup", game.Run("screen"));
+
+			ConfirmPopup.ShowPopup("No connection", () => closed++);
+			game.Run("frames 20");
+			SmallItemPopup.ShowPopup("icon-life", "Gift", "A life for you", "Take", () => chosen = "take", "Later", () => chosen = "later");
+			shown = game.Run("frames 20", "screen");
+			Assert.Contains("Text \"A life for you\"", shown);
+			Assert.Contains("SecondLabel \"Later\"", shown);
+			Assert.Contains("Header \"No connection\"", shown);
+			game.Run("key Escape", "frames 20");
+			shown = game.Run("screen");
+			Assert.DoesNotContain("SmallItemPopup", shown);
+			Assert.Contains("Header \"No connection\"", shown);
+			Assert.Equal(0, closed);
+			game.Run("key Escape", "frames 20");
+			Assert.Equal(1, closed);
+			Assert.DoesNotContain("ConfirmPopup", game.Run("screen"));
+
+			SmallItemPopup.ShowPopup("icon-life", "Gift", "A life for you", "Take", () => chosen = "take", "Later", () => chosen = "later");
+			game.Run("frames 20", "click SmallItemPopup/SecondButton", "frames 20");
+			Assert.Equal("later", chosen);
+			Assert.DoesNotContain("SmallItemPopup", game.Run("screen"));
+		});
+	}
+
+	[Fact]
+	public void PickingALanguageSwitchesTheTextsAndDecliningToRateIsRemembered()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			LanguageUtils.SetLanguage(Language.Russian);
+			RateGamePopup.ShowPopup();
+			Assert.Contains("Header \"Нравится игра? Пожалуйста, оцените её!\"", game.Run("frames 20", "screen"));
+			game.Run("click RateGamePopup/CloseButton", "frames 20");
+			Assert.NotEqual(1, Prefs.GetInt(PrefsKind.rated, 0));
+
+			LanguagePickerPopup.ShowPopup();
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("label \"English\"", shown);
+			Assert.Contains("label \"Русский\"", shown);
+			game.Run("click LanguagePickerPopup/LanguageParentPanel/LangaugeButtonPrefab(Clone)", "frames 20");
+			Assert.Equal(Language.English, LanguageUtils.GetCurrentLanguage());
+			Assert.DoesNotContain("LanguagePickerPopup", game.Run("screen"));
+
+			RateGamePopup.ShowPopup();
+			shown = game.Run("frames 20", "screen");
+			Assert.Contains("Header \"Do you like the game? Please rate it!\"", shown);
+			Assert.Contains("NoLabel \"No, thanks\"", shown);
+			game.Run("click RateGamePopup/NoButton", "frames 20");
+			Assert.Equal(1, Prefs.GetInt(PrefsKind.rated, 0));
+			Assert.DoesNotContain("RateGamePopup", game.Run("screen"));
+		});
+	}
+
+	[Fact]
+	public void LivesAreBoughtForRubiesAndAMailboxLifeIsAccepted()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			Wealth.Set(WealthType.LIVES, 1);
+			Wealth.Set(WealthType.RUBIES, 100);
+			LifePopup.ShowPopup();
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("PopupName \"Lives: 1\"", shown);
+			Assert.Contains("livePanelLabel \"+4 [life]\"", shown);
+			Assert.Contains("spellBuyLabelPrice \"20\"", shown);
+			game.Run("click LifePopup/LiveButton", "frames 20");
+			Assert.Equal(5, Wealth.Get(WealthType.LIVES));
+			Assert.Equal(80, Wealth.Get(WealthType.RUBIES));
+			Assert.DoesNotContain("LifePopup", game.Run("screen"));
+
+			Wealth.Set(WealthType.LIVES, 3);
+			The.progress.mailbox.Add(new MailboxItem("m1", GiftType.LIFE, "friend1", null, DateTime.UtcNow.AddDays(1).Ticks, 0));
+			MailBoxPopup.ShowPopup();
+			shown = game.Run("frames 20", "screen");
+			Assert.Contains("sent you a life\"", shown);
+			Assert.Contains("count \"+1\"", shown);
+			game.Run("click MailBoxPopup/acceptButton", "frames 20");
+			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+			Assert.Equal(0, The.progress.mailbox.Count());
+			Assert.DoesNotContain("MailBoxPopup", game.Run("screen"));
+		});
+	}
+
+	[Fact]
+	public void SettingsPremiumAndGiftCardPopupsShowTheirTextsAndClose()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			MenuSettingsPopup.ShowPopup();
+			Assert.Contains("currentVersion \"Version 1.0\"", game.Run("frames 20", "screen"));
+			game.Run("click MenuSettingsPopup/CloseCross", "frames 20");
+			Assert.DoesNotContain("MenuSettingsPopup", game.Run("screen"));
+
+			PremiumPopup.ShowPremiumAndAdsPopup();
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("PremiumPrice \"4.99 €\"", shown);
+			Assert.Contains("NoAdsPrice \"2.99 €\"", shown);
+			game.Run("click PremiumPopup/PremiumButton", "frames 20");
+			Assert.False(Wealth.IsPremiumAccount());
+			game.Run("key Escape", "frames 20");
+			Assert.DoesNotContain("PremiumPopup", game.Run("screen"));
+		});
+	}
+
+	[Fact]
+	public void PausingALevelStopsTheGameAndGivingUpShowsTheLostLife()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			EventDelegate.Set(MainMenuUi.instance.playButton.onClick, MainMenuUi.instance.PlayGame);
+			game.Run("click MainMenuUi/playButton", "frames 60");
+			LevelPausePopup.ShowPopup(The.levelAbstract);
+			Assert.Contains("missionLabel \"Score 1000 points\"", game.Run("frames 20", "screen"));
+			Assert.Equal(0f, UnityEngine.Time.timeScale);
+			LevelPausePopup.instance.RestartLevel();
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("loseTextLabel \"You gave up the level\"", shown);
+			Assert.Contains("minusLiveAnim \"-1\"", shown);
+		});
+	}
+}
