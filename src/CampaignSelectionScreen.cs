@@ -42,6 +42,15 @@ public class CampaignSelectionScreen : IngamePopup
 		{
 			buttons.AddRange(GetComponentsInChildren<CampaignSelectionButton>(true));
 		}
+		foreach (Campaign campaign in Enum.GetValues(typeof(Campaign)))
+		{
+			if (buttons.Count > 0 && The.campaigns.GetLevelCount(campaign) > 0 && !buttons.Exists(b => b.campaign == campaign))
+			{
+				CampaignSelectionButton button = buttons.Find(b => b.campaign == Campaign.None) ?? AddButton();
+				button.campaign = campaign;
+				button.name = campaign.ToString();
+			}
+		}
 		foreach (CampaignSelectionButton button in buttons)
 		{
 			button.campaignSelectionScreen = this;
@@ -50,6 +59,13 @@ public class CampaignSelectionScreen : IngamePopup
 				button.CenterCampaignButton();
 			}
 		}
+	}
+
+	private CampaignSelectionButton AddButton()
+	{
+		CampaignSelectionButton button = NGUITools.AddChild(buttons[0].transform.parent.gameObject, buttons[0].gameObject).GetComponent<CampaignSelectionButton>();
+		buttons.Add(button);
+		return button;
 	}
 
 	public void DisableAllButtons()

@@ -39,7 +39,7 @@ public class IngamePopup : MonoBehaviour {
     private SidePanel sidePanelForAnimation;
     internal ProgressAbstract currentPlayer;
     internal IngamePopup parentPopup;
-    private bool wasPausedByPopup;
+    private static bool wasPausedByPopup;
     private UnityEngine.Object postEffect;
     internal WindowBackgroundCloser windowBackgroundCloser;
     private bool tickPassed;

@@ -238,6 +238,8 @@ public class RuntimeLevelEditor : MonoBehaviour
     private LevelConfigAbstract AddLoadedLevel(String json)
     {
         LevelConfigAbstract l = GlobalLogic.CreateLevelFromJson(json);
+        if (l == null)
+            return null;
 
         // Keeps assigning random uids while FullName is already taken; the counter check follows
         // each reassignment, so the 102nd reassignment ends the loop and returns null.

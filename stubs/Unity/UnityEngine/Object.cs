@@ -155,10 +155,7 @@ namespace UnityEngine
 				copy = Copy(src, null, map);
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component && !(pair.Key is Transform))
-						for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
-							foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-								if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
-									f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
+						CopySerialized(pair.Key, pair.Value, typeof(Component), map, 0);
 				copy.name = src.name + "(Clone)";
 				if (place != null)
 					place(copy);
@@ -194,8 +191,31 @@ namespace UnityEngine
 			return go;
 		}
 
-		static object Remap(object v, Dictionary<Object, Object> map)
+		// Copies the fields Unity serializes (public or [SerializeField], not [NonSerialized]); the others keep what the constructor made.
+		static void CopySerialized(object from, object to, Type stop, Dictionary<Object, Object> map, int depth)
 		{
+			for (Type t = from.GetType(); t != stop && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType))
+						f.SetValue(to, Remap(f.GetValue(from), map, depth));
+		}
+
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return Serializable(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly || typeof(Object).IsAssignableFrom(t)
+				|| t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t) && (t.IsSerializable || t.IsValueType);
+		}
+
+		static object Remap(object v, Dictionary<Object, Object> map, int depth = 0)
+		{
+			if (v != null && depth < 10 && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly != typeof(object).Assembly && !(v is Object))
+			{
+				object copy = Activator.CreateInstance(v.GetType(), true);
+				CopySerialized(v, copy, typeof(object), map, depth + 1);
+				return copy;
+			}
 			if (v is Object o)
 				return map.TryGetValue(o, out Object r) ? r : v;
 			if (v is Array a)
@@ -203,14 +223,14 @@ namespace UnityEngine
 				Array copy = (Array)a.Clone();
 				if (a.Rank == 1 && !a.GetType().GetElementType().IsValueType)
 					for (int i = 0; i < copy.Length; i++)
-						copy.SetValue(Remap(copy.GetValue(i), map), i);
+						copy.SetValue(Remap(copy.GetValue(i), map, depth), i);
 				return copy;
 			}
 			if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList copy = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object e in list)
-					copy.Add(Remap(e, map));
+					copy.Add(Remap(e, map, depth));
 				return copy;
 			}
 			return v;

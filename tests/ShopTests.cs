@@ -1,0 +1,208 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class ShopTests
+{
+	static readonly System.Collections.Generic.Dictionary<string, string> services = new System.Collections.Generic.Dictionary<string, string>
+	{
+		{ "PlaystoreAndroid", "AndroidPlayStore account/googleadid" }, { "Kakao", "KakaoPaymentServiceUnity account/deviceauth" },
+		{ "KakaoUnauthorized", "KakaoAndroidPlayStoreUnauthorized" }, { "Amazon", "AmazonPaymentService" }, { "Nopay", "NopayPaymentService" }, { "Xiaomi", "XiaomiPaymentService" }
+	};
+
+	static string Menu(Session game)
+	{
+		return game.Run("frames 400", "click UserAgreementPopup/AcceptButton", "frames 60");
+	}
+
+	static bool Received(GameServer server, string path, string text)
+	{
+		return server.Requests.Any(r => r.Key == path && r.Value.Contains(text));
+	}
+
+	[Theory]
+	[InlineData("PlaystoreAndroid")]
+	[InlineData("Kakao")]
+	public void ThePartnersPaymentServiceIsCreatedAndSignsInWithTheServer(string partner)
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(services[The.partnerSetup.partner.ToString()].Split(' ')[0], The.paymentService.GetType().Name);
+		}, server, null, "--partner", partner);
+		server.Stop();
+		Assert.Contains(server.Requests, r => r.Key == services[partner].Split(' ')[1]);
+		Assert.Single(server.Accounts);
+	}
+
+	[Theory]
+	[InlineData("PlaystoreAndroid")]
+	[InlineData("Kakao")]
+	[InlineData("KakaoUnauthorized")]
+	[InlineData("Amazon")]
+	public void ARubyPackCancelledLeavesTheBalanceAndShowsTheErrorAndAPaidOneCreditsIt(string partner)
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(services[The.partnerSetup.partner.ToString()].Split(' ')[0], The.paymentService.GetType().Name);
+			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Assert.Contains("purchase_25_rubies_playstore \"25 [ruby]  0.99 €\"", game.Run("frames 10", "screen"));
+			string cancelled = game.Run("click BuyScreenNew/purchase_25_rubies_playstore", "frames 10", "screen");
+			Assert.Contains("The purchase was cancelled", cancelled);
+			Assert.Contains("RubiesLabel \"20 [ruby]\"", cancelled);
+			Unibiller.answerPaid = true;
+			Assert.Contains("RubiesLabel \"45 [ruby]\"", game.Run("click BuyScreenNew/purchase_25_rubies_playstore", "frames 60", "screen"));
+			Assert.Equal(45, Wealth.Get(WealthType.RUBIES));
+		}, server, null, "--partner", partner);
+		server.Stop();
+		if (services[partner].Contains(' '))
+			Assert.True(Received(server, "wealth", "\"delta\":25,\"balance\":45,\"txType\":\"PurchaseRubies\""));
+	}
+
+	[Theory]
+	[InlineData("Nopay")]
+	[InlineData("Xiaomi")]
+	public void StoresWithoutBillingCreditNothing(string partner)
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(services[The.partnerSetup.partner.ToString()], The.paymentService.GetType().Name);
+			Unibiller.answerPaid = true;
+			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Assert.Contains("RubiesLabel \"20 [ruby]\"", game.Run("frames 10", "click BuyScreenNew/purchase_25_rubies_playstore", "frames 60", "screen"));
+		}, server, null, "--partner", partner);
+		server.Stop();
+		Assert.False(Received(server, "wealth", "PurchaseRubies"));
+	}
+
+	[Fact]
+	public void ARubyMultiplierArtifactMultipliesAPaidPack()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.AddArtifact(ArtifactKind.RubyMultiplier, 3600, 2);
+			Unibiller.answerPaid = true;
+			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			game.Run("frames 10", "click BuyScreenNew/purchase_55_rubies_playstore", "frames 10");
+			Assert.Equal(130, Wealth.Get(WealthType.RUBIES));
+		});
+	}
+
+	[Fact]
+	public void ASignInRefusedForTooManyDevicesIsNotRetriedAndThePlayerPlaysOffline()
+	{
+		GameServer server = Session.StartServer();
+		server.SignInError = "TooManyDevices";
+		Session.Play(game =>
+		{
+			Assert.Contains("playButton", Menu(game) + game.Run("frames 300", "screen"));
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+		}, server, null, "--partner", "Kakao");
+		server.Stop();
+		Assert.Single(server.Requests, r => r.Key == "account/deviceauth");
+		Assert.Empty(server.Accounts);
+	}
+
+	[Fact]
+	public void AnExchangeBeyondTheBalanceBuysTheCheapestSufficientPackThenExchangesRubiesForGoldAndStars()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			Unibiller.answerPaid = true;
+			GuiBase.ShowPopup(PopupKind.BuyGoldBigScreenNew);
+			game.Run("frames 10", "click BuyGoldBigScreenNew/Pack1000", "frames 10");
+			Assert.Equal(1520, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(0, The.progress.GetCurrentGold());
+			Assert.Contains("GoldLabel \"1250000 [gold]\"", game.Run("click BuyGoldBigScreenNew/Pack1000", "frames 10", "screen"));
+			game.Run("click BuyGoldBigScreenNew/Stars2", "frames 60");
+			Assert.Equal(510, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(2, The.progress.bonusStars);
+		}, server);
+		server.Stop();
+		Assert.True(Received(server, "wealth", "\"delta\":-1000,\"balance\":520,\"txType\":\"ConvertRubiesToGold\""));
+	}
+
+	[Fact]
+	public void RubiesTheServerHoldsArePulledIntoTheGame()
+	{
+		GameServer server = Session.StartServer();
+		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
+		Session.Play(game => Menu(game), server, data);
+		server.Accounts.Values.Single().wealth["RUBIES"] = 300;
+		Session.Play(game =>
+		{
+			game.Run("frames 150");
+			Assert.Equal(300, Wealth.Get(WealthType.RUBIES));
+		}, server, data);
+		server.Stop();
+	}
+
+	[Fact]
+	public void ASaleEventOfferedOnALossSellsTheBiggerPackAtTheSmallerPacksPrice()
+	{
+		GameServer server = Session.StartServer();
+		server.SpecialEvents.Add(JsonNode.Parse("{\"_t\":\"SaleEvent\",\"id\":\"sale1\",\"name\":\"sale\",\"startFrom\":0,\"startTo\":0,\"offers\":[{\"originProductId\":\"purchase_120_rubies_playstore\",\"targetProductId\":\"purchase_25_rubies_playstore\",\"chance\":100}],\"triggers\":[{\"zone\":\"LOSE\",\"chance\":100}]}").AsObject());
+		Session.Play(game =>
+		{
+			Menu(game);
+			SpecialSaleManager.Trigger(SpecialSaleZone.LOSE);
+			Assert.True(SpecialSaleManager.SyncSpecialOfferDuration() > 0);
+			Assert.Contains("purchase_120_rubies_playstore \"120 [ruby]  0.99 €\"", game.Run("frames 10", "screen"));
+			Unibiller.answerPaid = true;
+			game.Run("click BuyScreenNew/purchase_120_rubies_playstore", "frames 60");
+			Assert.Equal(140, Wealth.Get(WealthType.RUBIES));
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void BuyingNoAdsOrPremiumInThePremiumPopupTurnsAdsOffOnlyWhenPaid()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			The.config.flags.UnionWith(new[] { Flag.VIP_ENABLED, Flag.ShowInterstitialAds });
+			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			Assert.Contains("NoAdsPrice \"", game.Run("frames 10", "screen"));
+			Assert.Contains("The purchase was cancelled", game.Run("click PremiumPopup/NoAdsButton", "frames 10", "screen"));
+			Assert.True(ZenmerexHelper.NeedShowFullscreenAd());
+			game.Run("click SmallItemPopup/FirstButton", "frames 10");
+			Unibiller.answerPaid = true;
+			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			game.Run("frames 10", "click PremiumPopup/NoAdsButton", "frames 30");
+			Assert.False(ZenmerexHelper.NeedShowFullscreenAd());
+			Assert.False(Wealth.IsPremiumAccount());
+			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			Assert.Contains("You got 50 [ruby]!", game.Run("frames 10", "click PremiumPopup/PremiumButton", "frames 10", "screen"));
+			Assert.True(Wealth.IsPremiumAccount());
+		});
+	}
+
+	[Fact]
+	public void AVideoAdTheServerConfiguresIsNotReadyAndMoreGamesListsNoGames()
+	{
+		GameServer server = Session.StartServer();
+		server.SpecialEvents.Add(JsonNode.Parse("{\"_t\":\"VideoAdEvent\",\"id\":\"v1\",\"name\":\"video\",\"startFrom\":0,\"startTo\":0,\"adType\":\"UnityAds\",\"place\":\"ScheduledGift\",\"rewardAmount\":5,\"rewardType\":\"RUBIES\"}").AsObject());
+		Session.Play(game =>
+		{
+			Menu(game);
+			The.config.flags.Add(Flag.VideoAds);
+			Assert.True(UnityAdManager.IsAdvertisementsEnabled(VideoAdsPlace.ScheduledGift));
+			Assert.NotNull(UnityAdManager.GetConfig(VideoAdsPlace.ScheduledGift));
+			Assert.False(UnityAdManager.IsReady(VideoAdsPlace.ScheduledGift));
+			MoreGamesPopup.ShowPopup();
+			Assert.Contains("MoreGamesPopup", game.Run("frames 60", "screen"));
+			Assert.Equal(0, MoreGamesPopupButton.totalCount);
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+		}, server);
+		server.Stop();
+	}
+}
