@@ -96,7 +96,18 @@ public static class HostScenes
 		Scene(2, "Game", () =>
 		{
 			Root("GamePrefabs", "GamePrefabs", "SoundFxManager");
-			Root("GameGui", "GameGui");
+			Component gui = Root("GameGui", "GameGui"), panel = Root("boosterPanel", "BoosterPanel");
+			if (gui != null && panel != null)
+			{
+				panel.transform.SetParent(gui.transform, false);
+				gui.GetType().GetField("boosterPanel").SetValue(gui, panel);
+				foreach (string spell in new[] { "TimeFreeze", "Shuffle", "Joker", "Mega", "Killer", "AddMoves", "AddTime" })
+				{
+					Component b = Root(spell, "BoosterButton");
+					b.transform.SetParent(panel.transform, false);
+					b.GetType().GetField("spell").SetValue(b, Enum.Parse(b.GetType().GetField("spell").FieldType, spell));
+				}
+			}
 			Root("GameLogic", "GameLogic");
 		});
 		Scene(3, "WorldMap", () =>
@@ -111,6 +122,12 @@ public static class HostScenes
 				inner.transform.SetParent(button.transform, false);
 				button.GetType().GetField("totalIndex").SetValue(button, i);
 				button.GetType().GetField("levelButton").SetValue(button, inner);
+			}
+			foreach (string kind in new[] { "Life", "Ruby", "Star", "Mail" })
+			{
+				Component counter = Root(kind + "Counter", "ResourcesListenerSmall");
+				FieldInfo type = counter?.GetType().GetField("ListenerResourceType");
+				type?.SetValue(counter, Enum.Parse(type.FieldType, kind));
 			}
 			Root("WorldMap", "WorldMapLogic");
 		});

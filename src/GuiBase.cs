@@ -168,6 +168,8 @@ public static class GuiBase
 			Debug.LogError("No level found for " + levelIndex);
 			return;
 		}
+		if (ProgressLogic.IsLevelWithRequirements(level) && !ProgressLogic.IsLevelUnlocked(level))
+			return;
 		DifficultySelectorPopup.ShowPopup(level, null);
 	}
 

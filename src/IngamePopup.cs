@@ -164,7 +164,7 @@ public class IngamePopup : MonoBehaviour {
     }
 
     protected void Pause() {
-        if (!GlobalLogic.IsPaused() && !wasPausedByPopup) {
+        if (!GlobalLogic.IsPaused()) {
             GlobalLogic.Pause();
             wasPausedByPopup = true;
         }

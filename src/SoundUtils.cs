@@ -21,7 +21,7 @@ public static class SoundUtils
 	public static void ToggleVoices()
 	{
 		PlayerPrefs.SetInt(VoicesMutedKey, IsVoicesMuted() ? 0 : 1);
-		if (!IsVoicesMuted())
+		if (PlayerPrefs.GetInt(VoicesMutedKey, 0) == 0)
 		{
 			PlayerPrefs.SetFloat(VoicesVolumeKey, Mathf.Max(GetVoicesVolume(), 0.5f));
 		}

@@ -22,11 +22,12 @@ public static class UIUtils
 	private static IEnumerator RunTimeout(GameObject go, Action action, float seconds, bool realtime)
 	{
 		float end = Time.realtimeSinceStartup + seconds;
-		if (!realtime)
+		bool scaled = !realtime && Time.timeScale > 0f;
+		if (scaled)
 		{
 			yield return new WaitForSeconds(seconds);
 		}
-		while (realtime && Time.realtimeSinceStartup < end)
+		while (!scaled && Time.realtimeSinceStartup < end)
 		{
 			yield return null;
 		}

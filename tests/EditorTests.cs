@@ -129,7 +129,7 @@ public class EditorTests
 		Session.Play(game =>
 		{
 			Create(game);
-			Assert.Contains("label EditorPublished", game.Run("gui Publish", "frames 2", "gui Publish#2", "frames 30", "gui"));
+			Assert.Contains("label The level is published", game.Run("gui Publish", "frames 2", "gui Publish#2", "frames 30", "gui"));
 		}, server);
 		Assert.Contains("Ann", server.PublishedLevels.Single());
 		server.Stop();

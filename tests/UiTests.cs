@@ -112,27 +112,42 @@ public class UiTests
 	[Fact]
 	public void SettingsPremiumAndGiftCardPopupsShowTheirTextsAndClose()
 	{
+		GameServer server = Session.StartServer();
+		server.GiftCards["CARD"] = new System.Collections.Generic.List<System.Text.Json.Nodes.JsonObject> { new System.Text.Json.Nodes.JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "ONE_TIME", ["rewardType"] = "RUBIES", ["amount"] = 7, ["name"] = "Gift" } };
 		Session.Play(game =>
 		{
 			Menu(game);
 			MenuSettingsPopup.ShowPopup();
-			Assert.Contains("currentVersion \"Version 1.0\"", game.Run("frames 20", "screen"));
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("currentVersion \"Version 1.0\"", shown);
 			game.Run("click MenuSettingsPopup/CloseCross", "frames 20");
 			Assert.DoesNotContain("MenuSettingsPopup", game.Run("screen"));
 
 			PremiumPopup.ShowPremiumAndAdsPopup();
-			string shown = game.Run("frames 20", "screen");
+			shown = game.Run("frames 20", "screen");
 			Assert.Contains("PremiumPrice \"4.99 €\"", shown);
 			Assert.Contains("NoAdsPrice \"2.99 €\"", shown);
 			game.Run("click PremiumPopup/PremiumButton", "frames 20");
 			Assert.False(Wealth.IsPremiumAccount());
 			game.Run("key Escape", "frames 20");
 			Assert.DoesNotContain("PremiumPopup", game.Run("screen"));
-		});
+
+			GiftCardPopup.ShowPopup();
+			game.Run("frames 20");
+			GiftCardPopup card = UnityEngine.GameObject.Find("GiftCardPopup").GetComponent<GiftCardPopup>();
+			card.message.value = "CARD";
+			card.ActivateGiftCard();
+			shown = game.Run("frames 60", "screen");
+			Assert.DoesNotContain("GiftCardPopup", shown);
+			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
+			game.Run("click BonusPopupRuby/CloseButton", "frames 20");
+			Assert.DoesNotContain("BonusPopupRuby", game.Run("screen"));
+		}, server);
+		server.Stop();
 	}
 
 	[Fact]
-	public void PausingALevelStopsTheGameAndGivingUpShowsTheLostLife()
+	public void PausingALevelStopsTheGameAndGivingUpShowsTheLostLifeThenTheLoseScreenWhoseRetryReopensTheLevel()
 	{
 		Session.Play(game =>
 		{
@@ -146,6 +161,44 @@ public class UiTests
 			string shown = game.Run("frames 20", "screen");
 			Assert.Contains("loseTextLabel \"You gave up the level\"", shown);
 			Assert.Contains("minusLiveAnim \"-1\"", shown);
+			shown = game.Run("frames 300", "screen");
+			Assert.DoesNotContain("LiveLostPopup", shown);
+			Assert.Contains("levelLabel \"Level 1 failed\"", shown);
+			Assert.Contains("failedMissionLabel \"You gave up the level\"", shown);
+			shown = game.Run("click LoseLevelPopup/PlayButton", "frames 100", "screen");
+			Assert.DoesNotContain("LoseLevelPopup", shown);
+			Assert.Contains("DifficultySelectorPopup", shown);
+			Assert.Contains("levelLabel \"Level 1\"", shown);
+		});
+	}
+
+	[Fact]
+	public void TheLevelStartPopupAsksForLivesWhenNoneAreLeftAndOtherwisePlaysTheLevelAfterItsGoalCard()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Equal(MusicTrackKind.MainMenu, Music.current);
+			Wealth.Set(WealthType.LIVES, 0);
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(2), true);
+			string shown = game.Run("frames 30", "screen");
+			Assert.Contains("levelLabel \"Level 2\"", shown);
+			Assert.Contains("star3label \"600\"", shown);
+			Assert.Contains("nextTargetLabel \"Score 300 points\"", shown);
+			shown = game.Run("click DifficultySelectorPopup/PlayButton", "frames 30", "screen");
+			Assert.Contains("PopupName \"No lives left\"", shown);
+			Assert.Contains("liveButtonLabel \"Buy 5 [life] for 25 [ruby]\"", shown);
+			game.Run("key Escape", "frames 30", "key Escape", "frames 30");
+			Assert.DoesNotContain("Popup\n", game.Run("screen"));
+
+			Wealth.Set(WealthType.LIVES, 5);
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(2), true);
+			shown = game.Run("frames 30", "click DifficultySelectorPopup/PlayButton", "frames 45", "screen");
+			Assert.Contains("levelName \"Level 2\"", shown);
+			Assert.Contains("text \"Destroy the items!\"", shown);
+			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+			Assert.Equal(MusicTrackKind.InGame, Music.current);
+			Assert.DoesNotContain("MissionPopup", game.Run("frames 120", "screen"));
 		});
 	}
 }
