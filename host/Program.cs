@@ -19,6 +19,10 @@ public static class HostScenes
 		{ "bomb", 7 }, { "bonusTimeCandyPrefabs", 7 }, { "bonusMoveCandyPrefabs", 7 }, { "Harvest", 7 }, { "Cake", 7 },
 		{ "jelly", 4 }, { "creme", 4 }, { "gravityPrefabs", 4 }, { "TextMeshesShadow", 8 }
 	};
+	static Dictionary<string, string[]> inspectorButtons = new Dictionary<string, string[]>
+	{
+		{ "LevelPausePopup", new[] { "RestartButton", "RestartLevel" } }, { "GiftCardPopup", new[] { "ActivateButton", "ActivateGiftCard" } }
+	};
 
 	public static void Main(string[] args)
 	{
@@ -227,7 +231,7 @@ public static class HostScenes
 	{
 		UIButton b = new GameObject(field).AddComponent<UIButton>();
 		b.transform.SetParent(c.transform, false);
-		c.GetType().GetField(field).SetValue(c, b);
+		c.GetType().GetField(field)?.SetValue(c, b);
 		EventDelegate.Set(b.onClick, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, method));
 	}
 
@@ -312,7 +316,7 @@ public static class HostScenes
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup");
-		for (Type t = c.GetType(); depth < 4 && t.Assembly == game; t = t.BaseType)
+		for (Type t = c.GetType(); depth < 5 && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
@@ -342,6 +346,8 @@ public static class HostScenes
 					made.SetValue(added == null ? go : (object)added, i);
 					if (added != null && kinds[i].Assembly == game)
 						Fill(added, depth + 1);
+					if (added != null && inspectorButtons.TryGetValue(kinds[i].Name, out string[] button))
+						Button(added, button[0], button[1]);
 				}
 				f.SetValue(c, f.FieldType.IsArray ? made : many ? Activator.CreateInstance(f.FieldType, new object[] { made }) : made.GetValue(0));
 			}

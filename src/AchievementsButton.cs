@@ -1,12 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class AchievementsButton : MonoBehaviour
 {
-	private static AchievementsButton instance;
+	private static List<AchievementsButton> instances = new List<AchievementsButton>();
 
 	void Awake()
 	{
-		instance = this;
+		instances.Add(this);
 	}
 
 	void Start()
@@ -16,18 +17,12 @@ public class AchievementsButton : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (instance == this)
-		{
-			instance = null;
-		}
+		instances.Remove(this);
 	}
 
 	public static void SyncInstance()
 	{
-		if (instance != null)
-		{
-			instance.Sync();
-		}
+		instances.ForEach(button => button.Sync());
 	}
 
 	private void Sync()

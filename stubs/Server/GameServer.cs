@@ -16,7 +16,7 @@ public class GameServer
 	{
 		public string uid, partner, token, data = "", name = "", lastName = "", photo = "", pushToken, referrer;
 		public bool blockNotifications;
-		public DateTime seen;
+		public DateTime seen, livesSince;
 		public JsonObject save;
 		public List<string> friends = new List<string>();
 		public List<JsonObject> gifts = new List<JsonObject>();
@@ -253,10 +253,14 @@ public class GameServer
 			return me.save != null ? me.save.ToJsonString() : "{}";
 		case "wealth":
 			foreach (JsonNode transaction in json["transactions"] as JsonArray ?? new JsonArray())
+			{
+				if (Str(transaction, "type") == "LIVES" && (Str(transaction, "txType") == "LifeIncomeByTimer" || !me.wealth.TryGetValue("LIVES", out int was) || was >= 5))
+					me.livesSince = DateTime.UtcNow;
 				me.wealth[Str(transaction, "type")] = (int?)transaction["balance"] ?? 0;
+			}
 			return "{}";
 		case "wealth/get":
-			return new JsonArray(me.wealth.Select(pair => (JsonNode)new JsonObject { ["_t"] = "W", ["type"] = pair.Key, ["balance"] = pair.Value, ["secondsTillNext"] = 0 }).ToArray()).ToJsonString();
+			return new JsonArray(me.wealth.Select(pair => (JsonNode)new JsonObject { ["_t"] = "W", ["type"] = pair.Key, ["balance"] = pair.Value, ["secondsTillNext"] = pair.Key == "LIVES" && pair.Value < 5 ? Math.Max(0, 1800 - (int)(DateTime.UtcNow - me.livesSince).TotalSeconds) : 0 }).ToArray()).ToJsonString();
 		case "gcm/registerv3":
 			me.pushToken = Str(json, "clientId");
 			return "true";

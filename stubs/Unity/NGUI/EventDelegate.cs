@@ -1,6 +1,7 @@
 // Stand-in for NGUI's EventDelegate: a callback in a list, run by Execute; oneShot ones are removed once run.
 using System.Collections.Generic;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

@@ -210,6 +210,8 @@ namespace UnityEngine
 
 		static object Remap(object v, Dictionary<Object, Object> map, int depth = 0)
 		{
+			if (v is EventDelegate d)
+				return d.callback?.Target is Object t ? new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), map.TryGetValue(t, out Object m) ? m : t, d.callback.Method)) { oneShot = d.oneShot } : null;
 			if (v != null && depth < 10 && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly != typeof(object).Assembly && !(v is Object))
 			{
 				object copy = Activator.CreateInstance(v.GetType(), true);
@@ -230,7 +232,11 @@ namespace UnityEngine
 			{
 				IList copy = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object e in list)
-					copy.Add(Remap(e, map, depth));
+				{
+					object r = Remap(e, map, depth);
+					if (r != null || !(e is EventDelegate))
+						copy.Add(r);
+				}
 				return copy;
 			}
 			return v;

@@ -1,0 +1,272 @@
+using System;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+public class UiMoreTests
+{
+	static void Menu(Session game)
+	{
+		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+	}
+
+	static T Widget<T>(string name, params Type[] parts) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		foreach (Type part in parts)
+			go.AddComponent(part);
+		return go.AddComponent<T>();
+	}
+
+	static T Child<T>(Component parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void MapCountersShowLivesStarsAndMailFollowAnAcceptedLifeAndOpenTheirPopups()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			Wealth.Set(WealthType.LIVES, 3);
+			The.progress.mailbox.Add(new MailboxItem("m1", GiftType.LIFE, "friend1", null, DateTime.UtcNow.AddDays(1).Ticks, 0));
+			string map = game.Run("click MainMenuUi/playButton", "frames 200", "screen");
+			Assert.Contains("LifeCounter\n  labelSmall \"3\"", map);
+			Assert.Contains("StarCounter\n  labelSmall \"3\"", map);
+			Assert.Contains("MailCounter\n  labelSmall \"1\"", map);
+			Assert.Contains("MailBoxPopup", game.Run("click MailCounter/Button", "frames 20", "screen"));
+			map = game.Run("click MailBoxPopup/acceptButton", "frames 60", "screen");
+			Assert.Contains("LifeCounter\n  labelSmall \"4\"", map);
+			Assert.Contains("MailCounter\n  labelSmall \"0\"", map);
+			Assert.Contains("PopupName \"Lives: 4\"", game.Run("click LifeCounter/Button", "frames 20", "screen"));
+		});
+	}
+
+	[Fact]
+	public void TheFirstLevelsTutorialFingerSwipesBetweenTheHintedCellsUntilThatSwapIsMade()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/playButton", "frames 120");
+			Transform finger = GameObject.Find("GameLogic/Board/tutorialFinger(Clone)").transform;
+			Vector3 a = GameObject.Find("GameLogic/Board/Cell2x0").transform.localPosition, b = GameObject.Find("GameLogic/Board/Cell2x1").transform.localPosition;
+			for (int i = 0; i < 6; i++)
+			{
+				game.Run("frames 7");
+				Vector3 p = finger.localPosition;
+				Assert.True(Mathf.Abs(Vector3.Distance(a, p) + Vector3.Distance(p, b) - Vector3.Distance(a, b)) < 0.01f, p.ToString());
+			}
+			game.Run("send GameLogic/Board/Cell2x0 OnMouseDown", "send GameLogic/Board/Cell2x0 OnMouseUp", "send GameLogic/Board/Cell2x1 OnMouseDown", "send GameLogic/Board/Cell2x1 OnMouseUp");
+			string screen = game.Run("frames 120", "screen");
+			Assert.Contains("moves \"19\"", screen);
+			Assert.DoesNotContain("tutorialFinger", screen);
+		});
+	}
+
+	[Fact]
+	public void TheStarsWidgetShowsTheBestScoreAndItsStarsForALevel()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 1600);
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(1), true);
+			string shown = game.Run("frames 60", "screen");
+			Assert.Contains("scoreBestLabel \"Best: 1600\"", shown);
+			Assert.Contains("starIcon [star-map-2]", shown);
+			Assert.Contains("star2label \"1500\"", shown);
+		});
+	}
+
+	[Fact]
+	public void ChangingTheResolutionCallsTheScreenSizeListenersOnce()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			int calls = 0;
+			GuiBase.screenManager.onScreenSizeChanged += () => calls++;
+			game.Run("frames 5");
+			Assert.Equal(0, calls);
+			Screen.SetResolution(800, 600, false);
+			game.Run("frames 5");
+			Assert.Equal(1, calls);
+			Assert.Equal(800, GuiBase.GetUIRootWidth() * Screen.height / GuiBase.GetUIRootHeight());
+		});
+	}
+
+	[Fact]
+	public void TheVoiceSliderSetsTheVoiceVolumeAndItsButtonMutesAndUnmutes()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			VoicesVolumeSlider voices = Widget<VoicesVolumeSlider>("VoicesVolumeSlider", typeof(UIProgressBar));
+			voices.toggleButton = Child<UIButton>(voices, "toggleButton");
+			voices.toggleButton.gameObject.AddComponent<UISprite>();
+			voices.gameObject.SetActive(true);
+			game.Run("frames 2");
+			Assert.Contains("toggleButton [voice-on]", game.Run("screen"));
+			voices.GetComponent<UIProgressBar>().value = 0.3f;
+			Assert.Equal(0.3f, SoundUtils.GetVoicesVolume(), 3);
+			voices.GetComponent<UIProgressBar>().value = 0f;
+			Assert.True(SoundUtils.IsVoicesMuted());
+			Assert.Contains("toggleButton [voice-off]", game.Run("screen"));
+			game.Run("click VoicesVolumeSlider/toggleButton");
+			Assert.False(SoundUtils.IsVoicesMuted());
+			Assert.Equal(0.5f, SoundUtils.GetVoicesVolume(), 3);
+			Assert.Contains("toggleButton [voice-on]", game.Run("screen"));
+		});
+	}
+
+	[Fact]
+	public void TheQualitySliderNamesTheChosenLevelAndAppliesItWhenClosed()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			QualitySlider quality = Widget<QualitySlider>("QualitySlider", typeof(UIProgressBar));
+			quality.AutoDetectCheckbox = Child<UIToggle>(quality, "AutoDetectCheckbox");
+			quality.QualityLabel = Child<UILabel>(quality, "QualityLabel");
+			quality.gameObject.SetActive(true);
+			int before = QualityDetection.GetLevel();
+			quality.slider.value = 0f;
+			int lowest = (int)QualityDetection.GetAllowedQualityLevels()[0];
+			Assert.Contains("QualityLabel \"" + QualityDetection.Localize((Quality)lowest) + "\"", game.Run("screen"));
+			Assert.Equal(before, QualityDetection.GetLevel());
+			quality.gameObject.SetActive(false);
+			Assert.Equal(lowest, QualityDetection.GetLevel());
+		});
+	}
+
+	[Fact]
+	public void TheVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
+	{
+		GameServer server = Session.StartServer();
+		server.SpecialEvents.Add(new JsonObject { ["_t"] = "VideoAdEvent", ["id"] = "v1", ["name"] = "Video", ["startFrom"] = 0, ["startTo"] = 4102444800000, ["adType"] = "UnityAds", ["place"] = "ScheduledGift", ["rewardAmount"] = 5, ["rewardType"] = "RUBIES" });
+		Session.Play(game =>
+		{
+			Menu(game);
+			VideoAdButton button = Widget<VideoAdButton>("VideoAdButton");
+			button.place = VideoAdsPlace.ScheduledGift;
+			button.rewardAmount = Child<UILabel>(button, "rewardAmount");
+			button.countDown = Child<CountDown>(button, "countDown");
+			button.gameObject.SetActive(true);
+			Assert.DoesNotContain("VideoAdButton", game.Run("frames 2", "screen"));
+			The.config.flags.Add(Flag.VideoAds);
+			VideoAdButton.onChangeVideoButtonState();
+			string shown = game.Run("screen");
+			Assert.Contains("VideoAdButton\n  rewardAmount \"+5\"", shown);
+			shown = game.Run("click VideoAdButton", "frames 20", "screen");
+			Assert.Contains("Header \"No video now\"", shown);
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void ATriggeredSaleShowsTheSaleButtonWithItsTimeLeftAndTheButtonReopensTheOffer()
+	{
+		GameServer server = Session.StartServer();
+		server.SpecialEvents.Add(new JsonObject { ["_t"] = "SaleEvent", ["id"] = "s1", ["name"] = "Sale", ["startFrom"] = 0, ["startTo"] = 4102444800000,
+			["offers"] = new JsonArray(new JsonObject { ["originProductId"] = "purchase_rubies", ["targetProductId"] = "purchase_100_rubies", ["rewards"] = new JsonArray(), ["chance"] = 1 }),
+			["triggers"] = new JsonArray(new JsonObject { ["zone"] = "LOSE", ["chance"] = 100 }) });
+		Session.Play(game =>
+		{
+			Menu(game);
+			SpecialSalesButton button = Widget<SpecialSalesButton>("SpecialSalesButton");
+			button.remainingTimer = Child<CountDown>(button, "remainingTimer");
+			button.gameObject.SetActive(true);
+			Assert.DoesNotContain("SpecialSalesButton", game.Run("frames 2", "screen"));
+			SpecialSaleManager.Trigger(SpecialSaleZone.LOSE);
+			string shown = game.Run("frames 20", "screen");
+			Assert.Contains("SpecialSalesButton\n  remainingTimer", shown);
+			Assert.Contains("BuyScreenNew", shown);
+			Assert.DoesNotContain("BuyScreenNew", game.Run("key Escape", "frames 20", "screen"));
+			shown = game.Run("send SpecialSalesButton ShowOfferPopup", "frames 20", "screen");
+			Assert.Contains("SpecialSalesButton\n  remainingTimer", shown);
+			Assert.Contains("BuyScreenNew", shown);
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AnInviteRewardIsClaimableOnceEnoughFriendsWereInvitedAndOnlyOnce()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			for (int i = 0; i < 39; i++)
+				The.progress.InvitedFriends["f" + i] = new FriendInvitation { uid = "f" + i };
+			InviteEventButton row = Widget<InviteEventButton>("InviteEventButton");
+			row.eventType = BonusKind.Event40;
+			row.button = Child<UIButton>(row, "button");
+			row.friendConditionLabel = Child<UILabel>(row, "friendConditionLabel");
+			row.claimButtonLabel = Child<UILabel>(row, "claimButtonLabel");
+			row.eventGoldObject = Child<EventGoldObject>(row, "gold");
+			row.eventRubyObject = Child<EventRubyObject>(row, "ruby");
+			row.eventRubyObject.rubyAmount = Child<UILabel>(row.eventRubyObject, "rubyAmount");
+			row.eventArtifactObject = Child<EventArtifactObject>(row, "artifact");
+			row.eventSpellObject = Child<EventSpellObject>(row, "spell");
+			row.eventStarObject = Child<EventStarObject>(row, "star");
+			row.eventUnlimitedLivesObject = Child<EventUnlimitedLivesObject>(row, "lives");
+			row.check = new GameObject("check");
+			row.check.transform.SetParent(row.transform, false);
+			row.gameObject.SetActive(true);
+			string shown = game.Run("frames 2", "screen");
+			Assert.Contains("friendConditionLabel \"Invite 40 friends\"", shown);
+			Assert.Contains("rubyAmount \"+200\"", shown);
+			Assert.DoesNotContain("check", shown);
+			game.Run("click InviteEventButton/button");
+			Assert.Equal(0, The.progress.mailbox.Count());
+			The.progress.InvitedFriends["f39"] = new FriendInvitation { uid = "f39" };
+			InviteEventButton.SyncAll();
+			Assert.Contains("check", game.Run("screen"));
+			shown = game.Run("click InviteEventButton/button", "frames 2", "click InviteEventButton/button", "frames 2", "screen");
+			Assert.Equal(1, The.progress.mailbox.Count());
+			Assert.Contains("claimButtonLabel \"Claimed\"", shown);
+		});
+	}
+
+	[Fact]
+	public void ThePauseRestartButtonGivesUpTheLevelAndTheGiftCardButtonRedeemsTheTypedCode()
+	{
+		GameServer server = Session.StartServer();
+		server.GiftCards["CARD"] = new System.Collections.Generic.List<JsonObject> { new JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "ONE_TIME", ["rewardType"] = "RUBIES", ["amount"] = 7, ["name"] = "Gift" } };
+		Session.Play(game =>
+		{
+			Menu(game);
+			GiftCardPopup.ShowPopup();
+			game.Run("frames 20");
+			GameObject.Find("GiftCardPopup").GetComponent<GiftCardPopup>().message.value = "CARD";
+			string shown = game.Run("click GiftCardPopup/ActivateButton", "frames 60", "screen");
+			Assert.DoesNotContain("GiftCardPopup", shown);
+			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
+			game.Run("click BonusPopupRuby/CloseButton", "frames 20", "click MainMenuUi/playButton", "frames 60");
+			LevelPausePopup.ShowPopup(The.levelAbstract);
+			shown = game.Run("frames 20", "click LevelPausePopup/RestartButton", "frames 20", "screen");
+			Assert.DoesNotContain("LevelPausePopup", shown);
+			Assert.Contains("loseTextLabel \"You gave up the level\"", shown);
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void TheMoreGamesButtonOpensTheMoreGamesPopupWhichListsNoGameWhenTheHouseAdsServerIsOutOfReach()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			string shown = game.Run("click MainMenuUi/moreGamesButton", "frames 100", "screen");
+			Assert.Contains("MoreGamesPopup\n  loading\n  CloseCross", shown);
+			Assert.DoesNotContain("(Clone)", shown);
+			Assert.DoesNotContain("MoreGamesPopup", game.Run("click MoreGamesPopup/CloseCross", "frames 20", "screen"));
+		});
+	}
+}
