@@ -312,7 +312,8 @@ public static class HostScenes
 		unfilled.Clear();
 	}
 
-	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type.
+	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type; GamePrefabs'
+	// prefabs get a sprite child (a cake one per life) as the candy code reads, the changeling its animated Changeling.
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup");
@@ -336,6 +337,14 @@ public static class HostScenes
 					GameObject go = asset ? Player.Prefab(name) : new GameObject(name);
 					if (popup != null && popup.IsAssignableFrom(kinds[i]))
 						go.AddComponent<UIPanel>();
+					for (int k = asset && t.Name == "GamePrefabs" ? (f.Name == "Cake" ? 8 : 1) : 0; k > 0; k--)
+						new GameObject("sprite").AddComponent<SpriteRenderer>().transform.SetParent(go.transform, false);
+					if (asset && f.Name == "changeling" && t.Name == "GamePrefabs")
+					{
+						Animator a = Add(go, "Changeling").gameObject.AddComponent<Animator>();
+						a.eventTrigger = "Changed";
+						a.eventFunction = "OnChange";
+					}
 					if (!asset)
 						go.transform.SetParent(c.transform, false);
 					Component added = kinds[i] == typeof(GameObject) ? null : kinds[i] == typeof(Transform) ? go.transform : go.AddComponent(kinds[i]);

@@ -135,6 +135,7 @@ public class Chocolate : CandyObject {
     }
 
     protected override IEnumerator BurnPrivate(bool scores, bool lineBurn, int comboId) {
+        The.gameLogic.anyChocolateKilled = true;
         Lock();
         AddScores();
         KillEffect();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine colliders, Animator, ParticleSystem, TextMesh, LensFlare and AudioSource: keep their values; simulate, draw and play nothing.
+// Stand-in for UnityEngine colliders, Animator, ParticleSystem, TextMesh, LensFlare and AudioSource: keep their values (an Animator sends its clip event when triggered); simulate, draw and play nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,7 +23,15 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetTrigger(string name) { parameters[name] = true; }
+		// The animation event (function name) that the clip started by eventTrigger calls; sent at once when the trigger is set.
+		public string eventTrigger, eventFunction;
+
+		public void SetTrigger(string name)
+		{
+			parameters[name] = true;
+			if (name == eventTrigger)
+				SendMessage(eventFunction);
+		}
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 	}
