@@ -13,9 +13,9 @@ public class GameplayAidTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Normal\",\"Color\":\"Green0\",\"Count\":3}]", Swap.Replace("{0}", "{\"startColor\":\"Green0\"}"));
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Normal\",\"Color\":\"Green0\",\"Count\":3}]", Swap.Replace("{0}", "{\"startColor\":\"Green0\"}"));
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			Assert.Contains("WinLevelPopup", game.Run("frames 600", "screen"));
 			Assert.True(ProgressLogic.IsLevelCompleted(The.level));
 		});
@@ -26,9 +26,9 @@ public class GameplayAidTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChangeling\"", Swap.Replace("{0}", "{\"startItem\":\"NormalWithChangeling\",\"startColor\":\"Green0\"}"));
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChangeling\"", Swap.Replace("{0}", "{\"startItem\":\"NormalWithChangeling\",\"startColor\":\"Green0\"}"));
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			Assert.Contains("WinLevelPopup", game.Run("frames 600", "screen"));
 		});
 	}
@@ -38,7 +38,7 @@ public class GameplayAidTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"CollectTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Harvest\",\"Count\":3}]");
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"CollectTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Harvest\",\"Count\":3}]");
 			string screen = game.Run("frames 200", "screen");
 			Assert.True(The.gameLogic.gameEnded);
 			Assert.Contains("LoseLevelPopup", screen);
@@ -50,7 +50,7 @@ public class GameplayAidTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5", Swap.Replace("{0}", "{\"startColor\":\"Green0\"}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Swap.Replace("{0}", "{\"startColor\":\"Green0\"}"));
 			UnityEngine.Input.mousePosition = ScreenAt(2, 0);
 			game.Run("send GameLogic/Board/Cell2x0 OnMouseDown");
 			UnityEngine.Input.mousePosition = ScreenAt(2, 1);
@@ -64,7 +64,7 @@ public class GameplayAidTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5");
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5");
 			GlobalSetup.cheats = true;
 			game.Run("key F2", "frames 300");
 			Assert.True(The.gameLogic.moves >= 2);
@@ -74,20 +74,6 @@ public class GameplayAidTests
 	static UnityEngine.Vector3 ScreenAt(int c, int r)
 	{
 		return UnityEngine.Camera.main.WorldToScreenPoint(UnityEngine.GameObject.Find("GameLogic/Board/Cell" + c + "x" + r).transform.position);
-	}
-
-	static void ShortLevel(Session game, string limits, string rows = "[]")
-	{
-		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
-		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + (limits.Contains("WinCondition") ? "" : ",\"WinCondition\":\"Scores\"") + ",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
-		UnityEngine.Object.DontDestroyOnLoad(level.gameObject);
-		The.scenesLogic.LoadLevel(level);
-		game.Run("frames 150");
-	}
-
-	static void Tap(Session game, int c, int r)
-	{
-		game.Run("send GameLogic/Board/Cell" + c + "x" + r + " OnMouseDown", "send GameLogic/Board/Cell" + c + "x" + r + " OnMouseUp");
 	}
 
 }

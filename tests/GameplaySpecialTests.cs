@@ -12,13 +12,13 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startItem\":\"Cake\"},{},{\"startColor\":\"Green0\"}]}]");
-			CakeCandy cake = (CakeCandy)Candies().Single(c => c is CakeCandy);
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startItem\":\"Cake\"},{},{\"startColor\":\"Green0\"}]}]");
+			CakeCandy cake = (CakeCandy)GameplayTests.Candies().Single(c => c is CakeCandy);
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 200");
 			Assert.Equal(1, (int)The.gameLogic.moves);
-			Assert.Contains(cake, Candies());
+			Assert.Contains(cake, GameplayTests.Candies());
 			List<bool> shown = Enumerable.Range(0, 8).Select(i => cake.transform.GetChild(i).GetComponent<UnityEngine.Renderer>().enabled).ToList();
 			Assert.False(shown[0]);
 			Assert.Single(shown, true);
@@ -31,12 +31,12 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Chocolate\"}", "{\"startItem\":\"Chocolate\"}", "{}"));
-			Assert.Equal(2, Candies().Count(c => c is Chocolate));
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Chocolate\"}", "{\"startItem\":\"Chocolate\"}", "{}"));
+			Assert.Equal(2, GameplayTests.Candies().Count(c => c is Chocolate));
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			string screen = game.Run("frames 600", "screen");
-			Assert.DoesNotContain(Candies(), c => c is Chocolate);
+			Assert.DoesNotContain(GameplayTests.Candies(), c => c is Chocolate);
 			Assert.True(The.gameLogic.gameEnded);
 			Assert.Contains("WinLevelPopup", screen);
 		});
@@ -47,11 +47,11 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", Corner("{\"startItem\":\"Chocolate\"}"));
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", Corner("{\"startItem\":\"Chocolate\"}"));
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 200");
-			Assert.Equal(2, Candies().Count(c => c is Chocolate));
+			Assert.Equal(2, GameplayTests.Candies().Count(c => c is Chocolate));
 			Assert.False(The.gameLogic.gameEnded);
 		});
 	}
@@ -61,15 +61,15 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"ChangelingWeights\":[{\"candy\":\"Normal\",\"color\":\"Orange4\",\"weight\":1}]", Corner("{\"startItem\":\"NormalWithChangeling\",\"startColor\":\"Yellow2\"}"));
-			CandyObject before = Candies().Single(c => The.gameLogic.IsChangeling(c));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"ChangelingWeights\":[{\"candy\":\"Normal\",\"color\":\"Orange4\",\"weight\":1}]", Corner("{\"startItem\":\"NormalWithChangeling\",\"startColor\":\"Yellow2\"}"));
+			CandyObject before = GameplayTests.Candies().Single(c => The.gameLogic.IsChangeling(c));
 			UnityEngine.Vector3 at = before.transform.localPosition;
 			Assert.Equal(ColorKind.Yellow2, before.GetColor());
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 200");
-			CandyObject after = Candies().Single(c => The.gameLogic.IsChangeling(c));
-			Assert.DoesNotContain(before, Candies());
+			CandyObject after = GameplayTests.Candies().Single(c => The.gameLogic.IsChangeling(c));
+			Assert.DoesNotContain(before, GameplayTests.Candies());
 			Assert.Equal(ColorKind.Orange4, after.GetColor());
 			Assert.Equal(at, after.transform.localPosition);
 			Assert.True(The.gameLogic.IsUnlocked());
@@ -81,13 +81,13 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5", Board("{\"startItem\":\"LineHorizontal\",\"startColor\":\"Green0\"}", "{}", "{\"startItem\":\"Gold\"}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Board("{\"startItem\":\"LineHorizontal\",\"startColor\":\"Green0\"}", "{}", "{\"startItem\":\"Gold\"}", "{}"));
 			int gold = The.progress.GetCurrentGold();
-			Assert.Single(Candies(), c => c is GoldCandy);
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			Assert.Single(GameplayTests.Candies(), c => c is GoldCandy);
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 200");
-			Assert.DoesNotContain(Candies(), c => c is GoldCandy);
+			Assert.DoesNotContain(GameplayTests.Candies(), c => c is GoldCandy);
 			Assert.Equal(gold + 1, The.progress.GetCurrentGold());
 		});
 	}
@@ -97,12 +97,12 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"CollectTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Harvest\",\"Count\":1}]", "[{\"cells\":[{\"startItem\":\"Harvest\"}]},{\"cells\":[{\"startColor\":\"Green0\",\"collector\":true},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{},{},{\"startColor\":\"Green0\"}]}]");
-			Assert.Single(Candies(), c => c is HarvestCandy);
-			Tap(game, 2, 1);
-			Tap(game, 2, 2);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"CollectTargetItems\",\"TargetCandies\":[{\"ItemKind\":\"Harvest\",\"Count\":1}]", "[{\"cells\":[{\"startItem\":\"Harvest\"}]},{\"cells\":[{\"startColor\":\"Green0\",\"collector\":true},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{},{},{\"startColor\":\"Green0\"}]}]");
+			Assert.Single(GameplayTests.Candies(), c => c is HarvestCandy);
+			GameplayTests.Tap(game, 2, 1);
+			GameplayTests.Tap(game, 2, 2);
 			string screen = game.Run("frames 600", "screen");
-			Assert.DoesNotContain(Candies(), c => c is HarvestCandy);
+			Assert.DoesNotContain(GameplayTests.Candies(), c => c is HarvestCandy);
 			Assert.True(The.gameLogic.gameEnded);
 			Assert.Contains("WinLevelPopup", screen);
 		});
@@ -113,9 +113,9 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":0,\"TimeLimit\":60", Board("{\"startItem\":\"BonusTime\",\"startColor\":\"Green0\",\"lives\":7}", "{}", "{}", "{}"));
-			Tap(game, 2, 0);
-			Tap(game, 2, 1);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":0,\"TimeLimit\":60", Board("{\"startItem\":\"BonusTime\",\"startColor\":\"Green0\",\"lives\":7}", "{}", "{}", "{}"));
+			GameplayTests.Tap(game, 2, 0);
+			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 100");
 			Assert.Equal(67f, (float)The.gameLogic.TimeLimit);
 		});
@@ -130,24 +130,5 @@ public class GameplaySpecialTests
 	static string Corner(string at4x4)
 	{
 		return Board("{\"startColor\":\"Green0\"}", "{}", "{}", "{}").TrimEnd(']') + ",{\"cells\":[{},{},{},{}," + at4x4 + "]}]";
-	}
-
-	static List<CandyObject> Candies()
-	{
-		return UnityEngine.Object.FindObjectsOfType<CandyObject>().ToList();
-	}
-
-	static void ShortLevel(Session game, string limits, string rows = "[]")
-	{
-		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
-		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + (limits.Contains("WinCondition") ? "" : ",\"WinCondition\":\"Scores\"") + ",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
-		UnityEngine.Object.DontDestroyOnLoad(level.gameObject);
-		The.scenesLogic.LoadLevel(level);
-		game.Run("frames 150");
-	}
-
-	static void Tap(Session game, int c, int r)
-	{
-		game.Run("send GameLogic/Board/Cell" + c + "x" + r + " OnMouseDown", "send GameLogic/Board/Cell" + c + "x" + r + " OnMouseUp");
 	}
 }

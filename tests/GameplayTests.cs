@@ -166,7 +166,7 @@ public class GameplayTests
 	}
 
 	// From the menu, loads a 5x5 level of one move that asks for far more points than a move can give, as the level popup does.
-	static void ShortLevel(Session game, string limits, string rows = "[]")
+	internal static void ShortLevel(Session game, string limits, string rows = "[]")
 	{
 		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
 		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + (limits.Contains("WinCondition") ? "" : ",\"WinCondition\":\"Scores\"") + ",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
@@ -175,13 +175,13 @@ public class GameplayTests
 		game.Run("frames 150");
 	}
 
-	static void Tap(Session game, int c, int r)
+	internal static void Tap(Session game, int c, int r)
 	{
 		game.Run("send GameLogic/Board/Cell" + c + "x" + r + " OnMouseDown", "send GameLogic/Board/Cell" + c + "x" + r + " OnMouseUp");
 	}
 
 	// A swap of two adjacent plain candies, read from the screen, that lines up three of a colour or (match false) does not: {c1, r1, c2, r2}.
-	static int[] FindMove(string screen, bool match)
+	internal static int[] FindMove(string screen, bool match)
 	{
 		Dictionary<(int, int), string> board = new Dictionary<(int, int), string>();
 		foreach (Match m in Regex.Matches(screen, @"^ +(\d+)x(\d+) Normal (\w+) \d+", RegexOptions.Multiline))
@@ -197,5 +197,10 @@ public class GameplayTests
 					return new[] { a.Item1, a.Item2, b.Item1, b.Item2 };
 			}
 		return null;
+	}
+
+	internal static List<CandyObject> Candies()
+	{
+		return UnityEngine.Object.FindObjectsOfType<CandyObject>().ToList();
 	}
 }
