@@ -207,4 +207,15 @@ public class RubySetup : RubySetupAbstract
         get { return 27; }
     }
 
+    public override int GetRubyRewardForMissionOnce(Campaign campaign, int level)
+    {
+        GameLogicBase.lfloat reward;
+        return GoldSetup.RubyRewardForMissionOnce.TryGetValue(campaign, out reward) ? (int)(float)reward : 0;
+    }
+
+    public override int GetRubyRewardForMissionEveryWin(Campaign campaign, int level)
+    {
+        GameLogicBase.lfloat reward;
+        return GoldSetup.RubyRewardForMissionEveryWin.TryGetValue(campaign, out reward) ? (int)(float)reward : 0;
+    }
 }

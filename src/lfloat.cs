@@ -8,5 +8,10 @@ namespace GameLogicBase
 		{
 			return new lfloat { value = v.value };
 		}
+
+		public static implicit operator float(lfloat v)
+		{
+			return v.value;
+		}
 	}
 }

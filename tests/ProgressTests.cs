@@ -84,6 +84,25 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void WhereRealMoneyPurchasesAreOffAWinPaysTheEveryWinRubiesAndTheFirstWinTheOnceRubies()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			LevelConfigAbstract first = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 1, true);
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			GlobalLogic.ApplyReward(first, true);
+			Assert.Equal(rubies, Wealth.Get(WealthType.RUBIES));
+			The.partnerSetup.currentPartnerConfig.realMoneyPurchaseDisabled = true;
+			GlobalLogic.ApplyReward(first, true);
+			Assert.Equal(rubies + 3, Wealth.Get(WealthType.RUBIES));
+			GlobalLogic.ApplyReward(first);
+			Assert.Equal(rubies + 4, Wealth.Get(WealthType.RUBIES));
+			Assert.Contains("You get 1 [ruby] for every win!", game.Run("frames 30", "screen"));
+		});
+	}
+
+	[Fact]
 	public void FailuresAreCountedReportedAndEaseTheLevel()
 	{
 		GameServer server = Session.StartServer();
