@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class GameplayBoosterTests
+{
+	[Fact]
+	public void ABoardWithNoMoveIsShuffledUntilOneExistsAndThenTheHintPairPulses()
+	{
+		Session.Play(game =>
+		{
+			// Colour (column + 2*row) mod 4 leaves no swap that lines up three.
+			string rows = "[" + string.Join(",", Enumerable.Range(0, 5).Select(r => "{\"cells\":[" + string.Join(",", Enumerable.Range(0, 5).Select(c => "{\"startColor\":\"" + (ColorKind)((c + 2 * r) % 4 + 1) + "\"}")) + "]}")) + "]";
+			ShortLevel(game, "\"MoveLimit\":5", rows);
+			Assert.Contains("BigText \"Shuffle!\"", game.Run("screen"));
+			Assert.Null(FindMove());
+			game.Run("frames 150");
+			Assert.NotNull(FindMove());
+			Assert.False(The.gameLogic.gameEnded);
+			game.Run("frames 80");
+			Assert.Equal(2, UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>().Count(c => c.transform.localScale != UnityEngine.Vector3.one));
+		});
+	}
+
+	[Fact]
+	public void PausingStopsTheClockClosingResumesAndGoingToTheMenuGivesUpTheLevel()
+	{
+		Session.Play(game =>
+		{
+			ShortLevel(game, "\"MoveLimit\":5");
+			LevelPausePopup.ShowPopup(The.level);
+			Assert.Contains("missionLabel \"Score 100000 points\"", game.Run("frames 20", "screen"));
+			Assert.Equal(0f, UnityEngine.Time.timeScale);
+			Assert.DoesNotContain("LevelPausePopup", game.Run("click LevelPausePopup/CloseButton", "frames 20", "screen"));
+			Assert.Equal(1f, UnityEngine.Time.timeScale);
+			Assert.False(The.gameLogic.gameEnded);
+			LevelPausePopup.ShowPopup(The.level);
+			game.Run("frames 20");
+			LevelPausePopup.instance.ToMenu();
+			Assert.Contains("loseTextLabel \"You gave up the level\"", game.Run("frames 20", "screen"));
+			Assert.True(The.gameLogic.gameEnded);
+			Assert.Contains("failedMissionLabel \"You gave up the level\"", game.Run("frames 300", "screen"));
+			Assert.Contains("WorldMapPopup\n  Header \"First campaign\"", game.Run("click LoseLevelPopup/ToMapButton", "frames 30", "screen"));
+			Assert.Contains("CampaignMap", game.Run("click WorldMapPopup/MapButton", "frames 200", "screen"));
+		});
+	}
+
+	[Fact]
+	public void TimeFreezeShuffleJokerMegaAndKillerBoostersEachWorkAndUseUpOne()
+	{
+		Session.Play(game =>
+		{
+			ShortLevel(game, "\"TimeLimit\":60");
+			foreach (SpellKind s in new[] { SpellKind.TimeFreeze, SpellKind.Shuffle, SpellKind.Joker, SpellKind.Mega, SpellKind.Killer })
+				GlobalLogic.AddBoosterCount(s, 2, true);
+			float t0 = The.gameLogic.passedTime;
+			Booster(game, "TimeFreeze");
+			Assert.InRange(The.gameLogic.passedTime - t0, 0.5f, 1.05f);
+			Booster(game, "Shuffle");
+			Assert.Equal(5, Regex.Matches(Booster(game, "Joker"), @"^    \d+x\d+ Joker ", RegexOptions.Multiline).Count);
+			Assert.Single(Regex.Matches(Booster(game, "Mega"), @"^    \d+x\d+ Mega ", RegexOptions.Multiline));
+			game.Run("click GameGui/boosterPanel/Killer", "frames 5", "click SpellPopup/UseButton", "frames 5");
+			CandyObject victim = UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>().First(c => (UnityEngine.GameObject.Find("GameLogic/Board/Cell2x2").transform.position - c.transform.position).magnitude < 0.1f);
+			game.Run("send GameLogic/Board/Cell2x2 OnMouseDown", "send GameLogic/Board/Cell2x2 OnMouseUp", "frames 60");
+			Assert.True(victim == null);
+			foreach (SpellKind s in new[] { SpellKind.TimeFreeze, SpellKind.Shuffle, SpellKind.Joker, SpellKind.Mega, SpellKind.Killer })
+				Assert.Equal(1, GlobalLogic.GetBoosterCount(s));
+		});
+	}
+
+	static string Booster(Session game, string spell)
+	{
+		return game.Run("click GameGui/boosterPanel/" + spell, "frames 5", "click SpellPopup/UseButton", "frames 60", "screen");
+	}
+
+	// The board as it stands: each candy's colour at the cell it sits on.
+	static int[] FindMove()
+	{
+		Dictionary<(int, int), ColorKind> board = new Dictionary<(int, int), ColorKind>();
+		foreach (CandyObject candy in UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>())
+			for (int c = 0; c < 5; c++)
+				for (int r = 0; r < 5; r++)
+					if ((UnityEngine.GameObject.Find("GameLogic/Board/Cell" + c + "x" + r).transform.position - candy.transform.position).magnitude < 0.1f)
+						board[(c, r)] = candy.GetColor();
+		Assert.Equal(25, board.Count);
+		foreach (var a in board.Keys.ToList())
+			foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
+			{
+				if (!board.ContainsKey(b))
+					continue;
+				Dictionary<(int, int), ColorKind> t = new Dictionary<(int, int), ColorKind>(board) { [a] = board[b], [b] = board[a] };
+				if (new[] { a, b }.Any(p => Enumerable.Range(0, 2).Any(dx => Enumerable.Range(-2, 3).Any(k => Enumerable.Range(k, 3).All(i => t.TryGetValue(dx == 0 ? (p.Item1 + i, p.Item2) : (p.Item1, p.Item2 + i), out ColorKind col) && col == t[p])))))
+					return new[] { a.Item1, a.Item2, b.Item1, b.Item2 };
+			}
+		return null;
+	}
+
+	static void ShortLevel(Session game, string limits, string rows = "[]")
+	{
+		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + ",\"WinCondition\":\"Scores\",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
+		UnityEngine.Object.DontDestroyOnLoad(level.gameObject);
+		The.scenesLogic.LoadLevel(level);
+		game.Run("frames 150");
+	}
+}
