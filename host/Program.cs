@@ -112,7 +112,10 @@ public static class HostScenes
 					b.GetType().GetField("spell").SetValue(b, Enum.Parse(b.GetType().GetField("spell").FieldType, spell));
 				}
 			}
-			Root("GameLogic", "GameLogic");
+			Component logic = Root("GameLogic", "GameLogic");
+			TextAsset dev = Resources.Load<TextAsset>("Levels/L01");
+			if (logic != null && dev != null)
+				logic.GetType().GetField("DevLevel").SetValue(logic, Find("LevelConfig").GetMethod("Deserialize").Invoke(null, new object[] { dev.text, Player.Prefab("DevLevel") }));
 		});
 		Scene(3, "WorldMap", () =>
 		{
