@@ -92,9 +92,16 @@ public class GameServer
 				reply = new JsonObject { ["_t"] = "Error", ["code"] = fault != null ? fault.code : 500, ["error"] = e.Message }.ToJsonString();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try
+			{
+				context.Response.ContentType = "application/json";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception)
+			{
+				// Stopped, or the caller went away, while the reply was made.
+			}
 		}
 	}
 
