@@ -21,15 +21,12 @@ public class GameplayMoreTests
 		});
 	}
 
-	// Row 0 reads Green Green Red over Red Red Green, so swapping 2x0 with 2x1 lines up green on row 0 and red on row 1.
-	const string Swap = "[{\"cells\":[{0},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"},{2}]},{\"cells\":[{1},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]},{\"cells\":[]},{\"cells\":[{},{},{3}]}]";
-
 	[Fact]
 	public void AMatchedBonusMoveCandyAddsItsMovesAndABombExplodesWhenItsCountdownEnds()
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Board("{\"startItem\":\"BonusTurn\",\"startColor\":\"Green0\",\"lives\":3}", "{}", "{}", "{\"startItem\":\"Bomb\",\"lives\":1}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", GameplayTests.Board("{\"startItem\":\"BonusTurn\",\"startColor\":\"Green0\",\"lives\":3}", "{}", "{}", "{\"startItem\":\"Bomb\",\"lives\":1}"));
 			Assert.Single(GameplayTests.Candies(), c => c is BombCandy);
 			GameplayTests.Tap(game, 2, 0);
 			GameplayTests.Tap(game, 2, 1);
@@ -63,7 +60,7 @@ public class GameplayMoreTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Board("{\"startItem\":\"Joker\"}", "{\"startColor\":\"Yellow2\"}", "{\"startColor\":\"Yellow2\"}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", GameplayTests.Board("{\"startItem\":\"Joker\"}", "{\"startColor\":\"Yellow2\"}", "{\"startColor\":\"Yellow2\"}", "{}"));
 			GameplayTests.Tap(game, 2, 0);
 			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 200");
@@ -77,7 +74,7 @@ public class GameplayMoreTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllCreme\"", Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Creme1\"}", "{\"startItem\":\"Creme1\"}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllCreme\"", GameplayTests.Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Creme1\"}", "{\"startItem\":\"Creme1\"}", "{}"));
 			GameplayTests.Tap(game, 2, 0);
 			GameplayTests.Tap(game, 2, 1);
 			string screen = game.Run("frames 600", "screen");
@@ -91,7 +88,7 @@ public class GameplayMoreTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Board("{\"startColor\":\"Green0\",\"cage\":true}", "{}", "{}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", GameplayTests.Board("{\"startColor\":\"Green0\",\"cage\":true}", "{}", "{}", "{}"));
 			Assert.Contains("cagePrefab(Clone)", game.Run("screen"));
 			GameplayTests.Tap(game, 0, 0);
 			GameplayTests.Tap(game, 0, 1);
@@ -101,10 +98,5 @@ public class GameplayMoreTests
 			GameplayTests.Tap(game, 2, 1);
 			Assert.DoesNotContain("cagePrefab(Clone)", game.Run("frames 200", "screen"));
 		});
-	}
-
-	static string Board(string at0x0, string at0x1, string at3x0, string at2x3)
-	{
-		return Swap.Replace("{0}", at0x0).Replace("{1}", at0x1).Replace("{2}", at3x0).Replace("{3}", at2x3);
 	}
 }

@@ -4,9 +4,6 @@ using Xunit;
 
 public class GameplaySpecialTests
 {
-	// Row 0 reads Green Green Red over Red Red Green, so swapping 2x0 with 2x1 lines up green on row 0 and red on row 1.
-	const string Swap = "[{\"cells\":[{0},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"},{2}]},{\"cells\":[{1},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]},{\"cells\":[]},{\"cells\":[{},{},{3}]}]";
-
 	[Fact]
 	public void AMatchBesideACakeTakesOneOfItsEightLives()
 	{
@@ -31,7 +28,7 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Chocolate\"}", "{\"startItem\":\"Chocolate\"}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllChocolate\"", GameplayTests.Board("{\"startColor\":\"Green0\"}", "{\"startItem\":\"Chocolate\"}", "{\"startItem\":\"Chocolate\"}", "{}"));
 			Assert.Equal(2, GameplayTests.Candies().Count(c => c is Chocolate));
 			GameplayTests.Tap(game, 2, 0);
 			GameplayTests.Tap(game, 2, 1);
@@ -81,7 +78,7 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", Board("{\"startItem\":\"LineHorizontal\",\"startColor\":\"Green0\"}", "{}", "{\"startItem\":\"Gold\"}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", GameplayTests.Board("{\"startItem\":\"LineHorizontal\",\"startColor\":\"Green0\"}", "{}", "{\"startItem\":\"Gold\"}", "{}"));
 			int gold = The.progress.GetCurrentGold();
 			Assert.Single(GameplayTests.Candies(), c => c is GoldCandy);
 			GameplayTests.Tap(game, 2, 0);
@@ -113,7 +110,7 @@ public class GameplaySpecialTests
 	{
 		Session.Play(game =>
 		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":0,\"TimeLimit\":60", Board("{\"startItem\":\"BonusTime\",\"startColor\":\"Green0\",\"lives\":7}", "{}", "{}", "{}"));
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":0,\"TimeLimit\":60", GameplayTests.Board("{\"startItem\":\"BonusTime\",\"startColor\":\"Green0\",\"lives\":7}", "{}", "{}", "{}"));
 			GameplayTests.Tap(game, 2, 0);
 			GameplayTests.Tap(game, 2, 1);
 			game.Run("frames 100");
@@ -121,14 +118,10 @@ public class GameplaySpecialTests
 		});
 	}
 
-	static string Board(string at0x0, string at0x1, string at3x0, string at2x3)
-	{
-		return Swap.Replace("{0}", at0x0).Replace("{1}", at0x1).Replace("{2}", at3x0).Replace("{3}", at2x3);
-	}
 
 	// The swap board with a green 0x0 and the given cell at 4x4, far from the match.
 	static string Corner(string at4x4)
 	{
-		return Board("{\"startColor\":\"Green0\"}", "{}", "{}", "{}").TrimEnd(']') + ",{\"cells\":[{},{},{},{}," + at4x4 + "]}]";
+		return GameplayTests.Board("{\"startColor\":\"Green0\"}", "{}", "{}", "{}").TrimEnd(']') + ",{\"cells\":[{},{},{},{}," + at4x4 + "]}]";
 	}
 }

@@ -203,4 +203,12 @@ public class GameplayTests
 	{
 		return UnityEngine.Object.FindObjectsOfType<CandyObject>().ToList();
 	}
+
+	// Rows of a 5x5 board where swapping 2x0 with 2x1 puts a green beside the green at 1x0, with the given cells at 0x0, 0x1, 3x0 and 2x3.
+	const string Swap = "[{\"cells\":[{0},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"},{2}]},{\"cells\":[{1},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]},{\"cells\":[]},{\"cells\":[{},{},{3}]}]";
+
+	internal static string Board(string at0x0, string at0x1, string at3x0, string at2x3)
+	{
+		return Swap.Replace("{0}", at0x0).Replace("{1}", at0x1).Replace("{2}", at3x0).Replace("{3}", at2x3);
+	}
 }
