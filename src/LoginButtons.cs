@@ -191,6 +191,10 @@ public class LoginButtons : MonoBehaviour
 			EventDelegate.Set(leaderBoardsButton.onClick, OpenLeaderboards);
 		}
 
+		if (logoutButton != null)
+		{
+			EventDelegate.Set(logoutButton.onClick, Logout);
+		}
 		if (unregisterButton != null)
 		{
 			EventDelegate.Set(unregisterButton.onClick, Unregister);

@@ -196,4 +196,22 @@ public class NetTests
 		Assert.Equal(2, server.Accounts.Count);
 		server.Stop();
 	}
+
+	[Fact]
+	public void LoggingOutOfFacebookAfterConfirmingGivesTheMenusLoginButtonBack()
+	{
+		GameServer server = Session.StartServer();
+		Seed(server, FbUser, "");
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/fbLoginButton", "frames 100", "send MainMenuUi Logout", "frames 20");
+			Assert.Contains("Do you really want to log out?", game.Run("screen"));
+			game.Run("click SmallItemPopup/FirstButton", "frames 100");
+			Assert.Equal("", Prefs.GetString(PrefsKind.auth_info, ""));
+			Assert.Equal(PartnerKind.PlaystoreAndroid, The.paymentService.GetCurrentPartnerKind());
+			Assert.Contains("fbLoginButton", Menu(game));
+		}, server);
+		server.Stop();
+	}
 }

@@ -120,7 +120,8 @@ public class UiTests
 			MenuSettingsPopup.ShowPopup();
 			string shown = game.Run("frames 20", "screen");
 			Assert.Contains("currentVersion \"Version 1.0\"", shown);
-			game.Run("click MenuSettingsPopup/CloseCross", "frames 20");
+			game.Run("click MenuSettingsPopup/pushNotificationToggle", "frames 20", "click MenuSettingsPopup/CloseCross", "frames 20");
+			Assert.False(GlobalLogic.NotificationsEnabled());
 			Assert.DoesNotContain("MenuSettingsPopup", game.Run("screen"));
 
 			PremiumPopup.ShowPremiumAndAdsPopup();
@@ -143,6 +144,7 @@ public class UiTests
 			game.Run("click BonusPopupRuby/CloseButton", "frames 20");
 			Assert.DoesNotContain("BonusPopupRuby", game.Run("screen"));
 		}, server);
+		Assert.Contains(server.Accounts.Values, account => account.blockNotifications);
 		server.Stop();
 	}
 
