@@ -86,6 +86,7 @@ public static class HostScenes
 		{
 			Root("Loader", "LoaderSelector");
 			Root("LogoScene", "LogoScene");
+			Root("VgInterstitialNGUI", "VgInterstitialNGUI");
 		});
 		Scene(1, "Menu", () =>
 		{
@@ -336,7 +337,7 @@ public static class HostScenes
 				for (int i = 0; i < kinds.Length; i++)
 				{
 					string name = kinds[i] != e ? kinds[i].Name : many ? f.Name + i : f.Name;
-					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || popup != null && popup.IsAssignableFrom(kinds[i]);
+					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && f.Name != "tutorialScreen" || popup != null && popup.IsAssignableFrom(kinds[i]);
 					GameObject go = asset ? Player.Prefab(name) : new GameObject(name);
 					if (popup != null && popup.IsAssignableFrom(kinds[i]))
 						go.AddComponent<UIPanel>();

@@ -53,6 +53,23 @@ public class GameplayBoardTests
 	}
 
 	[Fact]
+	public void CandiesDoNotFallThroughAHoleAndTheCellsBelowAreFilledDiagonally()
+	{
+		Session.Play(game =>
+		{
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[]},{\"cells\":[]},{\"cells\":[{},{\"isAvalable\":false}]},{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startColor\":\"Red1\"},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]}]");
+			Assert.Null(UnityEngine.GameObject.Find("GameLogic/Board/Cell1x2"));
+			CandyObject above = At(1, 1);
+			GameplayTests.Tap(game, 2, 3);
+			GameplayTests.Tap(game, 2, 4);
+			game.Run("frames 200");
+			Assert.Equal(1, (int)The.gameLogic.moves);
+			Assert.Same(above, At(1, 1));
+			Assert.Equal(24, Enumerable.Range(0, 25).Count(i => At(i % 5, i / 5) != null));
+		});
+	}
+
+	[Fact]
 	public void MakingTheShownLineCandyWinsTheShowTargetItemsLevel()
 	{
 		Session.Play(game =>

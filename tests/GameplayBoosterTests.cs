@@ -69,6 +69,23 @@ public class GameplayBoosterTests
 		});
 	}
 
+	[Fact]
+	public void ABoosterTutorialStepShowsItsTextAndButtonAndEndsWhenThatBoosterIsCast()
+	{
+		Session.Play(game =>
+		{
+			ShortLevel(game, "\"MoveLimit\":5,\"tutorial\":[{\"tutorialKind\":\"BoosterTutorial\",\"spellTutorial\":\"AddMoves\"}],\"freeBoosters\":[{\"spellKind\":\"AddMoves\",\"count\":1}]");
+			string screen = game.Run("screen");
+			Assert.Contains("  tutorialScreen\n    text \"Tap the booster to use it!\"", screen);
+			Assert.Contains("countLabel \"1\"\n      highlightedState", screen);
+			Assert.Equal(6, Regex.Matches(screen, "disabledIcon").Count);
+			screen = game.Run("click GameGui/boosterPanel/AddMoves", "frames 30", "click SpellPopup/UseButton", "frames 60", "screen");
+			Assert.Contains("moves \"15\"", screen);
+			Assert.DoesNotContain("tutorialScreen", screen);
+			Assert.DoesNotContain("disabledIcon", screen);
+		});
+	}
+
 	static string Booster(Session game, string spell)
 	{
 		return game.Run("click GameGui/boosterPanel/" + spell, "frames 5", "click SpellPopup/UseButton", "frames 60", "screen");

@@ -59,6 +59,7 @@ public class GameplayLastTests
 		{
 			string screen = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 120", "screen");
 			Assert.Contains("tutorialFinger(Clone)", screen);
+			Assert.Contains("text \"Swap two candies to line up three of a kind!\"", screen);
 			int[] m = GameplayTests.FindMove(screen, true);
 			GameplayTests.Tap(game, m[0], m[1]);
 			GameplayTests.Tap(game, m[2], m[3]);

@@ -24,6 +24,27 @@ public class GameplaySpecialTests
 	}
 
 	[Fact]
+	public void EightKillerHitsDestroyTheCakeAndWinTheDestroyAllCakeCandyLevel()
+	{
+		Session.Play(game =>
+		{
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"WinCondition\":\"DestroyAllCakeCandy\"", "[{\"cells\":[{\"startItem\":\"Cake\"}]}]");
+			GlobalLogic.AddBoosterCount(SpellKind.Killer, 8, true);
+			string screen = game.Run("screen");
+			Assert.Contains("leftPyramids \"Pyramids left: 1\"", screen);
+			for (int i = 0; i < 8; i++)
+			{
+				Assert.Single(GameplayTests.Candies(), c => c is CakeCandy);
+				Assert.False(The.gameLogic.gameEnded);
+				screen = game.Run("click GameGui/boosterPanel/Killer", "frames 5", "click SpellPopup/UseButton", "frames 5", "send GameLogic/Board/Cell0x0 OnMouseDown", "send GameLogic/Board/Cell0x0 OnMouseUp", "frames 60", "screen");
+			}
+			Assert.Contains("leftPyramids \"Pyramids left: 0\"", screen);
+			Assert.DoesNotContain(GameplayTests.Candies(), c => c is CakeCandy);
+			Assert.Contains("WinLevelPopup", game.Run("frames 600", "screen"));
+		});
+	}
+
+	[Fact]
 	public void AMatchBesideChocolateDestroysItAndWinsTheDestroyAllChocolateLevel()
 	{
 		Session.Play(game =>

@@ -205,4 +205,16 @@ public class ShopTests
 		}, server);
 		server.Stop();
 	}
+
+	[Fact]
+	public void OnAFirstStartTheHouseAdInterstitialOnlyChecksTheInstallAndCloses()
+	{
+		Session.Play(game =>
+		{
+			The.config.flags.Add(Flag.SHOW_HOUSEADS);
+			Assert.Contains("VgInterstitialNGUI", game.Run("frames 1", "screen"));
+			Assert.Equal(1, Prefs.GetInt(PrefsKind.vginstsecondtime, 0));
+			Assert.DoesNotContain("VgInterstitialNGUI", game.Run("frames 60", "screen"));
+		});
+	}
 }
