@@ -86,6 +86,23 @@ public class GameplayBoosterTests
 		});
 	}
 
+	[Fact]
+	public void TheBestHintCheatKeyPulsesTheSwapWorthMoreOfTheTwoOnTheBoard()
+	{
+		Session.Play(game =>
+		{
+			// On (column + 2*row) mod 4 colours, a green at 1x0 lets 2x0-2x1 line up three greens; a red line candy
+			// at 0x3 lets 0x3-1x3 line up three reds and sweep row 3 too, which the game values more.
+			string rows = "[" + string.Join(",", Enumerable.Range(0, 5).Select(r => "{\"cells\":[" + string.Join(",", Enumerable.Range(0, 5).Select(c => "{" + (c == 0 && r == 3 ? "\"startItem\":\"LineHorizontal\"," : "") + "\"startColor\":\"" + (ColorKind)((c == 1 && r == 0 ? 0 : c == 0 && r == 3 ? 1 : (c + 2 * r) % 4) + 1) + "\"}")) + "]}")) + "]";
+			ShortLevel(game, "\"MoveLimit\":5", rows);
+			GlobalSetup.cheats = true;
+			game.Run("key F7", "frames 80");
+			UnityEngine.Vector3[] pulsing = UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>().Where(c => c.transform.localScale != UnityEngine.Vector3.one).Select(c => c.transform.position).ToArray();
+			Assert.Equal(2, pulsing.Length);
+			Assert.All(new[] { "Cell0x3", "Cell1x3" }, n => Assert.Contains(pulsing, p => (UnityEngine.GameObject.Find("GameLogic/Board/" + n).transform.position - p).magnitude < 0.1f));
+		});
+	}
+
 	static string Booster(Session game, string spell)
 	{
 		return game.Run("click GameGui/boosterPanel/" + spell, "frames 5", "click SpellPopup/UseButton", "frames 60", "screen");
