@@ -217,4 +217,21 @@ public class ShopTests
 			Assert.DoesNotContain("VgInterstitialNGUI", game.Run("frames 60", "screen"));
 		});
 	}
+
+	[Fact]
+	public void AfterAFacebookSignInARubyPackIsBoughtThroughTheStoreServiceItWraps()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/fbLoginButton", "frames 100");
+			Assert.Equal(PartnerKind.Facebook, The.paymentService.GetCurrentPartnerKind());
+			Unibiller.answerPaid = true;
+			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Assert.Contains("RubiesLabel \"45 [ruby]\"", game.Run("frames 10", "click BuyScreenNew/purchase_25_rubies_playstore", "frames 60", "screen"));
+		}, server);
+		server.Stop();
+		Assert.True(Received(server, "wealth", "\"delta\":25,\"balance\":45,\"txType\":\"PurchaseRubies\""));
+	}
 }
