@@ -22,7 +22,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void TheLevelPopupRanksTheFriendsScoresFromTheServer()
+	public void TheLevelPopupRanksTheFriendsScoresFromTheServerAndItsInviteButtonAsksFacebook()
 	{
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
@@ -32,6 +32,12 @@ public class SocialTests
 			SignInToMap(game, 200);
 			string popup = game.Run("click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-2", "frames 60", "screen");
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Ann\"\n        placeLabel \"1\"\n        scoreLabel \"4200\"", popup);
+			System.IO.TextWriter output = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			game.Run("click DifficultySelectorPopup/friendScores/inviteButtons/InviteButtonFb", "frames 30", "click InviteFriendsPopup/inviteButtons/InviteButtonFb", "frames 30");
+			System.Console.SetOut(output);
+			Assert.Contains("FB: app request \"Come and play with me!\" to (dialog)", log.ToString());
 		}, server);
 		Assert.Contains(server.Requests, request => request.Key == "integration/friendsScores" && request.Value.Contains("\"level\":2"));
 		server.Stop();
