@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class MapFlowTests
@@ -117,6 +118,91 @@ public class MapFlowTests
 			Assert.DoesNotMatch("LevelButtonLoaderUnity[35]\n(    .*\n)*      MapFriendPrefab", map);
 		}, server);
 		server.Stop();
+	}
+
+	[Fact]
+	public void AGateButtonOffersItsUnlockOnlyOnceTheStarsKeysOrWaitingTimeAreThereAndUnlockingOpensTheLevel()
+	{
+		Session.Play(game =>
+		{
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+			LevelConfigAbstract third = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 3, false), fourth = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 4, false);
+			third.requirements = LevelRequirements.Deserialize("{\"stars\":1}");
+			fourth.requirements = LevelRequirements.Deserialize("{\"keys\":2}");
+			LevelRequirementsButtonStars stars = new GameObject("StarsGate").AddComponent<LevelRequirementsButtonStars>();
+			stars.UnlockButton = Part<UIButton>(stars, "UnlockButton");
+			stars.StarsButton = Part<UIButton>(stars, "StarsButton");
+			stars.starPanelName = Part<UILabel>(stars, "starPanelName");
+			stars.starPanelDescr = Part<UILabel>(stars, "starPanelDescr");
+			stars.Sync(third);
+			Assert.Contains("StarsGate\n  StarsButton\n  starPanelName \"Stars: 0/1\"\n  starPanelDescr \"Collect 1 [star] to unlock\"", game.Run("screen"));
+			The.progress.bonusStars++;
+			stars.Sync(third);
+			string popup = game.Run("screen", "click StarsGate/UnlockButton", "frames 30", "screen");
+			Assert.Contains("StarsGate\n  UnlockButton\n  starPanelName \"Stars: 1/1 - done!\"", popup);
+			Assert.Contains("levelLabelNumber \"3\"", popup);
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(third));
+
+			LevelRequirementsButtonKeys keys = new GameObject("KeysGate").AddComponent<LevelRequirementsButtonKeys>();
+			keys.UnlockButton = Part<UIButton>(keys, "UnlockButton");
+			keys.BuyKeysButton = Part<UIButton>(keys, "BuyKeysButton");
+			keys.keyAmount = Part<UILabel>(keys, "keyAmount");
+			keys.PriceButton = Part<UILabel>(keys, "PriceButton");
+			ProgressLogic.AddKey(Campaign.FirstCampaign, 4);
+			keys.Sync(fourth);
+			Assert.Contains("KeysGate\n  BuyKeysButton\n  keyAmount \"Keys: 1/2\"\n  PriceButton \"27\"", game.Run("screen"));
+			Wealth.Set(WealthType.RUBIES, 30);
+			popup = game.Run("click KeysGate/BuyKeysButton", "frames 30", "screen");
+			Assert.Contains("levelLabelNumber \"4\"", popup);
+			Assert.Equal(3, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fourth));
+			keys.Sync(fourth);
+			Assert.Contains("KeysGate\n  UnlockButton\n  BuyKeysButton\n  keyAmount \"Keys: 2/2\"", game.Run("screen"));
+
+			LevelConfigAbstract fifth = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false);
+			fifth.requirements = LevelRequirements.Deserialize("{\"hours\":1}");
+			LevelRequirementsButtonTime time = new GameObject("TimeGate").AddComponent<LevelRequirementsButtonTime>();
+			time.UnlockButton = Part<UIButton>(time, "UnlockButton");
+			time.timeCountdown = Part<UILabel>(time, "timeCountdown").gameObject.AddComponent<CountDown>();
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 4, 100);
+			time.Sync(fifth);
+			Assert.Contains("timeCountdown \"59:59\"", game.Run("click TimeGate/UnlockButton", "frames 30", "screen"));
+			Assert.NotEqual(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fifth));
+			ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 4).completionTime -= 7200;
+			time.Sync(fifth);
+			game.Run("click TimeGate/UnlockButton", "frames 30");
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fifth));
+		});
+	}
+
+	[Fact]
+	public void TheCampaignUnlockPopupOpensOnlyWhenForcedAndItsShopVipAndStarsButtonsAct()
+	{
+		Session.Play(game =>
+		{
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+			int checks = 0;
+			CampaignUnlockPopup.ShowPopup(Campaign.SecondCampaign, () => checks++, null);
+			Assert.DoesNotContain("CampaignUnlockPopup", game.Run("frames 30", "screen"));
+			CampaignUnlockPopup.ShowPopup(Campaign.SecondCampaign, () => checks++, null, true);
+			Assert.Contains("CampaignUnlockPopup", game.Run("frames 30", "screen"));
+			Assert.Contains("BuyScreenNew\n  RubiesLabel \"20 [ruby]\"", game.Run("click CampaignUnlockPopup/RubyButton", "frames 30", "screen"));
+			Assert.DoesNotContain("CampaignUnlockPopup", game.Run("key Escape", "frames 30", "screen"));
+			Assert.Equal(1, checks);
+			CampaignUnlockPopup.ShowPopup(Campaign.SecondCampaign, () => checks++, null, true);
+			Assert.Contains("levelLabelNumber \"1\"", game.Run("frames 30", "click CampaignUnlockPopup/StarsButton", "frames 30", "screen"));
+			string shown = game.Run("click CampaignUnlockPopup/VipButton", "frames 30", "screen");
+			Assert.Contains("Text \"The purchase was cancelled, nothing was charged\"", shown);
+			Assert.DoesNotContain("CampaignUnlockPopup", shown);
+			Assert.Equal(2, checks);
+		});
+	}
+
+	static T Part<T>(Component parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
 	}
 
 	static string ToMap(Session game)

@@ -269,4 +269,34 @@ public class UiMoreTests
 			Assert.DoesNotContain("MoreGamesPopup", game.Run("click MoreGamesPopup/CloseCross", "frames 20", "screen"));
 		});
 	}
+
+	[Fact]
+	public void TheBlockScreenFadesInThenOutAndGoesWhileTheBanScreenFadesInAndOutlivesASceneLoad()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			BlockScreen block = Widget<BlockScreen>("BlockScreen");
+			UIWidget background = block.Background = Child<UIWidget>(block, "Background");
+			block.gameObject.SetActive(true);
+			game.Run("frames 1");
+			Assert.InRange(background.alpha, 0.01f, 0.5f);
+			game.Run("frames 10");
+			Assert.Equal(1f, background.alpha);
+			block.StopAnimation();
+			game.Run("frames 4");
+			Assert.InRange(background.alpha, 0.1f, 0.9f);
+			Assert.Contains("BlockScreen\n  Background", game.Run("screen"));
+			game.Run("frames 10");
+			Assert.True(block == null);
+			Assert.DoesNotContain("BlockScreen", game.Run("screen"));
+			PermanentBanScreen ban = Widget<PermanentBanScreen>("PermanentBanScreen");
+			background = ban.Background = Child<UIWidget>(ban, "Background");
+			ban.gameObject.SetActive(true);
+			string shown = game.Run("frames 1", "click MainMenuUi/playButton", "frames 120", "screen");
+			Assert.Contains("GameLogic", shown);
+			Assert.Contains("PermanentBanScreen\n  Background", shown);
+			Assert.Equal(1f, background.alpha);
+		});
+	}
 }
