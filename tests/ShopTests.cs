@@ -207,7 +207,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void OnAFirstStartTheHouseAdInterstitialOnlyChecksTheInstallAndCloses()
+	public void OnAFirstStartTheHouseAdInterstitialOnlyChecksTheInstallAndClosesAndAnAdvertisedAppNotInstalledEarnsNothing()
 	{
 		Session.Play(game =>
 		{
@@ -215,6 +215,11 @@ public class ShopTests
 			Assert.Contains("VgInterstitialNGUI", game.Run("frames 1", "screen"));
 			Assert.Equal(1, Prefs.GetInt(PrefsKind.vginstsecondtime, 0));
 			Assert.DoesNotContain("VgInterstitialNGUI", game.Run("frames 60", "screen"));
+			VgHouseAdsManager.AdsDisplayedFor(new HouseAdInfo { packageName = "com.example.other", reward = 5 });
+			UnityEngine.PlayerPrefs.SetInt("vgBannerShown" + "com.example.other", 1);
+			Menu(game);
+			Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("vgBannerGiven" + "com.example.other", 0));
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
 		});
 	}
 
