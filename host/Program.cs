@@ -316,7 +316,8 @@ public static class HostScenes
 		unfilled.Clear();
 	}
 
-	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type; GamePrefabs'
+	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type (for an abstract
+	// game type, its one concrete subclass); GamePrefabs'
 	// prefabs get a sprite child (a cake one per life) as the candy code reads, the changeling its animated Changeling.
 	static void Fill(Component c, int depth)
 	{
@@ -328,11 +329,12 @@ public static class HostScenes
 				object v = f.GetValue(c);
 				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField)) || (v is IList l ? l.Count > 0 : (v as UnityEngine.Object) != null))
 					continue;
-				if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || e.IsAbstract))
+				Type[] only = e.IsAbstract && e.Assembly == game ? game.GetTypes().Where(k => k.IsSubclassOf(e) && !k.IsAbstract).ToArray() : new[] { e };
+				if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || only.Length != 1 || only[0].IsAbstract))
 					continue;
 				bool many = e != f.FieldType;
 				Type[] kinds = many && e == popup ? game.GetTypes().Where(k => k.IsSubclassOf(popup) && !k.IsAbstract).OrderBy(k => k.Name).ToArray()
-					: Enumerable.Repeat(e, many && lengths.TryGetValue(f.Name, out int n) ? n : 1).ToArray();
+					: Enumerable.Repeat(only[0], many && lengths.TryGetValue(f.Name, out int n) ? n : 1).ToArray();
 				Array made = Array.CreateInstance(e, kinds.Length);
 				for (int i = 0; i < kinds.Length; i++)
 				{

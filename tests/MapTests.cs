@@ -32,7 +32,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void ReplayAfterAWinOffersTheSameLevelAgain()
+	public void ReplayAfterAWinOffersTheSameLevelAgainWhosePopupDrawsItsBoardOnTheMinimap()
 	{
 		Session.Play(game =>
 		{
@@ -41,6 +41,7 @@ public class MapTests
 			string popup = game.Run("click WinLevelPopup/ReplayButton", "frames 30", "screen");
 			Assert.Contains("DifficultySelectorPopup", popup);
 			Assert.Contains("levelLabelNumber \"2\"", popup);
+			Assert.Contains("  Minimap\n    mapPanel\n      spritePrefab(Clone)\n        block [Block]", game.Run("click DifficultySelectorPopup/minimapButton", "frames 10", "screen"));
 		});
 	}
 
