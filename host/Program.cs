@@ -317,8 +317,8 @@ public static class HostScenes
 	}
 
 	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type (for an abstract
-	// game type, its one concrete subclass); GamePrefabs'
-	// prefabs get a sprite child (a cake one per life) as the candy code reads, the changeling its animated Changeling.
+	// game type, its one concrete subclass); GamePrefabs' prefabs get a sprite child (a cake one per life) as the candy code
+	// reads, the changeling its animated Changeling.
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup");
