@@ -58,4 +58,126 @@ public class SocialTests
 		Assert.Equal("UNLOCK_ACCEPTED", (string)ann.gifts.Single()["type"]);
 		server.Stop();
 	}
+
+	[Fact]
+	public void TheMailboxAcceptsAFriendsLifeAloneAndDecliningTheirLifeRequestAnswersThemNo()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		server.Send(ann, server.Accounts[FbUser], "LIFE", "");
+		server.Send(ann, server.Accounts[FbUser], "GIFT", "");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 900);
+			Wealth.Set(WealthType.LIVES, 3);
+			game.Run("click MailCounter/Button", "frames 30");
+			MailBoxPopup mail = UnityEngine.GameObject.Find("MailBoxPopup").GetComponent<MailBoxPopup>();
+			mail.AcceptSingle(mail.GetComponentsInChildren<MailBoxButton>().Single(row => row.GetMailboxItem().type == GiftType.LIFE));
+			string shown = game.Run("frames 30", "screen");
+			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+			Assert.Contains("MailCounter\n  labelSmall \"1\"", shown);
+			Assert.Contains("panel\n    buttonPrefab(Clone)\n      toggle\n      message \"Ann asks you for a life\"", shown);
+			Assert.Contains("MailCounter\n  labelSmall \"0\"", game.Run("click MailBoxPopup/panel/buttonPrefab(Clone)/close", "frames 30", "screen"));
+		}, server);
+		Assert.Contains(server.Requests, request => request.Key == "integration/gift" && request.Value.Contains("REJECT"));
+		Assert.Empty(ann.gifts);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AFriendsProfileNamesThemAndTheirSendGiftPopupSendsALifeOnceThenShowsTheWaitTimer()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			FriendProfilePopup.ShowPopup(Friends.GetFriendInfo("friend1"));
+			Assert.Contains("FriendProfilePopupNew\n  friendButton\n    nameLabel \"Ann\"", game.Run("frames 30", "screen"));
+			game.Run("click FriendProfilePopupNew/CloseCross", "frames 30");
+			SendGiftPopup.ShowPopup(Friends.GetFriendInfo("friend1"));
+			Assert.Contains("FriendNameLabel \"Ann\"", game.Run("frames 30", "screen"));
+			Assert.Contains("GiftSentPopup", game.Run("click SendGiftPopup/SendGiftButton", "frames 30", "screen"));
+			game.Run("click GiftSentPopup/CloseCross", "frames 30");
+			SendGiftPopup.ShowPopup(Friends.GetFriendInfo("friend1"));
+			string shown = game.Run("frames 30", "screen");
+			Assert.Contains("GiftNotSentTimerPopup", shown);
+			Assert.DoesNotContain("SendGiftPopup", shown);
+		}, server);
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AskingFriendsForLivesFromTheLifeCounterReachesThemAndLeavesNobodyToAskForAKey()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			string shown = game.Run("click LifeCounter/Button", "frames 30", "click LifeAndPremiumPopup/AskLifeButton", "frames 30", "screen");
+			Assert.Contains("AskMassGiftPopup\n  existingFriendsPanel\n    extistingFriendButtonPrefab(Clone)\n      nameLabel \"Ann\"", shown);
+			shown = game.Run("click AskMassGiftPopup/sendGiftsButton", "frames 30", "screen");
+			Assert.Contains("GiftRequestedPopup", shown);
+			Assert.DoesNotContain("AskMassGiftPopup", shown);
+			AskMassKeysPopup.ShowPopup(GiftType.UNLOCK, null);
+			shown = game.Run("frames 30", "screen");
+			Assert.Contains("No friends to ask for a key right now", shown);
+			Assert.DoesNotContain("AskMassKeysPopup", shown);
+		}, server);
+		Assert.Equal("GIFT", (string)ann.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
+	public void ADailyAndAReferralBonusThenAFriendsKeyShowOneAfterAnotherAndTheGiftCounterPopupSendsFriendsLives()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		server.Accounts[FbUser].bonuses.Add(new System.Text.Json.Nodes.JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "PER_DAY_CHAINED", ["rewardType"] = "STARS", ["amount"] = 2, ["day"] = 1, ["name"] = "Daily" });
+		server.Accounts[FbUser].bonuses.Add(new System.Text.Json.Nodes.JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "REFERRAL", ["rewardType"] = "GOLD", ["amount"] = 100, ["name"] = "Referral" });
+		server.Send(ann, server.Accounts[FbUser], "UNLOCK_ACCEPTED", "");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 900);
+			Assert.Contains("DailyBonusPopup\n  Header \"Daily bonus\"\n  Text \"Day 2: 2 [star]\"", game.Run("screen"));
+			Assert.Contains("PopupName \"You got 100 [gold]!\"", game.Run("click DailyBonusPopup/CloseCross", "frames 30", "screen"));
+			Assert.Contains("PopupName \"Ann sent you a key!\"", game.Run("click BonusPopupGold/CloseCross", "frames 30", "screen"));
+			Assert.Equal(2, The.progress.bonusStars);
+			Assert.Equal(100, The.progress.GetCurrentGold());
+			game.Run("click ReceivedKeyPopup/CloseCross", "frames 30");
+			SendMassGiftPopup.ShowPopup(GiftType.LIFE);
+			Assert.Contains("SendMassGiftPopup\n  existingFriendsPanel\n    extistingFriendButtonPrefab(Clone)\n      nameLabel \"Ann\"", game.Run("frames 30", "screen"));
+			Assert.Contains("GiftSentPopup", game.Run("click SendMassGiftPopup/sendGiftsButton", "frames 30", "screen"));
+		}, server);
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AFriendsLifeRequestAcceptedFromItsPopupSendsThemALifeAndTheirKeyRequestDeclinedAnswersThemNo()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			GameServer.Account me = game.Server.Accounts[FbUser], friend = game.Server.Accounts["friend1"];
+			GiftResponse ask = GiftResponse.Deserialize(game.Server.Send(friend, me, "GIFT", "").ToJsonString());
+			GuiBase.GiftResponsePopups(ask, Friends.currentGifts, null);
+			Assert.Contains("FriendNameLabel \"Ann\"\n  PopupDescription \"Your friend asks you for a life\"", game.Run("frames 30", "screen"));
+			UnityEngine.GameObject.Find("RequestGiftPopup").GetComponent<RequestGiftPopup>().AcceptRequest();
+			ask = GiftResponse.Deserialize(game.Server.Send(friend, me, "UNLOCK", "").ToJsonString());
+			GuiBase.GiftResponsePopups(ask, Friends.currentGifts, null);
+			string shown = game.Run("frames 30", "screen");
+			Assert.DoesNotContain("RequestGiftPopup", shown);
+			Assert.Contains("FriendNameLabel \"Ann\"\n  PopupDescription \"Your friend asks you for a key\"", shown);
+			UnityEngine.GameObject.Find("RequestKeyPopup").GetComponent<RequestKeyPopup>().DeclineRequest();
+			Assert.DoesNotContain("RequestKeyPopup", game.Run("frames 30", "screen"));
+		}, server);
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		Assert.Contains(server.Requests, request => request.Key == "integration/gift" && request.Value.Contains("REJECT"));
+		server.Stop();
+	}
 }

@@ -299,4 +299,183 @@ public class UiMoreTests
 			Assert.Equal(1f, background.alpha);
 		});
 	}
+
+	[Fact]
+	public void TheGoalReachedNoticeClosesThePauseNamesTheLevelsGoalAndClosesItselfBeforeTheCallerGoesOn()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/playButton", "frames 60");
+			LevelPausePopup.ShowPopup(The.levelAbstract);
+			game.Run("frames 20");
+			int done = 0;
+			PreWinLevelPopup.ShowPopup(() => done++);
+			string shown = game.Run("frames 20", "screen");
+			Assert.DoesNotContain("LevelPausePopup", shown);
+			Assert.Contains("PreWinLevelPopup", shown);
+			Assert.Contains("loseTextLabel \"Reach the target score!\"", shown);
+			Assert.Equal(0, done);
+			Assert.DoesNotContain("PreWinLevelPopup", game.Run("frames 90", "screen"));
+			Assert.Equal(1, done);
+		});
+	}
+
+	[Fact]
+	public void SettingsTogglesKakaoMessagesOpensTheControlsAndTheBugReportWhichMailsTheUidAndQuittingToTheMenuLosesTheLevel()
+	{
+		Session.Play(game =>
+		{
+			game.Run("frames 400", "click UserAgreementPopup/AcceptButton", "frames 60");
+			SettingsPopup.ShowPopup();
+			game.Run("frames 20", "click SettingsPopup/recieveMessagesButton", "frames 2");
+			Assert.False(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
+			Assert.False(GameObject.Find("SettingsPopup/recieveMessagesToggle").GetComponent<UIToggle>().value);
+			Assert.Contains("KeyboardSettingsPopup", game.Run("send SettingsPopup OpenControlSettings", "frames 20", "screen"));
+			game.Run("key Escape", "frames 20");
+			game.Run("click SettingsPopup/contactUsButton", "frames 20");
+			string uid = GameObject.Find("ReportBugPopup/UidLabel").GetComponent<UILabel>().text.Substring("Your ID: ".Length);
+			Assert.False(string.IsNullOrEmpty(uid));
+			System.IO.StringWriter output = new System.IO.StringWriter();
+			System.IO.TextWriter console = Console.Out;
+			Console.SetOut(output);
+			string shown = game.Run("click ReportBugPopup/SendButton", "frames 20", "screen");
+			Console.SetOut(console);
+			Assert.Contains("OpenURL mailto:?subject=", output.ToString());
+			Assert.Contains(Uri.EscapeDataString("uid: " + uid), output.ToString());
+			Assert.DoesNotContain("ReportBugPopup", shown);
+			game.Run("click SettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 60");
+			SettingsPopup.ShowPopup();
+			shown = game.Run("frames 20", "send SettingsPopup QuitToMainMenu", "frames 20", "screen");
+			Assert.Contains("Header \"Quit to the main menu? The level will be lost.\"", shown);
+			Assert.Contains("levelLabel \"Level 1 failed\"", game.Run("click ConfirmPopup/ConfirmButton", "frames 300", "screen"));
+			shown = game.Run("click LoseLevelPopup/CloseCross", "frames 100", "screen");
+			Assert.Contains("MainMenuUi", shown);
+			Assert.DoesNotContain("GameLogic", shown);
+		}, null, null, "--partner", "Kakao");
+	}
+
+	[Fact]
+	public void TheRateButtonOpensTheRatePopupWhoseYesOpensTheStorePageAndIsRemembered()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			RateGameButton button = Widget<RateGameButton>("RateGameButton");
+			button.gameObject.SetActive(true);
+			Assert.Contains("RateGamePopup", game.Run("frames 2", "click RateGameButton", "frames 20", "screen"));
+			System.IO.StringWriter output = new System.IO.StringWriter();
+			System.IO.TextWriter console = Console.Out;
+			Console.SetOut(output);
+			string shown = game.Run("click RateGamePopup/YesButton", "frames 20", "screen");
+			Console.SetOut(console);
+			Assert.Contains("OpenURL market://details?id=" + The.config.bundleID, output.ToString());
+			Assert.Equal(1, Prefs.GetInt(PrefsKind.rated, 0));
+			Assert.DoesNotContain("RateGamePopup", shown);
+		});
+	}
+
+	[Fact]
+	public void TheShortcutsCheckboxShowsOnlyWhereAllowedAndTurnsShortcutsOnAndOff()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			Widget<ToggleShortcutsButton>("Hidden", typeof(UIToggle)).gameObject.SetActive(true);
+			The.setup.allowShortCuts = true;
+			Widget<ToggleShortcutsButton>("Shortcuts", typeof(UIToggle)).gameObject.SetActive(true);
+			string shown = game.Run("frames 2", "screen");
+			Assert.DoesNotContain("Hidden", shown);
+			Assert.Contains("Shortcuts", shown);
+			game.Run("click Shortcuts");
+			Assert.True(GuiBase.ShowShortcuts);
+			game.Run("click Shortcuts");
+			Assert.False(GuiBase.ShowShortcuts);
+		});
+	}
+
+	[Fact]
+	public void TheHelpButtonListsTheProgressTheScreenshotButtonFoldsTheOptionsAndTheStarringButtonOpensTheStarring()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			Widget<TechnicalHelpButton>("TechnicalHelpButton").gameObject.SetActive(true);
+			string shown = game.Run("frames 2", "click TechnicalHelpButton", "frames 20", "screen");
+			Assert.Contains("Partner:PlaystoreAndroid\nFirstCampaign=Unlocked,NotCompleted,Available,Stars=3", shown);
+			Assert.Contains("Stars total: 3", shown);
+			game.Run("key Escape", "frames 20");
+			ConfigPanel options = Widget<ConfigPanel>("ConfigPanel");
+			options.secondLevel = new GameObject("secondLevel");
+			options.secondLevel.transform.SetParent(options.transform, false);
+			The.setup.allowScreenShots = true;
+			Child<UIButton>(options.secondLevel.transform, "ScreenShotButton").gameObject.AddComponent<ScreenShotButton>();
+			options.gameObject.SetActive(true);
+			Assert.Contains("ScreenShotButton", game.Run("click ConfigPanel", "frames 2", "screen"));
+			System.IO.StringWriter output = new System.IO.StringWriter();
+			System.IO.TextWriter console = Console.Out;
+			Console.SetOut(output);
+			shown = game.Run("click ConfigPanel/secondLevel/ScreenShotButton", "frames 2", "screen");
+			Console.SetOut(console);
+			Assert.Contains("Screenshot screenshot-", output.ToString());
+			Assert.DoesNotContain("secondLevel", shown);
+			Widget<StarringButton>("Hidden").gameObject.SetActive(true);
+			game.Run("frames 2");
+			The.config.flags.Add(Flag.HasStarring);
+			Widget<StarringButton>("StarringButton").gameObject.SetActive(true);
+			shown = game.Run("frames 2", "screen");
+			Assert.DoesNotContain("Hidden", shown);
+			Assert.Contains("Starring\n  Pages0\n", game.Run("click StarringButton", "frames 30", "screen"));
+		});
+	}
+
+	[Fact]
+	public void ThePlayButtonShowsOnlyOnceThePlayerMayPlayAndSigningInWithKakaoAllowsIt()
+	{
+		Session.Play(game =>
+		{
+			string menu = game.Run("frames 400", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
+			Assert.Contains("kakaoLoginButton", menu);
+			Assert.DoesNotContain("  playButton\n", menu);
+			Assert.Contains("  playButton\n", game.Run("click MainMenuUi/kakaoLoginButton", "frames 100", "screen"));
+			Assert.IsAssignableFrom<KakaoPaymentService>(The.paymentService);
+		}, null, null, "--partner", "KakaoUnauthorized");
+	}
+
+	[Fact]
+	public void TheLevelPopupSlidesInItsSidePanelAndShiftsItsMainPanelByHalfThePanel()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			DifficultySelectorPopup popup = (DifficultySelectorPopup)PrefabLibrary.GetPreloadedPopup(typeof(DifficultySelectorPopup));
+			popup.sidePanel.panelSprite.leftAnchor.target = popup.transform;
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(1), true);
+			game.Run("frames 2");
+			Assert.True(popup.sidePanel.gameObject.activeSelf);
+			Assert.Equal(-360f, popup.sidePanel.transform.localPosition.x);
+			Assert.Equal(180f, popup.sidePanel.mainPanel.offsetObject.localPosition.x);
+			game.Run("frames 30");
+			Assert.Equal(0f, popup.sidePanel.transform.localPosition.x);
+		});
+	}
+
+	[Fact]
+	public void TheScoreBarsStarsSitOnTheRadialPositionersArcAtTheirShareOfTheThirdStarScore()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/playButton", "frames 60");
+			float third = The.levelAbstract.GetNeededScoreFor(3);
+			for (int star = 1; star <= 3; star++)
+			{
+				float angle = The.levelAbstract.GetNeededScoreFor(star) / third * Mathf.PI / 2f;
+				Vector3 p = GameObject.Find("GameGui/MyScorePanel/star" + star).transform.localPosition;
+				Assert.Equal(205f * Mathf.Sin(angle), p.x, 2);
+				Assert.Equal(205f * Mathf.Cos(angle), p.y, 2);
+			}
+		});
+	}
 }
