@@ -134,7 +134,7 @@ public class FriendButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if (checkbox == null && sendButton == null && friendInfo != null && NGUITools.FindInParents<FriendProfilePopupNew>(gameObject) == null)
+		if (friendInfo != null && NGUITools.FindInParents<MassPopupGeneral>(gameObject) == null && NGUITools.FindInParents<FriendProfilePopupNew>(gameObject) == null)
 		{
 			FriendProfilePopup.ShowPopup(friendInfo);
 		}

@@ -85,16 +85,17 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void AFriendsProfileNamesThemAndTheirSendGiftPopupSendsALifeOnceThenShowsTheWaitTimer()
+	public void AFriendTappedInTheMailboxShowsTheirProfileAndTheirSendGiftPopupSendsALifeOnceThenShowsTheWaitTimer()
 	{
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
+		server.Send(ann, server.Accounts[FbUser], "GIFT", "");
 		Session.Play(game =>
 		{
-			SignInToMap(game, 200);
-			FriendProfilePopup.ShowPopup(Friends.GetFriendInfo("friend1"));
+			SignInToMap(game, 900);
+			game.Run("click MailCounter/Button", "frames 30", "click MailBoxPopup/panel/buttonPrefab(Clone)/friendButton");
 			Assert.Contains("FriendProfilePopupNew\n  friendButton\n    nameLabel \"Ann\"", game.Run("frames 30", "screen"));
-			game.Run("click FriendProfilePopupNew/CloseCross", "frames 30");
+			game.Run("click FriendProfilePopupNew/CloseCross", "frames 30", "click MailBoxPopup/CloseCross", "frames 30");
 			SendGiftPopup.ShowPopup(Friends.GetFriendInfo("friend1"));
 			Assert.Contains("FriendNameLabel \"Ann\"", game.Run("frames 30", "screen"));
 			Assert.Contains("GiftSentPopup", game.Run("click SendGiftPopup/SendGiftButton", "frames 30", "screen"));
