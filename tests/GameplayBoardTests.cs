@@ -38,35 +38,27 @@ public class GameplayBoardTests
 	[Fact]
 	public void CandiesFallThroughAPassableGap()
 	{
-		Session.Play(game =>
-		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[]},{\"cells\":[]},{\"cells\":[{},{\"isAvalable\":false,\"isPassable\":true}]},{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startColor\":\"Red1\"},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]}]");
-			Assert.Null(UnityEngine.GameObject.Find("GameLogic/Board/Cell1x2"));
-			CandyObject above = At(1, 1);
-			GameplayTests.Tap(game, 2, 3);
-			GameplayTests.Tap(game, 2, 4);
-			game.Run("frames 200");
-			Assert.Equal(1, (int)The.gameLogic.moves);
-			Assert.Same(above, At(1, 4));
-			Assert.Equal(24, Enumerable.Range(0, 25).Count(i => At(i % 5, i / 5) != null));
-		});
+		Session.Play(game => FallPastTheCellAt1x2(game, true, 4));
 	}
 
 	[Fact]
 	public void CandiesDoNotFallThroughAHoleAndTheCellsBelowAreFilledDiagonally()
 	{
-		Session.Play(game =>
-		{
-			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[]},{\"cells\":[]},{\"cells\":[{},{\"isAvalable\":false}]},{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startColor\":\"Red1\"},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]}]");
-			Assert.Null(UnityEngine.GameObject.Find("GameLogic/Board/Cell1x2"));
-			CandyObject above = At(1, 1);
-			GameplayTests.Tap(game, 2, 3);
-			GameplayTests.Tap(game, 2, 4);
-			game.Run("frames 200");
-			Assert.Equal(1, (int)The.gameLogic.moves);
-			Assert.Same(above, At(1, 1));
-			Assert.Equal(24, Enumerable.Range(0, 25).Count(i => At(i % 5, i / 5) != null));
-		});
+		Session.Play(game => FallPastTheCellAt1x2(game, false, 1));
+	}
+
+	// A match under the unavailable cell 1x2: the candy above it lands at row landing, and every other cell is filled again.
+	static void FallPastTheCellAt1x2(Session game, bool passable, int landing)
+	{
+		GameplayTests.ShortLevel(game, "\"MoveLimit\":5", "[{\"cells\":[]},{\"cells\":[]},{\"cells\":[{},{\"isAvalable\":false,\"isPassable\":" + (passable ? "true" : "false") + "}]},{\"cells\":[{\"startColor\":\"Green0\"},{\"startColor\":\"Green0\"},{\"startColor\":\"Red1\"}]},{\"cells\":[{\"startColor\":\"Red1\"},{\"startColor\":\"Red1\"},{\"startColor\":\"Green0\"}]}]");
+		Assert.Null(UnityEngine.GameObject.Find("GameLogic/Board/Cell1x2"));
+		CandyObject above = At(1, 1);
+		GameplayTests.Tap(game, 2, 3);
+		GameplayTests.Tap(game, 2, 4);
+		game.Run("frames 200");
+		Assert.Equal(1, (int)The.gameLogic.moves);
+		Assert.Same(above, At(1, landing));
+		Assert.Equal(24, Enumerable.Range(0, 25).Count(i => At(i % 5, i / 5) != null));
 	}
 
 	[Fact]

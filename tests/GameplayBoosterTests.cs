@@ -12,7 +12,7 @@ public class GameplayBoosterTests
 		{
 			// Colour (column + 2*row) mod 4 leaves no swap that lines up three.
 			string rows = "[" + string.Join(",", Enumerable.Range(0, 5).Select(r => "{\"cells\":[" + string.Join(",", Enumerable.Range(0, 5).Select(c => "{\"startColor\":\"" + (ColorKind)((c + 2 * r) % 4 + 1) + "\"}")) + "]}")) + "]";
-			ShortLevel(game, "\"MoveLimit\":5", rows);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", rows);
 			Assert.Contains("BigText \"Shuffle!\"", game.Run("screen"));
 			Assert.Null(FindMove());
 			game.Run("frames 150");
@@ -28,7 +28,7 @@ public class GameplayBoosterTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5");
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5");
 			LevelPausePopup.ShowPopup(The.level);
 			Assert.Contains("missionLabel \"Score 100000 points\"", game.Run("frames 20", "screen"));
 			Assert.Equal(0f, UnityEngine.Time.timeScale);
@@ -51,7 +51,7 @@ public class GameplayBoosterTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"TimeLimit\":60");
+			GameplayTests.ShortLevel(game, "\"TimeLimit\":60");
 			foreach (SpellKind s in new[] { SpellKind.TimeFreeze, SpellKind.Shuffle, SpellKind.Joker, SpellKind.Mega, SpellKind.Killer })
 				GlobalLogic.AddBoosterCount(s, 2, true);
 			float t0 = The.gameLogic.passedTime;
@@ -74,7 +74,7 @@ public class GameplayBoosterTests
 	{
 		Session.Play(game =>
 		{
-			ShortLevel(game, "\"MoveLimit\":5,\"tutorial\":[{\"tutorialKind\":\"BoosterTutorial\",\"spellTutorial\":\"AddMoves\"}],\"freeBoosters\":[{\"spellKind\":\"AddMoves\",\"count\":1}]");
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5,\"tutorial\":[{\"tutorialKind\":\"BoosterTutorial\",\"spellTutorial\":\"AddMoves\"}],\"freeBoosters\":[{\"spellKind\":\"AddMoves\",\"count\":1}]");
 			string screen = game.Run("screen");
 			Assert.Contains("  tutorialScreen\n    text \"Tap the booster to use it!\"", screen);
 			Assert.Contains("countLabel \"1\"\n      highlightedState", screen);
@@ -94,7 +94,7 @@ public class GameplayBoosterTests
 			// On (column + 2*row) mod 4 colours, a green at 1x0 lets 2x0-2x1 line up three greens; a red line candy
 			// at 0x3 lets 0x3-1x3 line up three reds and sweep row 3 too, which the game values more.
 			string rows = "[" + string.Join(",", Enumerable.Range(0, 5).Select(r => "{\"cells\":[" + string.Join(",", Enumerable.Range(0, 5).Select(c => "{" + (c == 0 && r == 3 ? "\"startItem\":\"LineHorizontal\"," : "") + "\"startColor\":\"" + (ColorKind)((c == 1 && r == 0 ? 0 : c == 0 && r == 3 ? 1 : (c + 2 * r) % 4) + 1) + "\"}")) + "]}")) + "]";
-			ShortLevel(game, "\"MoveLimit\":5", rows);
+			GameplayTests.ShortLevel(game, "\"MoveLimit\":5", rows);
 			GlobalSetup.cheats = true;
 			game.Run("key F7", "frames 80");
 			UnityEngine.Vector3[] pulsing = UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>().Where(c => c.transform.localScale != UnityEngine.Vector3.one).Select(c => c.transform.position).ToArray();
@@ -111,31 +111,13 @@ public class GameplayBoosterTests
 	// The board as it stands: each candy's colour at the cell it sits on.
 	static int[] FindMove()
 	{
-		Dictionary<(int, int), ColorKind> board = new Dictionary<(int, int), ColorKind>();
+		Dictionary<(int, int), string> board = new Dictionary<(int, int), string>();
 		foreach (CandyObject candy in UnityEngine.GameObject.Find("GameLogic/Board").GetComponentsInChildren<CandyObject>())
 			for (int c = 0; c < 5; c++)
 				for (int r = 0; r < 5; r++)
 					if ((UnityEngine.GameObject.Find("GameLogic/Board/Cell" + c + "x" + r).transform.position - candy.transform.position).magnitude < 0.1f)
-						board[(c, r)] = candy.GetColor();
+						board[(c, r)] = candy.GetColor().ToString();
 		Assert.Equal(25, board.Count);
-		foreach (var a in board.Keys.ToList())
-			foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
-			{
-				if (!board.ContainsKey(b))
-					continue;
-				Dictionary<(int, int), ColorKind> t = new Dictionary<(int, int), ColorKind>(board) { [a] = board[b], [b] = board[a] };
-				if (new[] { a, b }.Any(p => Enumerable.Range(0, 2).Any(dx => Enumerable.Range(-2, 3).Any(k => Enumerable.Range(k, 3).All(i => t.TryGetValue(dx == 0 ? (p.Item1 + i, p.Item2) : (p.Item1, p.Item2 + i), out ColorKind col) && col == t[p])))))
-					return new[] { a.Item1, a.Item2, b.Item1, b.Item2 };
-			}
-		return null;
-	}
-
-	static void ShortLevel(Session game, string limits, string rows = "[]")
-	{
-		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
-		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + ",\"WinCondition\":\"Scores\",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
-		UnityEngine.Object.DontDestroyOnLoad(level.gameObject);
-		The.scenesLogic.LoadLevel(level);
-		game.Run("frames 150");
+		return GameplayTests.FindMove(board, true);
 	}
 }

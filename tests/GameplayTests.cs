@@ -186,6 +186,12 @@ public class GameplayTests
 		Dictionary<(int, int), string> board = new Dictionary<(int, int), string>();
 		foreach (Match m in Regex.Matches(screen, @"^ +(\d+)x(\d+) Normal (\w+) \d+", RegexOptions.Multiline))
 			board[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = m.Groups[3].Value;
+		return FindMove(board, match);
+	}
+
+	// The same search on a board of colour names by cell.
+	internal static int[] FindMove(Dictionary<(int, int), string> board, bool match)
+	{
 		foreach (var a in board.Keys.ToList())
 			foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
 			{

@@ -130,10 +130,10 @@ public class MapFlowTests
 			third.requirements = LevelRequirements.Deserialize("{\"stars\":1}");
 			fourth.requirements = LevelRequirements.Deserialize("{\"keys\":2}");
 			LevelRequirementsButtonStars stars = new GameObject("StarsGate").AddComponent<LevelRequirementsButtonStars>();
-			stars.UnlockButton = Part<UIButton>(stars, "UnlockButton");
-			stars.StarsButton = Part<UIButton>(stars, "StarsButton");
-			stars.starPanelName = Part<UILabel>(stars, "starPanelName");
-			stars.starPanelDescr = Part<UILabel>(stars, "starPanelDescr");
+			stars.UnlockButton = UiMoreTests.Child<UIButton>(stars, "UnlockButton");
+			stars.StarsButton = UiMoreTests.Child<UIButton>(stars, "StarsButton");
+			stars.starPanelName = UiMoreTests.Child<UILabel>(stars, "starPanelName");
+			stars.starPanelDescr = UiMoreTests.Child<UILabel>(stars, "starPanelDescr");
 			stars.Sync(third);
 			Assert.Contains("StarsGate\n  StarsButton\n  starPanelName \"Stars: 0/1\"\n  starPanelDescr \"Collect 1 [star] to unlock\"", game.Run("screen"));
 			The.progress.bonusStars++;
@@ -144,10 +144,10 @@ public class MapFlowTests
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(third));
 
 			LevelRequirementsButtonKeys keys = new GameObject("KeysGate").AddComponent<LevelRequirementsButtonKeys>();
-			keys.UnlockButton = Part<UIButton>(keys, "UnlockButton");
-			keys.BuyKeysButton = Part<UIButton>(keys, "BuyKeysButton");
-			keys.keyAmount = Part<UILabel>(keys, "keyAmount");
-			keys.PriceButton = Part<UILabel>(keys, "PriceButton");
+			keys.UnlockButton = UiMoreTests.Child<UIButton>(keys, "UnlockButton");
+			keys.BuyKeysButton = UiMoreTests.Child<UIButton>(keys, "BuyKeysButton");
+			keys.keyAmount = UiMoreTests.Child<UILabel>(keys, "keyAmount");
+			keys.PriceButton = UiMoreTests.Child<UILabel>(keys, "PriceButton");
 			ProgressLogic.AddKey(Campaign.FirstCampaign, 4);
 			keys.Sync(fourth);
 			Assert.Contains("KeysGate\n  BuyKeysButton\n  keyAmount \"Keys: 1/2\"\n  PriceButton \"27\"", game.Run("screen"));
@@ -162,8 +162,8 @@ public class MapFlowTests
 			LevelConfigAbstract fifth = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false);
 			fifth.requirements = LevelRequirements.Deserialize("{\"hours\":1}");
 			LevelRequirementsButtonTime time = new GameObject("TimeGate").AddComponent<LevelRequirementsButtonTime>();
-			time.UnlockButton = Part<UIButton>(time, "UnlockButton");
-			time.timeCountdown = Part<UILabel>(time, "timeCountdown").gameObject.AddComponent<CountDown>();
+			time.UnlockButton = UiMoreTests.Child<UIButton>(time, "UnlockButton");
+			time.timeCountdown = UiMoreTests.Child<UILabel>(time, "timeCountdown").gameObject.AddComponent<CountDown>();
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 4, 100);
 			time.Sync(fifth);
 			Assert.Contains("timeCountdown \"59:59\"", game.Run("click TimeGate/UnlockButton", "frames 30", "screen"));
@@ -196,13 +196,6 @@ public class MapFlowTests
 			Assert.DoesNotContain("CampaignUnlockPopup", shown);
 			Assert.Equal(2, checks);
 		});
-	}
-
-	static T Part<T>(Component parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
 	}
 
 	static string ToMap(Session game)

@@ -19,7 +19,7 @@ public class UiMoreTests
 		return go.AddComponent<T>();
 	}
 
-	static T Child<T>(Component parent, string name) where T : Component
+	internal static T Child<T>(Component parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
