@@ -318,7 +318,7 @@ public static class HostScenes
 
 	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type (for an abstract
 	// game type, its one concrete subclass); GamePrefabs' prefabs get a sprite child (a cake one per life) as the candy code
-	// reads, the changeling its animated Changeling.
+	// reads, the changeling its animated Changeling; the level popup holds one of each level-gate button among its children.
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup");
@@ -363,6 +363,12 @@ public static class HostScenes
 						Fill(added, depth + 1);
 					if (added != null && inspectorButtons.TryGetValue(kinds[i].Name, out string[] button))
 						Button(added, button[0], button[1]);
+					foreach (Type part in kinds[i].Name == "DifficultySelectorPopup" ? game.GetTypes().Where(k => k.IsSubclassOf(Find("LevelRequirementsButton"))).OrderBy(k => k.Name) : Enumerable.Empty<Type>())
+					{
+						GameObject child = new GameObject(part.Name);
+						child.transform.SetParent(go.transform, false);
+						Fill(child.AddComponent(part), depth + 1);
+					}
 				}
 				f.SetValue(c, f.FieldType.IsArray ? made : many ? Activator.CreateInstance(f.FieldType, new object[] { made }) : made.GetValue(0));
 			}

@@ -27,8 +27,12 @@ public class DifficultySelectorPopup : IngamePopup {
 	public LoginButtons loginButton;
 	public WinConditionPanel winConditionPanel;
 	public GameObject noWinConditionPanel;
+	bool IsGated() {
+		return ProgressLogic.IsLevelWithRequirements(currentLevel) && !ProgressLogic.IsLevelUnlocked(currentLevel);
+	}
+
 	void LoadLevel() {
-		if (StartLevel(currentLevel)) {
+		if (!IsGated() && StartLevel(currentLevel)) {
 			onClose = null;
 		}
 	}
@@ -62,6 +66,14 @@ public class DifficultySelectorPopup : IngamePopup {
 		}
 
 		EventDelegate.Set(PlayButton.onClick, LoadLevel);
+		bool gated = IsGated();
+		NGUITools.SetActive(PlayButton.gameObject, !gated);
+		foreach (LevelRequirementsButton requirementsButton in GetComponentsInChildren<LevelRequirementsButton>(true)) {
+			NGUITools.SetActive(requirementsButton.gameObject, gated);
+			if (gated) {
+				requirementsButton.Sync(currentLevel);
+			}
+		}
 		if (minimapButton != null) {
 			EventDelegate.Set(minimapButton.onClick, ShowMinimap);
 		}

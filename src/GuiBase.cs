@@ -168,7 +168,7 @@ public static class GuiBase
 			Debug.LogError("No level found for " + levelIndex);
 			return;
 		}
-		if (ProgressLogic.IsLevelWithRequirements(level) && !ProgressLogic.IsLevelUnlocked(level))
+		if (ProgressLogic.IsLevelWithRequirements(level) && !ProgressLogic.IsLevelUnlocked(level) && !(ProgressLogic.IsLevelCurrent(level) && DifficultySelectorPopup.PopupExists()))
 			return;
 		DifficultySelectorPopup.ShowPopup(level, null);
 	}

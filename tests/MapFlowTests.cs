@@ -6,41 +6,27 @@ public class MapFlowTests
 	const string Buttons = "WorldMap/worldMapSimpleScript/levelButtonParent/";
 
 	[Fact]
-	public void AGatedLevelOpensFromTheMapOnlyOnceUnlockedAndItsTimeKeysRubyAndStarGatesHoldUntilMet()
+	public void TheGatedLastLevelOfTheFirstCampaignOpensFromTheMapAsItsGateWhoseKeysAreBoughtBeforeItPlays()
 	{
 		Session.Play(game =>
 		{
 			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
-			LevelConfigAbstract gate = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 3, false);
-			gate.requirements = LevelRequirements.Deserialize("{\"keys\":2}");
-			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
-			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 2, 100000);
+			for (int i = 1; i <= 4; i++)
+				ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, i, 100000);
 			string map = game.Run("click MainMenuUi/playButton", "frames 200", "screen");
-			Assert.Contains("LevelButton1-3\n        levelLabel \"3\"\n        icon [level-map-requirements-current]", map);
-			Assert.DoesNotContain("DifficultySelectorPopup", game.Run("click " + Buttons + "LevelButton1-3", "frames 30", "screen"));
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(gate));
-			ProgressLogic.AddKey(Campaign.FirstCampaign, 3);
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(gate));
-			ProgressLogic.AddKeys(1, Campaign.FirstCampaign, 3);
-			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(gate));
-
-			gate.requirements = LevelRequirements.Deserialize("{\"hours\":1}");
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(gate));
-			ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 2).completionTime -= 2 * 3600;
-			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(gate));
-
-			gate.requirements = LevelRequirements.Deserialize("{\"ruby\":" + (Wealth.Get(WealthType.RUBIES) + 5) + "}");
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(gate));
-			Wealth.Set(WealthType.RUBIES, Wealth.Get(WealthType.RUBIES) + 5);
-			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(gate));
-
-			gate.requirements = LevelRequirements.Deserialize("{\"stars\":" + (ProgressLogic.GetTotalStars() + 1) + "}");
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(gate));
-			ProgressLogic.UnlockLevel(Campaign.FirstCampaign, 3);
-			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(gate));
-			string popup = game.Run("click " + Buttons + "LevelButton1-3", "frames 30", "screen");
-			Assert.Contains("DifficultySelectorPopup", popup);
-			Assert.Contains("levelLabelNumber \"3\"", popup);
+			Assert.Contains("LevelButton1-5\n        levelLabel \"5\"\n        icon [level-map-requirements-current]", map);
+			string popup = game.Run("click " + Buttons + "LevelButton1-5", "frames 30", "screen");
+			Assert.Contains("DifficultySelectorPopup\n  levelLabel \"Level 5\"", popup);
+			Assert.Contains("LevelRequirementsButtonKeys\n    keyAmount \"Keys: 0/3\"\n    AskKeysButton\n    BuyKeysButton\n    PriceButton \"27\"", popup);
+			Assert.DoesNotContain("LevelRequirementsButtonStars", popup);
+			Assert.DoesNotContain("GameLogic", game.Run("key Return", "frames 60", "screen"));
+			Wealth.Set(WealthType.RUBIES, 30);
+			popup = game.Run("click DifficultySelectorPopup/LevelRequirementsButtonKeys/BuyKeysButton", "frames 30", "screen");
+			Assert.Equal(3, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false)));
+			Assert.Contains("DifficultySelectorPopup\n  PlayButton", popup);
+			Assert.DoesNotContain("LevelRequirementsButtonKeys", popup);
+			Assert.Contains("currentLevelIndex \"5\"", game.Run("click DifficultySelectorPopup/PlayButton", "frames 200", "screen"));
 		});
 	}
 
@@ -121,57 +107,45 @@ public class MapFlowTests
 	}
 
 	[Fact]
-	public void AGateButtonOffersItsUnlockOnlyOnceTheStarsKeysOrWaitingTimeAreThereAndUnlockingOpensTheLevel()
+	public void TheStarsAndTimeGatesOfferTheirUnlockOnlyOnceMetAndTheKeyAndRubyGatesHoldUntilMet()
 	{
 		Session.Play(game =>
 		{
 			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
 			LevelConfigAbstract third = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 3, false), fourth = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 4, false);
-			third.requirements = LevelRequirements.Deserialize("{\"stars\":1}");
-			fourth.requirements = LevelRequirements.Deserialize("{\"keys\":2}");
-			LevelRequirementsButtonStars stars = new GameObject("StarsGate").AddComponent<LevelRequirementsButtonStars>();
-			stars.UnlockButton = UiMoreTests.Child<UIButton>(stars, "UnlockButton");
-			stars.StarsButton = UiMoreTests.Child<UIButton>(stars, "StarsButton");
-			stars.starPanelName = UiMoreTests.Child<UILabel>(stars, "starPanelName");
-			stars.starPanelDescr = UiMoreTests.Child<UILabel>(stars, "starPanelDescr");
-			stars.Sync(third);
-			Assert.Contains("StarsGate\n  StarsButton\n  starPanelName \"Stars: 0/1\"\n  starPanelDescr \"Collect 1 [star] to unlock\"", game.Run("screen"));
+			third.requirements = LevelRequirements.Deserialize("{\"keys\":2}");
+			fourth.requirements = LevelRequirements.Deserialize("{\"hours\":1}");
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 2, 100000);
+			ProgressLogic.AddKey(Campaign.FirstCampaign, 3);
+			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(third));
+			ProgressLogic.AddKeys(1, Campaign.FirstCampaign, 3);
+			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(third));
+			third.requirements = LevelRequirements.Deserialize("{\"ruby\":" + (Wealth.Get(WealthType.RUBIES) + 5) + "}");
+			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(third));
+			Wealth.Set(WealthType.RUBIES, Wealth.Get(WealthType.RUBIES) + 5);
+			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(third));
+
+			int stars = ProgressLogic.GetTotalStars();
+			third.requirements = LevelRequirements.Deserialize("{\"stars\":" + (stars + 1) + "}");
+			game.Run("click MainMenuUi/playButton", "frames 200");
+			string popup = game.Run("click " + Buttons + "LevelButton1-3", "frames 30", "screen");
+			Assert.Contains("LevelRequirementsButtonStars\n    starPanelName \"Stars: " + stars + "/" + (stars + 1) + "\"\n    starPanelDescr \"Collect " + (stars + 1) + " [star] to unlock\"\n    StarsButton\n", popup);
 			The.progress.bonusStars++;
-			stars.Sync(third);
-			string popup = game.Run("screen", "click StarsGate/UnlockButton", "frames 30", "screen");
-			Assert.Contains("StarsGate\n  UnlockButton\n  starPanelName \"Stars: 1/1 - done!\"", popup);
-			Assert.Contains("levelLabelNumber \"3\"", popup);
+			popup = game.Run("key Escape", "frames 30", "click " + Buttons + "LevelButton1-3", "frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonStars/UnlockButton", "frames 30", "screen");
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(third));
+			Assert.Contains("DifficultySelectorPopup\n  PlayButton", popup);
 
-			LevelRequirementsButtonKeys keys = new GameObject("KeysGate").AddComponent<LevelRequirementsButtonKeys>();
-			keys.UnlockButton = UiMoreTests.Child<UIButton>(keys, "UnlockButton");
-			keys.BuyKeysButton = UiMoreTests.Child<UIButton>(keys, "BuyKeysButton");
-			keys.keyAmount = UiMoreTests.Child<UILabel>(keys, "keyAmount");
-			keys.PriceButton = UiMoreTests.Child<UILabel>(keys, "PriceButton");
-			ProgressLogic.AddKey(Campaign.FirstCampaign, 4);
-			keys.Sync(fourth);
-			Assert.Contains("KeysGate\n  BuyKeysButton\n  keyAmount \"Keys: 1/2\"\n  PriceButton \"27\"", game.Run("screen"));
-			Wealth.Set(WealthType.RUBIES, 30);
-			popup = game.Run("click KeysGate/BuyKeysButton", "frames 30", "screen");
-			Assert.Contains("levelLabelNumber \"4\"", popup);
-			Assert.Equal(3, Wealth.Get(WealthType.RUBIES));
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 3, 100);
+			game.Run("key Escape", "frames 30");
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(fourth), false);
+			Assert.Contains("LevelRequirementsButtonTime\n    timeCountdown\n      label \"59:5", game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30", "screen"));
+			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(fourth));
+			ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 3).completionTime -= 7200;
+			game.Run("key Escape", "frames 30");
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(fourth), false);
+			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30");
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fourth));
-			keys.Sync(fourth);
-			Assert.Contains("KeysGate\n  UnlockButton\n  BuyKeysButton\n  keyAmount \"Keys: 2/2\"", game.Run("screen"));
-
-			LevelConfigAbstract fifth = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false);
-			fifth.requirements = LevelRequirements.Deserialize("{\"hours\":1}");
-			LevelRequirementsButtonTime time = new GameObject("TimeGate").AddComponent<LevelRequirementsButtonTime>();
-			time.UnlockButton = UiMoreTests.Child<UIButton>(time, "UnlockButton");
-			time.timeCountdown = UiMoreTests.Child<UILabel>(time, "timeCountdown").gameObject.AddComponent<CountDown>();
-			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 4, 100);
-			time.Sync(fifth);
-			Assert.Contains("timeCountdown \"59:59\"", game.Run("click TimeGate/UnlockButton", "frames 30", "screen"));
-			Assert.NotEqual(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fifth));
-			ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 4).completionTime -= 7200;
-			time.Sync(fifth);
-			game.Run("click TimeGate/UnlockButton", "frames 30");
-			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fifth));
 		});
 	}
 
