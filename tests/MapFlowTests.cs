@@ -107,7 +107,7 @@ public class MapFlowTests
 	}
 
 	[Fact]
-	public void TheStarsAndTimeGatesOfferTheirUnlockOnlyOnceMetAndTheKeyAndRubyGatesHoldUntilMet()
+	public void TheStarsTimeAndRubyGatesOfferTheirUnlockOnlyOnceMetAndKeysCountWhicheverWayTheyArrive()
 	{
 		Session.Play(game =>
 		{
@@ -120,10 +120,6 @@ public class MapFlowTests
 			ProgressLogic.AddKey(Campaign.FirstCampaign, 3);
 			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(third));
 			ProgressLogic.AddKeys(1, Campaign.FirstCampaign, 3);
-			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(third));
-			third.requirements = LevelRequirements.Deserialize("{\"ruby\":" + (Wealth.Get(WealthType.RUBIES) + 5) + "}");
-			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(third));
-			Wealth.Set(WealthType.RUBIES, Wealth.Get(WealthType.RUBIES) + 5);
 			Assert.Equal(UnlockState.RequirementsMet, ProgressLogic.GetLevelUnlockState(third));
 
 			int stars = ProgressLogic.GetTotalStars();
@@ -146,6 +142,19 @@ public class MapFlowTests
 			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(fourth), false);
 			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30");
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fourth));
+
+			LevelConfigAbstract last = The.campaigns.GetLevelByIndex(Campaign.ThirdCampaign, 3, false);
+			ProgressLogic.SetLevelCompleted(Campaign.ThirdCampaign, 2, 100);
+			Wealth.Set(WealthType.RUBIES, 20);
+			game.Run("key Escape", "frames 30");
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
+			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 20/50\"\n    rubyPanelDescr \"Collect 50 [ruby] to unlock\"\n    RubyButton\n", game.Run("frames 30", "screen"));
+			Assert.Contains("BuyScreenNew", game.Run("click DifficultySelectorPopup/LevelRequirementsButtonRuby/RubyButton", "frames 30", "screen"));
+			Wealth.Set(WealthType.RUBIES, 50);
+			game.Run("key Escape", "frames 30", "key Escape", "frames 30");
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
+			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonRuby/UnlockButton", "frames 30");
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(last));
 		});
 	}
 
