@@ -128,7 +128,7 @@ public class ReceivedGiftPopup : IngamePopup
         else
         {
             string description;
-            var currentCampaign = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
+            var currentCampaign = ProgressLogic.GetCurrentLevelAndCampaign();
             if (ProgressLogic.GetRemainingKeys(currentCampaign.campaign, currentCampaign.levelIndex) > 0)
             {                
                 description = String.Format(Localization.Get("ReceivedKeysDescr"), (giftsFromOtherFriends+1)+" [key]");

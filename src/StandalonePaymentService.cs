@@ -27,7 +27,7 @@ public abstract class StandalonePaymentService : AbstractPaymentService
                 }
 				break;
 			case GiftType.UNLOCK_ACCEPTED:
-				CampaignLevelIndex unlockLevel = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
+				CampaignLevelIndex unlockLevel = ProgressLogic.GetCurrentLevelAndCampaign();
 				LevelConfigAbstract levelConfig = ProgressLogic.GetLevelConfig(unlockLevel);
 				LevelRequirements requirements = levelConfig.GetRequirements();
 				if (requirements == null) {
