@@ -321,7 +321,7 @@ public static class HostScenes
 	// reads, the changeling its animated Changeling; the level popup holds one of each level-gate button among its children.
 	static void Fill(Component c, int depth)
 	{
-		Type popup = Find("IngamePopup");
+		Type popup = Find("IngamePopup"), gate = Find("LevelRequirementsButton");
 		for (Type t = c.GetType(); depth < 5 && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
@@ -363,12 +363,13 @@ public static class HostScenes
 						Fill(added, depth + 1);
 					if (added != null && inspectorButtons.TryGetValue(kinds[i].Name, out string[] button))
 						Button(added, button[0], button[1]);
-					foreach (Type part in kinds[i].Name == "DifficultySelectorPopup" ? game.GetTypes().Where(k => k.IsSubclassOf(Find("LevelRequirementsButton"))).OrderBy(k => k.Name) : Enumerable.Empty<Type>())
-					{
-						GameObject child = new GameObject(part.Name);
-						child.transform.SetParent(go.transform, false);
-						Fill(child.AddComponent(part), depth + 1);
-					}
+					if (kinds[i].Name == "DifficultySelectorPopup")
+						foreach (Type part in game.GetTypes().Where(k => k.IsSubclassOf(gate)).OrderBy(k => k.Name))
+						{
+							GameObject child = new GameObject(part.Name);
+							child.transform.SetParent(go.transform, false);
+							Fill(child.AddComponent(part), depth + 1);
+						}
 				}
 				f.SetValue(c, f.FieldType.IsArray ? made : many ? Activator.CreateInstance(f.FieldType, new object[] { made }) : made.GetValue(0));
 			}
