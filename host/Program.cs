@@ -64,11 +64,13 @@ public static class HostScenes
 			}
 		}
 		Type kind = Find("PartnerKind");
-		if (partner.Equals("Cheats", StringComparison.OrdinalIgnoreCase) || kind != null && !Enum.TryParse(kind, partner, true, out object _))
+		string parsed = kind == null ? partner : Enum.TryParse(kind, partner, true, out object named) ? Enum.GetName(kind, named) : null;
+		if (parsed == null || parsed == "Cheats" || !partner.Equals(parsed, StringComparison.OrdinalIgnoreCase))
 		{
 			Console.WriteLine("host: partner " + partner + " refused: name a PartnerKind other than Cheats");
 			return false;
 		}
+		partner = parsed;
 		Player.Reset();
 		Application.persistentDataPath = Directory.CreateDirectory(Path.GetFullPath(data)).FullName;
 		Register();

@@ -19,4 +19,14 @@ public class StartTests
 		Assert.Equal(account, server.Accounts.Keys.Single());
 		server.Stop();
 	}
+
+	[Fact]
+	public void TheHostRefusesTheCheatsPartnerInEachSpellingAndDoesNotStart()
+	{
+		foreach (string partner in new[] { "1", " Cheats", "None,Cheats" })
+		{
+			Assert.False(HostScenes.Start("--partner", partner));
+			Assert.Empty(UnityEngine.Player.Roots);
+		}
+	}
 }
