@@ -7,7 +7,7 @@ using Xunit;
 
 public class NetTests
 {
-	const string Device = "00000000-0000-4000-8000-000000000001", FbUser = "100000000000001";
+	const string FbUser = "100000000000001";
 
 	static string Menu(Session game)
 	{
@@ -74,22 +74,24 @@ public class NetTests
 	}
 
 	[Fact]
-	public void SignInRegistersPushAndTheSaveComesBackOnAnotherDevice()
+	public void SignInRegistersPushAndTheSaveComesBackAfterTheGamesDataIsCleared()
 	{
 		GameServer server = Session.StartServer();
+		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
 		Session.Play(game =>
 		{
 			Menu(game);
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 5000);
 			Saves.SaveProgressToServer();
 			game.Run("frames 30");
-		}, server);
-		Assert.Equal("stand-in-fcm-token", server.Accounts[Device].pushToken);
+		}, server, data);
+		Assert.Equal("stand-in-fcm-token", server.Accounts.Values.Single().pushToken);
+		System.IO.File.Delete(System.IO.Path.Combine(data, "PlayerPrefs.json"));
 		Session.Play(game =>
 		{
 			Menu(game);
 			Assert.Equal(1, ProgressLogic.GetTotalCompletedLevelsCount(The.progress));
-		}, server);
+		}, server, data);
 		server.Stop();
 	}
 
@@ -97,20 +99,21 @@ public class NetTests
 	public void PingedGiftsRunAScheduledTaskAndAFriendsLifeRequestInTheMailboxIsAccepted()
 	{
 		GameServer server = Session.StartServer();
-		GameServer.Account me = Seed(server, Device, "", "friend1");
-		GameServer.Account friend = Seed(server, "friend1", "Ann", Device);
-		server.Send(null, me, "MESSAGE", "{\"extra\":\"{\\\"taskid\\\":7,\\\"rubiesMultiplier\\\":2,\\\"rubiesMultiplierDuration\\\":60}\"}");
-		server.Send(friend, me, "GIFT", "");
 		Session.Play(game =>
 		{
 			Menu(game);
+			GameServer.Account me = game.Server.Accounts.Values.Single();
+			me.friends.Add("friend1");
+			GameServer.Account friend = Seed(game.Server, "friend1", "Ann", me.uid);
+			game.Server.Send(null, me, "MESSAGE", "{\"extra\":\"{\\\"taskid\\\":7,\\\"rubiesMultiplier\\\":2,\\\"rubiesMultiplierDuration\\\":60}\"}");
+			game.Server.Send(friend, me, "GIFT", "");
 			game.Run("frames 900");
 			MailboxItem item = The.progress.mailbox.items.Single();
 			Friends.AcceptGiftRequest(new System.Collections.Generic.List<FriendInfo> { new FriendInfo { uid = "friend1" } }, item.id);
 			game.Run("frames 30");
 		}, server);
 		Assert.Equal(7, (int)server.TaskStatuses.Single()["taskId"]);
-		Assert.Equal("LIFE", (string)friend.gifts.Single()["type"]);
+		Assert.Equal("LIFE", (string)server.Accounts["friend1"].gifts.Single()["type"]);
 		server.Stop();
 	}
 

@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void StartReachesTheMenuSignedInAndAStartAgainSignsInToTheSameAccount()
+	public void StartReachesTheMenuSignedInAndAStartAgainSignsInToTheSameAccountAndAnotherDeviceToAnother()
 	{
 		GameServer server = Session.StartServer();
 		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
@@ -17,6 +17,8 @@ public class StartTests
 		string account = server.Accounts.Keys.Single();
 		Session.Play(game => game.Run("frames 150"), server, data);
 		Assert.Equal(account, server.Accounts.Keys.Single());
+		Session.Play(game => game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60"), server);
+		Assert.Equal(2, server.Accounts.Count);
 		server.Stop();
 	}
 

@@ -1,4 +1,6 @@
-// Stand-in for the Java plugin com.dalderio.fcmclient.FCMManager (Firebase Cloud Messaging and the Google advertising id): prints what it is given and answers the FCMBridge object for the one stand-in device.
+// Stand-in for the Java plugin com.dalderio.fcmclient.FCMManager (Firebase Cloud Messaging and the Google advertising id): prints what it is given and answers the FCMBridge object for the stand-in device, whose advertising id is made on its first start and kept in its data folder.
+using System;
+using System.IO;
 using UnityEngine;
 using com.unity3d.player;
 
@@ -6,13 +8,19 @@ namespace com.dalderio.fcmclient
 {
 	internal class FCMManager
 	{
-		const string AdvertisingId = "00000000-0000-4000-8000-000000000001";
 		const string Token = "stand-in-fcm-token";
 
 		public static void retrieveAdvertisingId()
 		{
-			Debug.Log("FCM plugin: advertising id " + AdvertisingId);
-			UnityPlayer.UnitySendMessage("FCMBridge", "RegisterAdvertisingId", AdvertisingId);
+			string path = Path.Combine(Application.persistentDataPath, "AdvertisingId.txt");
+			if (!File.Exists(path))
+			{
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(path, Guid.NewGuid().ToString());
+			}
+			string advertisingId = File.ReadAllText(path);
+			Debug.Log("FCM plugin: advertising id " + advertisingId);
+			UnityPlayer.UnitySendMessage("FCMBridge", "RegisterAdvertisingId", advertisingId);
 		}
 
 		public static void registerCloudMessaging()
