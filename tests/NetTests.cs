@@ -138,22 +138,21 @@ public class NetTests
 	}
 
 	[Fact]
-	public void LevelUpdatesAndPatchesFromTheServerReplaceTheLevels()
+	public void ALevelUpdateAPatchAndACheckedLevelInTheServersFolderReachTheGame()
 	{
-		GameServer server = Session.StartServer();
-		server.LevelPatches.Add(new JsonObject { ["_t"] = "LevelConfigPatch", ["level"] = 3, ["campaign"] = "FirstCampaign", ["moves"] = 7, ["patchVersion"] = 1 });
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
-			LevelConfigAbstract level = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, true);
-			level.MoveLimit = 33;
-			level.version = 1000;
-			game.Server.LevelUpdates.Add(level.Serialize());
+			Menu(game);
+			Assert.Equal(7, The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, true).MoveLimit);
+			Assert.Contains("moves \"33\"", game.Run("click MainMenuUi/playButton", "frames 150", "screen"));
 		}, server);
 		Session.Play(game =>
 		{
 			Menu(game);
-			Assert.Equal(33, The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, true).MoveLimit);
-			Assert.Equal(7, The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 3, true).MoveLimit);
+			Assert.Contains("moves \"12\"", game.Run("key F9", "frames 150", "screen"));
+			Assert.Equal(GameKind.RandomServerLevel, The.gameKind);
+			Assert.Equal("Zed", The.levelAbstract.author);
 		}, server);
 		server.Stop();
 	}

@@ -235,14 +235,13 @@ public class ProgressTests
 	[Fact]
 	public void AGiftCardAndAnInviteMilestoneGiveTheirRewardsOnce()
 	{
-		GameServer server = Session.StartServer();
-		server.GiftCards["CARD"] = new System.Collections.Generic.List<System.Text.Json.Nodes.JsonObject> { new System.Text.Json.Nodes.JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "ONE_TIME", ["rewardType"] = "BOOSTER", ["amount"] = 3, ["name"] = "Mega" } };
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
-			Integration.ActivateGiftCard("CARD");
+			Integration.ActivateGiftCard("MEGA");
 			game.Run("frames 30");
-			Integration.ActivateGiftCard("CARD");
+			Integration.ActivateGiftCard("MEGA");
 			game.Run("frames 30");
 			Assert.Equal(3, GlobalLogic.GetBoosterCount(SpellKind.Mega));
 			FriendEventConfig config = FriendEventSetup.GetEventConfig(BonusKind.Event10);

@@ -56,14 +56,15 @@ public sealed class Session
 		}
 	}
 
-	public static GameServer StartServer()
+	// folder: the server's folder of level updates, patches, events, checked levels and gift cards (tests/ServerFolder).
+	public static GameServer StartServer(string folder = null)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		GameServer server = new GameServer();
-		server.Start(port);
+		server.Start(port, folder != null ? Path.Combine(AppContext.BaseDirectory, folder) : null);
 		return server;
 	}
 

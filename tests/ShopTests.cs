@@ -148,8 +148,7 @@ public class ShopTests
 	[Fact]
 	public void ASaleEventOfferedOnALossSellsTheBiggerPackAtTheSmallerPacksPrice()
 	{
-		GameServer server = Session.StartServer();
-		server.SpecialEvents.Add(JsonNode.Parse("{\"_t\":\"SaleEvent\",\"id\":\"sale1\",\"name\":\"sale\",\"startFrom\":0,\"startTo\":0,\"offers\":[{\"originProductId\":\"purchase_120_rubies_playstore\",\"targetProductId\":\"purchase_25_rubies_playstore\",\"chance\":100}],\"triggers\":[{\"zone\":\"LOSE\",\"chance\":100}]}").AsObject());
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
@@ -189,8 +188,7 @@ public class ShopTests
 	[Fact]
 	public void AVideoAdTheServerConfiguresIsNotReadyAndMoreGamesListsNoGames()
 	{
-		GameServer server = Session.StartServer();
-		server.SpecialEvents.Add(JsonNode.Parse("{\"_t\":\"VideoAdEvent\",\"id\":\"v1\",\"name\":\"video\",\"startFrom\":0,\"startTo\":0,\"adType\":\"UnityAds\",\"place\":\"ScheduledGift\",\"rewardAmount\":5,\"rewardType\":\"RUBIES\"}").AsObject());
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);

@@ -148,8 +148,7 @@ public class UiMoreTests
 	[Fact]
 	public void TheVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
 	{
-		GameServer server = Session.StartServer();
-		server.SpecialEvents.Add(new JsonObject { ["_t"] = "VideoAdEvent", ["id"] = "v1", ["name"] = "Video", ["startFrom"] = 0, ["startTo"] = 4102444800000, ["adType"] = "UnityAds", ["place"] = "ScheduledGift", ["rewardAmount"] = 5, ["rewardType"] = "RUBIES" });
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
@@ -173,10 +172,7 @@ public class UiMoreTests
 	[Fact]
 	public void ATriggeredSaleShowsTheSaleButtonWithItsTimeLeftAndTheButtonReopensTheOffer()
 	{
-		GameServer server = Session.StartServer();
-		server.SpecialEvents.Add(new JsonObject { ["_t"] = "SaleEvent", ["id"] = "s1", ["name"] = "Sale", ["startFrom"] = 0, ["startTo"] = 4102444800000,
-			["offers"] = new JsonArray(new JsonObject { ["originProductId"] = "purchase_rubies", ["targetProductId"] = "purchase_100_rubies", ["rewards"] = new JsonArray(), ["chance"] = 1 }),
-			["triggers"] = new JsonArray(new JsonObject { ["zone"] = "LOSE", ["chance"] = 100 }) });
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
@@ -237,8 +233,7 @@ public class UiMoreTests
 	[Fact]
 	public void ThePauseRestartButtonGivesUpTheLevelAndTheGiftCardButtonRedeemsTheTypedCode()
 	{
-		GameServer server = Session.StartServer();
-		server.GiftCards["CARD"] = new System.Collections.Generic.List<JsonObject> { new JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "ONE_TIME", ["rewardType"] = "RUBIES", ["amount"] = 7, ["name"] = "Gift" } };
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);

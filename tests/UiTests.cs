@@ -112,8 +112,7 @@ public class UiTests
 	[Fact]
 	public void SettingsPremiumAndGiftCardPopupsShowTheirTextsAndClose()
 	{
-		GameServer server = Session.StartServer();
-		server.GiftCards["CARD"] = new System.Collections.Generic.List<System.Text.Json.Nodes.JsonObject> { new System.Text.Json.Nodes.JsonObject { ["_t"] = "BonusResponse", ["bonusType"] = "ONE_TIME", ["rewardType"] = "RUBIES", ["amount"] = 7, ["name"] = "Gift" } };
+		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);

@@ -49,9 +49,21 @@ public class GameServer
 	HttpListener listener;
 	int giftCount;
 
-	public void Start(int port)
+	// folder, when given, holds what the operators put out, one file per item as the game receives it: levels/ (level
+	// updates), patches/ (level patches), specialEvents/ (events and sales), checkedLevels/ (checked levels) and
+	// giftCards/ (a file named by its code holding the bonuses it gives).
+	public void Start(int port, string folder = null)
 	{
 		Port = port;
+		if (folder != null)
+		{
+			LevelUpdates.AddRange(Files(folder, "levels").Select(File.ReadAllText));
+			LevelPatches.AddRange(Files(folder, "patches").Select(file => JsonNode.Parse(File.ReadAllText(file)).AsObject()));
+			SpecialEvents.AddRange(Files(folder, "specialEvents").Select(file => JsonNode.Parse(File.ReadAllText(file)).AsObject()));
+			CheckedLevels.AddRange(Files(folder, "checkedLevels").Select(File.ReadAllText));
+			foreach (string file in Files(folder, "giftCards"))
+				GiftCards[Path.GetFileNameWithoutExtension(file)] = JsonNode.Parse(File.ReadAllText(file)).AsArray().Select(bonus => bonus.DeepClone().AsObject()).ToList();
+		}
 		listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
@@ -103,6 +115,12 @@ public class GameServer
 				// Stopped, or the caller went away, while the reply was made.
 			}
 		}
+	}
+
+	static IEnumerable<string> Files(string folder, string name)
+	{
+		string path = Path.Combine(folder, name);
+		return Directory.Exists(path) ? Directory.GetFiles(path).OrderBy(file => file) : new string[0];
 	}
 
 	static long Now()
