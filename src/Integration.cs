@@ -41,6 +41,8 @@ public class Integration : MonoBehaviour
 		StartCoroutine(instance.AuthTimeout());
 		StartCoroutine(instance.Ping());
 		Payments.InitPaymentService();
+		if (Auth.HasLogedInWithPartner() && Auth.GetAuthorizationInfo().GetPartnerKind() != The.paymentService.GetCurrentPartnerKind())
+			SwitchPaymentSystem(Auth.GetAuthorizationInfo().GetPartnerKind());
 	}
 
 	public static new void StartCoroutine(IEnumerator routine)

@@ -44,6 +44,21 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void AFacebookSignInStaysForTheNextStartWithItsFriends()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
+		Session.Play(game => game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/fbLoginButton", "frames 100"), server, data);
+		Session.Play(game =>
+		{
+			Assert.Contains("CurrentAuthLong \"Logged in with Facebook\"", game.Run("frames 250", "screen"));
+			Assert.Equal("Ann", Friends.GetFriendInfo("friend1").name);
+		}, server, data);
+		server.Stop();
+	}
+
+	[Fact]
 	public void AcceptingAFriendsKeyRequestInTheMailboxSendsThemAKey()
 	{
 		GameServer.Account ann;
