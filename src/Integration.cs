@@ -63,9 +63,10 @@ public class Integration : MonoBehaviour
 
 	public static void OnAuthorizationSuccessSaveReady()
 	{
-		Holder().progressReady = true;
+		if (!Holder().progressReady)
+			StatisticCollector.Add(new GameInit { diamonds = Wealth.Get(WealthType.RUBIES) });
+		instance.progressReady = true;
 		OnlineSaves.InitSystemCoroutine();
-		StatisticCollector.Add(new GameInit { diamonds = Wealth.Get(WealthType.RUBIES) });
 		StatisticCollector.Apply();
 	}
 

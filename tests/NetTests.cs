@@ -130,7 +130,7 @@ public class NetTests
 				Assert.Contains("GameInit", Encoding.UTF8.GetString(udp.Receive(ref from)));
 			}
 		}, server);
-		Assert.Contains(server.Logs, log => log.Contains("GameInit"));
+		Assert.Single(server.Logs, log => log.Contains("GameInit"));
 		server.Stop();
 	}
 
