@@ -34,13 +34,22 @@ public static class ServerLevels
 	public static void PlayRandomLevel(bool currentLevelIsChecked)
 	{
 		ServerLevels.currentLevelIsChecked = currentLevelIsChecked;
-		Server.SendPostRequest(Server.WrapRequest(new AbstractRequest("levels/random", new JsonObject { { "_t", "RandomLevelRequest" }, { "checked", currentLevelIsChecked } })), r =>
+		AbstractRequest request = Server.WrapRequest(new AbstractRequest("levels/random", new JsonObject { { "_t", "RandomLevelRequest" }, { "checked", currentLevelIsChecked } }));
+		if (request == null)
+		{
+			error = Localization.Get("NotSignedIn");
+			return;
+		}
+		Server.SendPostRequest(request, r =>
 		{
 			try
 			{
 				LevelConfigAbstract level = GlobalLogic.CreateLevelFromJson(WWWRequestEncoder.DecodeResponse(r, text => text));
 				if (level != null)
+				{
+					error = string.Empty;
 					The.scenesLogic.LoadRandomServerLevel(level);
+				}
 			}
 			catch (ErrorException e)
 			{

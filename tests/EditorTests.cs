@@ -181,11 +181,14 @@ public class EditorTests
 			level.Check();
 			game.Server.PublishedLevels.Add(level.Serialize());
 			The.setup.editorEnabled = true;
-			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "send MainMenuUi OpenLevelEditor", "frames 30", "send LevelEditorPopup LoadUnCheckedLevelButton", "frames 30");
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "send MainMenuUi OpenLevelEditor", "frames 30", "send LevelEditorPopup LoadCheckedLevelButton", "frames 30");
+			Assert.Equal("NoLevels", ServerLevels.error);
+			game.Run("send LevelEditorPopup LoadUnCheckedLevelButton", "frames 30");
 			string screen = game.Run("click ConfirmPopup/ConfirmButton", "frames 120", "screen");
 			Assert.Equal(GameKind.RandomServerLevel, The.gameKind);
 			Assert.Equal("Zed", The.levelAbstract.author);
 			Assert.Contains("\"12\"", screen);
+			Assert.Equal("button Next level\nlabel \n", game.Run("gui"));
 		}, server);
 		server.Stop();
 	}
