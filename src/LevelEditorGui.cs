@@ -80,7 +80,10 @@ public class LevelEditorGui : EditorGui
 
 	protected override void EditOptionsPostCustom()
 	{
+		string before = config.Serialize();
 		config.Check();
+		if (config.Serialize() != before)
+			save();
 		EditItemCount("EditorTargetCandies", config.TargetCandies);
 		EditItemGenerator("EditorItemGenerator", config.ItemGenerator);
 	}

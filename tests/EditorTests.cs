@@ -89,6 +89,8 @@ public class EditorTests
 			Assert.Equal(60, saved.TimeLimit);
 			Assert.Equal(4, saved.TargetCandies.Single().Count);
 			Assert.Equal(3, saved.ItemGenerator.Single().Interval);
+			game.Run("gui Time=0", "frames 2", "gui Moves=0", "frames 2");
+			Assert.Contains("\"MoveLimit\":1,", PlayerPrefs.GetString("Level0"));
 		});
 	}
 
