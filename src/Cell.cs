@@ -281,7 +281,7 @@ public class Cell
 
 	public void AddNormalCandy()
 	{
-		Fill(localPosition, ItemKind.Normal, null, true, null);
+		Fill(localPosition, ItemKind.Normal, null, true, cellConfig);
 	}
 
 	public void AddNormalCandy(ColorKind? color, Vector3 position)

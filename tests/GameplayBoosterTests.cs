@@ -57,7 +57,9 @@ public class GameplayBoosterTests
 			float t0 = The.gameLogic.passedTime;
 			Booster(game, "TimeFreeze");
 			Assert.InRange(The.gameLogic.passedTime - t0, 0.5f, 1.05f);
+			int score = The.gameLogic.score;
 			Booster(game, "Shuffle");
+			Assert.Equal(score, (int)The.gameLogic.score);
 			Assert.Equal(5, Regex.Matches(Booster(game, "Joker"), @"^    \d+x\d+ Joker ", RegexOptions.Multiline).Count);
 			Assert.Single(Regex.Matches(Booster(game, "Mega"), @"^    \d+x\d+ Mega ", RegexOptions.Multiline));
 			game.Run("click GameGui/boosterPanel/Killer", "frames 5", "click SpellPopup/UseButton", "frames 5");
