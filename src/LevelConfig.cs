@@ -129,7 +129,7 @@ public class LevelConfig : LevelConfigAbstract
 		var text = new StringBuilder(GetShortTargetText());
 		foreach (var item in TargetCandies)
 		{
-			text.AppendFormat("\n{0} {1}", item.Count, Localization.Get(item.ItemKind.ToString()));
+			text.AppendFormat("\n{0} {1}{2}", item.Count, item.Color == ColorKind.Random ? "" : Localization.Get(item.Color.ToString()) + " ", Localization.Get(item.ItemKind.ToString()));
 		}
 		return text.ToString();
 	}
