@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public abstract class EditorGui
@@ -459,7 +460,7 @@ public abstract class EditorGui
                 intToKindColorc = new Dictionary<int, ColorKind>();
                 intToKindColor[kind] = intToKindColorc;
                 int num = 0;
-                foreach (ColorKind x in Enum.GetValues(typeof(ColorKind)))
+                foreach (ColorKind x in Enum.GetValues(typeof(ColorKind)).Cast<ColorKind>().Distinct())
                 {
                     var k1 = kind;
                     var t = x;

@@ -82,12 +82,13 @@ public class EditorTests
 		{
 			Create(game);
 			game.Run("gui Options", "frames 2", "gui Author=Bob", "frames 2", "gui Moves=7", "frames 2", "gui Time=60", "frames 2");
-			game.Run("gui +", "frames 2", "gui +#2", "frames 2", "gui Count=4", "frames 2", "gui Interval=3", "frames 2");
+			game.Run("gui +", "frames 2", "gui +#2", "frames 2", "gui [2]#2", "frames 2", "gui Count=4", "frames 2", "gui Interval=3", "frames 2");
 			LevelConfig saved = Saved(0);
 			Assert.Equal("Bob", saved.author);
 			Assert.Equal(7, saved.MoveLimit);
 			Assert.Equal(60, saved.TimeLimit);
 			Assert.Equal(4, saved.TargetCandies.Single().Count);
+			Assert.Equal(ColorKind.Red1, saved.TargetCandies.Single().Color);
 			Assert.Equal(3, saved.ItemGenerator.Single().Interval);
 			game.Run("gui Time=0", "frames 2", "gui Moves=0", "frames 2");
 			Assert.Contains("\"MoveLimit\":1,", PlayerPrefs.GetString("Level0"));
