@@ -98,7 +98,6 @@ public class QualitySlider : MonoBehaviour
         if (oldQuality != selectedQualityLevel) 
         {
             QualityDetection.SetQuality(selectedQualityLevel, false, true);
-            selectedQualityLevel = oldQuality;
         }
     }
 }

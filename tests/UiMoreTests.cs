@@ -140,7 +140,8 @@ public class UiMoreTests
 			int lowest = (int)QualityDetection.GetAllowedQualityLevels()[0];
 			Assert.Contains("QualityLabel \"" + QualityDetection.Localize((Quality)lowest) + "\"", game.Run("screen"));
 			Assert.Equal(before, QualityDetection.GetLevel());
-			quality.gameObject.SetActive(false);
+			UnityEngine.Object.Destroy(quality.gameObject);
+			game.Run("frames 1");
 			Assert.Equal(lowest, QualityDetection.GetLevel());
 		});
 	}
