@@ -296,7 +296,7 @@ public static class GlobalLogic
 			levelTotalIndex,
 			amount,
 			boosterCount,
-			Wealth.Get(WealthType.RUBIES) - boosterPrice,
+			Wealth.Get(WealthType.RUBIES) + boosterPrice,
 			boosterPrice,
 			Wealth.Get(WealthType.RUBIES));
 		StatisticCollector.SendEventHit("Booster", spellKind.ToString(), "Bought", 1);

@@ -267,8 +267,13 @@ public class ProgressTests
 		{
 			Menu(game);
 			BuySpellPopup.ShowPopup(SpellKind.Shuffle, false, true, true, true);
+			System.IO.TextWriter output = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
 			Assert.Equal("", game.Run("frames 10", "click BuySpellPopup/BuyButton"));
+			System.Console.SetOut(output);
 			int price = The.rubySetup.GetBoosterPrice(SpellKind.Shuffle);
+			Assert.Contains("startRubies=20 deltaRubies=" + price + " finalRubies=" + (20 - price), log.ToString());
 			Assert.Equal(20 - price, Wealth.Get(WealthType.RUBIES));
 			Assert.Equal(The.rubySetup.GetBoosterCount(SpellKind.Shuffle), GlobalLogic.GetBoosterCount(SpellKind.Shuffle));
 			GlobalLogic.AddBoosterCount(SpellKind.Shuffle, -1);
