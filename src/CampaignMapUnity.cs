@@ -179,6 +179,15 @@ public class CampaignMapUnity : MonoBehaviour
 		}
 	}
 
+	// A level button of a 2D map released where the press began was tapped, not dragged: it opens its level popup.
+	public void OnLevelButtonUp(LevelButtonNew button)
+	{
+		if (mapVolume == MapVolume._2D && !IngamePopup.PopupsShown() && Input.mousePosition == dragStart)
+		{
+			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(button.currentLevel), false);
+		}
+	}
+
 	void Update()
 	{
 		dragging = dragging && Input.GetMouseButton(0);

@@ -29,6 +29,11 @@ public abstract class LevelButtonNew : MonoBehaviour
 		SetLevelIndex(levelIndex);
 	}
 
+	void OnMouseUp()
+	{
+		CampaignMapUnity.GetInstance().OnLevelButtonUp(this);
+	}
+
 	public LevelButtonNew GetPrevLevelButtonIndex()
 	{
 		CampaignLevelIndex prev = subLevelIndex > 0 ? CampaignLevelIndex.ConstructValidLevelIndex(campaign, levelIndex) : CampaignLevelIndex.GetPrevLevelIndex(campaign, levelIndex);

@@ -81,7 +81,7 @@ public class MapTests
 
 	static void WinLevelTwo(Session game)
 	{
-		Assert.Contains("missionLabel \"Destroy the items!\n15 Red Normal\"", game.Run("click " + Buttons + "LevelButton1-2", "frames 30", "screen"));
+		Assert.Contains("missionLabel \"Destroy the items!\n15 Red Normal\"", game.Run("send CampaignMap/LevelButtonLoaderUnity2/levelButton OnMouseDown", "send CampaignMap/LevelButtonLoaderUnity2/levelButton OnMouseUp", "frames 30", "screen"));
 		Assert.Contains("GameLogic", game.Run("click DifficultySelectorPopup/PlayButton", "frames 200", "screen"));
 		Assert.Equal(2, The.level.Index);
 		The.gameLogic.Win();
