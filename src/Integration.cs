@@ -41,6 +41,8 @@ public class Integration : MonoBehaviour
 		StartCoroutine(instance.AuthTimeout());
 		StartCoroutine(instance.Ping());
 		Payments.InitPaymentService();
+		if (Auth.HasLogedInWithPartner() && Auth.GetAuthorizationInfo().GetPartnerKind() != The.paymentService.GetCurrentPartnerKind())
+			SwitchPaymentSystem(Auth.GetAuthorizationInfo().GetPartnerKind());
 	}
 
 	public static new void StartCoroutine(IEnumerator routine)
@@ -61,9 +63,10 @@ public class Integration : MonoBehaviour
 
 	public static void OnAuthorizationSuccessSaveReady()
 	{
-		Holder().progressReady = true;
+		if (!Holder().progressReady)
+			StatisticCollector.Add(new GameInit { diamonds = Wealth.Get(WealthType.RUBIES) });
+		instance.progressReady = true;
 		OnlineSaves.InitSystemCoroutine();
-		StatisticCollector.Add(new GameInit { diamonds = Wealth.Get(WealthType.RUBIES) });
 		StatisticCollector.Apply();
 	}
 
