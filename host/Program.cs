@@ -19,10 +19,24 @@ public static class HostScenes
 		{ "bomb", 7 }, { "bonusTimeCandyPrefabs", 7 }, { "bonusMoveCandyPrefabs", 7 }, { "Harvest", 7 }, { "Cake", 7 },
 		{ "jelly", 4 }, { "creme", 4 }, { "gravityPrefabs", 4 }, { "TextMeshesShadow", 8 }
 	};
+	// The buttons a prefab's or scene object's inspector wires: pairs of the button's name and the method of the prefab's component it runs.
 	static Dictionary<string, string[]> inspectorButtons = new Dictionary<string, string[]>
 	{
-		{ "LevelPausePopup", new[] { "RestartButton", "RestartLevel" } }, { "GiftCardPopup", new[] { "ActivateButton", "ActivateGiftCard" } }
+		{ "LevelPausePopup", new[] { "RestartButton", "RestartLevel", "ToMapButton", "ToMenu" } }, { "GiftCardPopup", new[] { "ActivateButton", "ActivateGiftCard" } },
+		{ "LevelEditorPopup", new[] { "LoadEditorButton", "LoadEditorButton", "LoadUnCheckedLevelButton", "LoadUnCheckedLevelButton", "LoadCheckedLevelButton", "LoadCheckedLevelButton" } },
+		{ "SettingsPopup", new[] { "ControlsButton", "OpenControlSettings", "RestartButton", "RestartGame", "QuitToMenuButton", "QuitToMainMenu", "QuitButton", "QuitGame" } },
+		{ "MenuSettingsPopup", new[] { "ControlsButton", "OpenControlSettings" } }, { "MailBoxButton", new[] { "AcceptButton", "AcceptSingle" } },
+		{ "QuitMissionPopup", new[] { "QuitButton", "EndGame", "RestartButton", "RestartGame" } }, { "SpecialSalesButton", new[] { "button", "ShowOfferPopup" } }
 	};
+	// The children a prefab holds besides its fields (NAME:COMPONENT; an eventType field takes the name), and the components that
+	// sit beside a placeholder of a type or field.
+	static Dictionary<string, string[]> prefabChildren = new Dictionary<string, string[]>
+	{
+		{ "SettingsPopup", new[] { "QualitySlider", "VoicesVolumeSlider" } }, { "MenuSettingsPopup", new[] { "QualitySlider", "VoicesVolumeSlider" } },
+		{ "InviteFriendsPopup", new[] { "Event10:InviteEventButton", "Event20:InviteEventButton", "Event40:InviteEventButton" } }
+	};
+	static Dictionary<string, Type> companions = new Dictionary<string, Type> { { "CampaignSelectionButton", typeof(UIButton) }, { "toggleButton", typeof(UISprite) } };
+	static string partnerName;
 
 	public static void Main(string[] args)
 	{
@@ -70,7 +84,7 @@ public static class HostScenes
 			Console.WriteLine("host: partner " + partner + " refused: name a PartnerKind other than Cheats");
 			return false;
 		}
-		partner = parsed;
+		partner = partnerName = parsed;
 		Player.Reset();
 		Application.persistentDataPath = Directory.CreateDirectory(Path.GetFullPath(data)).FullName;
 		Register();
@@ -86,7 +100,15 @@ public static class HostScenes
 	{
 		Scene(0, "Loader", () =>
 		{
-			Root("Loader", "LoaderSelector");
+			Component selector = Root("Loader", "LoaderSelector");
+			if (selector != null && partnerName == "Xiaomi")
+			{
+				Component xiaomi = Root("XiaomiLoader", "XiaomiLoader"), android = Root("androidLoader", "LoaderLogic");
+				android.transform.SetParent(selector.transform, false);
+				((Behaviour)android).enabled = false;
+				selector.GetType().GetField("androidLoader").SetValue(selector, android);
+				xiaomi.GetType().GetField("loader").SetValue(xiaomi, android.gameObject);
+			}
 			Root("LogoScene", "LogoScene");
 			Root("VgInterstitialNGUI", "VgInterstitialNGUI");
 		});
@@ -98,7 +120,27 @@ public static class HostScenes
 			if (ui != null && logic != null)
 				logic.GetType().GetField("mainMenuButton").SetValue(logic, ui);
 			if (ui != null)
+			{
 				Button(ui, "playButton", "PlayGame");
+				Button(ui, "levelEditorButton", "OpenLevelEditor");
+				Button(ui, "settingsButton", "MenuSettingsPopup.ShowPopup");
+				Button(ui, "languageButton", "GuiBase.ShowPopup", "LanguagePickerPopup");
+				Button(ui, "giftCardButton", "GuiBase.ShowPopup", "GiftCardPopup");
+				Button(logic, "myUidButton", "ShowMyUIDPopup");
+				foreach (string part in new[] { "RateGameButton", "TechnicalHelpButton", "ToggleShortcutsButton", "StarringButton", "RemoveAdsButton", "OkGroupButton",
+					"EventButton", "ToastButton", "AchievementsButton", "LeaderboardsButton", "PaymentsCurrencyIcon:UISprite", "SocialNetworkIcon:UISprite" })
+					Child(ui, part.Split(':')[0], part.Split(':').Reverse().ToArray());
+				// The partner sign-in buttons, each given its partner by its name as PartnerLoginButton does for Nopay.
+				Component login = ui.GetComponent(Find("LoginButtons"));
+				IList partners = (IList)login.GetType().GetField("partnerButtons").GetValue(login);
+				foreach (string name in new[] { "ConnectWithFBButton", "ConnectWithOkButton", "ConnectWithGoogleButton", "ConnectWithKakaoButton" })
+				{
+					Component b = Child(ui, name, "PartnerLoginButton");
+					b.GetType().GetField("partner").SetValue(b, Enum.Parse(Find("PartnerKind"), "Nopay"));
+					partners.Add(b);
+				}
+			}
+			Root("ZenmerexLoaderFake", "ZenmerexLoaderFake");
 		});
 		Scene(2, "Game", () =>
 		{
@@ -114,6 +156,13 @@ public static class HostScenes
 					b.transform.SetParent(panel.transform, false);
 					b.GetType().GetField("spell").SetValue(b, Enum.Parse(b.GetType().GetField("spell").FieldType, spell));
 				}
+				Component top = Child(gui, "topPanel"), options = Child(top, "ConfigPanel", "ConfigPanel"), second = Child(options, "secondLevel");
+				gui.GetType().GetField("topPanel").SetValue(gui, top);
+				options.GetType().GetField("secondLevel").SetValue(options, second.gameObject);
+				second.gameObject.SetActive(false);
+				Child(second, "ScreenShotButton", "ScreenShotButton");
+				Button(top, "pauseButton", "GuiBase.ShowPopup", "LevelPausePopup");
+				Button(top, "settingsButton", "SettingsPopup.ShowPopup");
 			}
 			Component logic = Root("GameLogic", "GameLogic");
 			TextAsset dev = Resources.Load<TextAsset>("Levels/L01");
@@ -133,12 +182,19 @@ public static class HostScenes
 				button.GetType().GetField("totalIndex").SetValue(button, i);
 				button.GetType().GetField("levelButton").SetValue(button, inner);
 			}
-			foreach (string kind in new[] { "Life", "Ruby", "Star", "Mail" })
+			foreach (string kind in new[] { "Life", "Ruby", "Star", "Mail", "Gold", "PremiumAccount", "Gift", "Friends", "Campaigns" })
 			{
 				Component counter = Root(kind + "Counter", "ResourcesListenerSmall");
 				FieldInfo type = counter?.GetType().GetField("ListenerResourceType");
 				type?.SetValue(counter, Enum.Parse(type.FieldType, kind));
 			}
+			Component panel = new GameObject("MapPanel").transform;
+			Button(panel, "settingsButton", "MenuSettingsPopup.ShowPopup");
+			Child(panel, "SpecialSalesButton", "SpecialSalesButton");
+			Component video = Child(panel, "VideoAdButton", "VideoAdButton");
+			video.GetType().GetField("place").SetValue(video, Enum.Parse(video.GetType().GetField("place").FieldType, "ScheduledGift"));
+			if (map != null)
+				Child(map, "ShopButtonWorldMap", "ShopButtonWorldMap");
 			Root("WorldMap", "WorldMapLogic");
 		});
 		Scene(4, "Editor", () =>
@@ -151,6 +207,23 @@ public static class HostScenes
 		GameObject config = Player.Prefab("ProjectConfig");
 		if (Add(config, "ProjectConfig") != null)
 			Resources.Register("ProjectConfig", config);
+		// The GuiSettings prefab's inspector: the preload screen between scenes and the music manager with a blank clip per scene's track.
+		Type settings = Find("GuiSettings");
+		Component preload = Add(Player.Prefab("LoaderPreloadScreen"), "LoaderPreloadScreen"), music = Add(Player.Prefab("MusicManager"), "MusicManager");
+		if (settings != null && preload != null && music != null)
+		{
+			settings.GetField("preloadScreen").SetValue(null, preload);
+			settings.GetField("musicManager").SetValue(null, music);
+			IList tracks = (IList)Activator.CreateInstance(music.GetType().GetField("MusicTracks").FieldType);
+			foreach (string kind in new[] { "MainMenu", "Map", "InGame" })
+			{
+				object track = Activator.CreateInstance(Find("MusicConfig"));
+				track.GetType().GetField("TrackKind").SetValue(track, Enum.Parse(Find("MusicTrackKind"), kind));
+				track.GetType().GetField("Clip").SetValue(track, new AudioClip { name = kind });
+				tracks.Add(track);
+			}
+			music.GetType().GetField("MusicTracks").SetValue(music, tracks);
+		}
 		Fill();
 	}
 
@@ -181,14 +254,25 @@ public static class HostScenes
 				GameObject target = cut > 0 ? GameObject.Find(rest.Substring(0, cut)) : null;
 				if (target == null)
 					o.AppendLine("no active object at " + (cut > 0 ? rest.Substring(0, cut) : rest));
+				else if (verb == "click")
+				{
+					UICamera.selectedObject = target;
+					target.SendMessage("OnClick");
+				}
 				else
-					target.SendMessage(verb == "click" ? "OnClick" : rest.Substring(cut + 1));
+					target.SendMessage(rest.Substring(cut + 1));
 				break;
 			case "key":
 				if (Enum.TryParse(rest, out KeyCode key))
+				{
 					Input.Press(key);
+					UICamera.Notify(UICamera.selectedObject, "OnKey", key);
+				}
 				else
 					o.AppendLine("unknown key " + rest);
+				break;
+			case "type":
+				Input.Type(rest);
 				break;
 			case "gui":
 				if (rest == "")
@@ -200,7 +284,7 @@ public static class HostScenes
 				Player.quitting = true;
 				break;
 			default:
-				o.AppendLine("unknown command; commands: frames N, screen, click PATH, send PATH MESSAGE, key NAME, gui [CAPTION[=TEXT]], quit");
+				o.AppendLine("unknown command; commands: frames N, screen, click PATH, send PATH MESSAGE, key NAME, type TEXT, gui [CAPTION[=TEXT]], quit");
 				break;
 		}
 		return o.ToString();
@@ -217,6 +301,9 @@ public static class HostScenes
 			o.Append(" \"").Append(label.text).Append('"');
 		if (sprite != null)
 			o.Append(" [").Append(sprite.spriteName).Append(']');
+		AudioSource audio = g.GetComponent<AudioSource>();
+		if (audio != null && audio.isPlaying)
+			o.Append(" playing ").Append(audio.clip.name);
 		o.AppendLine();
 		for (int i = 0; i < g.transform.childCount; i++)
 			Print(o, g.transform.GetChild(i).gameObject, depth + 1);
@@ -232,13 +319,33 @@ public static class HostScenes
 		});
 	}
 
-	// A UIButton in a component's field with onClick set to one of its methods, as the scene's inspector wires it.
-	static void Button(Component c, string field, string method)
+	// A UIButton in a component's field (or its child of that name) with onClick set to one of its methods, or to a static
+	// Type.Method with the given arguments, as the scene's inspector wires it.
+	static void Button(Component c, string field, string method, params string[] args)
 	{
 		UIButton b = new GameObject(field).AddComponent<UIButton>();
 		b.transform.SetParent(c.transform, false);
 		c.GetType().GetField(field)?.SetValue(c, b);
-		EventDelegate.Set(b.onClick, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, method));
+		int dot = method.LastIndexOf('.');
+		if (dot < 0)
+		{
+			EventDelegate.Set(b.onClick, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, method));
+			return;
+		}
+		MethodInfo m = Find(method.Substring(0, dot)).GetMethod(method.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
+		object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Enum.Parse(p.ParameterType, args[i]) : p.DefaultValue).ToArray();
+		EventDelegate.Set(b.onClick, () => m.Invoke(null, values));
+	}
+
+	// A child of a component's object holding the given components; returns the first, or the child's transform.
+	static Component Child(Component parent, string name, params string[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		Component[] added = components.Select(type => Add(go, type)).ToArray();
+		for (int b = 0; added.Length > 0 && inspectorButtons.TryGetValue(components.Last(), out string[] buttons) && b < buttons.Length; b += 2)
+			Button(added.Last(), buttons[b], buttons[b + 1]);
+		return added.FirstOrDefault() ?? go.transform;
 	}
 
 	static Component Root(string name, params string[] components)
@@ -268,7 +375,7 @@ public static class HostScenes
 
 	static Component Add(GameObject go, string type)
 	{
-		Type t = Find(type);
+		Type t = Find(type) ?? typeof(UIButton).Assembly.GetType(type);
 		if (t == null)
 		{
 			Console.WriteLine("host: " + type + " is not built yet, skipped");
@@ -320,7 +427,8 @@ public static class HostScenes
 
 	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type (for an abstract
 	// game type, its one concrete subclass); GamePrefabs' prefabs get a sprite child (a cake one per life) as the candy code
-	// reads, the changeling its animated Changeling; the level popup holds one of each level-gate button among its children.
+	// reads, the changeling its animated Changeling; the level popup holds one of each level-gate button among its children, other
+	// prefabs the children, buttons and companions listed above; a row's field of its owner's type points at the owner.
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup"), gate = Find("LevelRequirementsButton");
@@ -341,7 +449,7 @@ public static class HostScenes
 				for (int i = 0; i < kinds.Length; i++)
 				{
 					string name = kinds[i] != e ? kinds[i].Name : many ? f.Name + i : f.Name;
-					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && f.Name != "tutorialScreen" || popup != null && popup.IsAssignableFrom(kinds[i]);
+					bool asset = (f.Name + t.Name).IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && f.Name != "tutorialScreen" && f.Name != "buttonPrefab" || popup != null && popup.IsAssignableFrom(kinds[i]);
 					GameObject go = asset ? Player.Prefab(name) : new GameObject(name);
 					if (popup != null && popup.IsAssignableFrom(kinds[i]))
 						go.AddComponent<UIPanel>();
@@ -355,23 +463,38 @@ public static class HostScenes
 					}
 					if (!asset)
 						go.transform.SetParent(c.transform, false);
-					Component added = kinds[i] == typeof(GameObject) ? null : kinds[i] == typeof(Transform) ? go.transform : go.AddComponent(kinds[i]);
+					if (f.Name == "errorButton")
+						go.SetActive(false);
+					if (companions.TryGetValue(kinds[i].Name, out Type beside) || companions.TryGetValue(f.Name, out beside))
+						go.AddComponent(beside);
+					Type kind = kinds[i] == typeof(UIProgressBar) ? typeof(UISlider) : kinds[i];
+					Component added = kind == typeof(GameObject) ? null : kind == typeof(Transform) ? go.transform : go.AddComponent(kind);
 					if (added is UIProgressBar bar)
 						bar.foregroundWidget = go.AddComponent<UIWidget>();
 					if (added is UISprite sprite)
 						sprite.atlas = go.AddComponent<UIAtlas>();
 					made.SetValue(added == null ? go : (object)added, i);
+					if (f.Name == "LivesListener")
+						added.GetType().GetField("ListenerResourceType").SetValue(added, Enum.Parse(Find("ResourceType"), "Life"));
 					if (added != null && kinds[i].Assembly == game)
+					{
+						foreach (FieldInfo owner in kinds[i].GetFields().Where(b => b.FieldType.Assembly == game && b.FieldType.IsInstanceOfType(c)))
+							owner.SetValue(added, c);
+						kinds[i].GetField("acceptOnClick")?.SetValue(added, true);
 						Fill(added, depth + 1);
-					if (added != null && inspectorButtons.TryGetValue(kinds[i].Name, out string[] button))
-						Button(added, button[0], button[1]);
-					if (kinds[i].Name == "DifficultySelectorPopup")
-						foreach (Type part in game.GetTypes().Where(k => k.IsSubclassOf(gate)).OrderBy(k => k.Name))
-						{
-							GameObject child = new GameObject(part.Name);
-							child.transform.SetParent(go.transform, false);
-							Fill(child.AddComponent(part), depth + 1);
-						}
+					}
+					for (int b = 0; added != null && inspectorButtons.TryGetValue(kinds[i].Name, out string[] buttons) && b < buttons.Length; b += 2)
+						Button(added, buttons[b], buttons[b + 1]);
+					string[] parts = kinds[i].Name == "DifficultySelectorPopup" ? game.GetTypes().Where(k => k.IsSubclassOf(gate)).Select(k => k.Name).OrderBy(k => k).ToArray()
+						: prefabChildren.TryGetValue(kinds[i].Name, out string[] listed) ? listed : new string[0];
+					foreach (string part in parts)
+					{
+						Component child = Child(go.transform, part.Split(':')[0], part.Split(':').Last());
+						FieldInfo eventType = child.GetType().GetField("eventType");
+						eventType?.SetValue(child, Enum.Parse(eventType.FieldType, child.name));
+						unfilled.Remove(child);
+						Fill(child, depth + 1);
+					}
 				}
 				f.SetValue(c, f.FieldType.IsArray ? made : many ? Activator.CreateInstance(f.FieldType, new object[] { made }) : made.GetValue(0));
 			}

@@ -6,9 +6,9 @@ public class GameSetup
 {
 	public string LobbyServerAddress = "http://127.0.0.1:8085/";
 	public List<Race> AllowedRaces = new List<Race>();
-	public bool allowScreenShots;
-	public bool allowShortCuts;
-	public bool editorEnabled;
+	public bool allowScreenShots = true;
+	public bool allowShortCuts = true;
+	public bool editorEnabled = true;
 	public bool fakeFriends;
 	public bool levelUpdatesEnabled = true;
 	public bool statisticEnabled = true;

@@ -128,6 +128,12 @@ public static class GuiBase
 			case PopupKind.CompletedGamePopup:
 				CompletedGamePopup.ShowPopup();
 				break;
+			case PopupKind.GiftCardPopup:
+				GiftCardPopup.ShowPopup();
+				break;
+			case PopupKind.LevelPausePopup:
+				LevelPausePopup.ShowPopup(The.levelAbstract);
+				break;
 			default:
 				Debug.LogError("Failed to show popup: " + kind);
 				break;

@@ -6,6 +6,7 @@ using Object = UnityEngine.Object;
 public static class GuiSettings
 {
 	public static PreloadScreen preloadScreen;
+	public static MusicManager musicManager;
 	public static GameObject friendPickPrefab;
 	public static GameObject friendScorePrefab;
 	public static VgInterstitialNGUI bigHouseAds;

@@ -12,6 +12,10 @@ public static class PrefabLibrary
 
 	public static void Add(List<PrefabConfig> prefabConfig)
 	{
+		if (GuiSettings.musicManager != null)
+		{
+			GuiSettings.musicManager.ManualAwake();
+		}
 		if (prefabConfig == null)
 		{
 			return;

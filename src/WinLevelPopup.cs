@@ -8,6 +8,7 @@ public class WinLevelPopup : IngamePopup
 	public UIButton NextButton;
 	public UIButton ReplayButton;
 	public UIButton ToMapButton;
+	public ShareButtons shareButtons;
 
 	public static bool PopupExists()
 	{
@@ -44,6 +45,15 @@ public class WinLevelPopup : IngamePopup
 		SetButton(NextButton, The.scenesLogic.NextLevel);
 		SetButton(ReplayButton, The.scenesLogic.Replay);
 		SetButton(ToMapButton, The.scenesLogic.QuitGame);
+		int stars = ProgressLogic.GetStars(level, (int)The.gameLogicAbstract.score);
+		if (shareButtons != null)
+		{
+			shareButtons.SyncShareButton(() => Share.ShareWin(stars, DifficultyLevel.None, false));
+		}
+		if (Share.AutoShare())
+		{
+			Share.ShareWin(stars, DifficultyLevel.None, true);
+		}
 	}
 
 	private void SetButton(UIButton button, System.Action action)

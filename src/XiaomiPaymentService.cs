@@ -17,6 +17,12 @@ internal class XiaomiPaymentService : StandalonePaymentService
 		StartCoroutine(FakeAuth());
 	}
 
+	public override void Init(string userid)
+	{
+		base.Init(userid);
+		Auth(XiaomiLoader.uid);
+	}
+
 	public void OnFriendsReceived(string friendsJson)
 	{
 		Debug.Log("Friends received:" + friendsJson);

@@ -8,10 +8,9 @@ public class EditorTests
 {
 	static string Editor(Session game)
 	{
-		The.setup.editorEnabled = true;
 		string menu = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
 		Assert.Contains("levelEditorButton", menu);
-		return game.Run("send MainMenuUi OpenLevelEditor", "frames 30", "send LevelEditorPopup LoadEditorButton", "frames 60", "gui");
+		return game.Run("click MainMenuUi/levelEditorButton", "frames 30", "click LevelEditorPopup/LoadEditorButton", "frames 60", "gui");
 	}
 
 	static string Create(Session game)
@@ -26,9 +25,8 @@ public class EditorTests
 	}
 
 	[Fact]
-	public void TheMenuHidesTheEditorButtonUnlessTheEditorIsEnabled()
+	public void TheMenusEditorButtonOpensTheEditorPopupWhoseButtonLoadsTheEditor()
 	{
-		Session.Play(game => Assert.DoesNotContain("levelEditorButton", game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen")));
 		Session.Play(game =>
 		{
 			string gui = Editor(game);
@@ -183,10 +181,9 @@ public class EditorTests
 			level.MoveLimit = 12;
 			level.Check();
 			game.Server.PublishedLevels.Add(level.Serialize());
-			The.setup.editorEnabled = true;
-			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "send MainMenuUi OpenLevelEditor", "frames 30", "send LevelEditorPopup LoadCheckedLevelButton", "frames 30");
+				game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/levelEditorButton", "frames 30", "click LevelEditorPopup/LoadCheckedLevelButton", "frames 30");
 			Assert.Equal("NoLevels", ServerLevels.error);
-			game.Run("send LevelEditorPopup LoadUnCheckedLevelButton", "frames 30");
+			game.Run("click LevelEditorPopup/LoadUnCheckedLevelButton", "frames 30");
 			string screen = game.Run("click ConfirmPopup/ConfirmButton", "frames 120", "screen");
 			Assert.Equal(GameKind.RandomServerLevel, The.gameKind);
 			Assert.Equal("Zed", The.levelAbstract.author);

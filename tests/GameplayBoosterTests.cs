@@ -29,16 +29,12 @@ public class GameplayBoosterTests
 		Session.Play(game =>
 		{
 			GameplayTests.ShortLevel(game, "\"MoveLimit\":5");
-			LevelPausePopup.ShowPopup(The.level);
-			Assert.Contains("missionLabel \"Score 100000 points\"", game.Run("frames 20", "screen"));
+			Assert.Contains("missionLabel \"Score 100000 points\"", game.Run("click GameGui/topPanel/pauseButton", "frames 20", "screen"));
 			Assert.Equal(0f, UnityEngine.Time.timeScale);
 			Assert.DoesNotContain("LevelPausePopup", game.Run("click LevelPausePopup/CloseButton", "frames 20", "screen"));
 			Assert.Equal(1f, UnityEngine.Time.timeScale);
 			Assert.False(The.gameLogic.gameEnded);
-			LevelPausePopup.ShowPopup(The.level);
-			game.Run("frames 20");
-			LevelPausePopup.instance.ToMenu();
-			Assert.Contains("loseTextLabel \"You gave up the level\"", game.Run("frames 20", "screen"));
+			Assert.Contains("loseTextLabel \"You gave up the level\"", game.Run("click GameGui/topPanel/pauseButton", "frames 20", "click LevelPausePopup/ToMapButton", "frames 20", "screen"));
 			Assert.True(The.gameLogic.gameEnded);
 			Assert.Contains("failedMissionLabel \"You gave up the level\"", game.Run("frames 300", "screen"));
 			Assert.Contains("WorldMapPopup\n  Header \"First campaign\"", game.Run("click LoseLevelPopup/ToMapButton", "frames 30", "screen"));

@@ -43,6 +43,12 @@ public class GameplayTests
 			Assert.Contains("moves \"0\"", screen);
 			Assert.True(The.gameLogic.score > won);
 			Assert.True(ProgressLogic.IsLevelCompleted(The.level));
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut(log);
+			game.Run("click WinLevelPopup/shareButtons/ShareButtonFb", "frames 2");
+			System.Console.SetOut(console);
+			Assert.Contains("Not authenticated to report scores", log.ToString());
 		});
 	}
 
@@ -172,7 +178,7 @@ public class GameplayTests
 		LevelConfigAbstract level = LevelConfig.Deserialize("{\"IndexTotal\":1,\"Campaign\":\"FirstCampaign\",\"Index\":1,\"TargetScore\":100000," + limits + (limits.Contains("WinCondition") ? "" : ",\"WinCondition\":\"Scores\"") + ",\"rows\":" + rows + ",\"numberOfRows\":5,\"numberOfColumns\":5,\"numberOfColours\":4}", new UnityEngine.GameObject("Short"));
 		UnityEngine.Object.DontDestroyOnLoad(level.gameObject);
 		The.scenesLogic.LoadLevel(level);
-		game.Run("frames 150");
+		game.Run("frames 200");
 	}
 
 	internal static void Tap(Session game, int c, int r)

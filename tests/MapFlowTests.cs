@@ -68,9 +68,7 @@ public class MapFlowTests
 		{
 			ToMap(game);
 			game.Run("click " + Buttons + "LevelButton1-2", "frames 30", "click DifficultySelectorPopup/PlayButton", "frames 100");
-			LevelPausePopup.ShowPopup(The.levelAbstract);
-			game.Run("frames 20");
-			LevelPausePopup.instance.ToMenu();
+			game.Run("frames 120", "click GameGui/topPanel/pauseButton", "frames 20", "click LevelPausePopup/ToMapButton");
 			Assert.Contains("levelLabel \"Level 2 failed\"", game.Run("frames 300", "screen"));
 			string popup = game.Run("click LoseLevelPopup/ToMapButton", "frames 30", "screen");
 			Assert.Contains("WorldMapPopup\n  Header \"First campaign\"\n  StarsLabel \"3/15 [star]\"", popup);

@@ -64,9 +64,11 @@ public class MapTests
 		Session.Play(game =>
 		{
 			ToMap(game);
+			for (int level = 2; level <= The.campaigns.GetLevelCount(Campaign.FirstCampaign); level++)
+				ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, level, 100000);
 			string screen = game.Run("click WorldMap/worldMapSimpleScript/campaignSelectionButton", "frames 30", "screen");
-			Assert.Contains("stars \"3/" + The.campaigns.GetMaxStarsInCampaign(Campaign.FirstCampaign), screen);
-			string map = game.Run("send CampaignSelectionScreen/SecondCampaign StartCampaign", "frames 60", "screen");
+			Assert.Contains("stars \"" + 3 * The.campaigns.GetLevelCount(Campaign.FirstCampaign) + "/" + The.campaigns.GetMaxStarsInCampaign(Campaign.FirstCampaign), screen);
+			string map = game.Run("click CampaignSelectionScreen/SecondCampaign", "frames 60", "screen");
 			Assert.Contains("\"Second campaign\"", map);
 			Assert.Contains("LevelButton2-1", map);
 		});

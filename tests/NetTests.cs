@@ -191,8 +191,7 @@ public class NetTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			UnityEngine.Object.FindObjectOfType<PartnerLoginButton>().partner = PartnerKind.GooglePlus;
-			Assert.Contains("Logged in with Google\"", game.Run("click MainMenuUi/partnerButtons0/button", "frames 100", "screen"));
+			Assert.Contains("Logged in with Google\"", game.Run("click MainMenuUi/ConnectWithGoogleButton/button", "frames 100", "screen"));
 		}, server);
 		Assert.Contains(server.Requests, request => request.Key == "integration/syncFriends");
 		Assert.Equal(2, server.Accounts.Count);

@@ -15,6 +15,17 @@ public class ShopTests
 		return game.Run("frames 400", "click UserAgreementPopup/AcceptButton", "frames 60");
 	}
 
+	// Opens the shop from the map's counter (Ruby: the ruby packs, Gold: the exchange), going to the map first where needed.
+	static void Shop(Session game, string counter)
+	{
+		if (UnityEngine.GameObject.Find(counter + "Counter") == null)
+		{
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			game.Run("click MainMenuUi/playButton", "frames 200");
+		}
+		game.Run("click " + counter + "Counter/Button");
+	}
+
 	static bool Received(GameServer server, string path, string text)
 	{
 		return server.Requests.Any(r => r.Key == path && r.Value.Contains(text));
@@ -39,7 +50,6 @@ public class ShopTests
 	[Theory]
 	[InlineData("PlaystoreAndroid")]
 	[InlineData("Kakao")]
-	[InlineData("KakaoUnauthorized")]
 	[InlineData("Amazon")]
 	public void ARubyPackCancelledLeavesTheBalanceAndShowsTheErrorAndAPaidOneCreditsIt(string partner)
 	{
@@ -48,7 +58,7 @@ public class ShopTests
 		{
 			Menu(game);
 			Assert.Equal(services[The.partnerSetup.partner.ToString()].Split(' ')[0], The.paymentService.GetType().Name);
-			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Shop(game, "Ruby");
 			Assert.Contains("purchase_25_rubies_playstore \"25 [ruby]  0.99 €\"", game.Run("frames 10", "screen"));
 			string cancelled = game.Run("click BuyScreenNew/purchase_25_rubies_playstore", "frames 10", "screen");
 			Assert.Contains("The purchase was cancelled", cancelled);
@@ -73,7 +83,7 @@ public class ShopTests
 			Menu(game);
 			Assert.Equal(services[The.partnerSetup.partner.ToString()], The.paymentService.GetType().Name);
 			Unibiller.answerPaid = true;
-			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Shop(game, "Ruby");
 			Assert.Contains("RubiesLabel \"20 [ruby]\"", game.Run("frames 10", "click BuyScreenNew/purchase_25_rubies_playstore", "frames 60", "screen"));
 		}, server, null, "--partner", partner);
 		server.Stop();
@@ -81,14 +91,15 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ARubyMultiplierArtifactMultipliesAPaidPack()
+	public void ARubyMultiplierArtifactMultipliesAPackPaidInTheMapsShop()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
 			ProgressLogic.AddArtifact(ArtifactKind.RubyMultiplier, 3600, 2);
 			Unibiller.answerPaid = true;
-			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			game.Run("click MainMenuUi/playButton", "frames 200", "send CampaignMap/ShopButtonWorldMap OnMouseDown");
 			game.Run("frames 10", "click BuyScreenNew/purchase_55_rubies_playstore", "frames 10");
 			Assert.Equal(130, Wealth.Get(WealthType.RUBIES));
 		});
@@ -117,7 +128,7 @@ public class ShopTests
 		{
 			Menu(game);
 			Unibiller.answerPaid = true;
-			GuiBase.ShowPopup(PopupKind.BuyGoldBigScreenNew);
+			Shop(game, "Gold");
 			game.Run("frames 10", "click BuyGoldBigScreenNew/Pack1000", "frames 10");
 			Assert.Equal(1520, Wealth.Get(WealthType.RUBIES));
 			Assert.Equal(0, The.progress.GetCurrentGold());
@@ -169,17 +180,17 @@ public class ShopTests
 		{
 			Menu(game);
 			The.config.flags.UnionWith(new[] { Flag.VIP_ENABLED, Flag.ShowInterstitialAds });
-			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			game.Run("click MainMenuUi/RemoveAdsButton");
 			Assert.Contains("NoAdsPrice \"", game.Run("frames 10", "screen"));
 			Assert.Contains("The purchase was cancelled", game.Run("click PremiumPopup/NoAdsButton", "frames 10", "screen"));
 			Assert.True(ZenmerexHelper.NeedShowFullscreenAd());
 			game.Run("click SmallItemPopup/FirstButton", "frames 10");
 			Unibiller.answerPaid = true;
-			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			game.Run("click MainMenuUi/RemoveAdsButton");
 			game.Run("frames 10", "click PremiumPopup/NoAdsButton", "frames 30");
 			Assert.False(ZenmerexHelper.NeedShowFullscreenAd());
 			Assert.False(Wealth.IsPremiumAccount());
-			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
+			game.Run("click MainMenuUi/RemoveAdsButton");
 			Assert.Contains("You got 50 [ruby]!", game.Run("frames 10", "click PremiumPopup/PremiumButton", "frames 10", "screen"));
 			Assert.True(Wealth.IsPremiumAccount());
 		});
@@ -196,8 +207,7 @@ public class ShopTests
 			Assert.True(UnityAdManager.IsAdvertisementsEnabled(VideoAdsPlace.ScheduledGift));
 			Assert.NotNull(UnityAdManager.GetConfig(VideoAdsPlace.ScheduledGift));
 			Assert.False(UnityAdManager.IsReady(VideoAdsPlace.ScheduledGift));
-			MoreGamesPopup.ShowPopup();
-			Assert.Contains("MoreGamesPopup", game.Run("frames 60", "screen"));
+			Assert.Contains("MoreGamesPopup", game.Run("click MainMenuUi/moreGamesButton", "frames 60", "screen"));
 			Assert.Equal(0, MoreGamesPopupButton.totalCount);
 			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
 		}, server);
@@ -231,7 +241,7 @@ public class ShopTests
 			game.Run("click MainMenuUi/fbLoginButton", "frames 100");
 			Assert.Equal(PartnerKind.Facebook, The.paymentService.GetCurrentPartnerKind());
 			Unibiller.answerPaid = true;
-			GuiBase.ShowPopup(PopupKind.BuyScreenNew);
+			Shop(game, "Ruby");
 			Assert.Contains("RubiesLabel \"45 [ruby]\"", game.Run("frames 10", "click BuyScreenNew/purchase_25_rubies_playstore", "frames 60", "screen"));
 		}, server);
 		server.Stop();

@@ -85,10 +85,7 @@ public class SocialTests
 		{
 			SignInToMap(game, 900);
 			Wealth.Set(WealthType.LIVES, 3);
-			game.Run("click MailCounter/Button", "frames 30");
-			MailBoxPopup mail = UnityEngine.GameObject.Find("MailBoxPopup").GetComponent<MailBoxPopup>();
-			mail.AcceptSingle(mail.GetComponentsInChildren<MailBoxButton>().Single(row => row.GetMailboxItem().type == GiftType.LIFE));
-			string shown = game.Run("frames 30", "screen");
+			string shown = game.Run("click MailCounter/Button", "frames 30", "click MailBoxPopup/panel/buttonPrefab(Clone)/AcceptButton", "frames 30", "screen");
 			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
 			Assert.Contains("MailCounter\n  labelSmall \"1\"", shown);
 			Assert.Contains("panel\n    buttonPrefab(Clone)\n      toggle\n      message \"Ann asks you for a life\"", shown);
@@ -183,8 +180,7 @@ public class SocialTests
 			Assert.Equal(2, The.progress.bonusStars);
 			Assert.Equal(100, The.progress.GetCurrentGold());
 			game.Run("click ReceivedKeyPopup/CloseCross", "frames 30");
-			SendMassGiftPopup.ShowPopup(GiftType.LIFE);
-			Assert.Contains("SendMassGiftPopup\n  existingFriendsPanel\n    extistingFriendButtonPrefab(Clone)\n      nameLabel \"Ann\"", game.Run("frames 30", "screen"));
+			Assert.Contains("SendMassGiftPopup\n  existingFriendsPanel\n    extistingFriendButtonPrefab(Clone)\n      nameLabel \"Ann\"", game.Run("click GiftCounter/Button", "frames 30", "screen"));
 			Assert.Contains("GiftSentPopup", game.Run("click SendMassGiftPopup/sendGiftsButton", "frames 30", "screen"));
 		}, server);
 		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);

@@ -31,4 +31,20 @@ public class StartTests
 			Assert.Empty(UnityEngine.Player.Roots);
 		}
 	}
+
+	[Fact]
+	public void AXiaomiStartLoadsTheMenuOnceTheXiaomiSdkHasSignedIn()
+	{
+		Session.Play(game =>
+		{
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut(log);
+			string menu = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
+			System.Console.SetOut(console);
+			Assert.Contains("Unity3D login calling", log.ToString());
+			Assert.Contains("playButton", menu);
+			Assert.Equal("XiaomiPaymentService", The.paymentService.GetType().Name);
+		}, null, null, "--partner", "Xiaomi");
+	}
 }

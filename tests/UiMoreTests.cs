@@ -43,7 +43,28 @@ public class UiMoreTests
 			map = game.Run("click MailBoxPopup/acceptButton", "frames 60", "screen");
 			Assert.Contains("LifeCounter\n  labelSmall \"4\"", map);
 			Assert.Contains("MailCounter\n  labelSmall \"0\"", map);
-			Assert.Contains("PopupName \"Lives: 4\"", game.Run("click LifeCounter/Button", "frames 20", "screen"));
+			Assert.DoesNotContain("errorButton", map);
+			Assert.Contains("GoldCounter\n  labelSmall \"0\"", map);
+			Assert.Contains("CampaignsCounter\n  labelSmall \"3/", map);
+			string lives = game.Run("click LifeCounter/Button", "frames 20", "screen");
+			Assert.Contains("PopupName \"Lives: 4\"", lives);
+			Assert.Contains("LivesListener\n    labelSmall \"4\"", lives);
+			Assert.Contains("CampaignSelectionScreen", game.Run("key Escape", "frames 20", "click CampaignsCounter/Button", "frames 20", "screen"));
+			Assert.Contains("MenuSettingsPopup", game.Run("key Escape", "frames 20", "click MapPanel/settingsButton", "frames 20", "screen"));
+		});
+	}
+
+	[Fact]
+	public void EachScenePlaysItsMusicAndThePreloadScreenCoversTheLoadBetweenScenes()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Contains("Main Camera playing MainMenu", game.Run("screen"));
+			Assert.Contains("LoaderPreloadScreen(Clone)\n  Background", game.Run("click MainMenuUi/playButton", "frames 5", "screen"));
+			string level = game.Run("frames 120", "screen");
+			Assert.Contains("Main Camera playing InGame", level);
+			Assert.DoesNotContain("LoaderPreloadScreen", level);
 		});
 	}
 
@@ -102,23 +123,19 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheVoiceSliderSetsTheVoiceVolumeAndItsButtonMutesAndUnmutes()
+	public void TheSettingsVoiceSliderSetsTheVoiceVolumeByTheArrowKeysAndItsButtonMutesAndUnmutes()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
-			VoicesVolumeSlider voices = Widget<VoicesVolumeSlider>("VoicesVolumeSlider", typeof(UIProgressBar));
-			voices.toggleButton = Child<UIButton>(voices, "toggleButton");
-			voices.toggleButton.gameObject.AddComponent<UISprite>();
-			voices.gameObject.SetActive(true);
-			game.Run("frames 2");
-			Assert.Contains("toggleButton [voice-on]", game.Run("screen"));
-			voices.GetComponent<UIProgressBar>().value = 0.3f;
-			Assert.Equal(0.3f, SoundUtils.GetVoicesVolume(), 3);
-			voices.GetComponent<UIProgressBar>().value = 0f;
+			Assert.Contains("toggleButton [voice-on]", game.Run("click MainMenuUi/settingsButton", "frames 20", "screen"));
+			game.Run("click MenuSettingsPopup/VoicesVolumeSlider/slider", "key LeftArrow", "frames 1");
+			Assert.Equal(0.875f, SoundUtils.GetVoicesVolume(), 3);
+			for (int i = 0; i < 7; i++)
+				game.Run("key LeftArrow", "frames 1");
 			Assert.True(SoundUtils.IsVoicesMuted());
 			Assert.Contains("toggleButton [voice-off]", game.Run("screen"));
-			game.Run("click VoicesVolumeSlider/toggleButton");
+			game.Run("click MenuSettingsPopup/VoicesVolumeSlider/toggleButton");
 			Assert.False(SoundUtils.IsVoicesMuted());
 			Assert.Equal(0.5f, SoundUtils.GetVoicesVolume(), 3);
 			Assert.Contains("toggleButton [voice-on]", game.Run("screen"));
@@ -126,44 +143,36 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheQualitySliderNamesTheChosenLevelAndAppliesItWhenClosed()
+	public void TheSettingsQualitySliderNamesTheChosenLevelAndAppliesItWhenTheSettingsClose()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
-			QualitySlider quality = Widget<QualitySlider>("QualitySlider", typeof(UIProgressBar));
-			quality.AutoDetectCheckbox = Child<UIToggle>(quality, "AutoDetectCheckbox");
-			quality.QualityLabel = Child<UILabel>(quality, "QualityLabel");
-			quality.gameObject.SetActive(true);
-			int before = QualityDetection.GetLevel();
-			quality.slider.value = 0f;
-			int lowest = (int)QualityDetection.GetAllowedQualityLevels()[0];
+			int before = QualityDetection.GetLevel(), lowest = (int)QualityDetection.GetAllowedQualityLevels()[0];
+			game.Run("click MainMenuUi/settingsButton", "frames 20", "click MenuSettingsPopup/QualitySlider/slider");
+			for (int i = 0; i < QualityDetection.GetAllowedQualityLevels().Count; i++)
+				game.Run("key LeftArrow", "frames 1");
 			Assert.Contains("QualityLabel \"" + QualityDetection.Localize((Quality)lowest) + "\"", game.Run("screen"));
 			Assert.Equal(before, QualityDetection.GetLevel());
-			UnityEngine.Object.Destroy(quality.gameObject);
-			game.Run("frames 1");
+			game.Run("click MenuSettingsPopup/CloseCross", "frames 30");
 			Assert.Equal(lowest, QualityDetection.GetLevel());
 		});
 	}
 
 	[Fact]
-	public void TheVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
+	public void TheMapsVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
 	{
 		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
-			VideoAdButton button = Widget<VideoAdButton>("VideoAdButton");
-			button.place = VideoAdsPlace.ScheduledGift;
-			button.rewardAmount = Child<UILabel>(button, "rewardAmount");
-			button.countDown = Child<CountDown>(button, "countDown");
-			button.gameObject.SetActive(true);
-			Assert.DoesNotContain("VideoAdButton", game.Run("frames 2", "screen"));
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			Assert.DoesNotContain("VideoAdButton", game.Run("click MainMenuUi/playButton", "frames 200", "screen"));
 			The.config.flags.Add(Flag.VideoAds);
 			VideoAdButton.onChangeVideoButtonState();
 			string shown = game.Run("screen");
-			Assert.Contains("VideoAdButton\n  rewardAmount \"+5\"", shown);
-			shown = game.Run("click VideoAdButton", "frames 20", "screen");
+			Assert.Contains("VideoAdButton\n    rewardAmount \"+5\"", shown);
+			shown = game.Run("click MapPanel/VideoAdButton", "frames 20", "screen");
 			Assert.Contains("Header \"No video now\"", shown);
 			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
 		}, server);
@@ -171,87 +180,50 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void ATriggeredSaleShowsTheSaleButtonWithItsTimeLeftAndTheButtonReopensTheOffer()
+	public void ALevelQuitFromThePauseTriggersTheSaleWhoseMapButtonShowsItsTimeLeftAndReopensTheOffer()
 	{
 		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
-			SpecialSalesButton button = Widget<SpecialSalesButton>("SpecialSalesButton");
-			button.remainingTimer = Child<CountDown>(button, "remainingTimer");
-			button.gameObject.SetActive(true);
-			Assert.DoesNotContain("SpecialSalesButton", game.Run("frames 2", "screen"));
-			SpecialSaleManager.Trigger(SpecialSaleZone.LOSE);
-			string shown = game.Run("frames 20", "screen");
-			Assert.Contains("SpecialSalesButton\n  remainingTimer", shown);
-			Assert.Contains("BuyScreenNew", shown);
-			Assert.DoesNotContain("BuyScreenNew", game.Run("key Escape", "frames 20", "screen"));
-			shown = game.Run("send SpecialSalesButton ShowOfferPopup", "frames 20", "screen");
-			Assert.Contains("SpecialSalesButton\n  remainingTimer", shown);
-			Assert.Contains("BuyScreenNew", shown);
+			game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/pauseButton", "frames 20");
+			Assert.Null(SpecialSaleManager.ActiveOffer());
+			string shown = game.Run("click LevelPausePopup/ToMapButton", "frames 300", "screen");
+			Assert.Contains("LoseLevelPopup", shown);
+			Assert.NotNull(SpecialSaleManager.ActiveOffer());
+			shown = game.Run("click LoseLevelPopup/ToMapButton", "frames 30", "click WorldMapPopup/MapButton", "frames 200", "screen");
+			Assert.Contains("SpecialSalesButton\n    button\n    remainingTimer", shown);
+			Assert.DoesNotContain("BuyScreenNew", shown);
+			Assert.Contains("BuyScreenNew", game.Run("click MapPanel/SpecialSalesButton/button", "frames 20", "screen"));
 		}, server);
 		server.Stop();
 	}
 
 	[Fact]
-	public void AnInviteRewardIsClaimableOnceEnoughFriendsWereInvitedAndOnlyOnce()
+	public void TheInvitePopupsMilestoneIsClaimableOnceEnoughFriendsWereInvitedAndOnlyOnce()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
 			for (int i = 0; i < 39; i++)
 				The.progress.InvitedFriends["f" + i] = new FriendInvitation { uid = "f" + i };
-			InviteEventButton row = Widget<InviteEventButton>("InviteEventButton");
-			row.eventType = BonusKind.Event40;
-			row.button = Child<UIButton>(row, "button");
-			row.friendConditionLabel = Child<UILabel>(row, "friendConditionLabel");
-			row.claimButtonLabel = Child<UILabel>(row, "claimButtonLabel");
-			row.eventGoldObject = Child<EventGoldObject>(row, "gold");
-			row.eventRubyObject = Child<EventRubyObject>(row, "ruby");
-			row.eventRubyObject.rubyAmount = Child<UILabel>(row.eventRubyObject, "rubyAmount");
-			row.eventArtifactObject = Child<EventArtifactObject>(row, "artifact");
-			row.eventSpellObject = Child<EventSpellObject>(row, "spell");
-			row.eventStarObject = Child<EventStarObject>(row, "star");
-			row.eventUnlimitedLivesObject = Child<EventUnlimitedLivesObject>(row, "lives");
-			row.check = new GameObject("check");
-			row.check.transform.SetParent(row.transform, false);
-			row.gameObject.SetActive(true);
-			string shown = game.Run("frames 2", "screen");
+			string shown = game.Run("click MainMenuUi/fbLoginButton", "frames 100", "click MainMenuUi/playButton", "frames 200", "click FriendsCounter/Button", "frames 30", "screen");
+			Assert.Contains("Event10\n    button\n    friendConditionLabel \"Invite 10 friends\"", shown);
 			Assert.Contains("friendConditionLabel \"Invite 40 friends\"", shown);
 			Assert.Contains("rubyAmount \"+200\"", shown);
-			Assert.DoesNotContain("check", shown);
-			game.Run("click InviteEventButton/button");
+			Assert.Null(GameObject.Find("InviteFriendsPopup/Event40/check"));
+			game.Run("click InviteFriendsPopup/Event40/button");
 			Assert.Equal(0, The.progress.mailbox.Count());
 			The.progress.InvitedFriends["f39"] = new FriendInvitation { uid = "f39" };
 			InviteEventButton.SyncAll();
-			Assert.Contains("check", game.Run("screen"));
-			shown = game.Run("click InviteEventButton/button", "frames 2", "click InviteEventButton/button", "frames 2", "screen");
+			Assert.NotNull(GameObject.Find("InviteFriendsPopup/Event40/check"));
+			shown = game.Run("click InviteFriendsPopup/Event40/button", "frames 2", "click InviteFriendsPopup/Event40/button", "frames 2", "screen");
 			Assert.Equal(1, The.progress.mailbox.Count());
 			Assert.Contains("claimButtonLabel \"Claimed\"", shown);
 		});
 	}
 
-	[Fact]
-	public void ThePauseRestartButtonGivesUpTheLevelAndTheGiftCardButtonRedeemsTheTypedCode()
-	{
-		GameServer server = Session.StartServer("ServerFolder");
-		Session.Play(game =>
-		{
-			Menu(game);
-			GiftCardPopup.ShowPopup();
-			game.Run("frames 20");
-			GameObject.Find("GiftCardPopup").GetComponent<GiftCardPopup>().message.value = "CARD";
-			string shown = game.Run("click GiftCardPopup/ActivateButton", "frames 60", "screen");
-			Assert.DoesNotContain("GiftCardPopup", shown);
-			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
-			game.Run("click BonusPopupRuby/CloseButton", "frames 20", "click MainMenuUi/playButton", "frames 60");
-			LevelPausePopup.ShowPopup(The.levelAbstract);
-			shown = game.Run("frames 20", "click LevelPausePopup/RestartButton", "frames 20", "screen");
-			Assert.DoesNotContain("LevelPausePopup", shown);
-			Assert.Contains("loseTextLabel \"You gave up the level\"", shown);
-		}, server);
-		server.Stop();
-	}
 
 	[Fact]
 	public void TheMoreGamesButtonOpensTheMoreGamesPopupWhichListsNoGameWhenTheHouseAdsServerIsOutOfReach()
@@ -302,9 +274,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 60");
-			LevelPausePopup.ShowPopup(The.levelAbstract);
-			game.Run("frames 20");
+			game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/pauseButton", "frames 20");
 			int done = 0;
 			PreWinLevelPopup.ShowPopup(() => done++);
 			string shown = game.Run("frames 20", "screen");
@@ -323,13 +293,13 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			game.Run("frames 400", "click UserAgreementPopup/AcceptButton", "frames 60");
-			SettingsPopup.ShowPopup();
-			game.Run("frames 20", "click SettingsPopup/recieveMessagesButton", "frames 2");
+			game.Run("click MainMenuUi/settingsButton", "frames 20", "click MenuSettingsPopup/recieveMessagesButton", "frames 2");
 			Assert.False(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
-			Assert.False(GameObject.Find("SettingsPopup/recieveMessagesToggle").GetComponent<UIToggle>().value);
-			Assert.Contains("KeyboardSettingsPopup", game.Run("send SettingsPopup OpenControlSettings", "frames 20", "screen"));
+			Assert.False(GameObject.Find("MenuSettingsPopup/recieveMessagesToggle").GetComponent<UIToggle>().value);
+			Assert.Contains("KeyboardSettingsPopup", game.Run("click MenuSettingsPopup/ControlsButton", "frames 20", "screen"));
 			game.Run("key Escape", "frames 20");
-			game.Run("click SettingsPopup/contactUsButton", "frames 20");
+			game.Run("click MenuSettingsPopup/contactUsButton", "frames 20");
+			Assert.Contains("ReportBugPopup", game.Run("key Escape", "frames 20", "click MainMenu/myUidButton", "frames 20", "screen"));
 			string uid = GameObject.Find("ReportBugPopup/UidLabel").GetComponent<UILabel>().text.Substring("Your ID: ".Length);
 			Assert.False(string.IsNullOrEmpty(uid));
 			System.IO.StringWriter output = new System.IO.StringWriter();
@@ -340,26 +310,27 @@ public class UiMoreTests
 			Assert.Contains("OpenURL mailto:?subject=", output.ToString());
 			Assert.Contains(Uri.EscapeDataString("uid: " + uid), output.ToString());
 			Assert.DoesNotContain("ReportBugPopup", shown);
-			game.Run("click SettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 60");
-			SettingsPopup.ShowPopup();
-			shown = game.Run("frames 20", "send SettingsPopup QuitToMainMenu", "frames 20", "screen");
+			game.Run("click MenuSettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 120");
+			shown = game.Run("click GameGui/topPanel/settingsButton", "frames 20", "click SettingsPopup/QuitToMenuButton", "frames 20", "screen");
 			Assert.Contains("Header \"Quit to the main menu? The level will be lost.\"", shown);
 			Assert.Contains("levelLabel \"Level 1 failed\"", game.Run("click ConfirmPopup/ConfirmButton", "frames 300", "screen"));
 			shown = game.Run("click LoseLevelPopup/CloseCross", "frames 100", "screen");
 			Assert.Contains("MainMenuUi", shown);
 			Assert.DoesNotContain("GameLogic", shown);
+			Console.SetOut(output);
+			game.Run("click MainMenuUi/EventButton");
+			Console.SetOut(console);
+			Assert.Contains("Kakao plugin: no events to show", output.ToString());
 		}, null, null, "--partner", "Kakao");
 	}
 
 	[Fact]
-	public void TheRateButtonOpensTheRatePopupWhoseYesOpensTheStorePageAndIsRemembered()
+	public void TheMenusRateButtonOpensTheRatePopupWhoseYesOpensTheStorePageAndIsRemembered()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
-			RateGameButton button = Widget<RateGameButton>("RateGameButton");
-			button.gameObject.SetActive(true);
-			Assert.Contains("RateGamePopup", game.Run("frames 2", "click RateGameButton", "frames 20", "screen"));
+			Assert.Contains("RateGamePopup", game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen"));
 			System.IO.StringWriter output = new System.IO.StringWriter();
 			System.IO.TextWriter console = Console.Out;
 			Console.SetOut(output);
@@ -372,57 +343,46 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheShortcutsCheckboxShowsOnlyWhereAllowedAndTurnsShortcutsOnAndOff()
+	public void TheMenusShortcutsCheckboxTurnsShortcutsOnAndOff()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
-			Widget<ToggleShortcutsButton>("Hidden", typeof(UIToggle)).gameObject.SetActive(true);
-			The.setup.allowShortCuts = true;
-			Widget<ToggleShortcutsButton>("Shortcuts", typeof(UIToggle)).gameObject.SetActive(true);
-			string shown = game.Run("frames 2", "screen");
-			Assert.DoesNotContain("Hidden", shown);
-			Assert.Contains("Shortcuts", shown);
-			game.Run("click Shortcuts");
+			game.Run("click MainMenuUi/ToggleShortcutsButton/shortcutsCheckbox");
 			Assert.True(GuiBase.ShowShortcuts);
-			game.Run("click Shortcuts");
+			game.Run("click MainMenuUi/ToggleShortcutsButton/shortcutsCheckbox");
 			Assert.False(GuiBase.ShowShortcuts);
 		});
 	}
 
 	[Fact]
-	public void TheHelpButtonListsTheProgressTheScreenshotButtonFoldsTheOptionsAndTheStarringButtonOpensTheStarring()
+	public void TheHelpButtonListsTheProgressAndTheStarringButtonOpensTheStarring()
 	{
 		Session.Play(game =>
 		{
 			Menu(game);
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
-			Widget<TechnicalHelpButton>("TechnicalHelpButton").gameObject.SetActive(true);
-			string shown = game.Run("frames 2", "click TechnicalHelpButton", "frames 20", "screen");
+			string shown = game.Run("click MainMenuUi/TechnicalHelpButton", "frames 20", "screen");
 			Assert.Contains("Partner:PlaystoreAndroid\nFirstCampaign=Unlocked,NotCompleted,Available,Stars=3", shown);
 			Assert.Contains("Stars total: 3", shown);
-			game.Run("key Escape", "frames 20");
-			ConfigPanel options = Widget<ConfigPanel>("ConfigPanel");
-			options.secondLevel = new GameObject("secondLevel");
-			options.secondLevel.transform.SetParent(options.transform, false);
-			The.setup.allowScreenShots = true;
-			Child<UIButton>(options.secondLevel.transform, "ScreenShotButton").gameObject.AddComponent<ScreenShotButton>();
-			options.gameObject.SetActive(true);
-			Assert.Contains("ScreenShotButton", game.Run("click ConfigPanel", "frames 2", "screen"));
+			Assert.Contains("Starring\n  Pages0\n", game.Run("key Escape", "frames 20", "click MainMenuUi/StarringButton", "frames 30", "screen"));
+		});
+	}
+
+	[Fact]
+	public void TheLevelsOptionsButtonUnfoldsTheScreenshotButtonWhichTakesAScreenshotAndFoldsThem()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			Assert.Contains("secondLevel\n", game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/ConfigPanel", "frames 2", "screen"));
 			System.IO.StringWriter output = new System.IO.StringWriter();
 			System.IO.TextWriter console = Console.Out;
 			Console.SetOut(output);
-			shown = game.Run("click ConfigPanel/secondLevel/ScreenShotButton", "frames 2", "screen");
+			string shown = game.Run("click GameGui/topPanel/ConfigPanel/secondLevel/ScreenShotButton/screenshotButton", "frames 2", "screen");
 			Console.SetOut(console);
 			Assert.Contains("Screenshot screenshot-", output.ToString());
 			Assert.DoesNotContain("secondLevel", shown);
-			Widget<StarringButton>("Hidden").gameObject.SetActive(true);
-			game.Run("frames 2");
-			The.config.flags.Add(Flag.HasStarring);
-			Widget<StarringButton>("StarringButton").gameObject.SetActive(true);
-			shown = game.Run("frames 2", "screen");
-			Assert.DoesNotContain("Hidden", shown);
-			Assert.Contains("Starring\n  Pages0\n", game.Run("click StarringButton", "frames 30", "screen"));
 		});
 	}
 

@@ -55,21 +55,18 @@ public class UiTests
 		{
 			Menu(game);
 			LanguageUtils.SetLanguage(Language.Russian);
-			RateGamePopup.ShowPopup();
-			Assert.Contains("Header \"Нравится игра? Пожалуйста, оцените её!\"", game.Run("frames 20", "screen"));
+			Assert.Contains("Header \"Нравится игра? Пожалуйста, оцените её!\"", game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen"));
 			game.Run("click RateGamePopup/CloseButton", "frames 20");
 			Assert.NotEqual(1, Prefs.GetInt(PrefsKind.rated, 0));
 
-			LanguagePickerPopup.ShowPopup();
-			string shown = game.Run("frames 20", "screen");
+			string shown = game.Run("click MainMenuUi/languageButton", "frames 20", "screen");
 			Assert.Contains("label \"English\"", shown);
 			Assert.Contains("label \"Русский\"", shown);
 			game.Run("click LanguagePickerPopup/LanguageParentPanel/LangaugeButtonPrefab(Clone)", "frames 20");
 			Assert.Equal(Language.English, LanguageUtils.GetCurrentLanguage());
 			Assert.DoesNotContain("LanguagePickerPopup", game.Run("screen"));
 
-			RateGamePopup.ShowPopup();
-			shown = game.Run("frames 20", "screen");
+			shown = game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen");
 			Assert.Contains("Header \"Do you like the game? Please rate it!\"", shown);
 			Assert.Contains("NoLabel \"No, thanks\"", shown);
 			game.Run("click RateGamePopup/NoButton", "frames 20");
@@ -116,15 +113,13 @@ public class UiTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			MenuSettingsPopup.ShowPopup();
-			string shown = game.Run("frames 20", "screen");
+			string shown = game.Run("click MainMenuUi/settingsButton", "frames 20", "screen");
 			Assert.Contains("currentVersion \"Version 1.0\"", shown);
 			game.Run("click MenuSettingsPopup/pushNotificationToggle", "frames 20", "click MenuSettingsPopup/CloseCross", "frames 20");
 			Assert.False(GlobalLogic.NotificationsEnabled());
 			Assert.DoesNotContain("MenuSettingsPopup", game.Run("screen"));
 
-			PremiumPopup.ShowPremiumAndAdsPopup();
-			shown = game.Run("frames 20", "screen");
+			shown = game.Run("click MainMenuUi/RemoveAdsButton", "frames 20", "screen");
 			Assert.Contains("PremiumPrice \"4.99 €\"", shown);
 			Assert.Contains("NoAdsPrice \"2.99 €\"", shown);
 			game.Run("click PremiumPopup/PremiumButton", "frames 20");
@@ -132,12 +127,7 @@ public class UiTests
 			game.Run("key Escape", "frames 20");
 			Assert.DoesNotContain("PremiumPopup", game.Run("screen"));
 
-			GiftCardPopup.ShowPopup();
-			game.Run("frames 20");
-			GiftCardPopup card = UnityEngine.GameObject.Find("GiftCardPopup").GetComponent<GiftCardPopup>();
-			card.message.value = "CARD";
-			card.ActivateGiftCard();
-			shown = game.Run("frames 60", "screen");
+			shown = game.Run("click MainMenuUi/giftCardButton", "frames 20", "click GiftCardPopup/message", "type CARD", "frames 2", "click GiftCardPopup/ActivateButton", "frames 60", "screen");
 			Assert.DoesNotContain("GiftCardPopup", shown);
 			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
 			game.Run("click BonusPopupRuby/CloseButton", "frames 20");
@@ -153,13 +143,10 @@ public class UiTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			EventDelegate.Set(MainMenuUi.instance.playButton.onClick, MainMenuUi.instance.PlayGame);
-			game.Run("click MainMenuUi/playButton", "frames 60");
-			LevelPausePopup.ShowPopup(The.levelAbstract);
-			Assert.Contains("missionLabel \"Score 1000 points\"", game.Run("frames 20", "screen"));
+			game.Run("click MainMenuUi/playButton", "frames 120");
+			Assert.Contains("missionLabel \"Score 1000 points\"", game.Run("click GameGui/topPanel/pauseButton", "frames 20", "screen"));
 			Assert.Equal(0f, UnityEngine.Time.timeScale);
-			LevelPausePopup.instance.RestartLevel();
-			string shown = game.Run("frames 20", "screen");
+			string shown = game.Run("click LevelPausePopup/RestartButton", "frames 20", "screen");
 			Assert.Contains("loseTextLabel \"You gave up the level\"", shown);
 			Assert.Contains("minusLiveAnim \"-1\"", shown);
 			shown = game.Run("frames 300", "screen");
@@ -194,7 +181,7 @@ public class UiTests
 
 			Wealth.Set(WealthType.LIVES, 5);
 			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(2), true);
-			shown = game.Run("frames 30", "click DifficultySelectorPopup/PlayButton", "frames 45", "screen");
+			shown = game.Run("frames 30", "click DifficultySelectorPopup/PlayButton", "frames 80", "screen");
 			Assert.Contains("levelName \"Level 2\"", shown);
 			Assert.Contains("text \"Destroy the items!\"", shown);
 			Assert.Equal(4, Wealth.Get(WealthType.LIVES));

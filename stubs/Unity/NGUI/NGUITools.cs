@@ -1,4 +1,4 @@
-// Stand-in for NGUI's NGUITools: child creation, activation and destruction helpers; sounds play nothing.
+// Stand-in for NGUI's NGUITools: child creation, activation and destruction helpers; a sound is set on the main camera's AudioSource.
 using UnityEngine;
 
 public static class NGUITools
@@ -66,7 +66,15 @@ public static class NGUITools
 		return comp;
 	}
 
-	public static void PlaySound(AudioClip clip) { }
+	// Plays the clip on an AudioSource of the main camera, as NGUI plays it beside the listener.
+	public static void PlaySound(AudioClip clip)
+	{
+		Camera camera = Camera.main;
+		if (clip == null || camera == null) return;
+		AudioSource source = camera.GetComponent<AudioSource>() ?? camera.gameObject.AddComponent<AudioSource>();
+		source.clip = clip;
+		source.Play();
+	}
 
 	public static void SetDirty(Object obj) { }
 

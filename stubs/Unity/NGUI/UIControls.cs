@@ -37,6 +37,13 @@ public class UIProgressBar : UIWidgetContainer
 
 public class UISlider : UIProgressBar
 {
+	// The arrow keys move a selected slider by one step (an eighth without steps).
+	void OnKey(KeyCode key)
+	{
+		float step = numberOfSteps > 1 ? 1f / (numberOfSteps - 1) : 0.125f;
+		if (enabled && (key == KeyCode.LeftArrow || key == KeyCode.RightArrow))
+			value += key == KeyCode.LeftArrow ? -step : step;
+	}
 }
 
 public class UIScrollBar : UISlider
@@ -103,6 +110,13 @@ public class UIInput : MonoBehaviour
 	string mValue = "";
 
 	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+
+	// Text typed while this input is selected is added to it.
+	void Update()
+	{
+		if (UICamera.selectedObject == gameObject)
+			value += Input.inputString;
+	}
 }
 
 public class UIGrid : UIWidgetContainer

@@ -68,9 +68,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
+		public bool isPlaying;
 
 		public void Play()
 		{
+			isPlaying = clip != null;
 		}
 	}
 }

@@ -92,6 +92,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.m_Type0) == null)
+					AddComponent(required.m_Type0);
 			Component c = Attach((Component)Activator.CreateInstance(componentType, true));
 			if (Player.holding == 0 && activeInHierarchy)
 				Player.Wake(c);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys and mouse buttons the host presses, each down for one frame and up the frame after.
+// Stand-in for UnityEngine.Input: keys, mouse buttons and typed text the host gives, each down for one frame and up the frame after.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +8,9 @@ namespace UnityEngine
 		static HashSet<KeyCode> queued = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
 		static HashSet<int> buttonsQueued = new HashSet<int>(), buttons = new HashSet<int>(), buttonsReleased = new HashSet<int>();
 		static Vector3 clickAt;
+		static string typed = "";
+
+		public static string inputString { get; private set; } = "";
 
 		public static Vector3 mousePosition { get; set; }
 
@@ -21,6 +24,11 @@ namespace UnityEngine
 			queued.Add(key);
 		}
 
+		public static void Type(string text)
+		{
+			typed += text;
+		}
+
 		public static void Click(int button, Vector3 position)
 		{
 			buttonsQueued.Add(button);
@@ -32,6 +40,8 @@ namespace UnityEngine
 			released = held;
 			held = queued;
 			queued = new HashSet<KeyCode>();
+			inputString = typed;
+			typed = "";
 			buttonsReleased = buttons;
 			buttons = buttonsQueued;
 			buttonsQueued = new HashSet<int>();
@@ -75,6 +85,8 @@ namespace UnityEngine
 		None = 0,
 		Return = 13,
 		Escape = 27,
+		RightArrow = 275,
+		LeftArrow = 276,
 		Delete = 127,
 		KeypadMinus = 269,
 		KeypadPlus = 270,
