@@ -97,8 +97,7 @@ public class UiMoreTests
 		{
 			Menu(game);
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 1600);
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(1), true);
-			string shown = game.Run("frames 60", "screen");
+			string shown = game.Run("click MainMenuUi/playButton", "frames 200", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-1", "frames 60", "screen");
 			Assert.Contains("scoreBestLabel \"Best: 1600\"", shown);
 			Assert.Contains("starIcon [star-map-2]", shown);
 			Assert.Contains("star2label \"1500\"", shown);

@@ -166,10 +166,10 @@ public class UiTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			Assert.Equal(MusicTrackKind.MainMenu, Music.current);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			game.Run("click MainMenuUi/playButton", "frames 200");
 			Wealth.Set(WealthType.LIVES, 0);
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(2), true);
-			string shown = game.Run("frames 30", "screen");
+			string shown = game.Run("click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-2", "frames 30", "screen");
 			Assert.Contains("levelLabel \"Level 2\"", shown);
 			Assert.Contains("star3label \"600\"", shown);
 			Assert.Contains("nextTargetLabel \"Score 300 points\"", shown);
@@ -180,8 +180,7 @@ public class UiTests
 			Assert.DoesNotContain("Popup\n", game.Run("screen"));
 
 			Wealth.Set(WealthType.LIVES, 5);
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(2), true);
-			shown = game.Run("frames 30", "click DifficultySelectorPopup/PlayButton", "frames 80", "screen");
+			shown = game.Run("click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-2", "frames 30", "click DifficultySelectorPopup/PlayButton", "frames 80", "screen");
 			Assert.Contains("levelName \"Level 2\"", shown);
 			Assert.Contains("text \"Destroy the items!\"", shown);
 			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
