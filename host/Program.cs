@@ -428,7 +428,8 @@ public static class HostScenes
 	// Gives each unset inspector field of a GameObject or Component type a blank placeholder carrying that type (for an abstract
 	// game type, its one concrete subclass); GamePrefabs' prefabs get a sprite child (a cake one per life) as the candy code
 	// reads, the changeling its animated Changeling; the level popup holds one of each level-gate button among its children, other
-	// prefabs the children, buttons and companions listed above; a row's field of its owner's type points at the owner.
+	// prefabs the children, buttons and companions listed above; a row's field of its owner's type points at the owner; a progress
+	// bar is a slider, which takes the arrow keys.
 	static void Fill(Component c, int depth)
 	{
 		Type popup = Find("IngamePopup"), gate = Find("LevelRequirementsButton");
