@@ -10,7 +10,7 @@ public class GameplayTests
 	{
 		Session.Play(game =>
 		{
-			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 120");
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 190");
 			string screen = game.Run("screen");
 			Assert.Equal(36, Regex.Matches(screen, @"^    \d+x\d+ Normal ", RegexOptions.Multiline).Count);
 			Assert.Contains("moves \"20\"", screen);

@@ -6,7 +6,7 @@ public class MapFlowTests
 	const string Buttons = "WorldMap/worldMapSimpleScript/levelButtonParent/";
 
 	[Fact]
-	public void TheGatedLastLevelOfTheFirstCampaignOpensFromTheMapAsItsGateWhoseKeysAreBoughtBeforeItPlays()
+	public void ANewPlayerMeetsTheFirstGateTheRubyGateOfLevel5WithTheRubiesTheyStartWith()
 	{
 		Session.Play(game =>
 		{
@@ -16,34 +16,58 @@ public class MapFlowTests
 			string map = game.Run("click MainMenuUi/playButton", "frames 200", "screen");
 			Assert.Contains("LevelButton1-5\n        levelLabel \"5\"\n        icon [level-map-requirements-current]", map);
 			string popup = game.Run("click " + Buttons + "LevelButton1-5", "frames 30", "screen");
-			Assert.Contains("DifficultySelectorPopup\n  levelLabel \"Level 5\"", popup);
+			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 20/10\"\n    rubyPanelDescr \"Collect 10 [ruby] to unlock\"\n    UnlockButton\n", popup);
+			Assert.DoesNotContain("LevelRequirementsButtonKeys", popup);
+			popup = game.Run("click DifficultySelectorPopup/LevelRequirementsButtonRuby/UnlockButton", "frames 30", "screen");
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false)));
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+			Assert.Contains("currentLevelIndex \"5\"", game.Run("click DifficultySelectorPopup/PlayButton", "frames 200", "screen"));
+		});
+	}
+
+	[Fact]
+	public void TheKeysGateOfTheLastLevelOpensFromTheMapAndItsKeysAreBoughtBeforeItPlays()
+	{
+		Session.Play(game =>
+		{
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+			CompleteAllBut(Campaign.ThirdCampaign, 3);
+			string map = game.Run("click MainMenuUi/playButton", "frames 200", "screen");
+			Assert.Contains("LevelButton3-3\n        levelLabel \"12\"\n        icon [level-map-requirements-current]", map);
+			string popup = game.Run("click " + Buttons + "LevelButton3-3", "frames 30", "screen");
+			Assert.Contains("DifficultySelectorPopup\n  levelLabel \"Level 12\"", popup);
 			Assert.Contains("LevelRequirementsButtonKeys\n    keyAmount \"Keys: 0/3\"\n    AskKeysButton\n    BuyKeysButton\n    PriceButton \"27\"", popup);
 			Assert.DoesNotContain("LevelRequirementsButtonStars", popup);
 			Assert.DoesNotContain("GameLogic", game.Run("key Return", "frames 60", "screen"));
 			Wealth.Set(WealthType.RUBIES, 30);
 			popup = game.Run("click DifficultySelectorPopup/LevelRequirementsButtonKeys/BuyKeysButton", "frames 30", "screen");
 			Assert.Equal(3, Wealth.Get(WealthType.RUBIES));
-			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false)));
+			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(The.campaigns.GetLevelByIndex(Campaign.ThirdCampaign, 3, false)));
 			Assert.Contains("DifficultySelectorPopup\n  PlayButton", popup);
 			Assert.DoesNotContain("LevelRequirementsButtonKeys", popup);
-			Assert.Contains("currentLevelIndex \"5\"", game.Run("click DifficultySelectorPopup/PlayButton", "frames 200", "screen"));
+			Assert.Contains("currentLevelIndex \"12\"", game.Run("click DifficultySelectorPopup/PlayButton", "frames 200", "screen"));
 		});
 	}
 
+	// Completes every level before the given one, gated ones included, as wins do.
+	internal static void CompleteAllBut(Campaign campaign, int index)
+	{
+		for (Campaign c = Campaign.FirstCampaign; c <= campaign; c++)
+			for (int i = 1; i <= The.campaigns.GetLevelCount(c) && (c < campaign || i < index); i++)
+				ProgressLogic.SetLevelCompleted(c, i, 100000);
+	}
+
 	[Fact]
-	public void ALevelWithAnIntroComicShowsItsPagesAndThenStartsTheLevel()
+	public void TheFirstLevelOfACampaignShowsItsIntroComicAndThenStartsTheLevel()
 	{
 		Session.Play(game =>
 		{
-			ToMap(game);
-			The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 2, false).IntroScene = "Comix";
-			game.Run("click " + Buttons + "LevelButton1-2", "frames 30");
-			string comic = game.Run("click DifficultySelectorPopup/PlayButton", "frames 30", "screen");
+			string comic = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 30", "screen");
 			Assert.Contains("Comix\n  Pages0\n", comic);
 			Assert.DoesNotContain("GameLogic", comic);
-			string level = game.Run("frames 60", "screen");
+			string level = game.Run("frames 100", "screen");
 			Assert.DoesNotContain("Comix", level);
-			Assert.Contains("currentLevelIndex \"2\"", level);
+			Assert.Contains("currentLevelIndex \"1\"", level);
 			Assert.Null(The.scenesLogic.afterComixAction);
 		});
 	}
@@ -143,14 +167,14 @@ public class MapFlowTests
 			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30");
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fourth));
 
-			LevelConfigAbstract last = The.campaigns.GetLevelByIndex(Campaign.ThirdCampaign, 3, false);
-			ProgressLogic.SetLevelCompleted(Campaign.ThirdCampaign, 2, 100);
-			Wealth.Set(WealthType.RUBIES, 20);
+			LevelConfigAbstract last = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 4, 100);
+			Wealth.Set(WealthType.RUBIES, 5);
 			game.Run("key Escape", "frames 30");
 			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
-			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 20/50\"\n    rubyPanelDescr \"Collect 50 [ruby] to unlock\"\n    RubyButton\n", game.Run("frames 30", "screen"));
+			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 5/10\"\n    rubyPanelDescr \"Collect 10 [ruby] to unlock\"\n    RubyButton\n", game.Run("frames 30", "screen"));
 			Assert.Contains("BuyScreenNew", game.Run("click DifficultySelectorPopup/LevelRequirementsButtonRuby/RubyButton", "frames 30", "screen"));
-			Wealth.Set(WealthType.RUBIES, 50);
+			Wealth.Set(WealthType.RUBIES, 10);
 			game.Run("key Escape", "frames 30", "key Escape", "frames 30");
 			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
 			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonRuby/UnlockButton", "frames 30");

@@ -140,11 +140,10 @@ public class SocialTests
 		Session.Play(game =>
 		{
 			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/fbLoginButton", "frames 100");
-			for (int i = 1; i <= 4; i++)
-				ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, i, 100000);
+			MapFlowTests.CompleteAllBut(Campaign.ThirdCampaign, 3);
 			Assert.Contains("PopupName \"Ann sent you a key!\"\n  PopupDescr \"You got 1 [key]. Send a key back!\"", game.Run("click MainMenuUi/playButton", "frames 900", "screen"));
-			Assert.Equal(1, ProgressLogic.GetKeys(Campaign.FirstCampaign, 5));
-			string gate = game.Run("click ReceivedKeyPopup/CloseCross", "frames 30", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-5", "frames 30", "screen");
+			Assert.Equal(1, ProgressLogic.GetKeys(Campaign.ThirdCampaign, 3));
+			string gate = game.Run("click ReceivedKeyPopup/CloseCross", "frames 30", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton3-3", "frames 30", "screen");
 			Assert.Contains("keyAmount \"Keys: 1/3\"", gate);
 			Assert.Contains("friendListPanel\n      friendScorePrefab(Clone)\n        nameLabel \"Ann\"", gate);
 		}, server);

@@ -248,7 +248,7 @@ public class UiMoreTests
 			string shown = game.Run("click GiftCardPopup/ActivateButton", "frames 60", "screen");
 			Assert.DoesNotContain("GiftCardPopup", shown);
 			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
-			game.Run("click BonusPopupRuby/CloseButton", "frames 20", "click MainMenuUi/playButton", "frames 60");
+			game.Run("click BonusPopupRuby/CloseButton", "frames 20", "click MainMenuUi/playButton", "frames 130");
 			LevelPausePopup.ShowPopup(The.levelAbstract);
 			shown = game.Run("frames 20", "click LevelPausePopup/RestartButton", "frames 20", "screen");
 			Assert.DoesNotContain("LevelPausePopup", shown);
@@ -306,7 +306,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 60");
+			game.Run("click MainMenuUi/playButton", "frames 130");
 			LevelPausePopup.ShowPopup(The.levelAbstract);
 			game.Run("frames 20");
 			int done = 0;
@@ -344,7 +344,7 @@ public class UiMoreTests
 			Assert.Contains("OpenURL mailto:?subject=", output.ToString());
 			Assert.Contains(Uri.EscapeDataString("uid: " + uid), output.ToString());
 			Assert.DoesNotContain("ReportBugPopup", shown);
-			game.Run("click SettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 60");
+			game.Run("click SettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 130");
 			SettingsPopup.ShowPopup();
 			shown = game.Run("frames 20", "send SettingsPopup QuitToMainMenu", "frames 20", "screen");
 			Assert.Contains("Header \"Quit to the main menu? The level will be lost.\"", shown);
@@ -467,7 +467,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 60");
+			game.Run("click MainMenuUi/playButton", "frames 130");
 			float third = The.levelAbstract.GetNeededScoreFor(3);
 			for (int star = 1; star <= 3; star++)
 			{

@@ -155,7 +155,7 @@ public class UiTests
 		{
 			Menu(game);
 			EventDelegate.Set(MainMenuUi.instance.playButton.onClick, MainMenuUi.instance.PlayGame);
-			game.Run("click MainMenuUi/playButton", "frames 60");
+			game.Run("click MainMenuUi/playButton", "frames 130");
 			LevelPausePopup.ShowPopup(The.levelAbstract);
 			Assert.Contains("missionLabel \"Score 1000 points\"", game.Run("frames 20", "screen"));
 			Assert.Equal(0f, UnityEngine.Time.timeScale);
