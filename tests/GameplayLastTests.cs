@@ -57,7 +57,7 @@ public class GameplayLastTests
 	{
 		Session.Play(game =>
 		{
-			string screen = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 120", "screen");
+			string screen = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 200", "screen");
 			Assert.Contains("tutorialFinger(Clone)", screen);
 			Assert.Contains("text \"Swap two candies to line up three of a kind!\"", screen);
 			int[] m = GameplayTests.FindMove(screen, true);

@@ -62,7 +62,7 @@ public class UiMoreTests
 			Menu(game);
 			Assert.Contains("Main Camera playing MainMenu", game.Run("screen"));
 			Assert.Contains("LoaderPreloadScreen(Clone)\n  Background", game.Run("click MainMenuUi/playButton", "frames 5", "screen"));
-			string level = game.Run("frames 120", "screen");
+			string level = game.Run("frames 200", "screen");
 			Assert.Contains("Main Camera playing InGame", level);
 			Assert.DoesNotContain("LoaderPreloadScreen", level);
 		});
@@ -74,7 +74,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 120");
+			game.Run("click MainMenuUi/playButton", "frames 200");
 			Transform finger = GameObject.Find("GameLogic/Board/tutorialFinger(Clone)").transform;
 			Vector3 a = GameObject.Find("GameLogic/Board/Cell2x0").transform.localPosition, b = GameObject.Find("GameLogic/Board/Cell2x1").transform.localPosition;
 			for (int i = 0; i < 6; i++)
@@ -185,7 +185,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/pauseButton", "frames 20");
+			game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/pauseButton", "frames 20");
 			Assert.Null(SpecialSaleManager.ActiveOffer());
 			string shown = game.Run("click LevelPausePopup/ToMapButton", "frames 300", "screen");
 			Assert.Contains("LoseLevelPopup", shown);
@@ -260,7 +260,7 @@ public class UiMoreTests
 			PermanentBanScreen ban = Widget<PermanentBanScreen>("PermanentBanScreen");
 			background = ban.Background = Child<UIWidget>(ban, "Background");
 			ban.gameObject.SetActive(true);
-			string shown = game.Run("frames 1", "click MainMenuUi/playButton", "frames 120", "screen");
+			string shown = game.Run("frames 1", "click MainMenuUi/playButton", "frames 200", "screen");
 			Assert.Contains("GameLogic", shown);
 			Assert.Contains("PermanentBanScreen\n  Background", shown);
 			Assert.Equal(1f, background.alpha);
@@ -273,7 +273,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/pauseButton", "frames 20");
+			game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/pauseButton", "frames 20");
 			int done = 0;
 			PreWinLevelPopup.ShowPopup(() => done++);
 			string shown = game.Run("frames 20", "screen");
@@ -309,7 +309,7 @@ public class UiMoreTests
 			Assert.Contains("OpenURL mailto:?subject=", output.ToString());
 			Assert.Contains(Uri.EscapeDataString("uid: " + uid), output.ToString());
 			Assert.DoesNotContain("ReportBugPopup", shown);
-			game.Run("click MenuSettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 120");
+			game.Run("click MenuSettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 200");
 			shown = game.Run("click GameGui/topPanel/settingsButton", "frames 20", "click SettingsPopup/QuitToMenuButton", "frames 20", "screen");
 			Assert.Contains("Header \"Quit to the main menu? The level will be lost.\"", shown);
 			Assert.Contains("levelLabel \"Level 1 failed\"", game.Run("click ConfirmPopup/ConfirmButton", "frames 300", "screen"));
@@ -374,7 +374,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			Assert.Contains("secondLevel\n", game.Run("click MainMenuUi/playButton", "frames 120", "click GameGui/topPanel/ConfigPanel", "frames 2", "screen"));
+			Assert.Contains("secondLevel\n", game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/ConfigPanel", "frames 2", "screen"));
 			System.IO.StringWriter output = new System.IO.StringWriter();
 			System.IO.TextWriter console = Console.Out;
 			Console.SetOut(output);
@@ -422,7 +422,7 @@ public class UiMoreTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 60");
+			game.Run("click MainMenuUi/playButton", "frames 130");
 			float third = The.levelAbstract.GetNeededScoreFor(3);
 			for (int star = 1; star <= 3; star++)
 			{

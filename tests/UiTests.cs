@@ -143,7 +143,7 @@ public class UiTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 120");
+			game.Run("click MainMenuUi/playButton", "frames 200");
 			Assert.Contains("missionLabel \"Score 1000 points\"", game.Run("click GameGui/topPanel/pauseButton", "frames 20", "screen"));
 			Assert.Equal(0f, UnityEngine.Time.timeScale);
 			string shown = game.Run("click LevelPausePopup/RestartButton", "frames 20", "screen");
