@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class HostScenes
 {
-	const string Usage = "usage: host [--data DIR] [--server URL] [--partner NAME]";
+	const string Usage = "usage: host [--data DIR] [--server URL] [--partner NAME] [--flag NAME]...";
 	static Assembly game;
 	static List<Component> unfilled = new List<Component>();
 	static Dictionary<string, int> lengths = new Dictionary<string, int>
@@ -48,6 +48,7 @@ public static class HostScenes
 	public static bool Start(params string[] args)
 	{
 		string data = "data", server = null, partner = "PlaystoreAndroid";
+		List<object> flags = new List<object>();
 		for (int i = 0; i < args.Length; i += 2)
 		{
 			string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -57,6 +58,8 @@ public static class HostScenes
 				server = value;
 			else if (value != null && args[i] == "--partner")
 				partner = value;
+			else if (value != null && args[i] == "--flag" && Enum.TryParse(Find("Flag"), value, true, out object flag) && value.Equals(Enum.GetName(Find("Flag"), flag), StringComparison.OrdinalIgnoreCase))
+				flags.Add(flag);
 			else
 			{
 				Console.WriteLine(Usage);
@@ -78,6 +81,8 @@ public static class HostScenes
 			Console.WriteLine("host: The.setup.LobbyServerAddress is not built yet, --server skipped");
 		if (!(Set("The.config.partner", partner) | Set("The.partnerSetup.partner", partner)))
 			Console.WriteLine("host: The partner setting is not built yet, --partner skipped");
+		object config = Find("The").GetField("config").GetValue(null), set = config.GetType().GetField("flags").GetValue(config);
+		flags.ForEach(flag => set.GetType().GetMethod("Add").Invoke(set, new[] { flag }));
 		Player.LoadScene(0);
 		return true;
 	}

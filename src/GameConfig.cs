@@ -10,7 +10,8 @@ public class GameConfig
 	public AllLevels allLevelsPrefab;
 	public string FBInviteUrl = string.Empty;
 	public string FBInviteImageUrl = string.Empty;
-	public HashSet<Flag> flags = new HashSet<Flag> { Flag.SHOW_TUTORIAL, Flag.ShowMailBox };
+	public HashSet<Flag> flags = new HashSet<Flag> { Flag.SHOW_TUTORIAL, Flag.ShowMailBox, Flag.DynamicDifficulty, Flag.PUBLISH_ACTIONS, Flag.SHOW_HOUSEADS,
+		Flag.SPAWN_TEXT_STAR, Flag.VIP_ENABLED, Flag.HasStarring, Flag.VideoAds, Flag.ShowBannerAds, Flag.ShowInterstitialAds };
 	public HashSet<PartnerKind> supportedPartnersSet = new HashSet<PartnerKind> { PartnerKind.PlaystoreAndroid, PartnerKind.Facebook, PartnerKind.GooglePlus };
 	public Dictionary<string, string> leaderboardsGooglePlayDict = new Dictionary<string, string>();
 	public Dictionary<Campaign, int> levelCountDict = new Dictionary<Campaign, int>();
@@ -30,8 +31,9 @@ public class GameConfig
 		get { return The.setup.LobbyServerAddress.TrimEnd('/'); }
 	}
 
+	// LOCAL_BONUSES is on for a partner whose bonuses come from the game itself: one that keeps its wealth on the device.
 	public bool HasFlag(Flag flag)
 	{
-		return flags.Contains(flag);
+		return flags.Contains(flag) || flag == Flag.LOCAL_BONUSES && The.partnerSetup.currentPartnerConfig.localWealth;
 	}
 }

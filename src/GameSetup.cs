@@ -12,7 +12,7 @@ public class GameSetup
 	public bool fakeFriends;
 	public bool levelUpdatesEnabled = true;
 	public bool statisticEnabled = true;
-	public List<StatisticsKind> statisticsKind = new List<StatisticsKind> { StatisticsKind.Firebase };
+	public List<StatisticsKind> statisticsKind = new List<StatisticsKind> { StatisticsKind.Splunk, StatisticsKind.PHP, StatisticsKind.Firebase };
 	public int levelOfStatistic;
 	public bool logAnalytics;
 	public string ignoreIp = "0.0.0.0";

@@ -43,6 +43,7 @@ public class GameplayTests
 			Assert.Contains("moves \"0\"", screen);
 			Assert.True(The.gameLogic.score > won);
 			Assert.True(ProgressLogic.IsLevelCompleted(The.level));
+			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
 		});
 	}
 

@@ -115,22 +115,33 @@ public class NetTests
 	}
 
 	[Fact]
-	public void StatisticsReachTheUdpAndPhpReporters()
+	public void AStartsStatisticsReachFirebaseTheUdpReporterAndTheServersLogWhichPrintsThem()
 	{
 		GameServer server = Session.StartServer();
-		Session.Play(game =>
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
+		try
 		{
-			using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+			Session.Play(game =>
 			{
-				The.setup.statisticsKind = new System.Collections.Generic.List<StatisticsKind> { StatisticsKind.Splunk, StatisticsKind.PHP };
-				The.setup.splunkPort = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
-				udp.Client.ReceiveTimeout = 5000;
-				Menu(game);
-				IPEndPoint from = null;
-				Assert.Contains("GameInit", Encoding.UTF8.GetString(udp.Receive(ref from)));
-			}
-		}, server);
+				using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+				{
+					The.setup.splunkPort = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+					udp.Client.ReceiveTimeout = 5000;
+					Menu(game);
+					IPEndPoint from = null;
+					Assert.Contains("GameInit", Encoding.UTF8.GetString(udp.Receive(ref from)));
+				}
+			}, server);
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
 		Assert.Contains(server.Logs, log => log.Contains("GameInit"));
+		Assert.Contains("statistics: " + server.Logs.First(log => log.Contains("GameInit")), output.ToString());
+		Assert.Contains("Firebase Analytics: event", output.ToString());
 		server.Stop();
 	}
 

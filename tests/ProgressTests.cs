@@ -84,22 +84,21 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void WhereRealMoneyPurchasesAreOffAWinPaysTheEveryWinRubiesAndTheFirstWinTheOnceRubies()
+	public void WithNopayTheFirstWinOfALevelPaysTheOnceAndTheEveryWinRubies()
 	{
 		Session.Play(game =>
 		{
-			Menu(game);
-			LevelConfigAbstract first = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 1, true);
-			int rubies = Wealth.Get(WealthType.RUBIES);
-			GlobalLogic.ApplyReward(first, true);
-			Assert.Equal(rubies, Wealth.Get(WealthType.RUBIES));
-			The.partnerSetup.currentPartnerConfig.realMoneyPurchaseDisabled = true;
-			GlobalLogic.ApplyReward(first, true);
-			Assert.Equal(rubies + 3, Wealth.Get(WealthType.RUBIES));
-			GlobalLogic.ApplyReward(first);
-			Assert.Equal(rubies + 4, Wealth.Get(WealthType.RUBIES));
-			Assert.Contains("You get 1 [ruby] for every win!", game.Run("frames 30", "screen"));
-		});
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/playButton", "frames 190");
+			for (int i = 0; i < 20 && !The.gameLogic.gameEnded; i++)
+			{
+				int[] m = GameplayTests.FindMove(game.Run("screen"), true);
+				GameplayTests.Tap(game, m[0], m[1]);
+				GameplayTests.Tap(game, m[2], m[3]);
+				game.Run("frames 60");
+			}
+			Assert.Contains("Text \"You got 2 [ruby]!\"", game.Run("frames 400", "screen"));
+			Assert.Equal(23, Wealth.Get(WealthType.RUBIES));
+		}, null, null, "--partner", "Nopay");
 	}
 
 	[Fact]
@@ -108,20 +107,20 @@ public class ProgressTests
 		GameServer server = Session.StartServer();
 		Session.Play(game =>
 		{
-			Menu(game);
-			The.config.flags.Add(Flag.DynamicDifficulty);
-			LevelConfigAbstract level = The.levelAbstract = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 1, true);
-			level.dynamicDifficultyFailInterval = 2;
-			level.dynamicDifficultyBonus = 0.5f;
-			GlobalLogic.UpdateTimesFailed(LostCondition.MovesOut);
-			Assert.Equal(20, GlobalLogic.GetLimitUsingDynamicDifficulty(level, 20));
-			GlobalLogic.UpdateTimesFailed(LostCondition.ManualLost);
-			GlobalLogic.UpdateTimesFailed(LostCondition.TimeOut);
-			Assert.Equal(2, ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 1).TimesFailed);
-			Assert.Equal(30, GlobalLogic.GetLimitUsingDynamicDifficulty(level, 20));
-			game.Run("frames 30");
+			game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");
+			MapFlowTests.CompleteAllBut(Campaign.SecondCampaign, 3);
+			game.Run("click MainMenuUi/playButton", "frames 200", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton2-3", "frames 30");
+			game.Run("click DifficultySelectorPopup/LevelRequirementsButtonStars/UnlockButton", "frames 30", "click DifficultySelectorPopup/PlayButton", "frames 200");
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal(120f, (float)The.gameLogic.TimeLimit);
+				Assert.Contains("NameLabel \"Extra time\"", game.Run("frames 3700", "screen"));
+				game.Run("click BuySpellPopup/CloseButton", "frames 200", "click LoseLevelPopup/PlayButton", "frames 200", "click DifficultySelectorPopup/PlayButton", "frames 200");
+			}
+			Assert.Equal(2, ProgressLogic.GetLevelProgress(Campaign.SecondCampaign, 3).TimesFailed);
+			Assert.Equal(150f, (float)The.gameLogic.TimeLimit);
 		}, server);
-		Assert.Equal(3, server.Requests.Count(r => r.Key == "game/lvlFailed"));
+		Assert.Equal(2, server.Requests.Count(r => r.Key == "game/lvlFailed"));
 		Assert.Contains("\"TimesFailed\":2", SavedOnServer(server));
 		server.Stop();
 	}
@@ -210,26 +209,23 @@ public class ProgressTests
 		server.Stop();
 	}
 
-	static object Bonuses(string method, params object[] args)
-	{
-		return typeof(Saves).Assembly.GetType("Bonuses").GetMethod(method).Invoke(null, args);
-	}
-
 	[Fact]
-	public void TheRegistrationBonusIsGivenOnceAndTheDailyBonusOncePerDay()
+	public void WithNopayAFacebookSignInGrantsTheDailyBonusOncePerDay()
 	{
+		GameServer server = Session.StartServer();
+		string data = Directory.CreateTempSubdirectory("candy").FullName;
 		Session.Play(game =>
 		{
 			Menu(game);
-			The.partnerSetup.currentPartnerConfig.localWealth = true;
-			Bonuses("GrantRegistrationBonusIfAvailable");
-			Bonuses("GrantRegistrationBonusIfAvailable");
-			Assert.Equal(30, Wealth.Get(WealthType.RUBIES));
-			Bonuses("GrantChainedBonusIfAvailable");
-			Bonuses("GrantChainedBonusIfAvailable");
-			game.Run("frames 30");
-			Assert.Equal(32, Wealth.Get(WealthType.RUBIES));
-		});
+			Assert.Contains("DailyBonusPopup\n  Header \"Daily bonus\"\n  Text \"Day 1: 2 [ruby]\"", game.Run("click MainMenuUi/fbLoginButton", "frames 100", "screen"));
+			Assert.Equal(22, Wealth.Get(WealthType.RUBIES));
+		}, server, data, "--partner", "Nopay");
+		Session.Play(game =>
+		{
+			Assert.DoesNotContain("DailyBonusPopup", game.Run("frames 150", "click MainMenuUi/fbLoginButton", "frames 100", "screen"));
+			Assert.Equal(22, Wealth.Get(WealthType.RUBIES));
+		}, server, data, "--partner", "Nopay");
+		server.Stop();
 	}
 
 	[Fact]

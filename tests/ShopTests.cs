@@ -169,7 +169,6 @@ public class ShopTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			The.config.flags.UnionWith(new[] { Flag.VIP_ENABLED, Flag.ShowInterstitialAds });
 			GuiBase.ShowPopup(PopupKind.NoAdsPopup);
 			Assert.Contains("NoAdsPrice \"", game.Run("frames 10", "screen"));
 			Assert.Contains("The purchase was cancelled", game.Run("click PremiumPopup/NoAdsButton", "frames 10", "screen"));
@@ -194,7 +193,6 @@ public class ShopTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			The.config.flags.Add(Flag.VideoAds);
 			Assert.True(UnityAdManager.IsAdvertisementsEnabled(VideoAdsPlace.ScheduledGift));
 			Assert.NotNull(UnityAdManager.GetConfig(VideoAdsPlace.ScheduledGift));
 			Assert.False(UnityAdManager.IsReady(VideoAdsPlace.ScheduledGift));
@@ -211,7 +209,6 @@ public class ShopTests
 	{
 		Session.Play(game =>
 		{
-			The.config.flags.Add(Flag.SHOW_HOUSEADS);
 			Assert.Contains("VgInterstitialNGUI", game.Run("frames 1", "screen"));
 			Assert.Equal(1, Prefs.GetInt(PrefsKind.vginstsecondtime, 0));
 			Assert.DoesNotContain("VgInterstitialNGUI", game.Run("frames 60", "screen"));
@@ -238,5 +235,28 @@ public class ShopTests
 		}, server);
 		server.Stop();
 		Assert.True(Received(server, "wealth", "\"delta\":25,\"balance\":45,\"txType\":\"PurchaseRubies\""));
+	}
+
+	[Fact]
+	public void TheLevelPopupAsksAdMobForABannerAndUnityAdsForVideosAndNeitherHasAnAd()
+	{
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
+		try
+		{
+			Session.Play(game =>
+			{
+				Menu(game);
+				ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+				game.Run("click MainMenuUi/playButton", "frames 200", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-2", "frames 30");
+			});
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		Assert.Contains("AdMob: no banner filled for ", output.ToString());
+		Assert.Contains("Unity Ads: initialized for match3; no ads available", output.ToString());
 	}
 }

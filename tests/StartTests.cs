@@ -29,4 +29,19 @@ public class StartTests
 			Assert.Empty(UnityEngine.Player.Roots);
 		}
 	}
+
+	[Fact]
+	public void WithTheGoogleFlagAStartSignsInThroughGooglePlayGamesAndOffersItsLeaderboards()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			string menu = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
+			Assert.Contains("CurrentAuthLong \"Logged in with Google Play\"", menu);
+			Assert.Contains("leaderBoardsButton", menu);
+		}, server, null, "--flag", "AUTHORIZE_BY_GOOGLE");
+		Assert.Contains(server.Requests, r => r.Key == "account/deviceauth" && r.Value.Contains("\"partner\":\"ANDROID\",\"data\":\"\",\"uid\":\"local-player\""));
+		Assert.False(HostScenes.Start("--flag", "3"));
+		server.Stop();
+	}
 }

@@ -146,7 +146,7 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
+	public void TheVideoAdButtonShowsTheRewardOfTheAdOfferButSaysNoVideoIsReady()
 	{
 		GameServer server = Session.StartServer();
 		server.SpecialEvents.Add(new JsonObject { ["_t"] = "VideoAdEvent", ["id"] = "v1", ["name"] = "Video", ["startFrom"] = 0, ["startTo"] = 4102444800000, ["adType"] = "UnityAds", ["place"] = "ScheduledGift", ["rewardAmount"] = 5, ["rewardType"] = "RUBIES" });
@@ -158,10 +158,7 @@ public class UiMoreTests
 			button.rewardAmount = Child<UILabel>(button, "rewardAmount");
 			button.countDown = Child<CountDown>(button, "countDown");
 			button.gameObject.SetActive(true);
-			Assert.DoesNotContain("VideoAdButton", game.Run("frames 2", "screen"));
-			The.config.flags.Add(Flag.VideoAds);
-			VideoAdButton.onChangeVideoButtonState();
-			string shown = game.Run("screen");
+			string shown = game.Run("frames 2", "screen");
 			Assert.Contains("VideoAdButton\n  rewardAmount \"+5\"", shown);
 			shown = game.Run("click VideoAdButton", "frames 20", "screen");
 			Assert.Contains("Header \"No video now\"", shown);
@@ -420,12 +417,8 @@ public class UiMoreTests
 			Console.SetOut(console);
 			Assert.Contains("Screenshot screenshot-", output.ToString());
 			Assert.DoesNotContain("secondLevel", shown);
-			Widget<StarringButton>("Hidden").gameObject.SetActive(true);
-			game.Run("frames 2");
-			The.config.flags.Add(Flag.HasStarring);
 			Widget<StarringButton>("StarringButton").gameObject.SetActive(true);
-			shown = game.Run("frames 2", "screen");
-			Assert.DoesNotContain("Hidden", shown);
+			Assert.Contains("StarringButton", game.Run("frames 2", "screen"));
 			Assert.Contains("Starring\n  Pages0\n", game.Run("click StarringButton", "frames 30", "screen"));
 		});
 	}

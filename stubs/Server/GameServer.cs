@@ -125,6 +125,7 @@ public class GameServer
 		if (path.EndsWith("log.php"))
 		{
 			Logs.Add(query["s"]);
+			Console.WriteLine("statistics: " + query["s"]);
 			return "ok";
 		}
 		if (path != "levels")
