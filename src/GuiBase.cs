@@ -144,9 +144,10 @@ public static class GuiBase
 		}
 	}
 
+	// Where VIP is on and the player is not VIP yet, the lives popup that sells VIP; otherwise the one that sells unlimited lives.
 	public static void ShowLifeAndVipPopup()
 	{
-		if (LifeAndPremiumPopup.PopupExists())
+		if (The.config.HasFlag(Flag.VIP_ENABLED) && !Wealth.IsPremiumAccount() && LifeAndPremiumPopup.PopupExists())
 		{
 			LifeAndPremiumPopup.ShowPopup();
 		}

@@ -259,4 +259,25 @@ public class ShopTests
 		Assert.Contains("AdMob: no banner filled for ", output.ToString());
 		Assert.Contains("Unity Ads: initialized for match3; no ads available", output.ToString());
 	}
+
+	[Fact]
+	public void TheLifeCounterOffersVipToAPlayerWithoutItAndOnceVipUnlimitedLives()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			string shown = game.Run("click MainMenuUi/playButton", "frames 200", "click LifeCounter/Button", "frames 30", "screen");
+			Assert.Contains("LifeAndPremiumPopup", shown);
+			Assert.DoesNotContain("LifePopup", shown);
+			Unibiller.answerPaid = true;
+			game.Run("click LifeAndPremiumPopup/VipButton", "frames 30", "click SmallItemPopup/FirstButton", "frames 30");
+			Assert.True(Wealth.IsPremiumAccount());
+			shown = game.Run("click LifeCounter/Button", "frames 30", "screen");
+			Assert.Contains("LifePopup", shown);
+			Assert.Contains("unlimitedButton", shown);
+			game.Run("click LifePopup/unlimitedButton", "frames 30");
+			Assert.True(Wealth.HasUnlimitedLives());
+		});
+	}
 }
