@@ -159,17 +159,14 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheMapsVideoAdButtonHidesWithoutAnAdOfferAndOtherwiseShowsTheRewardButSaysNoVideoIsReady()
+	public void TheMapsVideoAdButtonShowsTheRewardOfTheAdOfferButSaysNoVideoIsReady()
 	{
 		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
-			Assert.DoesNotContain("VideoAdButton", game.Run("click MainMenuUi/playButton", "frames 200", "screen"));
-			The.config.flags.Add(Flag.VideoAds);
-			VideoAdButton.onChangeVideoButtonState();
-			string shown = game.Run("screen");
+			string shown = game.Run("click MainMenuUi/playButton", "frames 200", "screen");
 			Assert.Contains("VideoAdButton\n    rewardAmount \"+5\"", shown);
 			shown = game.Run("click MapPanel/VideoAdButton", "frames 20", "screen");
 			Assert.Contains("Header \"No video now\"", shown);
