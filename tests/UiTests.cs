@@ -188,4 +188,16 @@ public class UiTests
 			Assert.DoesNotContain("MissionPopup", game.Run("frames 120", "screen"));
 		});
 	}
+
+	[Fact]
+	public void TheLevelsSettingsRestartGivesUpTheLevel()
+	{
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/settingsButton", "frames 20");
+			Assert.Contains("loseTextLabel \"You gave up the level\"", game.Run("click SettingsPopup/RestartButton", "frames 20", "screen"));
+			Assert.True(The.gameLogic.gameEnded);
+		});
+	}
 }
