@@ -207,8 +207,7 @@ public static class HostScenes
 			Root("GamePrefabs", "GamePrefabs");
 			Root("RuntimeLevelEditor", "RuntimeLevelEditor", "ScreenshotEditor");
 		});
-		Scene(5, "Starring", () => Root("Starring", "Comix"));
-		Scene(6, "Comix", () => Root("Comix", "Comix"));
+		Scene(5, "Comix", () => Root("Comix", "Comix"));
 		GameObject config = Player.Prefab("ProjectConfig");
 		if (Add(config, "ProjectConfig") != null)
 			Resources.Register("ProjectConfig", config);
@@ -256,7 +255,7 @@ public static class HostScenes
 			case "click":
 			case "send":
 				int cut = verb == "click" ? rest.Length : rest.LastIndexOf(' ');
-				GameObject target = cut > 0 ? GameObject.Find(rest.Substring(0, cut)) : null;
+				GameObject target = cut > 0 ? Target(rest.Substring(0, cut)) : null;
 				if (target == null)
 					o.AppendLine("no active object at " + (cut > 0 ? rest.Substring(0, cut) : rest));
 				else if (verb == "click")
@@ -293,6 +292,17 @@ public static class HostScenes
 				break;
 		}
 		return o.ToString();
+	}
+
+	// A path as GameObject.Find takes it; a last part NAME#N is the N-th active child of that name (several objects may share one).
+	static GameObject Target(string path)
+	{
+		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#');
+		if (hash < slash || slash < 0 || !int.TryParse(path.Substring(hash + 1), out int n))
+			return GameObject.Find(path);
+		GameObject parent = GameObject.Find(path.Substring(0, slash));
+		string name = path.Substring(slash + 1, hash - slash - 1);
+		return parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(n - 1);
 	}
 
 	static void Print(StringBuilder o, GameObject g, int depth)

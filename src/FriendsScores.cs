@@ -114,6 +114,7 @@ public class FriendsScores : MonoBehaviour
 
             if ( myScore > 0 )
             {
+                myInfo.AddScore( levelConfig.Campaign, levelConfig.Index, myScore );
                 this.AddFriendToList( myInfo, myScore );
             }
 

@@ -5,6 +5,7 @@ public class GiftTimer : MonoBehaviour
 {
 	public UILabel label;
 	public Action onTimerFinish;
+	private bool counting;
 
 	void Update()
 	{
@@ -13,8 +14,13 @@ public class GiftTimer : MonoBehaviour
 		{
 			label.text = seconds / 60 + ":" + (seconds % 60).Format00();
 		}
-		if (seconds <= 0 && onTimerFinish != null)
+		if (seconds > 0)
 		{
+			counting = true;
+		}
+		else if (counting && onTimerFinish != null)
+		{
+			counting = false;
 			Action finish = onTimerFinish;
 			onTimerFinish = null;
 			finish();

@@ -7,7 +7,11 @@ public static class GuiBase
 {
 	public static ScreenManager screenManager;
 	public static DifficultySelectorPopup DifficultySelectorPopup;
-	public static bool ShowShortcuts;
+	public static bool ShowShortcuts
+	{
+		get { return Prefs.GetInt(PrefsKind.ShowShortcuts, 0) == 1; }
+		set { Prefs.SetInt(PrefsKind.ShowShortcuts, value ? 1 : 0); Prefs.Save(); }
+	}
 	public static Camera GuiCamera;
 	public static float resizeKoef = 1f;
 

@@ -32,11 +32,16 @@ public static class Saves
 		}
 		catch (Exception e)
 		{
-			Debug.LogError("SAVE: local save is broken " + e);
+			Debug.LogWarning(e);
 		}
 		if (The.progress == null)
 		{
+			if (PlayerPrefs.HasKey(ProgressKey))
+			{
+				Debug.LogError("SAVE: local save is broken");
+			}
 			The.progress = The.setup.CreateDefaultSave();
+			LastSaveHash = string.Empty;
 			SaveProgress();
 		}
 	}

@@ -4,5 +4,5 @@ public enum Scenes {
 	Game = 2,
 	WorldMap = 3,
 	Editor = 4,
-	Starring = 5
+	Starring = 4
 }

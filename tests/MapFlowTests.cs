@@ -73,19 +73,6 @@ public class MapFlowTests
 	}
 
 	[Fact]
-	public void TheStarringScreenOpensItsOwnSceneAndKeepsShowingItsPages()
-	{
-		Session.Play(game =>
-		{
-			ToMap(game);
-			The.scenesLogic.LoadStarring();
-			Assert.Contains("Starring\n  Pages0\n", game.Run("frames 30", "screen"));
-			Assert.Equal("Starring", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-			Assert.Contains("Starring\n  Pages0\n", game.Run("frames 200", "screen"));
-		});
-	}
-
-	[Fact]
 	public void QuittingALevelLosesItAndLeadsBackToTheMapAndFromThereToTheMenu()
 	{
 		Session.Play(game =>

@@ -74,6 +74,21 @@ public class MapTests
 		});
 	}
 
+	[Fact]
+	public void WithoutFriendsTheGiftCounterShowsTheTimerPopupWhichStaysAndOffersTheInvite()
+	{
+		Session.Play(game =>
+		{
+			ToMap(game);
+			string shown = game.Run("click GiftCounter/Button", "frames 30", "screen");
+			Assert.Contains("GiftNotSentTimerPopup\n  timer\n    label \"0:00\"\n  inviteButtons\n    InviteButtonFb", shown);
+			Assert.Contains("GiftNotSentTimerPopup", game.Run("frames 300", "screen"));
+			shown = game.Run("click GiftNotSentTimerPopup/inviteButtons/InviteButtonFb", "frames 30", "screen");
+			Assert.Contains("InviteFriendsPopup", shown);
+			Assert.DoesNotContain("GiftNotSentTimerPopup", shown);
+		});
+	}
+
 	static string ToMap(Session game)
 	{
 		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60");

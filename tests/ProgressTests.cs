@@ -33,6 +33,35 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void ACutOffLocalSaveIsReportedAndTheServersSaveLoadsAndStays()
+	{
+		GameServer server = Session.StartServer();
+		string data = Directory.CreateTempSubdirectory("candy").FullName;
+		Session.Play(game =>
+		{
+			Menu(game);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 3100);
+			game.Run("frames 30");
+		}, server, data);
+		string prefs = Path.Combine(data, "PlayerPrefs.json");
+		System.Text.Json.Nodes.JsonObject values = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(prefs));
+		values["Progress"] = ((string)values["Progress"]).Substring(0, 40);
+		File.WriteAllText(prefs, values.ToJsonString());
+		Session.Play(game =>
+		{
+			StringWriter log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			game.Run("frames 150");
+			Console.SetOut(console);
+			Assert.Contains("local save is broken", log.ToString());
+			Assert.Equal(3100, ProgressLogic.GetLevelScores(Campaign.FirstCampaign, 1));
+		}, server, data);
+		Assert.Contains("3100", SavedOnServer(server));
+		server.Stop();
+	}
+
+	[Fact]
 	public void AnOldSaveLoadsAndMigratesOnTheNextStart()
 	{
 		GameServer server = Session.StartServer();

@@ -27,11 +27,17 @@ public class SocialTests
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
 		ann.levels["FirstCampaign"] = new SortedDictionary<int, int[]> { { 2, new[] { 4200, 3 } } };
+		server.Accounts["friend2"] = new GameServer.Account { uid = "friend2", name = "Bob", token = "friend2-token", friends = { FbUser } };
+		server.Accounts["friend2"].levels["FirstCampaign"] = new SortedDictionary<int, int[]> { { 2, new[] { 1500, 1 } } };
+		server.Accounts[FbUser].friends.Add("friend2");
 		Session.Play(game =>
 		{
 			SignInToMap(game, 200);
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 2, 3100);
 			string popup = game.Run("click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton1-2", "frames 60", "screen");
+			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"2\"\n        scoreLabel \"3100\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Ann\"\n        placeLabel \"1\"\n        scoreLabel \"4200\"", popup);
+			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Bob\"\n        placeLabel \"3\"\n        scoreLabel \"1500\"", popup);
 			System.IO.TextWriter output = System.Console.Out;
 			System.IO.StringWriter log = new System.IO.StringWriter();
 			System.Console.SetOut(log);

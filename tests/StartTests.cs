@@ -58,6 +58,12 @@ public class StartTests
 			Assert.Contains("CurrentAuthLong \"Logged in with Google Play\"", menu);
 			Assert.Contains("leaderBoardsButton", menu);
 			Assert.Contains("  AchievementsButton\n", menu);
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut(log);
+			game.Run("click MainMenuUi/LeaderboardsButton", "click MainMenuUi/AchievementsButton");
+			System.Console.SetOut(console);
+			Assert.Equal("GameCenter: leaderboard UI LEAD_FIRSTCAMPAIGN1 AllTime\nSocial: achievements UI\n", log.ToString());
 		}, server, null, "--flag", "AUTHORIZE_BY_GOOGLE");
 		Assert.Contains(server.Requests, r => r.Key == "account/deviceauth" && r.Value.Contains("\"partner\":\"ANDROID\",\"data\":\"\",\"uid\":\"local-player\""));
 		Assert.False(HostScenes.Start("--flag", "3"));

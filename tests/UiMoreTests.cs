@@ -339,20 +339,26 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheMenusShortcutsCheckboxTurnsShortcutsOnAndOff()
+	public void TheMenusShortcutsCheckboxTurnsShortcutsOnAndOffAndIsKeptForTheNextStart()
 	{
+		string data = System.IO.Directory.CreateTempSubdirectory("candy").FullName;
 		Session.Play(game =>
 		{
 			Menu(game);
 			game.Run("click MainMenuUi/ToggleShortcutsButton/shortcutsCheckbox");
 			Assert.True(GuiBase.ShowShortcuts);
+		}, null, data);
+		Session.Play(game =>
+		{
+			game.Run("frames 150");
+			Assert.True(GameObject.Find("MainMenuUi/ToggleShortcutsButton/shortcutsCheckbox").GetComponent<UIToggle>().value);
 			game.Run("click MainMenuUi/ToggleShortcutsButton/shortcutsCheckbox");
 			Assert.False(GuiBase.ShowShortcuts);
-		});
+		}, null, data);
 	}
 
 	[Fact]
-	public void TheHelpButtonListsTheProgressAndTheStarringButtonOpensTheStarring()
+	public void TheHelpButtonListsTheProgressAndTheStarringButtonOpensTheEditorScene()
 	{
 		Session.Play(game =>
 		{
@@ -361,7 +367,8 @@ public class UiMoreTests
 			string shown = game.Run("click MainMenuUi/TechnicalHelpButton", "frames 20", "screen");
 			Assert.Contains("Partner:PlaystoreAndroid\nFirstCampaign=Unlocked,NotCompleted,Available,Stars=3", shown);
 			Assert.Contains("Stars total: 3", shown);
-			Assert.Contains("Starring\n  Pages0\n", game.Run("key Escape", "frames 20", "click MainMenuUi/StarringButton", "frames 30", "screen"));
+			Assert.Contains("RuntimeLevelEditor", game.Run("key Escape", "frames 20", "click MainMenuUi/StarringButton", "frames 60", "screen"));
+			Assert.Equal("Editor", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		});
 	}
 

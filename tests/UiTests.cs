@@ -54,17 +54,18 @@ public class UiTests
 		Session.Play(game =>
 		{
 			Menu(game);
-			LanguageUtils.SetLanguage(Language.Russian);
+			string shown = game.Run("click MainMenuUi/languageButton", "frames 20", "screen");
+			Assert.Contains("label \"English\"", shown);
+			Assert.Contains("label \"Русский\"", shown);
+			game.Run("click LanguagePickerPopup/LanguageParentPanel/LangaugeButtonPrefab(Clone)#2", "frames 20");
+			Assert.Equal(Language.Russian, LanguageUtils.GetCurrentLanguage());
+			Assert.DoesNotContain("LanguagePickerPopup", game.Run("screen"));
 			Assert.Contains("Header \"Нравится игра? Пожалуйста, оцените её!\"", game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen"));
 			game.Run("click RateGamePopup/CloseButton", "frames 20");
 			Assert.NotEqual(1, Prefs.GetInt(PrefsKind.rated, 0));
 
-			string shown = game.Run("click MainMenuUi/languageButton", "frames 20", "screen");
-			Assert.Contains("label \"English\"", shown);
-			Assert.Contains("label \"Русский\"", shown);
-			game.Run("click LanguagePickerPopup/LanguageParentPanel/LangaugeButtonPrefab(Clone)", "frames 20");
+			game.Run("click MainMenuUi/languageButton", "frames 20", "click LanguagePickerPopup/LanguageParentPanel/LangaugeButtonPrefab(Clone)#1", "frames 20");
 			Assert.Equal(Language.English, LanguageUtils.GetCurrentLanguage());
-			Assert.DoesNotContain("LanguagePickerPopup", game.Run("screen"));
 
 			shown = game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen");
 			Assert.Contains("Header \"Do you like the game? Please rate it!\"", shown);
@@ -127,11 +128,14 @@ public class UiTests
 			game.Run("key Escape", "frames 20");
 			Assert.DoesNotContain("PremiumPopup", game.Run("screen"));
 
+			int rubies = Wealth.Get(WealthType.RUBIES);
 			shown = game.Run("click MainMenuUi/giftCardButton", "frames 20", "click GiftCardPopup/message", "type CARD", "frames 2", "click GiftCardPopup/ActivateButton", "frames 60", "screen");
 			Assert.DoesNotContain("GiftCardPopup", shown);
 			Assert.Contains("PopupName \"You got 7 [ruby]!\"", shown);
 			game.Run("click BonusPopupRuby/CloseButton", "frames 20");
 			Assert.DoesNotContain("BonusPopupRuby", game.Run("screen"));
+			game.Run("frames 650");
+			Assert.Equal(rubies + 7, Wealth.Get(WealthType.RUBIES));
 		}, server);
 		Assert.Contains(server.Accounts.Values, account => account.blockNotifications);
 		server.Stop();

@@ -320,9 +320,7 @@ public class GameServer
 		if (created)
 			Accounts[uid] = account = new Account { uid = uid, partner = method };
 		account.token = Guid.NewGuid().ToString("N");
-		JsonArray bonuses = Array(account.bonuses);
-		account.bonuses.Clear();
-		return new JsonObject { ["_t"] = "LoginToken", ["loginToken"] = account.token, ["data"] = account.data, ["bonuses"] = bonuses, ["newAccount"] = created }.ToJsonString();
+		return new JsonObject { ["_t"] = "LoginToken", ["loginToken"] = account.token, ["data"] = account.data, ["bonuses"] = HandOut(account), ["newAccount"] = created }.ToJsonString();
 	}
 
 	string Friends(Account me)
@@ -370,9 +368,25 @@ public class GameServer
 
 	string Ping(Account me)
 	{
-		JsonObject reply = new JsonObject { ["_t"] = "P", ["gifts"] = Array(me.gifts), ["sl"] = 0, ["bonuses"] = Array(me.bonuses) };
+		JsonObject reply = new JsonObject { ["_t"] = "P", ["gifts"] = Array(me.gifts), ["sl"] = 0, ["bonuses"] = HandOut(me) };
 		me.gifts.Clear();
-		me.bonuses.Clear();
 		return reply.ToJsonString();
+	}
+
+	// Hands out the account's queued bonuses; the server keeps the wealth, so the rubies among them wait as BONUS_RUBIES
+	// for the wealth poll to take, and the lives are added to the balance (unknown lives count as full, 5).
+	static JsonArray HandOut(Account account)
+	{
+		foreach (JsonObject bonus in account.bonuses)
+		{
+			int amount = (int?)bonus["amount"] ?? 0;
+			if (Str(bonus, "rewardType") == "RUBIES")
+				account.wealth["BONUS_RUBIES"] = account.wealth.GetValueOrDefault("BONUS_RUBIES") + amount;
+			else if (Str(bonus, "rewardType") == "LIFE")
+				account.wealth["LIVES"] = account.wealth.GetValueOrDefault("LIVES", 5) + amount;
+		}
+		JsonArray bonuses = Array(account.bonuses);
+		account.bonuses.Clear();
+		return bonuses;
 	}
 }
