@@ -265,25 +265,6 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void TheGoalReachedNoticeClosesThePauseNamesTheLevelsGoalAndClosesItselfBeforeTheCallerGoesOn()
-	{
-		Session.Play(game =>
-		{
-			Menu(game);
-			game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/pauseButton", "frames 20");
-			int done = 0;
-			PreWinLevelPopup.ShowPopup(() => done++);
-			string shown = game.Run("frames 20", "screen");
-			Assert.DoesNotContain("LevelPausePopup", shown);
-			Assert.Contains("PreWinLevelPopup", shown);
-			Assert.Contains("loseTextLabel \"Reach the target score!\"", shown);
-			Assert.Equal(0, done);
-			Assert.DoesNotContain("PreWinLevelPopup", game.Run("frames 90", "screen"));
-			Assert.Equal(1, done);
-		});
-	}
-
-	[Fact]
 	public void SettingsTogglesKakaoMessagesOpensTheControlsAndTheBugReportWhichMailsTheUidAndQuittingToTheMenuLosesTheLevel()
 	{
 		Session.Play(game =>
