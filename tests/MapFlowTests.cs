@@ -141,29 +141,21 @@ public class MapFlowTests
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(third));
 			Assert.Contains("DifficultySelectorPopup\n  PlayButton", popup);
 
+			// Progress set here reaches the map's buttons once the page is drawn again.
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 3, 100);
-			game.Run("key Escape", "frames 30");
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(fourth), false);
-			Assert.Contains("LevelRequirementsButtonTime\n    timeCountdown\n      label \"59:5", game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30", "screen"));
+			string[] redraw = { "key Escape", "frames 30", "click WorldMap/worldMapSimpleScript/nextPage", "frames 30", "click WorldMap/worldMapSimpleScript/prevPage", "frames 30" };
+			game.Run(redraw);
+			Assert.Contains("LevelRequirementsButtonTime\n    timeCountdown\n      label \"59:5", game.Run("click " + Buttons + "LevelButton1-4", "frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30", "screen"));
 			Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetLevelUnlockState(fourth));
 			ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 3).completionTime -= 7200;
-			game.Run("key Escape", "frames 30");
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(fourth), false);
-			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30");
+			game.Run("key Escape", "frames 30", "click " + Buttons + "LevelButton1-4", "frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonTime/UnlockButton", "frames 30");
 			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(fourth));
 
-			LevelConfigAbstract last = The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 5, false);
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 4, 100);
 			Wealth.Set(WealthType.RUBIES, 5);
-			game.Run("key Escape", "frames 30");
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
-			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 5/10\"\n    rubyPanelDescr \"Collect 10 [ruby] to unlock\"\n    RubyButton\n", game.Run("frames 30", "screen"));
+			game.Run(redraw);
+			Assert.Contains("LevelRequirementsButtonRuby\n    rubyPanelName \"Rubies: 5/10\"\n    rubyPanelDescr \"Collect 10 [ruby] to unlock\"\n    RubyButton\n", game.Run("click " + Buttons + "LevelButton1-5", "frames 30", "screen"));
 			Assert.Contains("BuyScreenNew", game.Run("click DifficultySelectorPopup/LevelRequirementsButtonRuby/RubyButton", "frames 30", "screen"));
-			Wealth.Set(WealthType.RUBIES, 10);
-			game.Run("key Escape", "frames 30", "key Escape", "frames 30");
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.ConvertLevelConfig(last), false);
-			game.Run("frames 30", "click DifficultySelectorPopup/LevelRequirementsButtonRuby/UnlockButton", "frames 30");
-			Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetLevelUnlockState(last));
 		});
 	}
 

@@ -107,10 +107,8 @@ public class NetTests
 			GameServer.Account friend = Seed(game.Server, "friend1", "Ann", me.uid);
 			game.Server.Send(null, me, "MESSAGE", "{\"extra\":\"{\\\"taskid\\\":7,\\\"rubiesMultiplier\\\":2,\\\"rubiesMultiplierDuration\\\":60}\"}");
 			game.Server.Send(friend, me, "GIFT", "");
-			game.Run("frames 900");
-			MailboxItem item = The.progress.mailbox.items.Single();
-			Friends.AcceptGiftRequest(new System.Collections.Generic.List<FriendInfo> { new FriendInfo { uid = "friend1" } }, item.id);
-			game.Run("frames 30");
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
+			game.Run("click MainMenuUi/playButton", "frames 900", "click MailCounter/Button", "frames 30", "click MailBoxPopup/panel/buttonPrefab(Clone)/AcceptButton", "frames 30");
 		}, server);
 		Assert.Equal(7, (int)server.TaskStatuses.Single()["taskId"]);
 		Assert.Equal("LIFE", (string)server.Accounts["friend1"].gifts.Single()["type"]);
