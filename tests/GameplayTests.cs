@@ -138,21 +138,27 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void ABoosterIsBoughtForRubiesAndThenUsedFromItsButton()
+	public void ABoosterIsBoughtForRubiesAndReportedThenUsedFromItsButtonAndWithTooFewRubiesItsButtonOpensTheShop()
 	{
+		GameServer server = Session.StartServer();
 		Session.Play(game =>
 		{
 			ShortLevel(game, "\"MoveLimit\":5");
-			int rubies = Wealth.Get(WealthType.RUBIES);
 			Assert.Contains("NameLabel \"Extra moves\"", game.Run("click GameGui/boosterPanel/AddMoves", "frames 30", "screen"));
 			Assert.Matches("AddMoves\\n(.*\\n){3}      countLabel \"1\"", game.Run("click BuySpellPopup/BuyButton", "frames 60", "screen"));
-			Assert.Equal(rubies - 15, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(5, Wealth.Get(WealthType.RUBIES));
 			Assert.Equal(5, (int)The.gameLogic.MoveLimit);
 			Assert.Contains("DescriptionLabel \"Gives you more moves\"", game.Run("click GameGui/boosterPanel/AddMoves", "frames 30", "screen"));
 			string screen = game.Run("click SpellPopup/UseButton", "frames 60", "screen");
 			Assert.Equal(15, (int)The.gameLogic.MoveLimit);
 			Assert.Contains("moves \"15\"", screen);
-		});
+			Assert.Contains("BuySpellPopup\n  Icon [BoosterAddMoves]", game.Run("click GameGui/boosterPanel/AddMoves", "frames 30", "screen"));
+			Assert.Contains("BuyScreenNew\n  RubiesLabel \"5 [ruby]\"", game.Run("click BuySpellPopup/BuyButton", "frames 30", "screen"));
+			Assert.Equal(5, Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+		}, server);
+		server.Stop();
+		Assert.Contains(server.Logs, log => log.Contains("\"item\":\"AddMoves\",\"level\":1,\"deltaAmount\":1,\"finalAmount\":1,\"startRubies\":20,\"deltaRubies\":15,\"finalRubies\":5"));
 	}
 
 	[Fact]

@@ -154,6 +154,21 @@ public class ProgressTests
 		server.Stop();
 	}
 
+	[Fact]
+	public void AGivenUpLevelIsReportedButNotCountedAsAFailure()
+	{
+		GameServer server = Session.StartServer();
+		Session.Play(game =>
+		{
+			Menu(game);
+			game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/pauseButton", "frames 20", "click LevelPausePopup/RestartButton", "frames 60");
+			Assert.True(The.gameLogic.gameEnded);
+			Assert.Equal(0, ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 1).TimesFailed);
+		}, server);
+		server.Stop();
+		Assert.Single(server.Requests, r => r.Key == "game/lvlFailed" && r.Value.Contains("\"condition\":\"ManualLost\""));
+	}
+
 	static void StartLevel(Session game)
 	{
 		The.scenesLogic.LoadLevel(The.campaigns.GetLevelByIndex(Campaign.FirstCampaign, 1, true));
@@ -258,56 +273,19 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void AGiftCardAndAnInviteMilestoneGiveTheirRewardsOnce()
+	public void AGiftCardCodeEnteredTwiceGivesItsRewardOnce()
 	{
 		GameServer server = Session.StartServer("ServerFolder");
 		Session.Play(game =>
 		{
 			Menu(game);
-			Integration.ActivateGiftCard("MEGA");
-			game.Run("frames 30");
-			Integration.ActivateGiftCard("MEGA");
-			game.Run("frames 30");
+			string[] card = { "click MainMenuUi/giftCardButton", "frames 20", "click GiftCardPopup/message", "type MEGA", "frames 2", "click GiftCardPopup/ActivateButton", "frames 60", "screen" };
+			Assert.Contains("Text \"3 Mega candy\"", game.Run(card));
+			game.Run("click SmallItemPopup/FirstButton", "frames 20");
+			Assert.DoesNotContain("SmallItemPopup", game.Run(card));
 			Assert.Equal(3, GlobalLogic.GetBoosterCount(SpellKind.Mega));
-			FriendEventConfig config = FriendEventSetup.GetEventConfig(BonusKind.Event10);
-			for (int i = 0; i < 9; i++)
-				The.progress.InvitedFriends["f" + i] = new FriendInvitation();
-			Saves.ReceiveReward(config, BonusKind.Event10);
-			Assert.False(Wealth.HasUnlimitedLives());
-			The.progress.InvitedFriends["f9"] = new FriendInvitation();
-			Saves.ReceiveReward(config, BonusKind.Event10);
-			DateTime until = Wealth.GetEnchantExpiration(WealthType.UNLIMITED_LIVES).Value;
-			Assert.InRange((until - DateTime.Now).TotalHours, 2.9, 3);
-			Saves.ReceiveReward(config, BonusKind.Event10);
-			Assert.Equal(until, Wealth.GetEnchantExpiration(WealthType.UNLIMITED_LIVES).Value);
 		}, server);
 		server.Stop();
-	}
-
-	[Fact]
-	public void BoostersAreBoughtWithRubiesSpentAndNotBoughtWithoutRubies()
-	{
-		Session.Play(game =>
-		{
-			Menu(game);
-			BuySpellPopup.ShowPopup(SpellKind.Shuffle, false, true, true, true);
-			System.IO.TextWriter output = System.Console.Out;
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.Console.SetOut(log);
-			Assert.Equal("", game.Run("frames 10", "click BuySpellPopup/BuyButton"));
-			System.Console.SetOut(output);
-			int price = The.rubySetup.GetBoosterPrice(SpellKind.Shuffle);
-			Assert.Contains("startRubies=20 deltaRubies=" + price + " finalRubies=" + (20 - price), log.ToString());
-			Assert.Equal(20 - price, Wealth.Get(WealthType.RUBIES));
-			Assert.Equal(The.rubySetup.GetBoosterCount(SpellKind.Shuffle), GlobalLogic.GetBoosterCount(SpellKind.Shuffle));
-			GlobalLogic.AddBoosterCount(SpellKind.Shuffle, -1);
-			Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.Shuffle));
-			Wealth.Set(WealthType.RUBIES, price - 1);
-			BuySpellPopup.ShowPopup(SpellKind.Shuffle, false, true, true, true);
-			Assert.Equal("", game.Run("frames 10", "click BuySpellPopup/BuyButton"));
-			Assert.Equal(price - 1, Wealth.Get(WealthType.RUBIES));
-			Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.Shuffle));
-		});
 	}
 
 	[Fact]

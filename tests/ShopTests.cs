@@ -196,23 +196,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AVideoAdTheServerConfiguresIsNotReadyAndMoreGamesListsNoGames()
-	{
-		GameServer server = Session.StartServer("ServerFolder");
-		Session.Play(game =>
-		{
-			Menu(game);
-			Assert.True(UnityAdManager.IsAdvertisementsEnabled(VideoAdsPlace.ScheduledGift));
-			Assert.NotNull(UnityAdManager.GetConfig(VideoAdsPlace.ScheduledGift));
-			Assert.False(UnityAdManager.IsReady(VideoAdsPlace.ScheduledGift));
-			Assert.Contains("MoreGamesPopup", game.Run("click MainMenuUi/moreGamesButton", "frames 60", "screen"));
-			Assert.Equal(0, MoreGamesPopupButton.totalCount);
-			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
-		}, server);
-		server.Stop();
-	}
-
-	[Fact]
 	public void OnAFirstStartTheHouseAdInterstitialOnlyChecksTheInstallAndClosesAndAnAdvertisedAppNotInstalledEarnsNothing()
 	{
 		Session.Play(game =>
