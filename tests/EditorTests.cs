@@ -142,12 +142,7 @@ public class EditorTests
 		Session.Play(game =>
 		{
 			Create(game);
-			StringWriter output = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(output);
-			game.Run("gui Screenshot", "frames 3");
-			Console.SetOut(console);
-			Assert.Single(output.ToString().Split('\n'), l => l.Contains("Capturing screenshot: Screenshot_RuntimeLevelEditor_"));
+			Assert.Single(game.Log("gui Screenshot", "frames 3").Split('\n'), l => l.Contains("Capturing screenshot: Screenshot_RuntimeLevelEditor_"));
 		});
 	}
 
@@ -157,12 +152,7 @@ public class EditorTests
 		Session.Play(game =>
 		{
 			Editor(game);
-			StringWriter output = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(output);
-			game.Run("gui Open the help page", "frames 2");
-			Console.SetOut(console);
-			Assert.Contains("OpenURL http://forum.example/", output.ToString());
+			Assert.Contains("OpenURL http://forum.example/", game.Log("gui Open the help page", "frames 2"));
 			game.Run("gui Create", "frames 2", "gui Create level", "frames 2");
 			string menu = game.Run("gui Quit", "frames 120", "screen");
 			Assert.Equal(GameKind.Campaign, The.gameKind);

@@ -44,12 +44,7 @@ public class GameplayTests
 			Assert.True(The.gameLogic.score > won);
 			Assert.True(ProgressLogic.IsLevelCompleted(The.level));
 			Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.IO.TextWriter console = System.Console.Out;
-			System.Console.SetOut(log);
-			game.Run("click WinLevelPopup/shareButtons/ShareButtonFb", "frames 2");
-			System.Console.SetOut(console);
-			Assert.Contains("Not authenticated to report scores", log.ToString());
+			Assert.Contains("Not authenticated to report scores", game.Log("click WinLevelPopup/shareButtons/ShareButtonFb", "frames 2"));
 		});
 	}
 

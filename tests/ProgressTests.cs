@@ -49,12 +49,7 @@ public class ProgressTests
 		File.WriteAllText(prefs, values.ToJsonString());
 		Session.Play(game =>
 		{
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			game.Run("frames 150");
-			Console.SetOut(console);
-			Assert.Contains("local save is broken", log.ToString());
+			Assert.Contains("local save is broken", game.Log("frames 150"));
 			Assert.Equal(3100, ProgressLogic.GetLevelScores(Campaign.FirstCampaign, 1));
 		}, server, data);
 		Assert.Contains("3100", SavedOnServer(server));

@@ -28,6 +28,23 @@ public sealed class Session
 		return string.Concat(commands.Select(HostScenes.Execute));
 	}
 
+	// Runs the commands and returns what the game printed to the console meanwhile.
+	public string Log(params string[] commands)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Run(commands);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
 	// Runs body as a new process would: the game, engine and host with fresh static state, the server and data folder given
 	// (a new server on a free port and a new folder when null). body is a static method or a lambda that captures nothing.
 	public static void Play(Action<Session> body, GameServer server = null, string data = null, params string[] args)

@@ -38,12 +38,8 @@ public class SocialTests
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"2\"\n        scoreLabel \"3100\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Ann\"\n        placeLabel \"1\"\n        scoreLabel \"4200\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Bob\"\n        placeLabel \"3\"\n        scoreLabel \"1500\"", popup);
-			System.IO.TextWriter output = System.Console.Out;
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.Console.SetOut(log);
-			game.Run("click DifficultySelectorPopup/friendScores/inviteButtons/InviteButtonFb", "frames 30", "click InviteFriendsPopup/inviteButtons/InviteButtonFb", "frames 30");
-			System.Console.SetOut(output);
-			Assert.Contains("FB: app request \"Come and play with me!\" to (dialog)", log.ToString());
+			string log = game.Log("click DifficultySelectorPopup/friendScores/inviteButtons/InviteButtonFb", "frames 30", "click InviteFriendsPopup/inviteButtons/InviteButtonFb", "frames 30");
+			Assert.Contains("FB: app request \"Come and play with me!\" to (dialog)", log);
 		}, server);
 		Assert.Contains(server.Requests, request => request.Key == "integration/friendsScores" && request.Value.Contains("\"level\":2"));
 		server.Stop();

@@ -37,12 +37,8 @@ public class StartTests
 	{
 		Session.Play(game =>
 		{
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.IO.TextWriter console = System.Console.Out;
-			System.Console.SetOut(log);
-			string menu = game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "screen");
-			System.Console.SetOut(console);
-			Assert.Contains("Unity3D login calling", log.ToString());
+			Assert.Contains("Unity3D login calling", game.Log("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60"));
+			string menu = game.Run("screen");
 			Assert.Contains("playButton", menu);
 			Assert.Equal("XiaomiPaymentService", The.paymentService.GetType().Name);
 		}, null, null, "--partner", "Xiaomi");
@@ -58,12 +54,7 @@ public class StartTests
 			Assert.Contains("CurrentAuthLong \"Logged in with Google Play\"", menu);
 			Assert.Contains("leaderBoardsButton", menu);
 			Assert.Contains("  AchievementsButton\n", menu);
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.IO.TextWriter console = System.Console.Out;
-			System.Console.SetOut(log);
-			game.Run("click MainMenuUi/LeaderboardsButton", "click MainMenuUi/AchievementsButton");
-			System.Console.SetOut(console);
-			Assert.Equal("GameCenter: leaderboard UI LEAD_FIRSTCAMPAIGN1 AllTime\nSocial: achievements UI\n", log.ToString());
+			Assert.Equal("GameCenter: leaderboard UI LEAD_FIRSTCAMPAIGN1 AllTime\nSocial: achievements UI\n", game.Log("click MainMenuUi/LeaderboardsButton", "click MainMenuUi/AchievementsButton"));
 		}, server, null, "--flag", "AUTHORIZE_BY_GOOGLE");
 		Assert.Contains(server.Requests, r => r.Key == "account/deviceauth" && r.Value.Contains("\"partner\":\"ANDROID\",\"data\":\"\",\"uid\":\"local-player\""));
 		Assert.False(HostScenes.Start("--flag", "3"));

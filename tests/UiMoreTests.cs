@@ -279,13 +279,9 @@ public class UiMoreTests
 			Assert.Contains("ReportBugPopup", game.Run("key Escape", "frames 20", "click MainMenu/myUidButton", "frames 20", "screen"));
 			string uid = GameObject.Find("ReportBugPopup/UidLabel").GetComponent<UILabel>().text.Substring("Your ID: ".Length);
 			Assert.False(string.IsNullOrEmpty(uid));
-			System.IO.StringWriter output = new System.IO.StringWriter();
-			System.IO.TextWriter console = Console.Out;
-			Console.SetOut(output);
-			string shown = game.Run("click ReportBugPopup/SendButton", "frames 20", "screen");
-			Console.SetOut(console);
-			Assert.Contains("OpenURL mailto:?subject=", output.ToString());
-			Assert.Contains(Uri.EscapeDataString("uid: " + uid), output.ToString());
+			string mail = game.Log("click ReportBugPopup/SendButton", "frames 20"), shown = game.Run("screen");
+			Assert.Contains("OpenURL mailto:?subject=", mail);
+			Assert.Contains(Uri.EscapeDataString("uid: " + uid), mail);
 			Assert.DoesNotContain("ReportBugPopup", shown);
 			game.Run("click MenuSettingsPopup/CloseCross", "frames 20", "click MainMenuUi/playButton", "frames 200");
 			shown = game.Run("click GameGui/topPanel/settingsButton", "frames 20", "click SettingsPopup/QuitToMenuButton", "frames 20", "screen");
@@ -294,10 +290,7 @@ public class UiMoreTests
 			shown = game.Run("click LoseLevelPopup/CloseCross", "frames 100", "screen");
 			Assert.Contains("MainMenuUi", shown);
 			Assert.DoesNotContain("GameLogic", shown);
-			Console.SetOut(output);
-			game.Run("click MainMenuUi/EventButton");
-			Console.SetOut(console);
-			Assert.Contains("Kakao plugin: no events to show", output.ToString());
+			Assert.Contains("Kakao plugin: no events to show", game.Log("click MainMenuUi/EventButton"));
 		}, null, null, "--partner", "Kakao");
 	}
 
@@ -308,12 +301,8 @@ public class UiMoreTests
 		{
 			Menu(game);
 			Assert.Contains("RateGamePopup", game.Run("click MainMenuUi/RateGameButton", "frames 20", "screen"));
-			System.IO.StringWriter output = new System.IO.StringWriter();
-			System.IO.TextWriter console = Console.Out;
-			Console.SetOut(output);
-			string shown = game.Run("click RateGamePopup/YesButton", "frames 20", "screen");
-			Console.SetOut(console);
-			Assert.Contains("OpenURL market://details?id=" + The.config.bundleID, output.ToString());
+			Assert.Contains("OpenURL market://details?id=" + The.config.bundleID, game.Log("click RateGamePopup/YesButton", "frames 20"));
+			string shown = game.Run("screen");
 			Assert.Equal(1, Prefs.GetInt(PrefsKind.rated, 0));
 			Assert.DoesNotContain("RateGamePopup", shown);
 		});
@@ -360,12 +349,8 @@ public class UiMoreTests
 		{
 			Menu(game);
 			Assert.Contains("secondLevel\n", game.Run("click MainMenuUi/playButton", "frames 200", "click GameGui/topPanel/ConfigPanel", "frames 2", "screen"));
-			System.IO.StringWriter output = new System.IO.StringWriter();
-			System.IO.TextWriter console = Console.Out;
-			Console.SetOut(output);
-			string shown = game.Run("click GameGui/topPanel/ConfigPanel/secondLevel/ScreenShotButton/screenshotButton", "frames 2", "screen");
-			Console.SetOut(console);
-			Assert.Contains("Screenshot screenshot-", output.ToString());
+			Assert.Contains("Screenshot screenshot-", game.Log("click GameGui/topPanel/ConfigPanel/secondLevel/ScreenShotButton/screenshotButton", "frames 2"));
+			string shown = game.Run("screen");
 			Assert.DoesNotContain("secondLevel", shown);
 		});
 	}
