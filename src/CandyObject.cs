@@ -824,7 +824,7 @@ public abstract class CandyObject : MonoBehaviour
 			transform.localScale = Vector3.zero;
 		}
 		yield return new WaitForSeconds(1f);
-		while (IsLocked() || IsLockedSoft())
+		while (IsLocked() || IsLockedSoft() || lockedFall > 0)
 		{
 			yield return null;
 		}

@@ -768,7 +768,7 @@ public abstract class EditorGui
                     {
 
                         var c = GetCell(j, i);
-                        if (c.startItem != ItemKind.Null)
+                        if (c != null && c.startItem != ItemKind.Null)
                         {
                             int w2; int h2;
                             CandyHelper.GetCandyDimensions(c.startItem, out w2, out h2);

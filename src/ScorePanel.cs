@@ -441,7 +441,7 @@ public class ScorePanel : MonoBehaviour {
     /// Minutes and seconds, e.g. 125 gives 2:05.
     /// </summary>
     private static string ConvertTime(float time) {
-        return string.Format("{0:0}:{1:00}", Mathf.Floor((time) / 60), ((time) % 60));
+        return string.Format("{0:0}:{1:00}", Mathf.RoundToInt(time) / 60, Mathf.RoundToInt(time) % 60);
     }
 
     /// <summary>
