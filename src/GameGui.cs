@@ -264,7 +264,7 @@ public void Sync()
 	            CancelInvoke("HideCombos");
                 if (combo < midRange)
 	            {
-	                if (!CombosMid[0].gameObject.activeSelf)
+	                if (!Combos[0].gameObject.activeSelf)
 	                {
                         Combos.ForEach((x) => NGUITools.SetActive(x.gameObject, true));
 	                    CombosMid.ForEach((x) => NGUITools.SetActive(x.gameObject, false));

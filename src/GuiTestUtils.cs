@@ -154,7 +154,7 @@ public static class GuiTestUtils {
         var result = new List<GiftResponse>();
         int i = 0;
         foreach (GiftType giftType in Enum.GetValues(typeof(GiftType))) {
-            for (; i < UnityEngine.Random.Range(1, 4); i++) {
+            for (int n = 0; n < UnityEngine.Random.Range(1, 4); n++, i++) {
                 result.Add(RandomGiftResponse(giftType, "id " + i));
             }
         }
