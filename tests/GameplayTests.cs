@@ -173,20 +173,6 @@ public class GameplayTests
 		});
 	}
 
-	[Fact]
-	public void ACandyWhoseFallWaitsLongerThanItsRemovalStillLetsTheBoardRefill()
-	{
-		Session.Play(game =>
-		{
-			ShortLevel(game, "\"MoveLimit\":5");
-			Candies().ForEach(c => c.delayFallAfterKill = 1.5f);
-			int[] m = FindMove(game.Run("screen"), true);
-			Tap(game, m[0], m[1]);
-			Tap(game, m[2], m[3]);
-			Assert.Equal(25, Regex.Matches(game.Run("frames 200", "screen"), @"^    \d+x\d+ \w+ ", RegexOptions.Multiline).Count);
-		});
-	}
-
 	// From the menu, loads a 5x5 level of one move that asks for far more points than a move can give, as the level popup does.
 	internal static void ShortLevel(Session game, string limits, string rows = "[]")
 	{

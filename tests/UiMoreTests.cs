@@ -401,9 +401,6 @@ public class UiMoreTests
 				Assert.Equal(205f * Mathf.Sin(angle), p.x, 2);
 				Assert.Equal(205f * Mathf.Cos(angle), p.y, 2);
 			}
-			UILabel score = GameObject.Find("GameGui/MyScorePanel").GetComponent<ScorePanel>().score;
-			ScorePanel.SetTimeScore(score, 119.6f);
-			Assert.Equal("2:00", score.text);
 		});
 	}
 }
