@@ -92,11 +92,15 @@ public class CameraCampaignLoader : MonoBehaviour
     /// <returns></returns>
     IEnumerator LoadSceneInBackground(int sceneIndex)
     {
+        while (async != null && !async.isDone)
+        {
+            yield return null;
+        }
         async = null;
 
         Debug.Log(">> Scene: " + sceneIndex + " background load start <<");
 
-        async = SceneManager.LoadSceneAsync(sceneIndex);
+        async = SceneManager.LoadSceneAsync(sceneIndex, LoadSceneMode.Additive);
         async.allowSceneActivation = false;
 
         sceneLoadedInBackground = true;
@@ -118,11 +122,15 @@ public class CameraCampaignLoader : MonoBehaviour
     /// <returns></returns>
     IEnumerator LoadSceneInBackground(string sceneName)
     {
+        while (async != null && !async.isDone)
+        {
+            yield return null;
+        }
         async = null;
 
         Debug.Log(">> Scene: " + sceneName + " background load start <<");
 
-        async = SceneManager.LoadSceneAsync(sceneName);
+        async = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
         async.allowSceneActivation = false;
 
         sceneLoadedInBackground = true;
@@ -155,12 +163,12 @@ public class CameraCampaignLoader : MonoBehaviour
                 //Սցենայի մեկնարկային կետը, որը կախված է minY-ից կամ scene-ի մեծությունից
                 float sceneLowerBound = h * sceneSizeY + map.GetBounds().min.y;
                 //Սցենայի ավարտի կետը
-                float sceneUpperBound = (h + 1) * sceneSizeY;
+                float sceneUpperBound = (h + 1) * sceneSizeY + map.GetBounds().min.y;
 
                 //Սցենայի մեկնարկային կետը, որը կախված է minXy-ից կամ scene-ի մեծությունից
                 float sceneLeftBound = i * sceneSizeX + map.GetBounds().min.x;
                 //Սցենայի ավարտի կետը
-                float sceneRighttBound = (i + 1) * sceneSizeX;
+                float sceneRighttBound = (i + 1) * sceneSizeX + map.GetBounds().min.x;
 
                 if (SceneDevisionAmountX == 1)
                 {

@@ -147,12 +147,10 @@ public class LevelButtonNewUnity : LevelButtonNew
 
             currentLevel = The.campaigns.GetLevelByIndex(campaign, levelIndex, true);
 
-            if (currentLevel == null)
+            if (currentLevel != null)
             {
-                return;
+                levelLabel.SetText(currentLevel.IndexTotal);
 			}
-
-            levelLabel.SetText(currentLevel.IndexTotal);
 
             SetStarsActiveMap();
 
@@ -239,6 +237,10 @@ public class LevelButtonNewUnity : LevelButtonNew
                 var dotsTransformList = new List<Transform>();
                 foreach (Transform dot in dots)
                 {
+                    if (dot.name == "Line")
+                    {
+                        continue;
+                    }
                     i++;
                     dot.name = "Dot-" + i;
                     dotsTransformList.Add(dot);

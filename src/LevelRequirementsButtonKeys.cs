@@ -42,6 +42,10 @@ using UnityEngine;
 				Debug.LogWarning ("friendListPanel not set");
 				return;
 			}
+			foreach (FriendButton oldFriendScore in friendScores) {
+				NGUITools.Destroy (oldFriendScore.gameObject);
+			}
+			friendScores.Clear ();
 			int friendsCount = 0;
 			int friendsMax = maxFriends;
 			if (currentKeys < neededKeys) {

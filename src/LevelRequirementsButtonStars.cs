@@ -12,8 +12,10 @@ using UnityEngine;
 
 		override public void DisableButton()
 		{
-			Debug.Log("Hiding:" + StarsButton.name, StarsButton.gameObject);
-			UIUtils.SetEnabled(StarsButton, false);
+			if (StarsButton != null) {
+				Debug.Log("Hiding:" + StarsButton.name, StarsButton.gameObject);
+				UIUtils.SetEnabled(StarsButton, false);
+			}
 		}
 
 		public override void Sync (LevelConfigAbstract newCurrentLevelConfig)

@@ -65,6 +65,7 @@ public class MainMenuLogic : MonoBehaviour
 		{
 			MainMenuLogic.Instance = null;
 		}
+		GuiBase.screenManager.onScreenSizeChanged -= ResizeScreen;
         }
 
 

@@ -86,9 +86,9 @@ Dictionary<string, CellConfigSprite> cells = new Dictionary<string, CellConfigSp
             }
         }
         cells.Clear();
-        foreach (Transform child in GetMapPanel().transform)
+        for (int i = GetMapPanel().transform.childCount - 1; i >= 0; i--)
         {
-            NGUITools.DestroyImmediate(child.gameObject);
+            NGUITools.DestroyImmediate(GetMapPanel().transform.GetChild(i).gameObject);
         }
     }
 }

@@ -21,11 +21,11 @@ public class ShopButtonWorldMap : MonoBehaviour
 
     void OnBecameVisible()
     {
-        NGUITools.SetActiveSelf(this.gameObject, true);
+        NGUITools.SetActiveChildren(this.gameObject, true);
     }
     void OnBecameInvisible()
     {
-        NGUITools.SetActiveSelf(this.gameObject, false);
+        NGUITools.SetActiveChildren(this.gameObject, false);
     }
 
     void OnMouseDown()

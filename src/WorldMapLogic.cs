@@ -435,7 +435,6 @@ public class WorldMapLogic : MonoBehaviour
 		LevelButtonNew oldButton = null;
 		if (lastPos != null)
 		{
-			SetFriendLastKnownPosition(friendInfo, levelIndex);
             oldButton = GetLevelButton(lastPos);
 		}
 
@@ -451,6 +450,7 @@ public class WorldMapLogic : MonoBehaviour
 
 		if (newButton != null)
 		{
+			SetFriendLastKnownPosition(friendInfo, levelIndex);
 			if ((oldButton != null) && (oldButton != newButton))
 			{
                 if (The.config.HasFlag(Flag.MapLog)) Debug.Log("Moving friend " + friendInfo.GetName() + " from button Old to button New");

@@ -111,6 +111,10 @@ public class MapFlowTests
 			Assert.Matches("LevelButtonLoaderUnity2\n(    .*\n)*      MapMePrefab\\(Clone\\)\n", map);
 			Assert.Matches("LevelButtonLoaderUnity4\n(    .*\n)*      MapFriendPrefab\\(Clone\\)\n        nameLabel \"Ann\"", map);
 			Assert.DoesNotMatch("LevelButtonLoaderUnity[35]\n(    .*\n)*      MapFriendPrefab", map);
+			// Back on the map after the next level, the player's face walks on from where it stood.
+			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 2, 100000);
+			game.Run("click WorldMap/Close", "frames 60", "click MainMenuUi/playButton", "frames 200");
+			Assert.NotNull(GameObject.Find("MapMePrefab(Clone)").GetComponent<TweenPosition>());
 		}, server);
 		server.Stop();
 	}

@@ -99,7 +99,8 @@ public class ShopTests
 			ProgressLogic.AddArtifact(ArtifactKind.RubyMultiplier, 3600, 2);
 			Unibiller.answerPaid = true;
 			ProgressLogic.SetLevelCompleted(Campaign.FirstCampaign, 1, 100000);
-			game.Run("click MainMenuUi/playButton", "frames 200", "send CampaignMap/ShopButtonWorldMap OnMouseDown");
+			game.Run("click MainMenuUi/playButton", "frames 200", "send CampaignMap/ShopButtonWorldMap OnBecameInvisible", "send CampaignMap/ShopButtonWorldMap OnBecameVisible",
+				"send CampaignMap/ShopButtonWorldMap OnMouseDown");
 			game.Run("frames 10", "click BuyScreenNew/purchase_55_rubies_playstore", "frames 10");
 			Assert.Equal(130, Wealth.Get(WealthType.RUBIES));
 		});

@@ -45,6 +45,12 @@ public static class NGUITools
 		return go != null && go.activeInHierarchy;
 	}
 
+	public static void SetActiveChildren(GameObject go, bool state)
+	{
+		foreach (Transform child in go.transform)
+			SetActive(child.gameObject, state);
+	}
+
 	public static void Destroy(Object obj)
 	{
 		if (obj == null) return;

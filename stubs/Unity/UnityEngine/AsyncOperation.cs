@@ -4,7 +4,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal int scene;
-		internal bool done;
+		internal bool done, additive;
 		internal float loaded;
 
 		public bool allowSceneActivation = true;

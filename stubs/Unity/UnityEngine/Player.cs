@@ -63,19 +63,23 @@ namespace UnityEngine
 			LoadScene(IndexOf(name));
 		}
 
-		public static void LoadScene(int index)
+		// additive: the scene's roots join those loaded, and the active scene stays.
+		public static void LoadScene(int index, bool additive = false)
 		{
 			if (!scenes.TryGetValue(index, out KeyValuePair<string, Action> scene))
 			{
 				Debug.LogError("Scene " + index + " is not in the scene table");
 				return;
 			}
-			foreach (GameObject g in roots.ToArray())
-				if (!g.kept)
-					Object.Kill(g);
-			activeIndex = index;
-			activeName = scene.Key;
-			Time.levelStart = Time.now;
+			if (!additive)
+			{
+				foreach (GameObject g in roots.ToArray())
+					if (!g.kept)
+						Object.Kill(g);
+				activeIndex = index;
+				activeName = scene.Key;
+				Time.levelStart = Time.now;
+			}
 			holding++;
 			try
 			{
@@ -120,7 +124,7 @@ namespace UnityEngine
 				else if (op.allowSceneActivation)
 				{
 					loads.RemoveAt(0);
-					LoadScene(op.scene);
+					LoadScene(op.scene, op.additive);
 					op.loaded = 1f;
 					op.done = true;
 				}

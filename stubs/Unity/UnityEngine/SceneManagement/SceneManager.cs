@@ -7,6 +7,12 @@ namespace UnityEngine.SceneManagement
 		public string name { get; internal set; }
 	}
 
+	public enum LoadSceneMode
+	{
+		Single,
+		Additive
+	}
+
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene()
@@ -41,6 +47,19 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			return LoadSceneAsync(Player.IndexOf(sceneName));
+		}
+
+		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
+		{
+			AsyncOperation op = LoadSceneAsync(sceneBuildIndex);
+			if (op != null)
+				op.additive = mode == LoadSceneMode.Additive;
+			return op;
+		}
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			return LoadSceneAsync(Player.IndexOf(sceneName), mode);
 		}
 	}
 }
