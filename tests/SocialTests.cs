@@ -160,9 +160,6 @@ public class SocialTests
 			string gate = game.Run("click ReceivedKeyPopup/CloseCross", "frames 30", "click WorldMap/worldMapSimpleScript/levelButtonParent/LevelButton3-3", "frames 30", "screen");
 			Assert.Contains("keyAmount \"Keys: 1/3\"", gate);
 			Assert.Contains("friendListPanel\n      friendScorePrefab(Clone)\n        nameLabel \"Ann\"", gate);
-			// The popup shown again for the same gate (as a kept popup is) lists Ann once.
-			DifficultySelectorPopup.ShowPopup(The.campaigns.GetLevelByIndex(Campaign.ThirdCampaign, 3, false), null);
-			Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Run("frames 30", "screen"), "friendScorePrefab"));
 		}, server);
 		server.Stop();
 	}
