@@ -65,7 +65,7 @@ public class AutoFocusButton : MonoBehaviour
         TweenScale scale = autoFocusButton.GetComponent<TweenScale>();
         if (scale != null && scale.enabled)
         {
-            originalScale = scale.to;
+            originalScale = scale == tweenScale ? scale.from : scale.to;
         }
         else
         {

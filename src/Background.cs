@@ -165,8 +165,7 @@ public class Background : MonoBehaviour
             Vector3 mousePos = Input.mousePosition -
                            new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             Debug.Log(mousePos);
-            cameraAbsPosition = cam.ScreenToWorldPoint(mousePos);
-            cameraAbsPosition = mousePos;
+            cameraAbsPosition = cam.ScreenToWorldPoint(Input.mousePosition);
         }
         localCameraKoef = 0f;
         donePercent = GetTilePercent();

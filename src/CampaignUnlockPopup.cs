@@ -179,7 +179,7 @@ public class CampaignUnlockPopup : IngamePopup
     /// <summary>
     /// If the rubies cannot pay for the unlocker, the shop opens with no callback. onCompleted runs
     /// only when the purchase succeeds and the campaign then fits its requirements. The buy button
-    /// passes none.
+    /// passes ClosePopupAndRecheck.
     /// </summary>
     private void BuyCampaign(Action onCompleted = null)
     {
@@ -231,7 +231,7 @@ public class CampaignUnlockPopup : IngamePopup
 
         if (BuyCampaignButton != null) {
             EventDelegate.Set (BuyCampaignButton.onClick, delegate {
-                BuyCampaign ();
+                BuyCampaign (ClosePopupAndRecheck);
             });
         }
 

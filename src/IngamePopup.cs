@@ -654,7 +654,7 @@ public class IngamePopup : MonoBehaviour {
     }
 
     public static IngamePopup GetLastVisiblePopup() {
-        return popups[popups.Count - 1];
+        return popups.FindLast(popup => popup.popupShown || popup.popupInHidingProcess);
     }
 
     public static bool PopupsShown() {
@@ -699,7 +699,8 @@ public class IngamePopup : MonoBehaviour {
     private bool IsInFocus() {
         if (GuiSettings.EnabledPopupTiles()) {
             int shownPopup = 0;
-            foreach (IngamePopup popup in popups) {
+            for (int i = popups.Count - 1; i >= 0; i--) {
+                IngamePopup popup = popups[i];
                 if (popup.IsActiveForMove()) {
                     if (popup == this && shownPopup == 0) {
                         return true;
@@ -709,7 +710,7 @@ public class IngamePopup : MonoBehaviour {
                     }
                 }
                 else {
-                    return false;
+                    continue;
                 }
             }
         }

@@ -91,15 +91,12 @@ public class TextLabel : MonoBehaviour
 	
 	public void SetColor(Color newColor)
 	{
-		if (!Application.isPlaying)
+		foreach (TextMesh tMesh in TextMeshes)
 		{
-			foreach (TextMesh tMesh in TextMeshes)
-			{
-                if (tMesh != null)
-                {
-                    tMesh.color = newColor;
-                }
-			}
+            if (tMesh != null)
+            {
+                tMesh.color = newColor;
+            }
 		}
 	}
 	

@@ -88,11 +88,11 @@ public class TweenRoundedFly : UITweener
     static public TweenRoundedFly Begin(GameObject go, float duration, Vector3 pos, bool absolute = false)
     {
         TweenRoundedFly comp = Begin<TweenRoundedFly>(go, duration);
+        comp.absolute = absolute;
         comp.from = comp.value;
         comp.to = pos;
-        comp.absolute = absolute;
         comp.animDirection = 1;
-        var goPos = go.transform.localPosition;
+        var goPos = comp.from;
         // When the target is above the start, the vertical bulge is flipped downward.
         if(goPos.y < comp.to.y)
         {

@@ -160,7 +160,7 @@ public class MapFlowTests
 	}
 
 	[Fact]
-	public void TheCampaignUnlockPopupOpensOnlyWhenForcedAndItsShopVipAndStarsButtonsAct()
+	public void TheCampaignUnlockPopupOpensOnlyWhenForcedAndItsShopVipStarsAndBuyButtonsAct()
 	{
 		Session.Play(game =>
 		{
@@ -179,6 +179,9 @@ public class MapFlowTests
 			Assert.Contains("Text \"The purchase was cancelled, nothing was charged\"", shown);
 			Assert.DoesNotContain("CampaignUnlockPopup", shown);
 			Assert.Equal(2, checks);
+			CampaignUnlockPopup.ShowPopup(Campaign.SecondCampaign, () => checks++, null, true);
+			Assert.DoesNotContain("CampaignUnlockPopup", game.Run("frames 30", "click CampaignUnlockPopup/BuyCampaignButton", "frames 30", "screen"));
+			Assert.Equal(3, checks);
 		});
 	}
 
