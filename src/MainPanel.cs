@@ -14,6 +14,7 @@ public class MainPanel: MonoBehaviour
 		if (t == null)
 		{
 			Debug.LogError("No offset found!");
+			return;
 		}
 
 		if (sidePanel.shown)

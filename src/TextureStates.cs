@@ -304,6 +304,7 @@ public class TextureStates : MonoBehaviour
                     styleLabel = PressedLabelSample;
                     break;
                 case WidgetState.Disabled:
+                    styleLabel = DisabledLabelSample;
                     break;
             }
 
