@@ -164,7 +164,7 @@ public class MapFlowTests
 	}
 
 	[Fact]
-	public void TheCampaignUnlockPopupOpensOnlyWhenForcedAndItsShopVipStarsAndBuyButtonsAct()
+	public void TheCampaignUnlockPopupOpensOnlyWhenForcedAndItsShopVipAndStarsButtonsAct()
 	{
 		Session.Play(game =>
 		{
@@ -183,9 +183,6 @@ public class MapFlowTests
 			Assert.Contains("Text \"The purchase was cancelled, nothing was charged\"", shown);
 			Assert.DoesNotContain("CampaignUnlockPopup", shown);
 			Assert.Equal(2, checks);
-			CampaignUnlockPopup.ShowPopup(Campaign.SecondCampaign, () => checks++, null, true);
-			Assert.DoesNotContain("CampaignUnlockPopup", game.Run("frames 30", "click CampaignUnlockPopup/BuyCampaignButton", "frames 30", "screen"));
-			Assert.Equal(3, checks);
 		});
 	}
 

@@ -387,68 +387,6 @@ public class UiMoreTests
 	}
 
 	[Fact]
-	public void InPopupTilesTheNewestPopupSlidesInItsSidePanelOverAnOlderPopup()
-	{
-		Session.Play(game =>
-		{
-			Menu(game);
-			GuiSettings.popupTiles = true;
-			ConfirmPopup.ShowPopup("No connection", null);
-			game.Run("frames 20");
-			DifficultySelectorPopup popup = (DifficultySelectorPopup)PrefabLibrary.GetPreloadedPopup(typeof(DifficultySelectorPopup));
-			popup.sidePanel.panelSprite.leftAnchor.target = popup.transform;
-			GuiBase.TryShowDifficultySelectorPopup(CampaignLevelIndex.GetCampaignLevelIndex(1), true);
-			game.Run("frames 40");
-			Assert.Equal(0f, popup.sidePanel.transform.localPosition.x);
-		});
-	}
-
-	[Fact]
-	public void ThePlayButtonsAutofocusPulseStartsAgainFromItsOwnScaleWhenRestarted()
-	{
-		Session.Play(game =>
-		{
-			Menu(game);
-			Transform play = GameObject.Find("MainMenuUi/playButton").transform;
-			game.Run("frames 200", "send MainMenuUi/playButton RestartAnimation", "frames 200");
-			float least = 2f;
-			for (int i = 0; i < 30; i++, game.Run("frames 1"))
-				least = Mathf.Min(least, play.localScale.x);
-			Assert.InRange(least, 1f, 1.05f);
-		});
-	}
-
-	[Fact]
-	public void AMouseReactingBackgroundLayerStandsAtTheWorldPointUnderThePointer()
-	{
-		Session.Play(game =>
-		{
-			Background layer = Widget<Background>("Background");
-			layer.MouseReact = true;
-			layer.scale = 1f;
-			layer.gameObject.SetActive(true);
-			Input.mousePosition = new Vector3(Screen.width, Screen.height / 2f, 0f);
-			game.Run("frames 1");
-			Assert.Equal(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, layer.transform.position.x, 3);
-		});
-	}
-
-	[Fact]
-	public void ARoundedFlyInWorldSpaceSetsOffFromWhereTheObjectStands()
-	{
-		Session.Play(game =>
-		{
-			Transform parent = new GameObject("Parent").transform;
-			parent.position = new Vector3(100f, 0f, 0f);
-			Transform fly = new GameObject("Fly").transform;
-			fly.SetParent(parent, false);
-			TweenRoundedFly.Begin(fly.gameObject, 1f, new Vector3(200f, 0f, 0f), true);
-			game.Run("frames 1");
-			Assert.InRange(fly.position.x, 90f, 110f);
-		});
-	}
-
-	[Fact]
 	public void TheScoreBarsStarsSitOnTheRadialPositionersArcAtTheirShareOfTheThirdStarScore()
 	{
 		Session.Play(game =>

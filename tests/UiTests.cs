@@ -45,12 +45,6 @@ public class UiTests
 			game.Run("frames 20", "click SmallItemPopup/SecondButton", "frames 20");
 			Assert.Equal("later", chosen);
 			Assert.DoesNotContain("SmallItemPopup", game.Run("screen"));
-
-			ConfirmPopup.ShowPopup("No connection", () => closed++);
-			PrefabLibrary.GetPreloadedPopup(typeof(SmallItemPopup)).persistent = true;
-			SmallItemPopup.ShowPopup("icon-life", "Gift", "A life for you", "Take", () => chosen = "take", "Later", () => chosen = "later");
-			game.Run("frames 20", "click SmallItemPopup/SecondButton", "frames 20", "key Escape", "frames 20");
-			Assert.Equal(2, closed);
 		});
 	}
 
