@@ -135,13 +135,12 @@ public static class HostScenes
 				foreach (string part in new[] { "RateGameButton", "TechnicalHelpButton", "ToggleShortcutsButton", "StarringButton", "RemoveAdsButton", "OkGroupButton",
 					"EventButton", "ToastButton", "AchievementsButton", "LeaderboardsButton", "PaymentsCurrencyIcon:UISprite", "SocialNetworkIcon:UISprite" })
 					Child(ui, part.Split(':')[0], part.Split(':').Reverse().ToArray());
-				// The partner sign-in buttons, each given its partner by its name as PartnerLoginButton does for Nopay.
+				// The partner sign-in buttons, their partner left unset, so PartnerLoginButton gives each its partner by its name.
 				Component login = ui.GetComponent(Find("LoginButtons"));
 				IList partners = (IList)login.GetType().GetField("partnerButtons").GetValue(login);
 				foreach (string name in new[] { "ConnectWithFBButton", "ConnectWithOkButton", "ConnectWithGoogleButton", "ConnectWithKakaoButton" })
 				{
 					Component b = Child(ui, name, "PartnerLoginButton");
-					b.GetType().GetField("partner").SetValue(b, Enum.Parse(Find("PartnerKind"), "Nopay"));
 					partners.Add(b);
 				}
 			}

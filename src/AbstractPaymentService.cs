@@ -74,11 +74,17 @@ public abstract class AbstractPaymentService : MonoBehaviour {
 					yield return new WaitForSeconds(60);
 					continue;
 				}
-				resp = WWWRequestEncoder.DecodeResponse<LoginToken>(authRequest, LoginToken.Deserialize);
+				try {
+					resp = WWWRequestEncoder.DecodeResponse<LoginToken>(authRequest, LoginToken.Deserialize);
+				} catch(ErrorException ex) {
+					if (this.RequestAuthCoroutineCheckError(request, ex))
+						yield break;
+				}
 				if (resp != null) {
 					global::Auth.currentAuth = new AuthData(resp.loginToken);
 					global::Auth.loginData = new LoginData(resp);
-					AllLevels.instance.OnConnectedToServer();
+					if (AllLevels.instance != null)
+						AllLevels.instance.OnConnectedToServer();
 					Integration.OnAuthorizationSuccessSaveReady();
 					OnAuthorized();
 					FCMBridge.Register();

@@ -178,6 +178,10 @@ public class CampaignLevelIndex
             {
                 retLevelIndex = The.campaigns.GetLevelCount(retCampaign);
             }
+            else
+            {
+                return null;
+            }
         }
 
         while (retLevelIndex > The.campaigns.GetLevelCount(retCampaign))

@@ -21,7 +21,7 @@ public class PartnerLoginButton : MonoBehaviour
 			this.button.onClick.Clear();
 		}
 
-		if (this.partner == PartnerKind.Nopay)
+		if (this.partner == PartnerKind.None)
 		{
 			// Fill partner by button name
 			switch (this.gameObject.name)

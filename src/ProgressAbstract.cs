@@ -118,7 +118,7 @@ public abstract class ProgressAbstract
             Debug.Log("Migrating save from version 0 to 1");
             SaveVersion = 1;
 
-            foreach (var campaign in ProgressByCampaign)
+            foreach (var campaign in new Dictionary<Campaign, CampaignProgress>(ProgressByCampaign))
             {
                 var dict = new Dictionary<int, LevelProgress>(campaign.Value.levelProgress);
                 foreach (var levelProgress in dict)

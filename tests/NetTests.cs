@@ -51,6 +51,16 @@ public class NetTests
 			Assert.Null(Server.WrapRequest(new AbstractRequest()));
 		}, server);
 		server.Stop();
+		Session.Play(game =>
+		{
+			Prefs.SetString(PrefsKind.login, "player@example.org");
+			game.Run("frames 80");
+			game.Server.Start(game.Server.Port);
+			Menu(game);
+			game.Run("frames 1800");
+			Assert.Equal("", Prefs.GetString(PrefsKind.login, ""));
+		}, server);
+		server.Stop();
 	}
 
 	[Fact]
@@ -144,6 +154,17 @@ public class NetTests
 		Assert.Contains("statistics: " + server.Logs.First(log => log.Contains("GameInit")), output.ToString());
 		Assert.Contains("Firebase Analytics: event", output.ToString());
 		server.Stop();
+	}
+
+	[Fact]
+	public void KakaosStatisticsWriteTheLivesALevelStartSpendsAsANumber()
+	{
+		Session.Play(game =>
+		{
+			The.setup.statisticsKind.Add(StatisticsKind.Kakao);
+			Menu(game);
+			Assert.Contains(" LIVES/-1/", game.Log("click MainMenuUi/playButton", "frames 150"));
+		}, null, null, "--flag", "AvocadoSupport");
 	}
 
 	[Fact]

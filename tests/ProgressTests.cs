@@ -66,6 +66,8 @@ public class ProgressTests
 			Menu(game);
 			The.progress.SaveVersion = 0;
 			The.progress.GetCampaignProgress(Campaign.FirstCampaign).levelProgress[1].MaxScores = 5000;
+			The.progress.GetCampaignProgress(Campaign.FirstCampaign).levelProgress[The.campaigns.GetLevelCount(Campaign.FirstCampaign)] = new LevelProgress { MaxScores = 5000 };
+			Assert.False(The.progress.ProgressByCampaign.ContainsKey(Campaign.SecondCampaign));
 			Saves.SaveProgress();
 		}, server, data);
 		Session.Play(game =>
@@ -73,6 +75,7 @@ public class ProgressTests
 			game.Run("frames 150");
 			Assert.Equal(LevelStatus.Completed, ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 1).state);
 			Assert.True(ProgressLogic.GetLevelProgress(Campaign.FirstCampaign, 2).IsUnlocked());
+			Assert.True(ProgressLogic.GetLevelProgress(Campaign.SecondCampaign, 1).IsUnlocked());
 			Assert.Equal(2, The.progress.SaveVersion);
 		}, server, data);
 		server.Stop();
