@@ -337,7 +337,10 @@ public class AllLevels : MonoBehaviour
                 ClearLevels();
                 FillLevels();
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
         });
     }
 

@@ -112,10 +112,10 @@ public class AnalyticsStartup : MonoBehaviour {
         foreach(string item in str.Split(new char[] { '&' })) {
             string[] split = item.Split(new char[] { '=' });
             // Pairs without '=' are skipped; for "k=v=w" only "v" is kept, and a repeated key
-            // makes Add throw.
+            // keeps its last value.
             if (split.Length < 2)
                 continue;
-            result.Add(split[0], System.Uri.UnescapeDataString(split[1]));
+            result[split[0]] = System.Uri.UnescapeDataString(split[1]);
         }
 
         return result;

@@ -14,7 +14,7 @@ public class AuthRequestWithData : AuthRequest
 
 
     public AuthRequestWithData(string anUid, string authMethod, string data)
-        : base(anUid)
+        : base(anUid, authMethod)
     {
         email = Prefs.GetString(PrefsKind.login, string.Empty);
         password = Prefs.GetString(PrefsKind.password, string.Empty);

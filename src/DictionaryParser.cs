@@ -22,7 +22,7 @@ public class DictionaryParser : MonoBehaviour {
             string[] values = line.Split(',');
 
             if (values.Length == 2)
-                dict.Add(values[0].Trim(), values[1].Trim());
+                dict[values[0].Trim()] = values[1].Trim();
             else
                 Debug.LogError("Bad line:" + line);
         }

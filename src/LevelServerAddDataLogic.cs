@@ -78,7 +78,7 @@ public class ServerLevelInfo
             JsonObject levelsObject = new JsonObject();
             foreach (KeyValuePair<int, float> pair in levelWinLoseRate)
             {
-                levelsObject.Add(pair.Key.ToString(), (JSONValue)(pair.Value.ToString()));
+                levelsObject.Add(pair.Key.ToString(), (JSONValue)(pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             }
             obj.Add("levelWinLoseRate", (JSONValue)(levelsObject));
         }

@@ -338,7 +338,7 @@ public class LevelDoneRequest: AbstractRequest
                     Debug.LogError("Enum parse error " + ex);	
                 }	
                 int boostersTempValue = (int)value.Value.Long;	
-                instance.boosters.Add(boostersTempKey, boostersTempValue);
+                instance.boosters[boostersTempKey] = boostersTempValue;
             }
         }
         return instance;

@@ -42,7 +42,7 @@ public class SaveTransaction
         {
             try
             {
-                result.Date = DateTime.Parse(source.GetString("Date"));
+                result.Date = DateTime.Parse(source.GetString("Date"), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (FormatException) {
                 Debug.Log ("Wrong date format: " + source.GetString("Date"));
@@ -69,7 +69,7 @@ public class SaveTransaction
         if (RemoteSaveHash != null)
             jsonObject.Add("RemoteSaveHash", RemoteSaveHash);
         if (Date != new System.DateTime())
-            jsonObject.Add("Date", Date.ToString());
+            jsonObject.Add("Date", Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
         return jsonObject;
     }
     #endregion

@@ -105,6 +105,11 @@ public class VgHouseAdsManager : MonoBehaviour
 		WWW www = new WWW(url);
 		
 		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			processCallback(null, 0);
+			yield break;
+		}
 		
 		XmlDocument doc= new XmlDocument();
 		doc.XmlResolver = null;
