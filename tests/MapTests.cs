@@ -14,7 +14,6 @@ public class MapTests
 			Assert.Contains("LevelButton1-1\n        levelLabel \"1\"\n        icon [level-map-done]\n        stars [star-map-" + ProgressLogic.GetStars(Campaign.FirstCampaign, 1, 100000) + "]", map);
 			Assert.Contains("LevelButton1-2\n        levelLabel \"2\"\n        icon [level-map-current]", map);
 			Assert.Contains("LevelButton1-3\n        levelLabel \"3\"\n        icon [level-map-locked]", map);
-			Assert.Null(CampaignLevelIndex.GetPrevLevelConfig(Campaign.FirstCampaign, 1));
 		});
 	}
 

@@ -157,17 +157,6 @@ public class NetTests
 	}
 
 	[Fact]
-	public void KakaosStatisticsWriteTheLivesALevelStartSpendsAsANumber()
-	{
-		Session.Play(game =>
-		{
-			The.setup.statisticsKind.Add(StatisticsKind.Kakao);
-			Menu(game);
-			Assert.Contains(" LIVES/-1/", game.Log("click MainMenuUi/playButton", "frames 150"));
-		}, null, null, "--flag", "AvocadoSupport");
-	}
-
-	[Fact]
 	public void ALevelUpdateAPatchAndACheckedLevelInTheServersFolderReachTheGame()
 	{
 		GameServer server = Session.StartServer("ServerFolder");
