@@ -31,7 +31,7 @@ public class AskMassKeysPopup : AskMassGiftPopup
             else
             {
                 Debug.LogWarning("AskMassKeysPopup not exists! Showing - AskMassGiftPopup :////");
-                AskMassGiftPopup.ShowPopup(giftType, null);
+                AskMassGiftPopup.ShowPopup(giftType, onClose);
             }
         }
         else

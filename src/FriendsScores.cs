@@ -91,13 +91,21 @@ public class FriendsScores : MonoBehaviour
     void AddPlayers()
     {
         this.friendInfosOnPanel = new Dictionary<string, FriendInfo>();
+        foreach ( FriendScore oldScore in friendsScoresOnPanel.Values )
+        {
+            NGUITools.Destroy( oldScore.gameObject );
+        }
+        this.friendsScoresOnPanel = new Dictionary<string, FriendScore>();
         friendScoresButtonCount = 0;
-        NGUITools.SetActiveSelf( noFriendsLabel.gameObject, false );
+        if ( noFriendsLabel != null )
+        {
+            NGUITools.SetActiveSelf( noFriendsLabel.gameObject, false );
+        }
         if ( loadingFriends != null )
         {
             NGUITools.SetActiveSelf( loadingFriends, true );
         }
-        else
+        else if ( noFriendsLabel != null )
         {
             NGUITools.SetActiveSelf( noFriendsLabel.gameObject, true );
         }

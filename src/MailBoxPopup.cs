@@ -58,16 +58,16 @@ public class MailBoxPopup : IngamePopup, IResourcesListener
 		// The template stays hidden, and only clones made from it are shown.
 		NGUITools.SetActiveSelf(buttonPrefab.gameObject, false);
 
+		// Old rows are destroyed before the rebuild, so repeated Init calls from
+		// UpdateResources do not duplicate entries.
+		items.ForEach(delegate(MailBoxButton button) {
+			NGUITools.Destroy(button.gameObject);
+		});
+		items = new List<MailBoxButton>();
+
 		if (The.progress.mailbox.Count() > 0)
 		{
 			int position = 0;
-			// Old rows are destroyed before the rebuild, so repeated Init calls from
-			// UpdateResources do not duplicate entries.
-			items.ForEach(delegate(MailBoxButton button) {
-				NGUITools.Destroy(button.gameObject);
-			});
-			items = new List<MailBoxButton>();
-
 
 			// Negating sentTime sorts in descending order: times 100 and 200 become -100 and -200,
 			// so the item sent at 200 is listed first.
@@ -83,6 +83,7 @@ public class MailBoxPopup : IngamePopup, IResourcesListener
 			}
 
 			NGUITools.SetActive(noMessagesObject, false);
+			UIUtils.SetEnabled(acceptButton, true);
 		}
 		else
 		{

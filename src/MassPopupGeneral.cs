@@ -120,15 +120,13 @@ public class MassPopupGeneral : IngamePopup
     void UpdateFriendList()
     {
         ResetRandomFriends();
+        checkedFriends.Clear();
         if (friendButtonsList != null && friendButtonsList.Count > 0)
         {
             UnityEngine.Debug.Log("friend list not empty!");
-            foreach (var friend in friendButtonsList)
+            foreach (var friend in new List<FriendButton>(friendButtonsList))
             {
-                friend.SetFriendInfo(GetRandomFriend(), MonsterKind.None, 100, 100);
-
-                friend.ManualStart();
-                friend.Reset();
+                GetOtherFriend(friend);
             }
         }
         else

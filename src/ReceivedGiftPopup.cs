@@ -63,7 +63,7 @@ public class ReceivedGiftPopup : IngamePopup
                     Friends.SendGifts(new List<FriendInfo> { friendInfo }, Close);
                 } else
                 {
-                    Friends.SendGifts(friendInfos, Close);
+                    Friends.SendGifts(new List<FriendInfo>(friendInfos) { friendInfo }, Close);
                 }
             });
         } 
@@ -83,6 +83,7 @@ public class ReceivedGiftPopup : IngamePopup
             friendSocialId = giftResponse.uid;
         }
         giftsFromOtherFriends = 0;
+        friendInfos.Clear();
         foreach (var g in currentGifts)
         {
             if (g.id != giftResponse.id && g.type == giftResponse.type)

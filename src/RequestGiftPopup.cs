@@ -101,6 +101,7 @@ public class RequestGiftPopup : IngamePopup
             friendSocialId = giftResponse.uid;
         }
         giftsFromOtherFriends = 0;
+        friendGifts = new List<GiftResponse> { giftResponse };
         foreach (var g in currentGifts)
         {
             if (g.id != giftResponse.id && g.type == giftResponse.type)

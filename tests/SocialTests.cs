@@ -14,6 +14,12 @@ public class SocialTests
 		return server;
 	}
 
+	static GameServer.Account AddFriend(GameServer server, string uid, string name)
+	{
+		server.Accounts[FbUser].friends.Add(uid);
+		return server.Accounts[uid] = new GameServer.Account { uid = uid, name = name, token = uid + "-token", friends = { FbUser } };
+	}
+
 	static void SignInToMap(Session game, int frames)
 	{
 		game.Run("frames 150", "click UserAgreementPopup/AcceptButton", "frames 60", "click MainMenuUi/fbLoginButton", "frames 100");
@@ -38,6 +44,10 @@ public class SocialTests
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"2\"\n        scoreLabel \"3100\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Ann\"\n        placeLabel \"1\"\n        scoreLabel \"4200\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Bob\"\n        placeLabel \"3\"\n        scoreLabel \"1500\"", popup);
+			DifficultySelectorPopup.ShowPopup(ProgressLogic.GetLevelConfig(CampaignLevelIndex.GetCampaignLevelIndex(1)), null);
+			popup = game.Run("frames 60", "screen");
+			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"1\"\n        scoreLabel \"100000\"", popup);
+			Assert.DoesNotContain("friendScorePrefab(Clone)\n        nameLabel \"Ann\"", popup);
 			string log = game.Log("click DifficultySelectorPopup/friendScores/inviteButtons/InviteButtonFb", "frames 30", "click InviteFriendsPopup/inviteButtons/InviteButtonFb", "frames 30");
 			Assert.Contains("FB: app request \"Come and play with me!\" to (dialog)", log);
 		}, server);
@@ -99,6 +109,43 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void AMailboxOpenedEmptyAcceptsTheLifeThatArrivesMeanwhile()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			Assert.Contains("noMessagesObject", game.Run("click MailCounter/Button", "frames 30", "screen"));
+			game.Server.Send(game.Server.Accounts["friend1"], game.Server.Accounts[FbUser], "LIFE", "");
+			Assert.Contains("message \"Ann sent you a life\"", game.Run("frames 900", "screen"));
+			Wealth.Set(WealthType.LIVES, 3);
+			game.Run("click MailBoxPopup/acceptButton", "frames 30");
+			Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void MailThatExpiresInTheOpenMailboxLeavesWithTheLastRowDeclined()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		server.Send(ann, server.Accounts[FbUser], "LIFE", "");
+		server.Send(ann, server.Accounts[FbUser], "GIFT", "");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 900);
+			game.Run("click MailCounter/Button", "frames 30");
+			The.progress.mailbox.items.ForEach(item => item.expires = 0);
+			string shown = game.Run("click MailBoxPopup/panel/buttonPrefab(Clone)/close", "frames 30", "screen");
+			Assert.Contains("noMessagesObject", shown);
+			Assert.DoesNotContain("buttonPrefab(Clone)", shown);
+		}, server);
+		server.Stop();
+	}
+
+	[Fact]
 	public void AFriendTappedInTheMailboxShowsTheirProfileAndTheirSendGiftPopupSendsALifeOnceThenShowsTheWaitTimer()
 	{
 		GameServer.Account ann;
@@ -146,6 +193,26 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void TheAskForLivesPopupReloadedAfterAFriendWasAskedOffersTheOthers()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		GameServer.Account bob = AddFriend(server, "friend2", "Bob");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			game.Run("click LifeCounter/Button", "frames 30", "click LifeAndPremiumPopup/AskLifeButton", "frames 30");
+			Friends.RequestGifts(new List<FriendInfo> { Friends.GetFriendInfo("friend1") }, GiftType.GIFT, null);
+			string shown = game.Run("frames 30", "click AskMassGiftPopup/reloadButton", "frames 30", "screen");
+			Assert.Single(shown.Split("extistingFriendButtonPrefab(Clone)").Skip(1));
+			game.Run("click AskMassGiftPopup/sendGiftsButton", "frames 30");
+		}, server);
+		Assert.Equal("GIFT", (string)ann.gifts.Single()["type"]);
+		Assert.Equal("GIFT", (string)bob.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	[Fact]
 	public void AKeyAFriendSendsCountsTowardsTheGateThePlayerStandsAtAndTheGateListsThem()
 	{
 		GameServer.Account ann;
@@ -161,6 +228,30 @@ public class SocialTests
 			Assert.Contains("keyAmount \"Keys: 1/3\"", gate);
 			Assert.Contains("friendListPanel\n      friendScorePrefab(Clone)\n        nameLabel \"Ann\"", gate);
 		}, server);
+		server.Stop();
+	}
+
+	[Fact]
+	public void AKeysPopupShownAgainSendsItsGiftBackToTheFriendsOfItsOwnKeys()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		GameServer.Account bob = AddFriend(server, "friend2", "Bob"), cid = AddFriend(server, "friend3", "Cid");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			foreach (string[] senders in new[] { new[] { "friend1", "friend2" }, new[] { "friend1", "friend3" } })
+			{
+				List<GiftResponse> keys = senders.Select(uid => GiftResponse.Deserialize(game.Server.Send(game.Server.Accounts[uid], game.Server.Accounts[FbUser], "UNLOCK_ACCEPTED", "").ToJsonString())).ToList();
+				GuiBase.GiftResponsePopups(keys[0], keys, null);
+				game.Run("frames 30");
+			}
+			Assert.Contains("PopupName \"Ann and 1 more friends sent you keys!\"", game.Run("screen"));
+			game.Run("click ReceivedKeyPopup/GiftBackButton", "frames 30");
+		}, server);
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		Assert.Equal("LIFE", (string)cid.gifts.Single()["type"]);
+		Assert.Empty(bob.gifts);
 		server.Stop();
 	}
 
@@ -185,6 +276,35 @@ public class SocialTests
 			Assert.Contains("GiftSentPopup", game.Run("click SendMassGiftPopup/sendGiftsButton", "frames 30", "screen"));
 		}, server);
 		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		server.Stop();
+	}
+
+	static RequestGiftPopup AskAnnAndBob(Session game)
+	{
+		List<GiftResponse> asks = new[] { "friend1", "friend2" }.Select(uid => GiftResponse.Deserialize(game.Server.Send(game.Server.Accounts[uid], game.Server.Accounts[FbUser], "GIFT", "").ToJsonString())).ToList();
+		GuiBase.GiftResponsePopups(asks[0], asks, null);
+		Assert.Contains("PopupDescription \"Ann and 1 more friends ask you for lives\"", game.Run("frames 30", "screen"));
+		return UnityEngine.GameObject.Find("RequestGiftPopup").GetComponent<RequestGiftPopup>();
+	}
+
+	[Fact]
+	public void LifeRequestsOfTwoFriendsAreDeclinedTogetherAndThePairShownLastAcceptedTogether()
+	{
+		GameServer.Account ann;
+		GameServer server = MeAndAnn(out ann);
+		GameServer.Account bob = AddFriend(server, "friend2", "Bob");
+		Session.Play(game =>
+		{
+			SignInToMap(game, 200);
+			AskAnnAndBob(game).DeclineRequest();
+			game.Run("frames 30");
+			AskAnnAndBob(game);
+			AskAnnAndBob(game).AcceptRequest();
+			game.Run("frames 30");
+		}, server);
+		Assert.Equal(2, server.Requests.Count(request => request.Key == "integration/gift" && request.Value.Contains("REJECT")));
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
+		Assert.Equal("LIFE", (string)bob.gifts.Single()["type"]);
 		server.Stop();
 	}
 
