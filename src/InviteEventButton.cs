@@ -83,7 +83,7 @@ public class InviteEventButton : MonoBehaviour
             if (reward.IsReceived ()) {
                 UIUtils.SetEnabled (button, false);
                 NGUITools.SetActive (check, true);
-            } else if (config.ConditionCompleted ()) {
+            } else if (config != null && config.ConditionCompleted ()) {
                 NGUITools.SetActive (check, true);
                 UIUtils.SetEnabled (button, true);
             } else {

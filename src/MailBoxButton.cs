@@ -140,6 +140,7 @@ public class MailBoxButton : MonoBehaviour
                     }
                     catch (Exception)
                     {
+                        Debug.LogError("Wrong item type:" + bonusItem.type);
                     }
                 }
 
