@@ -26,7 +26,8 @@ public static class HostScenes
 		{ "LevelEditorPopup", new[] { "LoadEditorButton", "LoadEditorButton", "LoadUnCheckedLevelButton", "LoadUnCheckedLevelButton", "LoadCheckedLevelButton", "LoadCheckedLevelButton" } },
 		{ "SettingsPopup", new[] { "ControlsButton", "OpenControlSettings", "RestartButton", "RestartGame", "QuitToMenuButton", "QuitToMainMenu", "QuitButton", "QuitGame" } },
 		{ "MenuSettingsPopup", new[] { "ControlsButton", "OpenControlSettings" } }, { "MailBoxButton", new[] { "AcceptButton", "AcceptSingle" } },
-		{ "QuitMissionPopup", new[] { "QuitButton", "EndGame", "RestartButton", "RestartGame" } }, { "SpecialSalesButton", new[] { "button", "ShowOfferPopup" } }
+		{ "QuitMissionPopup", new[] { "QuitButton", "EndGame", "RestartButton", "RestartGame" } }, { "SpecialSalesButton", new[] { "button", "ShowOfferPopup" } },
+		{ "RequestGiftPopup", new[] { "AcceptButton", "AcceptRequest", "DeclineButton", "DeclineRequest" } }, { "RequestKeyPopup", new[] { "AcceptButton", "AcceptRequest", "DeclineButton", "DeclineRequest" } }
 	};
 	// The children a prefab holds besides its fields (NAME:COMPONENT; an eventType field takes the name), and the components that
 	// sit beside a placeholder of a type or field.

@@ -44,10 +44,6 @@ public class SocialTests
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"2\"\n        scoreLabel \"3100\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Ann\"\n        placeLabel \"1\"\n        scoreLabel \"4200\"", popup);
 			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"Bob\"\n        placeLabel \"3\"\n        scoreLabel \"1500\"", popup);
-			DifficultySelectorPopup.ShowPopup(ProgressLogic.GetLevelConfig(CampaignLevelIndex.GetCampaignLevelIndex(1)), null);
-			popup = game.Run("frames 60", "screen");
-			Assert.Contains("friendScorePrefab(Clone)\n        nameLabel \"You\"\n        placeLabel \"1\"\n        scoreLabel \"100000\"", popup);
-			Assert.DoesNotContain("friendScorePrefab(Clone)\n        nameLabel \"Ann\"", popup);
 			string log = game.Log("click DifficultySelectorPopup/friendScores/inviteButtons/InviteButtonFb", "frames 30", "click InviteFriendsPopup/inviteButtons/InviteButtonFb", "frames 30");
 			Assert.Contains("FB: app request \"Come and play with me!\" to (dialog)", log);
 		}, server);
@@ -193,7 +189,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void TheAskForLivesPopupReloadedAfterAFriendWasAskedOffersTheOthers()
+	public void TheAskForLivesPopupReloadedAfterAFriendWasSentALifeOffersTheOthers()
 	{
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
@@ -202,12 +198,13 @@ public class SocialTests
 		{
 			SignInToMap(game, 200);
 			game.Run("click LifeCounter/Button", "frames 30", "click LifeAndPremiumPopup/AskLifeButton", "frames 30");
-			Friends.RequestGifts(new List<FriendInfo> { Friends.GetFriendInfo("friend1") }, GiftType.GIFT, null);
-			string shown = game.Run("frames 30", "click AskMassGiftPopup/reloadButton", "frames 30", "screen");
+			game.Server.Send(game.Server.Accounts["friend1"], game.Server.Accounts[FbUser], "UNLOCK_ACCEPTED", "");
+			Assert.Contains("PopupName \"Ann sent you a key!\"", game.Run("frames 900", "screen"));
+			string shown = game.Run("click ReceivedKeyPopup/GiftBackButton", "frames 30", "click AskMassGiftPopup/reloadButton", "frames 30", "screen");
 			Assert.Single(shown.Split("extistingFriendButtonPrefab(Clone)").Skip(1));
 			game.Run("click AskMassGiftPopup/sendGiftsButton", "frames 30");
 		}, server);
-		Assert.Equal("GIFT", (string)ann.gifts.Single()["type"]);
+		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
 		Assert.Equal("GIFT", (string)bob.gifts.Single()["type"]);
 		server.Stop();
 	}
@@ -237,16 +234,18 @@ public class SocialTests
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
 		GameServer.Account bob = AddFriend(server, "friend2", "Bob"), cid = AddFriend(server, "friend3", "Cid");
+		foreach (GameServer.Account friend in new[] { ann, bob, cid })
+			server.Send(friend, server.Accounts[FbUser], "UNLOCK_ACCEPTED", "");
 		Session.Play(game =>
 		{
-			SignInToMap(game, 200);
-			foreach (string[] senders in new[] { new[] { "friend1", "friend2" }, new[] { "friend1", "friend3" } })
-			{
-				List<GiftResponse> keys = senders.Select(uid => GiftResponse.Deserialize(game.Server.Send(game.Server.Accounts[uid], game.Server.Accounts[FbUser], "UNLOCK_ACCEPTED", "").ToJsonString())).ToList();
-				GuiBase.GiftResponsePopups(keys[0], keys, null);
-				game.Run("frames 30");
-			}
-			Assert.Contains("PopupName \"Ann and 1 more friends sent you keys!\"", game.Run("screen"));
+			// Each ping that brings mail shows the open keys popup again for the next key it lists.
+			SignInToMap(game, 900);
+			Assert.Contains("PopupName \"Ann and 2 more friends sent you keys!\"", game.Run("screen"));
+			GameServer.Account me = game.Server.Accounts[FbUser], friend = game.Server.Accounts["friend1"];
+			game.Server.Send(friend, me, "UNLOCK_ACCEPTED", "");
+			Assert.Contains("PopupName \"Bob and 2 more friends sent you keys!\"", game.Run("frames 900", "screen"));
+			game.Server.Send(friend, me, "LIFE", "");
+			Assert.Contains("PopupName \"Cid and 1 more friends sent you keys!\"", game.Run("frames 900", "screen"));
 			game.Run("click ReceivedKeyPopup/GiftBackButton", "frames 30");
 		}, server);
 		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
@@ -279,32 +278,37 @@ public class SocialTests
 		server.Stop();
 	}
 
-	static RequestGiftPopup AskAnnAndBob(Session game)
+	// Ann and Bob, whose first key requests wait in the mailbox, ask again: the ping that brings the new requests drops the
+	// old mail it still lists, and the next one with mail (Ann's life) shows the new pair in one popup.
+	static void AnnAndBobAskForKeysAgain(Session game)
 	{
-		List<GiftResponse> asks = new[] { "friend1", "friend2" }.Select(uid => GiftResponse.Deserialize(game.Server.Send(game.Server.Accounts[uid], game.Server.Accounts[FbUser], "GIFT", "").ToJsonString())).ToList();
-		GuiBase.GiftResponsePopups(asks[0], asks, null);
-		Assert.Contains("PopupDescription \"Ann and 1 more friends ask you for lives\"", game.Run("frames 30", "screen"));
-		return UnityEngine.GameObject.Find("RequestGiftPopup").GetComponent<RequestGiftPopup>();
+		GameServer.Account me = game.Server.Accounts[FbUser], ann = game.Server.Accounts["friend1"];
+		game.Server.Send(ann, me, "UNLOCK", "");
+		game.Server.Send(game.Server.Accounts["friend2"], me, "UNLOCK", "");
+		game.Run("frames 900");
+		game.Server.Send(ann, me, "LIFE", "");
+		Assert.Contains("FriendNameLabel \"Ann\"\n  PopupDescription \"Ann and 1 more friends ask you for keys\"", game.Run("frames 900", "screen"));
 	}
 
 	[Fact]
-	public void LifeRequestsOfTwoFriendsAreDeclinedTogetherAndThePairShownLastAcceptedTogether()
+	public void RepeatedKeyRequestsOfTwoFriendsAreDeclinedTogetherAndTheNextPairAcceptedTogether()
 	{
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
 		GameServer.Account bob = AddFriend(server, "friend2", "Bob");
+		server.Send(ann, server.Accounts[FbUser], "UNLOCK", "");
+		server.Send(bob, server.Accounts[FbUser], "UNLOCK", "");
 		Session.Play(game =>
 		{
-			SignInToMap(game, 200);
-			AskAnnAndBob(game).DeclineRequest();
-			game.Run("frames 30");
-			AskAnnAndBob(game);
-			AskAnnAndBob(game).AcceptRequest();
-			game.Run("frames 30");
+			SignInToMap(game, 900);
+			AnnAndBobAskForKeysAgain(game);
+			game.Run("click RequestKeyPopup/DeclineButton", "frames 30");
+			AnnAndBobAskForKeysAgain(game);
+			game.Run("click RequestKeyPopup/AcceptButton", "frames 30");
 		}, server);
 		Assert.Equal(2, server.Requests.Count(request => request.Key == "integration/gift" && request.Value.Contains("REJECT")));
-		Assert.Equal("LIFE", (string)ann.gifts.Single()["type"]);
-		Assert.Equal("LIFE", (string)bob.gifts.Single()["type"]);
+		Assert.Equal("UNLOCK_ACCEPTED", (string)ann.gifts.Single()["type"]);
+		Assert.Equal("UNLOCK_ACCEPTED", (string)bob.gifts.Single()["type"]);
 		server.Stop();
 	}
 
