@@ -9,8 +9,8 @@ public class SocialTests
 	static GameServer MeAndAnn(out GameServer.Account ann)
 	{
 		GameServer server = Session.StartServer();
-		server.Accounts[FbUser] = new GameServer.Account { uid = FbUser, token = "me-token", friends = { "friend1" } };
-		server.Accounts["friend1"] = ann = new GameServer.Account { uid = "friend1", name = "Ann", token = "friend1-token", friends = { FbUser } };
+		server.Accounts[FbUser] = new GameServer.Account { uid = FbUser, token = "me-token" };
+		ann = AddFriend(server, "friend1", "Ann");
 		return server;
 	}
 
@@ -33,9 +33,7 @@ public class SocialTests
 		GameServer.Account ann;
 		GameServer server = MeAndAnn(out ann);
 		ann.levels["FirstCampaign"] = new SortedDictionary<int, int[]> { { 2, new[] { 4200, 3 } } };
-		server.Accounts["friend2"] = new GameServer.Account { uid = "friend2", name = "Bob", token = "friend2-token", friends = { FbUser } };
-		server.Accounts["friend2"].levels["FirstCampaign"] = new SortedDictionary<int, int[]> { { 2, new[] { 1500, 1 } } };
-		server.Accounts[FbUser].friends.Add("friend2");
+		AddFriend(server, "friend2", "Bob").levels["FirstCampaign"] = new SortedDictionary<int, int[]> { { 2, new[] { 1500, 1 } } };
 		Session.Play(game =>
 		{
 			SignInToMap(game, 200);
