@@ -16,6 +16,8 @@ class Creme2Candy : AbstractCremeCandy {
         }
         Kill(false, null, true);
         The.gameLogic.AddScoreNoMult(ScoresSetup.cremeStateKill, gameObject, GetColor(), true);
-        cell.FillCandy(null, null, transformToKind, null, true, null);
+        if (cell != null) {
+            cell.FillCandy(null, null, transformToKind, null, true, null);
+        }
     }
 }

@@ -401,6 +401,7 @@ public static class GlobalLogic
 		if (The.progress == null)
 		{
 			Debug.LogError("The.progress is null!");
+			return 0;
 		}
 		if (The.progress.Boosters == null)
 		{

@@ -47,7 +47,7 @@ public class NormalCandy : ColorCandy {
 
 		Kill(true, comboId);
 
-		if(doubleScore > 1)
+		if(scores && doubleScore > 1)
 		{
 			The.gameLogic.AddScore(ScoresSetup.normalCandyKill, gameObject, GetColor());
 		}
