@@ -154,8 +154,8 @@ public class IngamePopup : MonoBehaviour {
 
             disableColliderWidget.autoResizeBoxCollider = true;
             disableColliderWidget.depth = 50000;
-            disableColliderWidget.width = (int) GuiBase.GetUIRootWidth();
-            disableColliderWidget.height = (int) GuiBase.GetUIRootHeight();
+            disableColliderWidget.width = GuiBase.GetUIRootWidth();
+            disableColliderWidget.height = GuiBase.GetUIRootHeight();
             disableCollider.SetActive(false);
             disableCollider.AddComponent<BoxCollider>();
             NGUITools.UpdateWidgetCollider(disableCollider);
@@ -567,8 +567,8 @@ public class IngamePopup : MonoBehaviour {
     protected void DisableButtons() {
         if (disableCollider != null) {
             disableCollider.SetActive(true);
-            disableColliderWidget.width = (int) GuiBase.GetUIRootWidth();
-            disableColliderWidget.height = (int) GuiBase.GetUIRootHeight();
+            disableColliderWidget.width = GuiBase.GetUIRootWidth();
+            disableColliderWidget.height = GuiBase.GetUIRootHeight();
         }
         else {
             Debug.LogWarning("disable collider not found!");

@@ -248,8 +248,8 @@ public class StarsWidget : MonoBehaviour
 
         if (medals)
         {
-            Color disabledColor = new Color(0, 0, 0, (float)StarAnimTime);
-            Color enabledColor = new Color(1, 1, 1, (float)StarAnimTime);
+            Color disabledColor = new Color(0, 0, 0, StarAnimTime);
+            Color enabledColor = new Color(1, 1, 1, StarAnimTime);
 
             SetSpriteColor(star1, GotStar(1) ? enabledColor : disabledColor, "medal-bronze");
             SetSpriteColor(star2, GotStar(2) ? enabledColor : disabledColor, "medal-silver");
@@ -257,8 +257,8 @@ public class StarsWidget : MonoBehaviour
         }
         else
         {
-            Color disabledColor = new Color(0, 0, 0, (float)StarAnimTime);
-            Color enabledColor = new Color(1, 1, 1, (float)StarAnimTime);
+            Color disabledColor = new Color(0, 0, 0, StarAnimTime);
+            Color enabledColor = new Color(1, 1, 1, StarAnimTime);
 
             if (atlas == null)
             {
@@ -289,7 +289,7 @@ public class StarsWidget : MonoBehaviour
             return;
         }
 
-        Color disabledColor = new Color(0, 0, 0, (float)StarAnimTime);
+        Color disabledColor = new Color(0, 0, 0, StarAnimTime);
         Color enabledColor = Color.white;
 
         UIAtlas atlas = star1.atlas;
@@ -470,7 +470,7 @@ public class StarsWidget : MonoBehaviour
 
         GameObject star = stars[starNumb];
 
-        UIUtils.AnimateGhostBack(star, SizeTween, PosTween, (float)StarAnimTime, () =>
+        UIUtils.AnimateGhostBack(star, SizeTween, PosTween, StarAnimTime, () =>
         {
             this.AnimateStarOnPlace(starNumb);
 
