@@ -98,7 +98,7 @@ public class MissionPopup : IngamePopup
     /// "Level {0}", LevelText gets "Level " (everything before the first brace) and levelName gets
     /// "Level 12" for IndexTotal 12.
     /// </summary>
-    public void SetText(String getShortTargetText)
+    public void SetText(String targetText)
     {
         if (levelName != null)
         {
@@ -117,7 +117,7 @@ public class MissionPopup : IngamePopup
 
         if (text != null)
         {
-            text.text = getShortTargetText;
+            text.text = targetText;
         }
 
         if (GlobalSetup.bot) {
@@ -184,14 +184,14 @@ public class MissionPopup : IngamePopup
     {
         // The kind is passed by ref, so SetTexture may replace it with the kind it actually used.
         VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-        TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-        if (component != null)
+        TweenPosition tween = unitTexture.GetComponent<TweenPosition>();
+        if (tween != null)
         {
             // Rewinding the tween to its start makes the slide-in play again each time the reused
             // popup is shown.
-            component.tweenFactor = 0f;
-            component.PlayForward();
-            component.enabled = true;
+            tween.tweenFactor = 0f;
+            tween.PlayForward();
+            tween.enabled = true;
         }
     }
 }

@@ -56,16 +56,16 @@ public class TechnicalHelpButton : SimpleButton
         {
             text += friend.GetFullName()+ "=" + friend.uid+", ";
             friend.GetAdditionalData((response, thisFriendInfo) => {
-                string text2 = string.Empty;
+                string friendText = string.Empty;
 
-                text2 += thisFriendInfo.GetFullName() + "\r\n";
+                friendText += thisFriendInfo.GetFullName() + "\r\n";
                 if (response != null)
                 {
-                    text2 += "Got friend info response! for " + thisFriendInfo.name + " uid: " + thisFriendInfo.uid +" "+ response.campaigns;
+                    friendText += "Got friend info response! for " + thisFriendInfo.name + " uid: " + thisFriendInfo.uid +" "+ response.campaigns;
 
                     if (response.campaigns != null)
                     {
-                        text2 += "Got friend info response:" + response;
+                        friendText += "Got friend info response:" + response;
 
                         Dictionary<Campaign, CampaignInfo> levels = response.campaigns.levels;
                         Campaign maxCampaign = The.campaigns.GetMaxCampaignFromListWithLevels(levels);
@@ -75,23 +75,23 @@ public class TechnicalHelpButton : SimpleButton
                             CampaignInfo campaignInfo = levels[maxCampaign];
                             if (campaignInfo != null)
                             {
-                                text2 += "campaignInfo = " + campaignInfo;
+                                friendText += "campaignInfo = " + campaignInfo;
                                 CampaignLevelIndex nextLevel = CampaignLevelIndex.GetNextLevelConfig(maxCampaign, campaignInfo.lastLevel);
-                                text2 += "next total index = " + ((nextLevel != null) ? nextLevel.GetTotalIndex().ToString() : "BAD_LEVEL");
+                                friendText += "next total index = " + ((nextLevel != null) ? nextLevel.GetTotalIndex().ToString() : "BAD_LEVEL");
                             }
                             else
                             {
-                                text2 += "campaignInfo = null";
+                                friendText += "campaignInfo = null";
                             }
                         }
                     }
                 }
                 else
                 {
-                    text2 += "response = null";
+                    friendText += "response = null";
                 }
 
-                BigConfirmPopup.ShowPopup(text2);
+                BigConfirmPopup.ShowPopup(friendText);
             }, false, true);
             
         }
