@@ -297,8 +297,8 @@ public class ScorePanel : MonoBehaviour {
     private static void GetStarForLevel(
         HashSet<LevelConfigAbstract> gotStarForLevel,
         string getStarLocalizationKey,
-        UISprite star1,
-        IEnumerable<UISprite> additionalStar1,
+        UISprite star,
+        IEnumerable<UISprite> additionalStars,
         IEnumerable<GameObject> additionalGameObjects,
         LevelConfigAbstract currentLevel,
         Color activeColor,
@@ -309,10 +309,10 @@ public class ScorePanel : MonoBehaviour {
         AudioClip clipToPlay) {
         if (animation) {
             if (!gotStarForLevel.Contains(currentLevel)) {
-                SetSpriteColor(star1, activeColor, activeSpriteName, useSprites);
+                SetSpriteColor(star, activeColor, activeSpriteName, useSprites);
 
-                if (additionalStar1 != null) {
-                    foreach (var starSprite in additionalStar1) {
+                if (additionalStars != null) {
+                    foreach (var starSprite in additionalStars) {
                         if (starSprite != null) {
                             starSprite.spriteName = additionalActiveSpriteName;
                         }
@@ -328,8 +328,8 @@ public class ScorePanel : MonoBehaviour {
                     }
                 }
 
-                if (star1 != null) {
-                    UIUtils.AnimateGhost(star1.gameObject);
+                if (star != null) {
+                    UIUtils.AnimateGhost(star.gameObject);
                 }
                 if (The.config.HasFlag(Flag.SPAWN_TEXT_STAR)) {
 
@@ -359,7 +359,7 @@ public class ScorePanel : MonoBehaviour {
             }
         }
         else {
-            SetSpriteColor(star1, activeColor, activeSpriteName, useSprites);
+            SetSpriteColor(star, activeColor, activeSpriteName, useSprites);
         }
     }
 

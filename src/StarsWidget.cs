@@ -317,12 +317,12 @@ public class StarsWidget : MonoBehaviour
         }
     }
 
-    private static void SetSpriteColor(UISprite star1, Color spriteColor, string spriteName)
+    private static void SetSpriteColor(UISprite star, Color spriteColor, string spriteName)
     {
-        if (star1 != null)
+        if (star != null)
         {
-            star1.spriteName = spriteName;
-            star1.color = spriteColor;
+            star.spriteName = spriteName;
+            star.color = spriteColor;
         }
         else
         {
