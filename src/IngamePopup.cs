@@ -361,8 +361,8 @@ public class IngamePopup : MonoBehaviour {
         }
     }
 
-    public void ApplyDepth(Transform trans1) {
-        foreach (UIPanel panel in trans1.GetComponentsInChildren<UIPanel>()) {
+    public void ApplyDepth(Transform root) {
+        foreach (UIPanel panel in root.GetComponentsInChildren<UIPanel>()) {
             if (!panels.Contains(panel)) {
                 panel.depth += mainUIPanel.depth;
                 panels.Add(panel);
@@ -519,7 +519,7 @@ public class IngamePopup : MonoBehaviour {
             tweenPosition.onFinished.Clear();
 
             EventDelegate.Set(tweenPosition.onFinished, () => {
-                GameObject gameObject1 = GetGameObject();
+                GameObject popupObject = GetGameObject();
                 popupInHidingProcess = false;
                 Unpause();
                 if (close && onClose != null) {
@@ -527,13 +527,13 @@ public class IngamePopup : MonoBehaviour {
                 }
 
                 GuiBase.RunPopupQueue();
-                if (gameObject1 == null) {
+                if (popupObject == null) {
                     Debug.LogError("Game object already is null!");
                     return;
                 }
-                NGUITools.SetActiveSelf(gameObject1, false);
+                NGUITools.SetActiveSelf(popupObject, false);
                 if (close && !persistent) {
-                    NGUITools.Destroy(gameObject1);
+                    NGUITools.Destroy(popupObject);
                     RemovePopupFromList(this);
                 }
                 ResetPopupPositions();
@@ -619,8 +619,8 @@ public class IngamePopup : MonoBehaviour {
         }
     }
 
-    internal void SetOnEscapeAction(System.Action toMapButton) {
-        onEscAction = toMapButton;
+    internal void SetOnEscapeAction(System.Action action) {
+        onEscAction = action;
     }
 
     private void OnEscape() {
