@@ -30,9 +30,9 @@ public class LabelFontStyle : MonoBehaviour
             return;
         }
         //只有一个脚本
-        var old = GetComponents<LabelFontStyle>();
+        var styles = GetComponents<LabelFontStyle>();
         // A second copy of this component on the same object destroys itself at once.
-        if (old != null && old.Length > 1)
+        if (styles != null && styles.Length > 1)
         {
             //消除附加的脚本实体
             DestroyImmediate(this);
@@ -40,9 +40,9 @@ public class LabelFontStyle : MonoBehaviour
         }
 
         //判断当前是否有UILabel
-        var oldbutton = gameObject.GetComponents<UILabel>();
+        var labels = gameObject.GetComponents<UILabel>();
         // Without a UILabel there is nothing to style, so the component removes itself.
-        if (oldbutton.Length == 0)
+        if (labels.Length == 0)
         {
             DestroyImmediate(this);
             return;
@@ -66,9 +66,9 @@ public class LabelFontStyle : MonoBehaviour
         var widget = sample.GetComponent<UIWidget>();
         var labelWidget = label.GetComponent<UIWidget>();
         CopyStyle(labelWidget, widget);
-        var newlabel = sample.GetComponent<UILabel>();
-        var oldState = label.GetComponent<UILabel>();
-        CopyStyle(oldState, newlabel);
+        var sampleLabel = sample.GetComponent<UILabel>();
+        var targetLabel = label.GetComponent<UILabel>();
+        CopyStyle(targetLabel, sampleLabel);
         //位置的克隆
         label.transform.localPosition = sample.transform.localPosition;
         label.transform.localScale = sample.transform.localScale;
@@ -123,9 +123,9 @@ public class LabelFontStyle : MonoBehaviour
         }
     }
 
-    public void SetSample(UILabel buttonDesign)
+    public void SetSample(UILabel newSample)
     {
-        sample = buttonDesign;
+        sample = newSample;
         ApplyStyle();
         ApplyStyle();
     }
