@@ -18,14 +18,14 @@ public class ButtonScaling : MonoBehaviour
         StartButtonAnimation();
     }
 
-    internal static Transform CreateParent(Transform thistransform, string name)
+    internal static Transform CreateParent(Transform child, string name)
     {
         GameObject parent = new GameObject(name);
         Transform parentScaleTransform = parent.transform;
-        parentScaleTransform.parent = thistransform.parent;
+        parentScaleTransform.parent = child.parent;
         parentScaleTransform.localScale = Vector3.one;
         parentScaleTransform.localPosition = Vector3.zero;
-        thistransform.parent = parentScaleTransform;
+        child.parent = parentScaleTransform;
         return parentScaleTransform;
     }
 

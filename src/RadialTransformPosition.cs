@@ -15,11 +15,11 @@ public class RadialTransformPosition : MonoBehaviour
 	{
 		List<Transform> activeTransforms = new List<Transform>();
 		
-		foreach (Transform transform1 in transformList)
+		foreach (Transform item in transformList)
 		{
-			if (transform1 != null && transform1.gameObject.activeSelf)
+			if (item != null && item.gameObject.activeSelf)
 			{
-				activeTransforms.Add(transform1);
+				activeTransforms.Add(item);
 			}
 		}
 		
@@ -42,7 +42,7 @@ public class RadialTransformPosition : MonoBehaviour
 	}
 
 	//in order to smooth animation
-	public void SetRadialPosition(Transform transform1, float perc)
+	public void SetRadialPosition(Transform item, float perc)
 	{
 		float degreesPerGrad = 180/(float)radialSize;
 
@@ -53,6 +53,6 @@ public class RadialTransformPosition : MonoBehaviour
 		float x = buttonSizeX * Mathf.Sin(radialSegment);
 		float y = buttonSizeY * Mathf.Cos(radialSegment);
 
-		transform1.localPosition = new Vector3(x, y, 0);
+		item.localPosition = new Vector3(x, y, 0);
 	}
 }

@@ -100,9 +100,9 @@ public class TextLabel : MonoBehaviour
 		}
 	}
 	
-	string PrepareText (string toString)
+	string PrepareText (string rawText)
 	{
-		return toString.Replace("\\n", "\n");
+		return rawText.Replace("\\n", "\n");
 	}
 	
 	public void SetText (string newText)
