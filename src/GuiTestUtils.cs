@@ -119,14 +119,13 @@ public static class GuiTestUtils {
     }
 
     private static GiftResponse RandomGiftResponse(GiftType giftType, string id) {
-        var tempGift = new GiftResponse {
+        return new GiftResponse {
             id = id,
             sender = "sender",
             data = "data",
             type = giftType,
             uid = "uid" + UnityEngine.Random.Range(0, 7)
         };
-        return tempGift;
     }
 
     /// <summary>

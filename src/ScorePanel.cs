@@ -175,8 +175,7 @@ public class ScorePanel : MonoBehaviour {
     public static void SetScore(UILabel score, int currentScore, string format = null) {
         if (score != null) {
             // Counts the label up to the new score over 0.5 s; a null label is ignored.
-            var currentScoreLabel = TweenLabelText.Begin(score.gameObject, 0.5f, currentScore);
-            currentScoreLabel.format = format;
+            TweenLabelText.Begin(score.gameObject, 0.5f, currentScore).format = format;
         }
     }
 
