@@ -66,14 +66,14 @@ public class ToastButton : SimpleButton
 
 	private void SetTexture()
 	{
-		NGUITools.SetActive(base.gameObject, true);
+		NGUITools.SetActive(gameObject, true);
 		buttonTexture.mainTexture = mTex;
 		buttonTexture.MakePixelPerfect();
 	}
 
 	private void Disable()
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 	}
 
 	public static void SetUrl(string imagePath)
