@@ -324,7 +324,7 @@ public class ResourcesListenerSmall : MonoBehaviour, IResourcesListener
 						SetText(Friends.GetGiftableFriendsCount(), instant);
 
 						var canGet = Friends.CanRequest(GiftType.LIFE);
-						var timeLeft = (int)Friends.GetDelayTillNextRequest(GiftType.LIFE);
+						var timeLeft = Friends.GetDelayTillNextRequest(GiftType.LIFE);
 
 						if (!canGet && timeLeft > 0)
 						{
