@@ -154,8 +154,8 @@ public class IngamePopup : MonoBehaviour {
 
             disableColliderWidget.autoResizeBoxCollider = true;
             disableColliderWidget.depth = 50000;
-            disableColliderWidget.width = (int) GuiBase.GetUIRootWidth();
-            disableColliderWidget.height = (int) GuiBase.GetUIRootHeight();
+            disableColliderWidget.width = GuiBase.GetUIRootWidth();
+            disableColliderWidget.height = GuiBase.GetUIRootHeight();
             disableCollider.SetActive(false);
             disableCollider.AddComponent<BoxCollider>();
             NGUITools.UpdateWidgetCollider(disableCollider);
@@ -361,8 +361,8 @@ public class IngamePopup : MonoBehaviour {
         }
     }
 
-    public void ApplyDepth(Transform trans1) {
-        foreach (UIPanel panel in trans1.GetComponentsInChildren<UIPanel>()) {
+    public void ApplyDepth(Transform root) {
+        foreach (UIPanel panel in root.GetComponentsInChildren<UIPanel>()) {
             if (!panels.Contains(panel)) {
                 panel.depth += mainUIPanel.depth;
                 panels.Add(panel);
@@ -519,7 +519,7 @@ public class IngamePopup : MonoBehaviour {
             tweenPosition.onFinished.Clear();
 
             EventDelegate.Set(tweenPosition.onFinished, () => {
-                GameObject gameObject1 = GetGameObject();
+                GameObject popupObject = GetGameObject();
                 popupInHidingProcess = false;
                 Unpause();
                 if (close && onClose != null) {
@@ -527,13 +527,13 @@ public class IngamePopup : MonoBehaviour {
                 }
 
                 GuiBase.RunPopupQueue();
-                if (gameObject1 == null) {
+                if (popupObject == null) {
                     Debug.LogError("Game object already is null!");
                     return;
                 }
-                NGUITools.SetActiveSelf(gameObject1, false);
+                NGUITools.SetActiveSelf(popupObject, false);
                 if (close && !persistent) {
-                    NGUITools.Destroy(gameObject1);
+                    NGUITools.Destroy(popupObject);
                     RemovePopupFromList(this);
                 }
                 ResetPopupPositions();
@@ -567,8 +567,8 @@ public class IngamePopup : MonoBehaviour {
     protected void DisableButtons() {
         if (disableCollider != null) {
             disableCollider.SetActive(true);
-            disableColliderWidget.width = (int) GuiBase.GetUIRootWidth();
-            disableColliderWidget.height = (int) GuiBase.GetUIRootHeight();
+            disableColliderWidget.width = GuiBase.GetUIRootWidth();
+            disableColliderWidget.height = GuiBase.GetUIRootHeight();
         }
         else {
             Debug.LogWarning("disable collider not found!");
@@ -619,8 +619,8 @@ public class IngamePopup : MonoBehaviour {
         }
     }
 
-    internal void SetOnEscapeAction(System.Action toMapButton) {
-        onEscAction = toMapButton;
+    internal void SetOnEscapeAction(System.Action action) {
+        onEscAction = action;
     }
 
     private void OnEscape() {
