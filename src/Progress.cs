@@ -20,119 +20,119 @@ public class Progress : ProgressAbstract
 		result.SaveVersion = (int)source.GetLong("SaveVersion");
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("Boosters");
-		Boomlagoon.JSON.JsonObject __json33 = source.GetObject("Boosters");
-		if (__json33 != null)
+		Boomlagoon.JSON.JsonObject boostersJson = source.GetObject("Boosters");
+		if (boostersJson != null)
 		{
 			result.Boosters = new Dictionary<SpellKind, global::pint>();
-			foreach (var pair in __json33)
+			foreach (var pair in boostersJson)
 			{
-				SpellKind __key36 = SpellKind.None;
+				SpellKind key = SpellKind.None;
 				try
 				{
 					// decode encoded non-ascii
-					string s34 = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
-					if (s34 != string.Empty)
-						__key36 = (SpellKind)Enum.Parse(typeof(SpellKind), s34);
+					string keyText = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
+					if (keyText != string.Empty)
+						key = (SpellKind)Enum.Parse(typeof(SpellKind), keyText);
 				}
 				catch (Exception ex)
 				{
 					UnityEngine.Debug.LogError("Enum parse error " + ex);
 				}
-				PintHelper.PushMemberName(__key36.ToString());
-				global::pint __value38 = global::pint.Parse(pair.Value);
+				PintHelper.PushMemberName(key.ToString());
+				global::pint value = global::pint.Parse(pair.Value);
 				PintHelper.PopMemberName();
-				result.Boosters.Add(__key36, __value38);
+				result.Boosters.Add(key, value);
 			}
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("ProgressByCampaign");
-		Boomlagoon.JSON.JsonObject __json39 = source.GetObject("ProgressByCampaign");
-		if (__json39 != null)
+		Boomlagoon.JSON.JsonObject progressByCampaignJson = source.GetObject("ProgressByCampaign");
+		if (progressByCampaignJson != null)
 		{
 			result.ProgressByCampaign = new Dictionary<Campaign, CampaignProgress>();
-			foreach (var pair in __json39)
+			foreach (var pair in progressByCampaignJson)
 			{
-				Campaign __key42 = Campaign.None;
+				Campaign key = Campaign.None;
 				try
 				{
 					// decode encoded non-ascii
-					string s40 = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
-					if (s40 != string.Empty)
-						__key42 = (Campaign)Enum.Parse(typeof(Campaign), s40);
+					string keyText = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
+					if (keyText != string.Empty)
+						key = (Campaign)Enum.Parse(typeof(Campaign), keyText);
 				}
 				catch (Exception ex)
 				{
 					UnityEngine.Debug.LogError("Enum parse error " + ex);
 				}
-				PintHelper.PushMemberName(__key42.ToString());
-				CampaignProgress __value44 = CampaignProgress.DeserializeJson(pair.Value.Obj);
+				PintHelper.PushMemberName(key.ToString());
+				CampaignProgress value = CampaignProgress.DeserializeJson(pair.Value.Obj);
 				PintHelper.PopMemberName();
-				result.ProgressByCampaign.Add(__key42, __value44);
+				result.ProgressByCampaign.Add(key, value);
 			}
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("Artifacts");
-		Boomlagoon.JSON.JSONArray __json45 = source.GetArray("Artifacts");
-		if (__json45 != null)
+		Boomlagoon.JSON.JSONArray artifactsJson = source.GetArray("Artifacts");
+		if (artifactsJson != null)
 		{
 			result.Artifacts = new List<Artifact>();
-			foreach (var item in __json45)
+			foreach (var item in artifactsJson)
 			{
-				Artifact __value48 = Artifact.DeserializeJson(item.Obj);
-				result.Artifacts.Add(__value48);
+				Artifact value = Artifact.DeserializeJson(item.Obj);
+				result.Artifacts.Add(value);
 			}
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("Challenges");
-		Boomlagoon.JSON.JSONArray __json49 = source.GetArray("Challenges");
-		if (__json49 != null)
+		Boomlagoon.JSON.JSONArray challengesJson = source.GetArray("Challenges");
+		if (challengesJson != null)
 		{
 			result.Challenges = new List<Challenge>();
-			foreach (var item in __json49)
+			foreach (var item in challengesJson)
 			{
-				Challenge __value52 = Challenge.DeserializeJson(item.Obj);
-				result.Challenges.Add(__value52);
+				Challenge value = Challenge.DeserializeJson(item.Obj);
+				result.Challenges.Add(value);
 			}
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("RewardStatus");
-		Boomlagoon.JSON.JsonObject __json54 = source.GetObject("RewardStatus");
-		if (__json54 != null)
+		Boomlagoon.JSON.JsonObject rewardStatusJson = source.GetObject("RewardStatus");
+		if (rewardStatusJson != null)
 		{
 			result.RewardStatus = new Dictionary<BonusKind, RewardsStatus>();
-			foreach (var pair in __json54)
+			foreach (var pair in rewardStatusJson)
 			{
-				BonusKind __key57 = BonusKind.VipBonusRubies;
+				BonusKind key = BonusKind.VipBonusRubies;
 				try
 				{
 					// decode encoded non-ascii
-					string s55 = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
-					if (s55 != string.Empty)
-						__key57 = (BonusKind)Enum.Parse(typeof(BonusKind), s55);
+					string keyText = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
+					if (keyText != string.Empty)
+						key = (BonusKind)Enum.Parse(typeof(BonusKind), keyText);
 				}
 				catch (Exception ex)
 				{
 					UnityEngine.Debug.LogError("Enum parse error " + ex);
 				}
-				PintHelper.PushMemberName(__key57.ToString());
-				RewardsStatus __value59 = RewardsStatus.DeserializeJson(pair.Value.Obj);
+				PintHelper.PushMemberName(key.ToString());
+				RewardsStatus value = RewardsStatus.DeserializeJson(pair.Value.Obj);
 				PintHelper.PopMemberName();
-				result.RewardStatus.Add(__key57, __value59);
+				result.RewardStatus.Add(key, value);
 			}
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("InvitedFriends");
-		Boomlagoon.JSON.JsonObject __json61 = source.GetObject("InvitedFriends");
-		if (__json61 != null)
+		Boomlagoon.JSON.JsonObject invitedFriendsJson = source.GetObject("InvitedFriends");
+		if (invitedFriendsJson != null)
 		{
 			result.InvitedFriends = new Dictionary<string, FriendInvitation>();
-			foreach (var pair in __json61)
+			foreach (var pair in invitedFriendsJson)
 			{
-				string __key64 = pair.Key;
-				PintHelper.PushMemberName(__key64.ToString());
-				FriendInvitation __value66 = FriendInvitation.DeserializeJson(pair.Value.Obj);
+				string key = pair.Key;
+				PintHelper.PushMemberName(key);
+				FriendInvitation value = FriendInvitation.DeserializeJson(pair.Value.Obj);
 				PintHelper.PopMemberName();
-				result.InvitedFriends.Add(__key64, __value66);
+				result.InvitedFriends.Add(key, value);
 			}
 		}
 		PintHelper.PopMemberName();
@@ -143,10 +143,10 @@ public class Progress : ProgressAbstract
 		result.bonusStars = (int)source.GetLong("bonusStars");
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("mailbox");
-		Boomlagoon.JSON.JsonObject __json70 = source.GetObject("mailbox");
-		if (__json70 != null)
+		Boomlagoon.JSON.JsonObject mailboxJson = source.GetObject("mailbox");
+		if (mailboxJson != null)
 		{
-			result.mailbox = Mailbox.DeserializeJson(__json70);
+			result.mailbox = Mailbox.DeserializeJson(mailboxJson);
 		}
 		PintHelper.PopMemberName();
 		result.OnDeserialized();
@@ -170,98 +170,98 @@ public class Progress : ProgressAbstract
 		PintHelper.PushMemberName("Boosters");
 		if (Boosters != null)
 		{
-			JsonObject __json73 = new JsonObject();
+			JsonObject boostersJson = new JsonObject();
 			foreach (var pair in Boosters)
 			{
 				PintHelper.PushMemberName(pair.Key.ToString());
-				__json73.Add(pair.Key.ToString(), pair.Value.EncryptForSave());
+				boostersJson.Add(pair.Key.ToString(), pair.Value.EncryptForSave());
 				PintHelper.PopMemberName();
 			}
-			jsonobj.Add("Boosters", __json73);
+			jsonobj.Add("Boosters", boostersJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("ProgressByCampaign");
 		if (ProgressByCampaign != null)
 		{
-			JsonObject __json74 = new JsonObject();
+			JsonObject progressByCampaignJson = new JsonObject();
 			foreach (var pair in ProgressByCampaign)
 			{
 				PintHelper.PushMemberName(pair.Key.ToString());
 				if (pair.Value != null)
 				{
-					__json74.Add(pair.Key.ToString(), pair.Value.SerializeJson());
+					progressByCampaignJson.Add(pair.Key.ToString(), pair.Value.SerializeJson());
 				}
 				PintHelper.PopMemberName();
 			}
-			jsonobj.Add("ProgressByCampaign", __json74);
+			jsonobj.Add("ProgressByCampaign", progressByCampaignJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("Artifacts");
 		if (Artifacts != null)
 		{
-			JSONArray __json75 = new JSONArray();
+			JSONArray artifactsJson = new JSONArray();
 			foreach (var item in Artifacts)
 			{
 				if (item != null)
 				{
-					__json75.Add(item.SerializeJson());
+					artifactsJson.Add(item.SerializeJson());
 				}
 				else
 				{
-					__json75.Add(new JSONValue((JsonObject)null));
+					artifactsJson.Add(new JSONValue((JsonObject)null));
 				}
 			}
-			jsonobj.Add("Artifacts", __json75);
+			jsonobj.Add("Artifacts", artifactsJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("Challenges");
 		if (Challenges != null)
 		{
-			JSONArray __json78 = new JSONArray();
+			JSONArray challengesJson = new JSONArray();
 			foreach (var item in Challenges)
 			{
 				if (item != null)
 				{
-					__json78.Add(item.SerializeJson());
+					challengesJson.Add(item.SerializeJson());
 				}
 				else
 				{
-					__json78.Add(new JSONValue((JsonObject)null));
+					challengesJson.Add(new JSONValue((JsonObject)null));
 				}
 			}
-			jsonobj.Add("Challenges", __json78);
+			jsonobj.Add("Challenges", challengesJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("RewardStatus");
 		if (RewardStatus != null)
 		{
-			JsonObject __json79 = new JsonObject();
+			JsonObject rewardStatusJson = new JsonObject();
 			foreach (var pair in RewardStatus)
 			{
 				PintHelper.PushMemberName(pair.Key.ToString());
 				if (pair.Value != null)
 				{
-					__json79.Add(pair.Key.ToString(), pair.Value.SerializeJson());
+					rewardStatusJson.Add(pair.Key.ToString(), pair.Value.SerializeJson());
 				}
 				PintHelper.PopMemberName();
 			}
-			jsonobj.Add("RewardStatus", __json79);
+			jsonobj.Add("RewardStatus", rewardStatusJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("InvitedFriends");
 		if (InvitedFriends != null)
 		{
-			JsonObject __json82 = new JsonObject();
+			JsonObject invitedFriendsJson = new JsonObject();
 			foreach (var pair in InvitedFriends)
 			{
 				PintHelper.PushMemberName(pair.Key.ToString());
 				if (pair.Value != null)
 				{
-					__json82.Add(pair.Key.ToString(), pair.Value.SerializeJson());
+					invitedFriendsJson.Add(pair.Key.ToString(), pair.Value.SerializeJson());
 				}
 				PintHelper.PopMemberName();
 			}
-			jsonobj.Add("InvitedFriends", __json82);
+			jsonobj.Add("InvitedFriends", invitedFriendsJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("bonusGold");
