@@ -31,10 +31,10 @@ public class CampaignProgress
 
 		CampaignProgress result = new CampaignProgress();
 		PintHelper.PushMemberName("levelProgress");
-		JsonObject levelProgress2 = source.GetObject("levelProgress");
-		if (levelProgress2 != null) {
+		JsonObject levelProgressJson = source.GetObject("levelProgress");
+		if (levelProgressJson != null) {
 			result.levelProgress = new Dictionary<int, LevelProgress>();
-			foreach (KeyValuePair<string, JSONValue> pair in levelProgress2) {
+			foreach (KeyValuePair<string, JSONValue> pair in levelProgressJson) {
 				int key;
 				int.TryParse(pair.Key.TrimStart(new[]{'+'}), out key);
 				PintHelper.PushMemberName(key.ToString());
@@ -64,16 +64,16 @@ public class CampaignProgress
 		result.Add("_t", "CampaignProgress");
 		PintHelper.PushMemberName("levelProgress");
 		if (levelProgress != null) {
-			JsonObject levelProgress2 = new JsonObject();
+			JsonObject levelProgressJson = new JsonObject();
 			foreach (var pair in levelProgress) {
 				PintHelper.PushMemberName(pair.Key.ToString());
 				if (pair.Value != null) {
-					levelProgress2.Add(pair.Key.ToString(), pair.Value.SerializeJson());
+					levelProgressJson.Add(pair.Key.ToString(), pair.Value.SerializeJson());
 				} 
 				PintHelper.PopMemberName();
 			}
 			
-			result.Add("levelProgress", levelProgress2);
+			result.Add("levelProgress", levelProgressJson);
 		}
 
 		PintHelper.PopMemberName();

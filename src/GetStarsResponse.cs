@@ -25,10 +25,10 @@ public class GetStarsResponse
 		}
 
 		var result = new GetStarsResponse();
-		var stars2 = source.GetObject("stars");
-		if (stars2 != null) {
+		var starsJson = source.GetObject("stars");
+		if (starsJson != null) {
 			result.stars = new Dictionary<Campaign,Dictionary<int,int>>();
-			foreach (var pair in stars2) {
+			foreach (var pair in starsJson) {
 				var key = Campaign.None;
 				try {
 					string strEnumAsString = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
@@ -42,10 +42,9 @@ public class GetStarsResponse
 
 				var value = new Dictionary<int,int>();
 				foreach (var pairvalue in pair.Value.Obj) {
-					int key2;
-					int.TryParse(pairvalue.Key.TrimStart(new[]{'+'}), out key2);
-					var value2 = (int)pairvalue.Value.Long;
-					value.Add(key2, value2);
+					int level;
+					int.TryParse(pairvalue.Key.TrimStart(new[]{'+'}), out level);
+					value.Add(level, (int)pairvalue.Value.Long);
 				}
 				
 				result.stars.Add(key, value);
@@ -68,16 +67,16 @@ public class GetStarsResponse
 		var result = new JsonObject();
 		result.Add("_t", "GetStarsResponse");
 		if (stars != null) {
-			var stars2 = new JsonObject();
+			var starsJson = new JsonObject();
 			foreach (var pair in stars) {
-				var pair2 = new JsonObject();
+				var levelStarsJson = new JsonObject();
 				foreach (var pairvalue in pair.Value) {
-				pair2.Add(pairvalue.Key.ToString(), (long)pairvalue.Value);
+				levelStarsJson.Add(pairvalue.Key.ToString(), (long)pairvalue.Value);
 				}
-				stars2.Add(pair.Key.ToString(), pair2);
+				starsJson.Add(pair.Key.ToString(), levelStarsJson);
 			}
 			
-			result.Add("stars", stars2);
+			result.Add("stars", starsJson);
 		}
 
 		return result;

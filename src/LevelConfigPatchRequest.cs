@@ -37,16 +37,15 @@ public class LevelConfigPatchRequest : AbstractRequest
 		var result = new LevelConfigPatchRequest();
 		result.game = source.GetString("game");
 		result.patch = (int)source.GetLong("patch");
-		var versions2 = source.GetObject("versions");
-		if (versions2 != null) {
+		var versionsJson = source.GetObject("versions");
+		if (versionsJson != null) {
 			result.versions = new Dictionary<int,List<int>>();
-			foreach (var pair in versions2) {
+			foreach (var pair in versionsJson) {
 				int key;
 				int.TryParse(pair.Key.TrimStart(new[]{'+'}), out key);
 				var value = new List<int>();
 				foreach (var pairvalue in pair.Value.Array) {
-					var value2 = (int)pairvalue.Long;
-					value.Add(value2);
+					value.Add((int)pairvalue.Long);
 				}
 				
 				result.versions.Add(key, value);
@@ -77,16 +76,16 @@ public class LevelConfigPatchRequest : AbstractRequest
 		}
 
 		if (versions != null) {
-			var versions2 = new JsonObject();
+			var versionsJson = new JsonObject();
 			foreach (var pair in versions) {
-				var pair2 = new JSONArray();
+				var versionsArray = new JSONArray();
 				foreach (var pairvalue in pair.Value) {
-					pair2.Add((long)pairvalue);
+					versionsArray.Add((long)pairvalue);
 				}
-				versions2.Add(pair.Key.ToString(), pair2);
+				versionsJson.Add(pair.Key.ToString(), versionsArray);
 			}
 			
-			result.Add("versions", versions2);
+			result.Add("versions", versionsJson);
 		}
 
 

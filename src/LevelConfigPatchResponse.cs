@@ -27,10 +27,10 @@ public class LevelConfigPatchResponse
 
 		var result = new LevelConfigPatchResponse();
 		result.patchVersion = (int)source.GetLong("patchVersion");
-		var levels2 = source.GetArray("levels");
-		if (levels2 != null) {
+		var levelsArray = source.GetArray("levels");
+		if (levelsArray != null) {
 			result.levels = new List<LevelConfigPatch>();
-			foreach (var pairvalue in levels2) {
+			foreach (var pairvalue in levelsArray) {
 				var value = LevelConfigPatch.DeserializeJson(pairvalue.Obj);
 				result.levels.Add(value);
 			}
@@ -56,16 +56,16 @@ public class LevelConfigPatchResponse
 		}
 
 		if (levels != null) {
-			var levels2 = new JSONArray();
+			var levelsArray = new JSONArray();
 			foreach (var pairvalue in levels) {
 				if (pairvalue != null) {
-				levels2.Add(pairvalue.SerializeJson());
+				levelsArray.Add(pairvalue.SerializeJson());
 				} else {
-				levels2.Add(new JSONValue((JsonObject) null));
+				levelsArray.Add(new JSONValue((JsonObject) null));
 				}
 			}
 			
-			result.Add("levels", levels2);
+			result.Add("levels", levelsArray);
 		}
 
 

@@ -28,25 +28,23 @@ public class P : RequestDecoder<P>
 		if (source == null)
 			return null;
 		P result = new P();
-		JSONArray jsonArray = source.GetArray("gifts");
-		if (jsonArray != null)
+		JSONArray giftsArray = source.GetArray("gifts");
+		if (giftsArray != null)
 		{
 			result.gifts = new List<GiftResponse>();
-			foreach (JSONValue var in jsonArray)
+			foreach (JSONValue var in giftsArray)
 			{
-				GiftResponse tmp0 = GiftResponse.DeserializeJson(var.Obj);
-				result.gifts.Add(tmp0);
+				result.gifts.Add(GiftResponse.DeserializeJson(var.Obj));
 			}
 		}
 		result.sl = (int)(source.GetLong("sl"));
-		JSONArray jsonArray1 = source.GetArray("bonuses");
-		if (jsonArray1 != null)
+		JSONArray bonusesArray = source.GetArray("bonuses");
+		if (bonusesArray != null)
 		{
 			result.bonuses = new List<BonusResponse>();
-			foreach (JSONValue var in jsonArray1)
+			foreach (JSONValue var in bonusesArray)
 			{
-				BonusResponse tmp1 = BonusResponse.DeserializeJson(var.Obj);
-				result.bonuses.Add(tmp1);
+				result.bonuses.Add(BonusResponse.DeserializeJson(var.Obj));
 			}
 		}
 		result.OnDeserialized();
@@ -69,29 +67,29 @@ public class P : RequestDecoder<P>
 		jsonObject.Add("_t", "P");
 		if (gifts != null)
 		{
-			JSONArray tmp0 = new JSONArray();
+			JSONArray giftsArray = new JSONArray();
 			foreach (GiftResponse var in gifts)
 			{
 				if (var != null)
-					tmp0.Add(var.SerializeJson());
+					giftsArray.Add(var.SerializeJson());
 				else
-					tmp0.Add(new JSONValue((JsonObject)null));
+					giftsArray.Add(new JSONValue((JsonObject)null));
 			}
-			jsonObject.Add("gifts", tmp0);
+			jsonObject.Add("gifts", giftsArray);
 		}
 		if (sl != 0)
 			jsonObject.Add("sl", (long)(sl));
 		if (bonuses != null)
 		{
-			JSONArray tmp1 = new JSONArray();
+			JSONArray bonusesArray = new JSONArray();
 			foreach (BonusResponse var in bonuses)
 			{
 				if (var != null)
-					tmp1.Add(var.SerializeJson());
+					bonusesArray.Add(var.SerializeJson());
 				else
-					tmp1.Add(new JSONValue((JsonObject)null));
+					bonusesArray.Add(new JSONValue((JsonObject)null));
 			}
-			jsonObject.Add("bonuses", tmp1);
+			jsonObject.Add("bonuses", bonusesArray);
 		}
 		return jsonObject;
 	}

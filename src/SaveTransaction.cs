@@ -137,15 +137,15 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
             jsonObject.Add( "lastTransactionNumber", (long)( lastTransactionNumber ));
         if (transactions != null)
         {
-            JsonObject tmp1 = new JsonObject();
+            JsonObject transactionsObject = new JsonObject();
             foreach (KeyValuePair<int, SaveTransaction> data in transactions)
             {
                 if (data.Value == null)
                     continue;
                 
-                tmp1.Add( data.Key.ToString(), data.Value.SerializeJson());
+                transactionsObject.Add( data.Key.ToString(), data.Value.SerializeJson());
             }
-            jsonObject.Add( "transactions", tmp1 );
+            jsonObject.Add( "transactions", transactionsObject );
         }
         return jsonObject;
     }
@@ -172,7 +172,7 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
         {
             string serializedTransactions = Prefs.GetString(PrefsKind.SaveTransactions, string.Empty);
             if (!string.IsNullOrEmpty(serializedTransactions))
-                return (SaveTransactions)SaveTransactions.Deserialize(serializedTransactions);
+                return SaveTransactions.Deserialize(serializedTransactions);
         
             return new SaveTransactions();   
         }
