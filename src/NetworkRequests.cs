@@ -35,8 +35,7 @@ public class SyncFriendsRequest: AbstractRequest
             instance.friends = new List<SyncFriend>();
             foreach (var value in friendsKey)
             {
-                var tmp = SyncFriend.DeserializeJson(value.Obj);
-                instance.friends.Add(tmp);
+                instance.friends.Add(SyncFriend.DeserializeJson(value.Obj));
             }
         }
 
@@ -187,8 +186,7 @@ public class IsFriendsRegisteredRequest: AbstractRequest
             instance.uids = new List<string>();
             foreach (var value in uidsKey)
             {
-                string tmp = value.Str;
-                instance.uids.Add(tmp);
+                instance.uids.Add(value.Str);
             }
         }
         return instance;
@@ -594,8 +592,7 @@ public class GiftRequest: AbstractRequest
             instance.uids = new List<string>();
             foreach (var value in uidsKey)
             {
-                string tmp = value.Str;
-                instance.uids.Add(tmp);
+                instance.uids.Add(value.Str);
             }
         }
         instance.source = source.GetString("source");

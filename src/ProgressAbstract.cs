@@ -61,8 +61,7 @@ public abstract class ProgressAbstract
     {
         if (RewardStatus.ContainsKey(bonusKind))
         {
-            var status = RewardStatus[bonusKind];
-            return status;
+            return RewardStatus[bonusKind];
         }
         else
         {

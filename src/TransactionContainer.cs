@@ -22,8 +22,7 @@ using System.Collections.Generic;
                 instance.transactionQueue = new List<Transaction>();
                 foreach (var value in transactionQueueKey)
                 {
-                    var tmp = Transaction.DeserializeJson(value.Obj);
-                    instance.transactionQueue.Add(tmp);
+                    instance.transactionQueue.Add(Transaction.DeserializeJson(value.Obj));
                 }
             }
 	        instance.OnDeserialized();		
