@@ -17,11 +17,11 @@ public class Transaction : AbstractRequest
     {
     }
 
-    public Transaction(WealthType type1, int value, int balance1, TransactionType txType)
+    public Transaction(WealthType type, int value, int balance, TransactionType txType)
     {
-        this.type = type1;
+        this.type = type;
         delta = value;
-        balance = balance1;
+        this.balance = balance;
         this.txType = txType.ToString();
     }
     #endregion
