@@ -33,7 +33,7 @@ public class HouseAppInfo
 		obj.Add("_t", "HouseAppInfo");
 		
 		if(this.packageName!=null){
-			obj.Add("packageName", (JSONValue)this.packageName);
+			obj.Add("packageName", this.packageName);
 		}
 
 		if(this.rewardReceived != default(bool)){

@@ -43,19 +43,19 @@ public class LevelUpdateInfo
     public Boomlagoon.JSON.JsonObject SerializeJson()
     {
         JsonObject obj = new JsonObject();
-        obj.Add("_t", (JSONValue)("LevelUpdateInfo"));
+        obj.Add("_t", "LevelUpdateInfo");
         if (this.version != 0)
         {
-            obj.Add("version", (JSONValue)((long)this.version));
+            obj.Add("version", (long)this.version);
         }
         if (this.levels != null)
         {
             JsonObject levelsObject = new JsonObject();
             foreach (KeyValuePair<string, int> pair in levels)
             {
-                levelsObject.Add(pair.Key.ToString(), (JSONValue)((long)pair.Value));
+                levelsObject.Add(pair.Key.ToString(), (long)pair.Value);
             }
-            obj.Add("levels", (JSONValue)(levelsObject));
+            obj.Add("levels", levelsObject);
         }
         return obj;
     }
@@ -72,15 +72,15 @@ public class ServerLevelInfo
     public Boomlagoon.JSON.JsonObject SerializeJson()
     {
         JsonObject obj = new JsonObject();
-        obj.Add("_t", (JSONValue)("ServerLevelInfo"));
+        obj.Add("_t", "ServerLevelInfo");
         if (this.levelWinLoseRate != null)
         {
             JsonObject levelsObject = new JsonObject();
             foreach (KeyValuePair<int, float> pair in levelWinLoseRate)
             {
-                levelsObject.Add(pair.Key.ToString(), (JSONValue)(pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                levelsObject.Add(pair.Key.ToString(), pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            obj.Add("levelWinLoseRate", (JSONValue)(levelsObject));
+            obj.Add("levelWinLoseRate", levelsObject);
         }
         return obj;
     }
