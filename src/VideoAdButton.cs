@@ -132,13 +132,13 @@ public class VideoAdButton : SimpleButton
 			return;
 		}
 
-		string vidditResult = UnityAdManager.Reward(place);
+		string rewardResult = UnityAdManager.Reward(place);
 
 		Debug.Log("OnAdFinished!!!");
 		SmallItemPopup.ShowPopup(
 			IconsHelper.Get(Icons.Ruby, IconSize.Normal),
 			Localization.Get("VideoWatchedHeader"),
-			vidditResult,
+			rewardResult,
 			string.Empty
 		);
 
