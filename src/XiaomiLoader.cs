@@ -50,7 +50,7 @@ internal class XiaomiLoader : MonoBehaviour
 	private static void CallSdkApi(string apiName, params object[] args)
 	{
 		Debug.Log("Unity3D " + apiName + " calling...");
-		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.dalderio.xiaomi.XiaomiAdapter"))
+		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass(SDK_JAVA_CLASS))
 		{
 			androidJavaClass.CallStatic(apiName, args);
 		}
