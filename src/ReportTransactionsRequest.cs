@@ -58,7 +58,7 @@ public class ReportTransactionsRequest : AbstractRequest
 
 	public static AbstractRequest GetReportTransactionsRequest(List<AbstractRequest> transactionsCopy)
 	{
-		ReportTransactionsRequest transactions = new ReportTransactionsRequest(transactionsCopy);
-		return Server.WrapRequest(transactions);
+		ReportTransactionsRequest request = new ReportTransactionsRequest(transactionsCopy);
+		return Server.WrapRequest(request);
 	}
 }
