@@ -19,10 +19,10 @@ public class HouseAdHistory
 		var obj = new HouseAdHistory();
 		
 		{
-			var objArray = source.GetObject("appsAdvertised");
-			if(objArray != null){
+			var appsAdvertisedJson = source.GetObject("appsAdvertised");
+			if(appsAdvertisedJson != null){
 				obj.appsAdvertised = new Dictionary<string, HouseAppInfo>();
-				foreach(KeyValuePair<string, JSONValue> elem in objArray){
+				foreach(KeyValuePair<string, JSONValue> elem in appsAdvertisedJson){
 					var key = elem.Key;
 					HouseAppInfo value = HouseAppInfo.DeserializeJson(elem.Value.Obj);
 					obj.appsAdvertised.Add(key, value);
@@ -43,14 +43,14 @@ public class HouseAdHistory
 		obj.Add("_t", "HouseAdHistory");
 		
 		if(this.appsAdvertised!=null){
-			var objArray = new JsonObject();
+			var appsAdvertisedJson = new JsonObject();
 			foreach(var kvp in this.appsAdvertised){
 				
 				if(kvp.Value!=null){
-					objArray.Add(kvp.Key.ToString(), kvp.Value.SerializeJson());
+					appsAdvertisedJson.Add(kvp.Key.ToString(), kvp.Value.SerializeJson());
 				}
 			}
-			obj.Add("appsAdvertised", objArray);
+			obj.Add("appsAdvertised", appsAdvertisedJson);
 		}
 		return obj;
 		
