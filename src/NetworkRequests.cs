@@ -29,11 +29,11 @@ public class SyncFriendsRequest: AbstractRequest
             return null;
         var instance = new SyncFriendsRequest();
 
-        var friendsKey = source.GetArray("friends"); //List of SyncFriend objects	
-        if (friendsKey != null)
+        var friendsJson = source.GetArray("friends"); //List of SyncFriend objects	
+        if (friendsJson != null)
         {
             instance.friends = new List<SyncFriend>();
-            foreach (var value in friendsKey)
+            foreach (var value in friendsJson)
             {
                 instance.friends.Add(SyncFriend.DeserializeJson(value.Obj));
             }
@@ -54,15 +54,15 @@ public class SyncFriendsRequest: AbstractRequest
         result.Add("_t", "SyncFriendsRequest");	
         if (friends != null) //List of SyncFriend objects	
         {
-            var friendsKey = new JSONArray();
+            var friendsJson = new JSONArray();
             foreach (var value in friends)
             {
                 if (value != null)
-                    friendsKey.Add(value.SerializeJson());
+                    friendsJson.Add(value.SerializeJson());
                 else
-                    friendsKey.Add(new JSONValue((JsonObject)null));
+                    friendsJson.Add(new JSONValue((JsonObject)null));
             }
-            result.Add("friends", friendsKey);		
+            result.Add("friends", friendsJson);		
         }
         return result;
     }
@@ -180,11 +180,11 @@ public class IsFriendsRegisteredRequest: AbstractRequest
             return null;
         var instance = new IsFriendsRegisteredRequest();
 
-        var uidsKey = source.GetArray("uids"); //List of String objects	
-        if (uidsKey != null)
+        var uidsJson = source.GetArray("uids"); //List of String objects	
+        if (uidsJson != null)
         {
             instance.uids = new List<string>();
-            foreach (var value in uidsKey)
+            foreach (var value in uidsJson)
             {
                 instance.uids.Add(value.Str);
             }
@@ -204,12 +204,12 @@ public class IsFriendsRegisteredRequest: AbstractRequest
         result.Add("_t", "IsFriendsRegisteredRequest");	
         if (uids != null) //List of String objects	
         {
-            var uidsKey = new JSONArray();
+            var uidsJson = new JSONArray();
             foreach (var value in uids)
             {
-                uidsKey.Add(value.ToString());
+                uidsJson.Add(value.ToString());
             }
-            result.Add("uids", uidsKey);		
+            result.Add("uids", uidsJson);		
         }
         return result;
     }
@@ -320,11 +320,11 @@ public class LevelDoneRequest: AbstractRequest
         instance.moves = (int) source.GetLong("moves");
         instance.time = (int) source.GetLong("time");
 
-        var boostersKey = source.GetObject("boosters"); //Dictionary of <SpellKind, int>
-        if (boostersKey != null)
+        var boostersJson = source.GetObject("boosters"); //Dictionary of <SpellKind, int>
+        if (boostersJson != null)
         {
             instance.boosters = new Dictionary<SpellKind, int>();
-            foreach (var value in boostersKey)
+            foreach (var value in boostersJson)
             {
                 var boostersTempKey = SpellKind.None;
                 try 
@@ -369,12 +369,12 @@ public class LevelDoneRequest: AbstractRequest
             result.Add("time",  (long)time);
         if (boosters != null) //Dictionary of <SpellKind, int>	
         {
-            var boostersKey = new JsonObject();
+            var boostersJson = new JsonObject();
             foreach (var value in boosters)
             {
-                boostersKey.Add(value.Key.ToString(),  (long)value.Value);
+                boostersJson.Add(value.Key.ToString(),  (long)value.Value);
             }
-            result.Add("boosters", boostersKey);	
+            result.Add("boosters", boostersJson);	
         }
         return result;
     }
@@ -586,11 +586,11 @@ public class GiftRequest: AbstractRequest
             return null;
         var instance = new GiftRequest();
 
-        var uidsKey = source.GetArray("uids"); //List of String objects	
-        if (uidsKey != null)
+        var uidsJson = source.GetArray("uids"); //List of String objects	
+        if (uidsJson != null)
         {
             instance.uids = new List<string>();
-            foreach (var value in uidsKey)
+            foreach (var value in uidsJson)
             {
                 instance.uids.Add(value.Str);
             }
@@ -614,12 +614,12 @@ public class GiftRequest: AbstractRequest
         result.Add("_t", "GiftRequest");	
         if (uids != null) //List of String objects	
         {
-            var uidsKey = new JSONArray();
+            var uidsJson = new JSONArray();
             foreach (var value in uids)
             {
-                uidsKey.Add(value.ToString());
+                uidsJson.Add(value.ToString());
             }
-            result.Add("uids", uidsKey);		
+            result.Add("uids", uidsJson);		
         }
         if (source != null)
             result.Add("source", source);	

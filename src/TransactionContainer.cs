@@ -16,11 +16,11 @@ using System.Collections.Generic;
                 return null;
 
             var instance = new TransactionContainer();
-            var transactionQueueKey = source.GetArray("transactionQueue"); //List of Transaction objects	
-            if (transactionQueueKey != null)
+            var transactionQueueJson = source.GetArray("transactionQueue"); //List of Transaction objects	
+            if (transactionQueueJson != null)
             {
                 instance.transactionQueue = new List<Transaction>();
-                foreach (var value in transactionQueueKey)
+                foreach (var value in transactionQueueJson)
                 {
                     instance.transactionQueue.Add(Transaction.DeserializeJson(value.Obj));
                 }
@@ -39,15 +39,15 @@ using System.Collections.Generic;
 	        result.Add("_t", "TransactionContainer");	
             if (transactionQueue != null) //List of Transaction objects	
             {
-                var transactionQueueKey = new JSONArray();
+                var transactionQueueJson = new JSONArray();
                 foreach (var value in transactionQueue)
                 {
                     if (value != null)
-                        transactionQueueKey.Add(value.SerializeJson());
+                        transactionQueueJson.Add(value.SerializeJson());
                     else
-                        transactionQueueKey.Add(new JSONValue((JsonObject)null));
+                        transactionQueueJson.Add(new JSONValue((JsonObject)null));
                 }
-                result.Add("transactionQueue", transactionQueueKey);		
+                result.Add("transactionQueue", transactionQueueJson);		
             }
 	        return result;
         } 
