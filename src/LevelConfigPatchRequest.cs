@@ -44,8 +44,8 @@ public class LevelConfigPatchRequest : AbstractRequest
 				int key;
 				int.TryParse(pair.Key.TrimStart(new[]{'+'}), out key);
 				var value = new List<int>();
-				foreach (var pairvalue in pair.Value.Array) {
-					value.Add((int)pairvalue.Long);
+				foreach (var version in pair.Value.Array) {
+					value.Add((int)version.Long);
 				}
 				
 				result.versions.Add(key, value);
@@ -79,8 +79,8 @@ public class LevelConfigPatchRequest : AbstractRequest
 			var versionsJson = new JsonObject();
 			foreach (var pair in versions) {
 				var versionsArray = new JSONArray();
-				foreach (var pairvalue in pair.Value) {
-					versionsArray.Add((long)pairvalue);
+				foreach (var version in pair.Value) {
+					versionsArray.Add((long)version);
 				}
 				versionsJson.Add(pair.Key.ToString(), versionsArray);
 			}

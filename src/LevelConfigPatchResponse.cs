@@ -30,8 +30,8 @@ public class LevelConfigPatchResponse
 		var levelsArray = source.GetArray("levels");
 		if (levelsArray != null) {
 			result.levels = new List<LevelConfigPatch>();
-			foreach (var pairvalue in levelsArray) {
-				var value = LevelConfigPatch.DeserializeJson(pairvalue.Obj);
+			foreach (var patch in levelsArray) {
+				var value = LevelConfigPatch.DeserializeJson(patch.Obj);
 				result.levels.Add(value);
 			}
 		
@@ -57,9 +57,9 @@ public class LevelConfigPatchResponse
 
 		if (levels != null) {
 			var levelsArray = new JSONArray();
-			foreach (var pairvalue in levels) {
-				if (pairvalue != null) {
-				levelsArray.Add(pairvalue.SerializeJson());
+			foreach (var patch in levels) {
+				if (patch != null) {
+				levelsArray.Add(patch.SerializeJson());
 				} else {
 				levelsArray.Add(new JSONValue((JsonObject) null));
 				}
