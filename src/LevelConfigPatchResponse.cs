@@ -27,11 +27,11 @@ public class LevelConfigPatchResponse
 
 		var result = new LevelConfigPatchResponse();
 		result.patchVersion = (int)source.GetLong("patchVersion");
-		var levels2 = source.GetArray("levels");
-		if (levels2 != null) {
+		var levelsArray = source.GetArray("levels");
+		if (levelsArray != null) {
 			result.levels = new List<LevelConfigPatch>();
-			foreach (var pairvalue in levels2) {
-				var value = LevelConfigPatch.DeserializeJson(pairvalue.Obj);
+			foreach (var patch in levelsArray) {
+				var value = LevelConfigPatch.DeserializeJson(patch.Obj);
 				result.levels.Add(value);
 			}
 		
@@ -56,16 +56,16 @@ public class LevelConfigPatchResponse
 		}
 
 		if (levels != null) {
-			var levels2 = new JSONArray();
-			foreach (var pairvalue in levels) {
-				if (pairvalue != null) {
-				levels2.Add(pairvalue.SerializeJson());
+			var levelsArray = new JSONArray();
+			foreach (var patch in levels) {
+				if (patch != null) {
+				levelsArray.Add(patch.SerializeJson());
 				} else {
-				levels2.Add(new JSONValue((JsonObject) null));
+				levelsArray.Add(new JSONValue((JsonObject) null));
 				}
 			}
 			
-			result.Add("levels", levels2);
+			result.Add("levels", levelsArray);
 		}
 
 
