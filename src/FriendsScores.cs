@@ -221,7 +221,7 @@ public class FriendsScores : MonoBehaviour
         if (!friendsScoresOnPanel.ContainsKey(thisFriendInfo.uid))
         {
             var item = NGUITools.AddChild( this.friendListPanel.gameObject, GetFriendScorePrefab() );
-            script = (FriendScore)item.GetComponent<FriendScore>();
+            script = item.GetComponent<FriendScore>();
             friendsScoresOnPanel.Add( thisFriendInfo.uid, script );
         }
         else

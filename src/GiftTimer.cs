@@ -9,7 +9,7 @@ public class GiftTimer : MonoBehaviour
 
 	void Update()
 	{
-		int seconds = (int)Friends.GetDelayTillNextRequest(GiftType.LIFE);
+		int seconds = Friends.GetDelayTillNextRequest(GiftType.LIFE);
 		if (label != null)
 		{
 			label.text = seconds / 60 + ":" + (seconds % 60).Format00();

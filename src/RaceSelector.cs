@@ -167,9 +167,9 @@ public class RaceSelector : MonoBehaviour
             racesDics.Add(key, race);
         }
         list.items = keys;
-        if (allowedRaces.Count > ((int) prefsData))
+        if (allowedRaces.Count > prefsData)
         {
-            currentRace = allowedRaces[(int) prefsData];
+            currentRace = allowedRaces[prefsData];
 
             SetRace(currentRace);
 
