@@ -19,8 +19,7 @@ internal static class Bonuses
     public static List<BonusResponse> ProcessAndGetPremiumBonuses()
     {
         var bonus = The.bonusSetup.GetBonus(BonusKind.VipBonusRubies);
-        var result = new List<BonusResponse>() {BonusResponse.GetAsBonusResponse(bonus)};
-        return result;
+        return new List<BonusResponse>() {BonusResponse.GetAsBonusResponse(bonus)};
     }
 
     public static void GrantChainedBonusIfAvailable()

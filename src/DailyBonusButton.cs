@@ -58,8 +58,7 @@ public class DailyBonusButton : MonoBehaviour
 
 	public void SetConfig(DailyBonusConfig cfg)
 	{
-		BonusResponse bonusResponse = null;
-		bonusResponse = ((cfg != null) ? cfg.ToBonusResponse(day) : Bonuses.GetChainedBonusInformation(day));
+		BonusResponse bonusResponse = (cfg != null) ? cfg.ToBonusResponse(day) : Bonuses.GetChainedBonusInformation(day);
 		if (label != null)
 		{
 			label.text = RewardHelper.GetRewardName(bonusResponse);

@@ -31,8 +31,7 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
             result.friends = new List<FriendInfo>();
             foreach (JSONValue var in jsonArray)
             {
-                FriendInfo tmp0 = FriendInfo.DeserializeJson(var.Obj);
-                result.friends.Add(tmp0);
+                result.friends.Add(FriendInfo.DeserializeJson(var.Obj));
             }
         }
         result.OnDeserialized();

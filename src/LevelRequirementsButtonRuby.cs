@@ -42,7 +42,6 @@ using UnityEngine;
 
 		private void Buy ()
 		{
-			System.Action onCompleted = null;
-			BuyScreenNew.ShowPopup (onCompleted);
+			BuyScreenNew.ShowPopup (null);
 		}
 	}

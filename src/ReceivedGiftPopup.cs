@@ -103,8 +103,7 @@ public class ReceivedGiftPopup : IngamePopup
         
         if (Friends.FriendExists(friendSocialId))
         {
-            FriendInfo friendInfo = Friends.GetFriendInfo(friendSocialId);
-            SetFriendInfo(friendInfo);
+            SetFriendInfo(Friends.GetFriendInfo(friendSocialId));
         }
         else
         {

@@ -113,8 +113,7 @@ public class RequestGiftPopup : IngamePopup
         UnityEngine.Debug.Log("Total same type gifts found:" + giftsFromOtherFriends);
         if (Friends.FriendExists(friendSocialId))
         {
-            FriendInfo friend = Friends.GetFriendInfo(friendSocialId);
-            SetFriendInfo(friend); 
+            SetFriendInfo(Friends.GetFriendInfo(friendSocialId));
         }
         else
         {

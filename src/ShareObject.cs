@@ -31,9 +31,7 @@ public class ShareObject
 		
         this.arr = arr;
 
-        JsonObject obj = new JsonObject(arr);
-		
-		this.json = obj.ToString ();		
+		this.json = new JsonObject(arr).ToString ();		
 
         title = GetShareImageTitle(action, this.currentCampaign, arr);
 
@@ -313,9 +311,7 @@ public class ShareObject
 			sb.Append ("&item=" + itemType);			
 		}		
 		
-		string str = sb.ToString();						
-		
-		return str;		
+		return sb.ToString();		
 	}
 
     private static string GetShareName(ShareActionTypes action, Dictionary<string, string> jsonVar)
