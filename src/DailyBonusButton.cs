@@ -34,10 +34,10 @@ public class DailyBonusButton : MonoBehaviour
 			}
 			if (labelCount == null)
 			{
-				Transform transform = texture.transform.FindChild("InfoLabelCount");
-				if (transform != null)
+				Transform labelCountTransform = texture.transform.FindChild("InfoLabelCount");
+				if (labelCountTransform != null)
 				{
-					labelCount = transform.GetComponent<UILabel>();
+					labelCount = labelCountTransform.GetComponent<UILabel>();
 				}
 			}
 			if (dayNumberLabel == null)
@@ -47,10 +47,10 @@ public class DailyBonusButton : MonoBehaviour
 			UIUtils.Localize(dayNumberLabel, "Daily" + (day + 1) + "day");
 			if (icon == null)
 			{
-				Transform transform2 = base.transform.FindChild("Icon");
-				if (transform2 != null)
+				Transform iconTransform = base.transform.FindChild("Icon");
+				if (iconTransform != null)
 				{
-					icon = transform2.GetComponent<UISprite>();
+					icon = iconTransform.GetComponent<UISprite>();
 				}
 			}
 		}

@@ -29,9 +29,9 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         if (jsonArray != null)
         {
             result.friends = new List<FriendInfo>();
-            foreach (JSONValue var in jsonArray)
+            foreach (JSONValue value in jsonArray)
             {
-                result.friends.Add(FriendInfo.DeserializeJson(var.Obj));
+                result.friends.Add(FriendInfo.DeserializeJson(value.Obj));
             }
         }
         result.OnDeserialized();
@@ -53,15 +53,15 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         jsonObject.Add("_t", "GetFriendsResponse");
         if (friends != null)
         {
-            JSONArray tmp0 = new JSONArray();
-            foreach (FriendInfo var in friends)
+            JSONArray friendsArray = new JSONArray();
+            foreach (FriendInfo friend in friends)
             {
-                if (var != null)
-                    tmp0.Add(var.SerializeJson());
+                if (friend != null)
+                    friendsArray.Add(friend.SerializeJson());
                 else
-                    tmp0.Add(new JSONValue((JsonObject)null));
+                    friendsArray.Add(new JSONValue((JsonObject)null));
             }
-            jsonObject.Add("friends", tmp0);
+            jsonObject.Add("friends", friendsArray);
         }
         return jsonObject;
     }

@@ -24,10 +24,10 @@ public class LevelFriendScoresResponse
 		}
 
 		var result = new LevelFriendScoresResponse();
-		var scores2 = source.GetObject("scores");
-		if (scores2 != null) {
+		var scoresObject = source.GetObject("scores");
+		if (scoresObject != null) {
 			result.scores = new Dictionary<string,int>();
-			foreach (var pair in scores2) {
+			foreach (var pair in scoresObject) {
 				var key = pair.Key;
 				var value = (int)pair.Value.Long;
 				result.scores.Add(key, value);
@@ -50,12 +50,12 @@ public class LevelFriendScoresResponse
 		var result = new JsonObject();
 		result.Add("_t", "LevelFriendScoresResponse");
 		if (scores != null) {
-			var scores2 = new JsonObject();
+			var scoresObject = new JsonObject();
 			foreach (var pair in scores) {
-				scores2.Add(pair.Key.ToString(), (long)pair.Value);
+				scoresObject.Add(pair.Key.ToString(), (long)pair.Value);
 			}
 			
-			result.Add("scores", scores2);
+			result.Add("scores", scoresObject);
 		}
 
 

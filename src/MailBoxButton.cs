@@ -156,14 +156,14 @@ public class MailBoxButton : MonoBehaviour
         this.message.text = message;
     }
 
-    private void AddSmallBonus(RewardType rewardType, int amount, string item1)
+    private void AddSmallBonus(RewardType rewardType, int amount, string itemName)
     {
         UISprite newSmall = NGUITools.AddChild(this.smallPanel.gameObject, this.smallButton.gameObject).GetComponent<UISprite>();
         NGUITools.SetActive(newSmall.gameObject, true);
         UILabel countText = newSmall.gameObject.GetComponentsInChildren<UILabel>(true)[0];
 
         // icon
-        newSmall.spriteName = IconsHelper.Convert(rewardType, item1);
+        newSmall.spriteName = IconsHelper.Convert(rewardType, itemName);
         newSmall.MakePixelPerfect(this.MaxSpriteDimension);
 
         if (countText != null)

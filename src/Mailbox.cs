@@ -28,9 +28,9 @@ public class Mailbox
 
     private void Expire()
     {
-        List<MailboxItem> tmp = items;
+        List<MailboxItem> oldItems = items;
         items = new List<MailboxItem>();
-        foreach (var item in tmp)
+        foreach (var item in oldItems)
         {
             if (item != null && !item.Expired())
             {
@@ -42,7 +42,7 @@ public class Mailbox
             }
         }
         
-        if (items.Count != tmp.Count) Saves.SaveProgress();
+        if (items.Count != oldItems.Count) Saves.SaveProgress();
     }
 
     public int Count()

@@ -104,14 +104,14 @@ public class ShareButtons : MonoBehaviour
 	{
 		Debug.LogError("No share button present!!");
 
-		var comp = go.AddComponent<ShareButtons>();
-		comp.ShareButton = shareButton;
-		comp.ShareAction = shareAction;
+		var shareButtons = go.AddComponent<ShareButtons>();
+		shareButtons.ShareButton = shareButton;
+		shareButtons.ShareAction = shareAction;
 
-		comp.ShareButtonFb = shareButtonFb;
-		comp.ShareButtonOk = shareButtonOk;
-		comp.ShareButtonGoogle = shareButtonGoogle;
+		shareButtons.ShareButtonFb = shareButtonFb;
+		shareButtons.ShareButtonOk = shareButtonOk;
+		shareButtons.ShareButtonGoogle = shareButtonGoogle;
 
-		return comp;
+		return shareButtons;
 	}
 }

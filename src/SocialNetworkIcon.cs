@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class SocialNetworkIcon : MonoBehaviour
 {
-	private UISprite uISprite;
+	private UISprite sprite;
 
 	private void Awake()
 	{
-		uISprite = GetComponent<UISprite>();
+		sprite = GetComponent<UISprite>();
 		UpdateIcon();
 	}
 
 	private void UpdateIcon()
 	{
-		var name = Share.GetPartnerShareIcon();
-		if (name != string.Empty)
+		var iconName = Share.GetPartnerShareIcon();
+		if (iconName != string.Empty)
 		{
-			SdUtils.SetSpriteName(uISprite.transform, name);
+			SdUtils.SetSpriteName(sprite.transform, iconName);
 		}
 		else
 		{
-			NGUITools.SetActiveSelf(uISprite.gameObject, false);
+			NGUITools.SetActiveSelf(sprite.gameObject, false);
 		}
 	}
 
