@@ -436,11 +436,11 @@ public class BoosterButton : MonoBehaviour
         }
         else
         {
-            bool isRateDialog = isTutorialStep;
-            bool dontAddArrow = isTutorialStep;
+            bool addArrow = isTutorialStep;
+            bool closeEnabled = isTutorialStep;
             // Unlike the spell popup, the purchase popup is opened with the locked status
             // respected.
-            BuySpellPopup.ShowPopup(spell, spellAlreadyInPopup: true, addArrow: isRateDialog, closeEnabled: dontAddArrow,
+            BuySpellPopup.ShowPopup(spell, spellAlreadyInPopup: true, addArrow: addArrow, closeEnabled: closeEnabled,
                 ignoreLockedStatus: false);
         }
     }

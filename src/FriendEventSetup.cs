@@ -9,15 +9,14 @@ using UnityEngine;
 
 public static class FriendEventSetup
 {
-    private static readonly Dictionary<BonusKind, FriendEventConfig> campaigns;
+    private static readonly Dictionary<BonusKind, FriendEventConfig> eventConfigs;
 
     static FriendEventSetup()
     {
-        var t = new Dictionary<BonusKind, FriendEventConfig>();
-        t.Add(BonusKind.Event10, new FriendEventConfig(){hours = 3, friendCount = 10, eventRewardType = RewardType.UNLIMITED_LIVES});
-        t.Add(BonusKind.Event20, new FriendEventConfig(){hours = 6, friendCount = 20, eventRewardType = RewardType.UNLIMITED_LIVES});
-        t.Add(BonusKind.Event40, new FriendEventConfig(){rewardAmount = 200, friendCount = 40, eventRewardType = RewardType.RUBIES});
-        campaigns = t;
+        eventConfigs = new Dictionary<BonusKind, FriendEventConfig>();
+        eventConfigs.Add(BonusKind.Event10, new FriendEventConfig(){hours = 3, friendCount = 10, eventRewardType = RewardType.UNLIMITED_LIVES});
+        eventConfigs.Add(BonusKind.Event20, new FriendEventConfig(){hours = 6, friendCount = 20, eventRewardType = RewardType.UNLIMITED_LIVES});
+        eventConfigs.Add(BonusKind.Event40, new FriendEventConfig(){rewardAmount = 200, friendCount = 40, eventRewardType = RewardType.RUBIES});
     }
 
     /// <summary>
@@ -25,12 +24,12 @@ public static class FriendEventSetup
     /// </summary>
     public static Dictionary<BonusKind, FriendEventConfig> GetEventConfigs()
     {
-        return campaigns;
+        return eventConfigs;
     }
 
     public static FriendEventConfig GetEventConfig (BonusKind type) {
-        if (campaigns.ContainsKey(type)) {
-            FriendEventConfig config = campaigns [type];
+        if (eventConfigs.ContainsKey(type)) {
+            FriendEventConfig config = eventConfigs [type];
             // For the bonus kinds backed by bonusSetup, the current reward type and amount are
             // written into the stored config on each call. The Event kinds keep the values set in
             // the static constructor.

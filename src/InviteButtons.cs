@@ -98,8 +98,8 @@ public class InviteButtons : MonoBehaviour {
         }
     }
 
-    public void SetButtonPositionAndEnable(Vector3 getPosition) {
-        this.autoFocusButton.transform.localPosition = getPosition;
+    public void SetButtonPositionAndEnable(Vector3 position) {
+        this.autoFocusButton.transform.localPosition = position;
         NGUITools.SetActive(autoFocusButton, true);
     }
 }

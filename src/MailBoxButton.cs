@@ -190,26 +190,26 @@ public class MailBoxButton : MonoBehaviour
         The.progress.mailbox.RemoveByMailboxItem(this.item);
         GuiBase.UpdateResourceListeners(ResourceType.Mail, this.item.type + " rejected");
 
-        List<FriendInfo> f = new List<FriendInfo>();
+        List<FriendInfo> senders = new List<FriendInfo>();
         FriendInfo friend = Friends.GetFriendInfo(this.item.senderUid);
 
         if (friend == null)
         {
             Debug.LogError("Sender does not exist: " + this.item.senderUid);
-            f.Add(new FriendInfo { uid = this.item.senderUid });
-            Friends.RejectGiftRequest(f, this.item.id);
+            senders.Add(new FriendInfo { uid = this.item.senderUid });
+            Friends.RejectGiftRequest(senders, this.item.id);
             return;
         }
 
-        f.Add(friend);
+        senders.Add(friend);
         switch (this.item.type)
         {
             case GiftType.UNLOCK:
-                Friends.RejectGiftRequest(f, this.item.id);
+                Friends.RejectGiftRequest(senders, this.item.id);
                 Debug.Log("Unlock key request rejected");
                 break;
             case GiftType.GIFT:
-                Friends.RejectGiftRequest(f, this.item.id);
+                Friends.RejectGiftRequest(senders, this.item.id);
                 Debug.Log("Life request rejected");
                 break;
             default:
