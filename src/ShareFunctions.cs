@@ -30,12 +30,12 @@ public static class ShareFunctions
 
     public static ShareObject GetShareObjectLevelUp(int level)
     {
-        Dictionary<string, string> arr = new Dictionary<string, string>();
-        arr.Add("level", level.ToString());
+        Dictionary<string, string> textVariables = new Dictionary<string, string>();
+        textVariables.Add("level", level.ToString());
 
         string imageUrl = GetImageFolder() + "LevelUp/LevelUp" + ProgressLogic.GetMaxUnlockedCampaign() + ".png";
 
-        return new ShareObject(ShareActionTypes.LevelUp, imageUrl, arr)
+        return new ShareObject(ShareActionTypes.LevelUp, imageUrl, textVariables)
         {
             currentHeroLevel = level
         };
@@ -43,13 +43,13 @@ public static class ShareFunctions
 
     public static ShareObject GetShareObjectBonus(BonusResponse kind)
     {
-        Dictionary<string, string> arr = new Dictionary<string, string>();
+        Dictionary<string, string> textVariables = new Dictionary<string, string>();
 
         string imageUrl = GetImageFolder() + "Bonus/" + kind.rewardType + ".png"; 
 		
-		arr.Add("day", (kind.day + 1).ToString());
+		textVariables.Add("day", (kind.day + 1).ToString());
 						
-        arr.Add("bonusAmount", RewardHelper.GetRewardName(kind,false));	
+        textVariables.Add("bonusAmount", RewardHelper.GetRewardName(kind,false));	
 				
 		if (kind.rewardType == RewardType.ITEM)
 		{
@@ -59,17 +59,17 @@ public static class ShareFunctions
         switch (kind.bonusType)
         {
             case BonusType.PER_DAY_CHAINED:                
-                ShareObject sh = new ShareObject(ShareActionTypes.BonusDaily, imageUrl, arr);
+                ShareObject sh = new ShareObject(ShareActionTypes.BonusDaily, imageUrl, textVariables);
                 UnityEngine.Debug.Log(sh);
                 return sh;                
             case BonusType.REFERRAL:
-                return new ShareObject(ShareActionTypes.BonusReferral, imageUrl, arr);                
+                return new ShareObject(ShareActionTypes.BonusReferral, imageUrl, textVariables);                
             case BonusType.PER_DAY:
-                return new ShareObject(ShareActionTypes.BonusPerDay, imageUrl, arr);
+                return new ShareObject(ShareActionTypes.BonusPerDay, imageUrl, textVariables);
             case BonusType.ONE_TIME:
-                return new ShareObject(ShareActionTypes.BonusOneTime, imageUrl, arr);   
+                return new ShareObject(ShareActionTypes.BonusOneTime, imageUrl, textVariables);   
             case BonusType.VIP:
-                return new ShareObject(ShareActionTypes.BonusVip, imageUrl, arr);
+                return new ShareObject(ShareActionTypes.BonusVip, imageUrl, textVariables);
             default:
                 return null;
         }
@@ -77,7 +77,7 @@ public static class ShareFunctions
 
     public static ShareObject GetShareObjectBuyItem(PurchaseKind itemType)
     {		
-		Dictionary<string, string> arr = new Dictionary<string, string>();
+		Dictionary<string, string> textVariables = new Dictionary<string, string>();
 
         ItemPrice itemPrice = The.partnerSetup.currentPartnerConfig.prices[itemType];
 					
@@ -96,12 +96,12 @@ public static class ShareFunctions
         } 
 		else 
 		{
-            arr.Add("rubies", (itemPrice.baseRubies + itemPrice.bonusRubies).ToString()); 
+            textVariables.Add("rubies", (itemPrice.baseRubies + itemPrice.bonusRubies).ToString()); 
         }		
 		
 		string imageUrl = GetImageFolder() + "Items/" + kind + ".png";                                      
 		
-		return new ShareObject (action, imageUrl, arr) {
+		return new ShareObject (action, imageUrl, textVariables) {
 			itemType = itemType
 		};
     }

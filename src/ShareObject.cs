@@ -23,27 +23,27 @@ public class ShareObject
 	
 	public PurchaseKind itemType;
 
-    private Dictionary<string, string> arr;
+    private Dictionary<string, string> textVariables;
 	
-	public ShareObject (ShareActionTypes action, string imageUrl, Dictionary<string, string> arr)
+	public ShareObject (ShareActionTypes action, string imageUrl, Dictionary<string, string> textVariables)
 	{						
 		this.currentCampaign = ProgressLogic.GetMaxUnlockedCampaign ();
 		
-        this.arr = arr;
+        this.textVariables = textVariables;
 
-		this.json = new JsonObject(arr).ToString ();		
+		this.json = new JsonObject(textVariables).ToString ();		
 
-        title = GetShareImageTitle(action, this.currentCampaign, arr);
+        title = GetShareImageTitle(action, this.currentCampaign, textVariables);
 
-        name = GetShareName(action, arr);
+        name = GetShareName(action, textVariables);
 
-        message = GetShareText(action, this.currentCampaign, arr);
+        message = GetShareText(action, this.currentCampaign, textVariables);
 
 		this.imageUrl = imageUrl;
 
-        imageText = GetShareImageTitle(action, this.currentCampaign, arr);
+        imageText = GetShareImageTitle(action, this.currentCampaign, textVariables);
 
-        actionText = GetShareButtonText(action, this.currentCampaign, arr);	
+        actionText = GetShareButtonText(action, this.currentCampaign, textVariables);	
 
 		this.imageHref = this.actionHref = The.paymentService.GetPartnerUrl ();
 		
@@ -52,7 +52,7 @@ public class ShareObject
 	
     public string GetArrData(string key)
     {
-        return arr[key];        
+        return textVariables[key];        
     }		
 	
 	public override string ToString ()
@@ -80,7 +80,7 @@ public class ShareObject
 
 		
 		message += " arr:";
-		foreach (KeyValuePair<string, string> entry in arr)
+		foreach (KeyValuePair<string, string> entry in textVariables)
 		{
             message += " " + entry.Key + " " + entry.Value + ",";
 		}
@@ -268,13 +268,13 @@ public class ShareObject
 		return GetRandomText(texts, jsonVar);
     }
 	
-    private static string GetRandomText(List<string> arr, Dictionary<string, string> jsonVar)
+    private static string GetRandomText(List<string> texts, Dictionary<string, string> jsonVar)
     {
         string result = string.Empty;
 
-        if (arr.Count > 0)
+        if (texts.Count > 0)
         {
-            result = arr[UnityEngine.Random.Range(0, arr.Count)];
+            result = texts[UnityEngine.Random.Range(0, texts.Count)];
             foreach (KeyValuePair<string, string> entry in jsonVar)
             {
                 result = result.Replace("$" + entry.Key + "$" , entry.Value);                
