@@ -41,22 +41,22 @@ public static class ShareFunctions
         };
     }
 
-    public static ShareObject GetShareObjectBonus(BonusResponse kind)
+    public static ShareObject GetShareObjectBonus(BonusResponse bonusResponse)
     {
         Dictionary<string, string> textVariables = new Dictionary<string, string>();
 
-        string imageUrl = GetImageFolder() + "Bonus/" + kind.rewardType + ".png"; 
+        string imageUrl = GetImageFolder() + "Bonus/" + bonusResponse.rewardType + ".png"; 
 		
-		textVariables.Add("day", (kind.day + 1).ToString());
+		textVariables.Add("day", (bonusResponse.day + 1).ToString());
 						
-        textVariables.Add("bonusAmount", RewardHelper.GetRewardName(kind,false));	
+        textVariables.Add("bonusAmount", RewardHelper.GetRewardName(bonusResponse,false));	
 				
-		if (kind.rewardType == RewardType.ITEM)
+		if (bonusResponse.rewardType == RewardType.ITEM)
 		{
-            imageUrl = GetImageFolder() + "Artifact/" + kind.GetArtifactKind() + ".png";             
+            imageUrl = GetImageFolder() + "Artifact/" + bonusResponse.GetArtifactKind() + ".png";             
 		}
 				
-        switch (kind.bonusType)
+        switch (bonusResponse.bonusType)
         {
             case BonusType.PER_DAY_CHAINED:                
                 ShareObject sh = new ShareObject(ShareActionTypes.BonusDaily, imageUrl, textVariables);
