@@ -156,14 +156,14 @@ public class MailBoxButton : MonoBehaviour
         this.message.text = message;
     }
 
-    private void AddSmallBonus(RewardType rewardType, int amount, string item1)
+    private void AddSmallBonus(RewardType rewardType, int amount, string itemName)
     {
         UISprite newSmall = NGUITools.AddChild(this.smallPanel.gameObject, this.smallButton.gameObject).GetComponent<UISprite>();
         NGUITools.SetActive(newSmall.gameObject, true);
         UILabel countText = newSmall.gameObject.GetComponentsInChildren<UILabel>(true)[0];
 
         // icon
-        newSmall.spriteName = IconsHelper.Convert(rewardType, item1);
+        newSmall.spriteName = IconsHelper.Convert(rewardType, itemName);
         newSmall.MakePixelPerfect(this.MaxSpriteDimension);
 
         if (countText != null)
@@ -190,26 +190,26 @@ public class MailBoxButton : MonoBehaviour
         The.progress.mailbox.RemoveByMailboxItem(this.item);
         GuiBase.UpdateResourceListeners(ResourceType.Mail, this.item.type + " rejected");
 
-        List<FriendInfo> f = new List<FriendInfo>();
+        List<FriendInfo> senders = new List<FriendInfo>();
         FriendInfo friend = Friends.GetFriendInfo(this.item.senderUid);
 
         if (friend == null)
         {
             Debug.LogError("Sender does not exist: " + this.item.senderUid);
-            f.Add(new FriendInfo { uid = this.item.senderUid });
-            Friends.RejectGiftRequest(f, this.item.id);
+            senders.Add(new FriendInfo { uid = this.item.senderUid });
+            Friends.RejectGiftRequest(senders, this.item.id);
             return;
         }
 
-        f.Add(friend);
+        senders.Add(friend);
         switch (this.item.type)
         {
             case GiftType.UNLOCK:
-                Friends.RejectGiftRequest(f, this.item.id);
+                Friends.RejectGiftRequest(senders, this.item.id);
                 Debug.Log("Unlock key request rejected");
                 break;
             case GiftType.GIFT:
-                Friends.RejectGiftRequest(f, this.item.id);
+                Friends.RejectGiftRequest(senders, this.item.id);
                 Debug.Log("Life request rejected");
                 break;
             default:
