@@ -1,129 +1,221 @@
+/*
+ * Holds fixed premium-currency prices: booster price and count tables picked by the configured
+ * skin, gold packs and star trades indexed into dictionaries by the constructor, and flat key and
+ * unlock prices. The constructor must run before any gold or stars lookup, because it builds those
+ * dictionaries from the field initializers. Booster queries read The.config.skin on every call, so
+ * a skin change applies at once.
+ */
 using System.Collections.Generic;
-using UnityEngine;
 
-public class GoldPackConfig
+public class RubySetup : RubySetupAbstract
 {
-    public GoldPack Pack;
-    public int Gold;
-    public int Ruby;
+    /// <summary>
+    /// The first BoosterConfig argument is read back as price and the second as count, so Shuffle
+    /// here costs 10 for 1.
+    /// </summary>
+    private static readonly Dictionary<SpellKind, BoosterConfig> BoosterPriceAndCountDefault = new Dictionary<SpellKind, BoosterConfig>
+    {
+        { SpellKind.AddMoves,   new BoosterConfig(15, 1) },
+        { SpellKind.AddTime,    new BoosterConfig(15, 1) },
+        { SpellKind.Shuffle,    new BoosterConfig(10, 1) },
+        { SpellKind.Joker,      new BoosterConfig(15, 1) },
+        { SpellKind.Mega,       new BoosterConfig(20, 1) },
+        { SpellKind.Killer,     new BoosterConfig(25, 1) },
+    };
 
-    public int GetBonusGold() {
-        return Gold - The.rubySetup.RubiesToGoldRatio * Ruby;
-    }
-}
+    private static readonly Dictionary<SpellKind, BoosterConfig> BoosterPriceAndCountJuiceFruitPop = new Dictionary<SpellKind, BoosterConfig>
+    {
+        { SpellKind.AddMoves,   new BoosterConfig(15, 1) },
+        { SpellKind.AddTime,    new BoosterConfig(15, 1) },
+        { SpellKind.Shuffle,    new BoosterConfig(20, 3) },
+        { SpellKind.Joker,      new BoosterConfig(25, 3) },
+        { SpellKind.Mega,       new BoosterConfig(30, 3) },
+        { SpellKind.Killer,     new BoosterConfig(50, 3) },
+    };
 
-public abstract class RubySetupAbstract {
-    #region BOOSTERS
-    public abstract int GetBoosterPrice(SpellKind spellKind);
-    public abstract int GetBoosterCount(SpellKind spellKind);
-    #endregion
+    private static readonly Dictionary<SpellKind, BoosterConfig> BoosterPriceAndCountJuiceFruitPopKorean = new Dictionary<SpellKind, BoosterConfig>
+    {
+        { SpellKind.AddMoves,   new BoosterConfig(15, 1) },
+        { SpellKind.AddTime,    new BoosterConfig(15, 1) },
+        { SpellKind.Shuffle,    new BoosterConfig(25, 3) },
+        { SpellKind.Joker,      new BoosterConfig(35, 3) },
+        { SpellKind.Mega,       new BoosterConfig(60, 3) },
+        { SpellKind.Killer,     new BoosterConfig(40, 3) },
+    };
 
-    #region SALES
-    public abstract List<GoldPackConfig> GoldExchangeRates { get; }
+	/// <summary>
+	/// Gold per ruby grows with pack size: Pack25 gives 1000 per ruby, Pack50 gives 1050 and
+	/// Pack1000 gives 1250.
+	/// </summary>
+	public List<GoldPackConfig> goldExchangeRates = new List<GoldPackConfig>()
+	{
+		new GoldPackConfig(){Pack = GoldPack.Pack25, Gold = 25000, Ruby = 25},
+		new GoldPackConfig(){Pack = GoldPack.Pack50, Gold = 52500, Ruby = 50},
+		new GoldPackConfig(){Pack = GoldPack.Pack100, Gold = 110000, Ruby = 100},
+		new GoldPackConfig(){Pack = GoldPack.Pack200, Gold = 230000, Ruby = 200},
+		new GoldPackConfig(){Pack = GoldPack.Pack500, Gold = 600000, Ruby = 500},
+		new GoldPackConfig(){Pack = GoldPack.Pack1000, Gold = 1250000, Ruby = 1000},
+	};
+	
+	public Dictionary<GoldPack, GoldPackConfig> GoldExchangeRatesDict;
 
-    public abstract GoldPackConfig GetGoldExchangeRate(GoldPack pack);
+	/// <summary>
+	/// Pairs are keyed by their first number, so GetStarsExchangeRate(10) returns 50.
+	/// </summary>
+	public List<KeyValuePair<int, int>> starsExchangeRates = new List<KeyValuePair<int, int>>()
+	{
+        new KeyValuePair<int,int>(2, 10),
+        new KeyValuePair<int,int>(5, 25),
+        new KeyValuePair<int,int>(10, 50),
+        new KeyValuePair<int,int>(20, 100),
+        new KeyValuePair<int,int>(30, 150),
+        new KeyValuePair<int,int>(100, 400),
+	};
 
-    public abstract List<SpellKind> GetBoosters();
+    public Dictionary<int, int> StarsExchangeRatesDict = new Dictionary<int, int>();
 
-    public abstract List<KeyValuePair<int, int>> StarsExchangeRates { get; }
+	/// <summary>
+	/// Static, so each construction replaces the list for all instances. It is filled from the
+	/// default table's keys whatever skin is set.
+	/// </summary>
+	public static List<SpellKind> Boosters;
 
-    public abstract int GetStarsExchangeRate(int stars);
+    public RubySetup()
+	{
+		GoldExchangeRatesDict = new Dictionary<GoldPack, GoldPackConfig>();
+		// Add throws on a repeated Pack, so each GoldPack may appear only once. The same holds for
+		// first numbers in starsExchangeRates.
+		foreach (var config in goldExchangeRates)
+		{
+			GoldExchangeRatesDict.Add(config.Pack, config);
+		}
 
-    public abstract int StartingRubies();
-    #endregion
-
-    #region LIVES
-    public virtual int MaxLives {
-        get { return 5; }
-    }
-
-    public virtual int LifeIncomeDelay {
-        get {
-            var baseRefill = 1800;
-
-            return Integration.FastRefillActive() ? (int) (baseRefill * LifeRefillMultiplier) : baseRefill;
+        foreach (var c in starsExchangeRates)
+        {
+            StarsExchangeRatesDict.Add(c.Key, c.Value);
         }
-    }
 
-    public virtual float LifeRefillMultiplier {
-        get {
-            return 0.5f;
+		Boosters = new List<SpellKind>();
+		foreach (var pair in BoosterPriceAndCountDefault)
+		{
+			Boosters.Add(pair.Key);
+		}
+	}
+
+    public override int GetBoosterPrice(SpellKind spellKind)
+    {
+        var configs = GetBoosterConfig();
+        // A kind missing from the active table yields 0 rather than throwing.
+        if (!configs.ContainsKey(spellKind))
+        {
+            return 0;
         }
-    }
-    #endregion
 
-    #region GIFTS
-    public virtual float GiftsInterval {
-        get { return 60*60*24; }
-    }
-    #endregion
-
-    #region PRICE RATIOS
-    public virtual int StarToRubyRatio {
-        get { return 5; }
+        return configs[spellKind].price;
     }
 
-    public virtual int LifeToRubyRatio {
-        get { return 5; }
+    public override int GetBoosterCount(SpellKind spellKind)
+    {
+        var configs = GetBoosterConfig();
+        if (!configs.ContainsKey(spellKind))
+        {
+            return 0;
+        }
+
+        return configs[spellKind].count;
     }
 
-    public virtual int RubiesToGoldRatio {
-        get { return 1000; }
-    }
-    #endregion
-
-    #region PURCHASES
-    public virtual int WealthUpdateTimeout {
-        get { return 5; }
-    }
-    #endregion
-
-    #region CAMPAIGNS
-    public virtual int CampaignUnlockerPrice {
-        get { return 0; }
-    }
-
-    public virtual int KeyPrice {
-        get { return 8; }
-    }
-
-    public virtual int LevelUnlockPrice {
-        get { return 80; }
-    }
-    #endregion
-
-    #region REWARDS
-    public virtual int GetRubyRewardForMissionOnce(Campaign campaign, int level) {
-        return 0;
+    /// <summary>
+    /// Returns the shared static table itself, so a caller that edits it changes prices for every
+    /// later lookup. "JuiceFuitPop2" falls through to the Korean table, and any unmatched skin gets
+    /// the default.
+    /// </summary>
+    private static Dictionary<SpellKind, BoosterConfig> GetBoosterConfig()
+    {
+        Dictionary<SpellKind, BoosterConfig> configs;
+        switch (The.config.skin)
+        {
+            case "JuiceFuitPop":
+                configs = BoosterPriceAndCountJuiceFruitPop;
+                break;
+            case "JuiceFuitPop2":
+            case "JuiceFuitPopKorean":
+                configs = BoosterPriceAndCountJuiceFruitPopKorean;
+                break;
+            default:
+                configs = BoosterPriceAndCountDefault;
+                break;
+        }
+        return configs;
     }
 
-    public virtual int GetRubyRewardForMissionEveryWin(Campaign campaign, int level) {
-        return 0;
-    }
-    #endregion
+    public override List<GoldPackConfig> GoldExchangeRates
+	{
+        get { return goldExchangeRates; }
+	}
 
-    #region FAST PURCHASE    
-    public virtual bool UseFastPurchase(SpellKind spellKind, out PurchaseKind type) {
+	public override GoldPackConfig GetGoldExchangeRate(GoldPack pack)
+	{
+		// Unlike the booster lookups, an unknown pack throws KeyNotFoundException.
+		return GoldExchangeRatesDict[pack];
+	}
+
+    public override List<SpellKind> GetBoosters()
+	{
+		return Boosters;
+	}
+
+    public override List<KeyValuePair<int, int>> StarsExchangeRates
+	{
+        get { return starsExchangeRates; }
+	}
+
+	public override int GetStarsExchangeRate(int stars)
+	{
+		// Only exact first numbers are valid: 3 throws KeyNotFoundException instead of matching a
+		// nearby entry.
+		return StarsExchangeRatesDict[stars];
+	}
+
+    static private Dictionary<string, int> anr;
+
+	public override bool UseFastPurchase(SpellKind spellKind, out PurchaseKind type)
+    {
+        // Fast purchase is never offered, whatever the spell kind.
         type = PurchaseKind.None;
         return false;
     }
-    #endregion
 
-    #region BUY RUBIES
-    public PurchaseKind GetMinimalPack(int price) {
-        int bestPrice = int.MaxValue;
-        PurchaseKind bestPack = PurchaseKind.None;
-
-        foreach (PurchaseKind rubiesPack in The.paymentService.GetAllRubiesPacks()) {
-            int itemValue = Payments.GetItemValue(rubiesPack);
-            if (itemValue < bestPrice && itemValue >= price) {
-                bestPrice = itemValue;
-                bestPack = rubiesPack;
-            }
+    public override int StartingRubies()
+    {
+        // This is an exact string match, so "JuiceFuitPop2" still starts with 20 even though it
+        // shares the Korean booster table.
+        if (The.config.skin == "JuiceFuitPopKorean")
+        {
+            return 0;
         }
-
-        return bestPack;
+        return 20;
     }
 
-    #endregion
+    public override int KeyPrice
+    {
+        get { return 9; }
+    }
+
+    public override int LevelUnlockPrice
+    {
+        get { return 27; }
+    }
+
+    public override int GetRubyRewardForMissionOnce(Campaign campaign, int level)
+    {
+        GameLogicBase.lfloat reward;
+        return GoldSetup.RubyRewardForMissionOnce.TryGetValue(campaign, out reward) ? (int)(float)reward : 0;
+    }
+
+    public override int GetRubyRewardForMissionEveryWin(Campaign campaign, int level)
+    {
+        GameLogicBase.lfloat reward;
+        return GoldSetup.RubyRewardForMissionEveryWin.TryGetValue(campaign, out reward) ? (int)(float)reward : 0;
+    }
 }
