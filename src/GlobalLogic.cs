@@ -528,12 +528,12 @@ public static class GlobalLogic
 	{
 		if (The.config.HasFlag(Flag.MULTIPLE_WORLDMAPS))
 		{
-			int result = 3 + (int)campaign - 1;
+			int result = (int)Scenes.WorldMap + (int)campaign - 1;
 			Debug.Log("Going to map: " + campaign + " index:" + result);
 			return result;
 		} else
 		{
-			return 3;
+			return (int)Scenes.WorldMap;
 		}
 	}
 

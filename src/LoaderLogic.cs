@@ -133,7 +133,7 @@ public class LoaderLogic : MonoBehaviour {
     }
     waitTill = Time.realtimeSinceStartup + minimumLoadingTime;
     Application.backgroundLoadingPriority = ThreadPriority.Low;
-    AsyncOperation async = SceneManager.LoadSceneAsync(1);
+    AsyncOperation async = SceneManager.LoadSceneAsync((int)Scenes.Menu);
     async.allowSceneActivation = false;
     float displayedProgress = 0;
     while (async.progress < 0.9f) {

@@ -261,7 +261,7 @@ public class LoaderWithLogo : MonoBehaviour
         Application.backgroundLoadingPriority = ThreadPriority.Low;
         
         Debug.Log("LoadingMainMenu");
-        AsyncOperation async = SceneManager.LoadSceneAsync(1);
+        AsyncOperation async = SceneManager.LoadSceneAsync((int)Scenes.Menu);
         async.allowSceneActivation = false;
         while (async.progress < 0.9f)
         {
