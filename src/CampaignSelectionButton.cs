@@ -103,7 +103,7 @@ using UnityEngine;
 					TweenRotation.Begin(enabledSubPanel, 1f, Quaternion.Euler(0f, 0f, -48f)).method = UITweener.Method.EaseIn;
 				}
 				campaignSelectionScreen.StartCampaign(campaign);
-				UIUtils.SetTimeout(new Action(CloseCampaignSelectionScreen), 1000, "CloseCampaignSelectionScreen", true, false);
+				UIUtils.SetTimeout(CloseCampaignSelectionScreen, 1000, "CloseCampaignSelectionScreen", true, false);
 			}
 			else
 			{

@@ -22,7 +22,7 @@ Dictionary<string, CellConfigSprite> cells = new Dictionary<string, CellConfigSp
         ClearCells();
         var n = levelConfig.numberOfColumns;
         var m = levelConfig.numberOfRows;
-        GetMapPanel().transform.localPosition += new Vector3((9 - n) * 26 / (float)2, -(9 - m) * 26 / (float)2, 0);
+        GetMapPanel().transform.localPosition += new Vector3((9 - n) * 26 / 2f, -(9 - m) * 26 / 2f, 0);
         for (var i = 0; i < n; i++)
         {
             for (var j = 0; j < m; j++)
@@ -30,8 +30,7 @@ Dictionary<string, CellConfigSprite> cells = new Dictionary<string, CellConfigSp
                 var cellConfig = levelConfig.rows[j].cells[i];
                 if (cellConfig.isAvalable)
                 {
-                    var s = (CellConfigSprite)null;
-                    s = GetCell(i, j);
+                    var s = GetCell(i, j);
                     if (s == null)
                     {
                         s = NGUITools.AddChild(GetMapPanel(), spritePrefab.gameObject).GetComponent<CellConfigSprite>();

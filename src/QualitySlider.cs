@@ -33,8 +33,7 @@ public class QualitySlider : MonoBehaviour
             qualityNamesQualityToNumbMap.Add(qualityLevel, counter);
             counter++;
         }
-        int numberOfSteps = qualityNames.Count ;
-        slider.numberOfSteps = numberOfSteps;
+        slider.numberOfSteps = qualityNames.Count;
         QualityLabel.text = string.Format(Localization.Get("QualityName"), qualityNames[QualityDetection.GetLevel()]);
         EventDelegate.Set(slider.onChange, OnQualityChange);
         EventDelegate.Set(AutoDetectCheckbox.onChange, ToggleAutoDetect);
@@ -60,8 +59,7 @@ public class QualitySlider : MonoBehaviour
     }
     private void SetAutoddetectQualityValue()
     {
-        bool state = QualityDetection.IsAutotuneQuality();
-        AutoDetectCheckbox.value = state;
+        AutoDetectCheckbox.value = QualityDetection.IsAutotuneQuality();
     }
 
     public void ToggleAutoDetect() 
@@ -88,8 +86,7 @@ public class QualitySlider : MonoBehaviour
     }
     void UpdateQualityLevelName() 
     {
-        string qualityName = qualityNames[selectedQualityLevel];
-        QualityLabel.text = qualityName;
+        QualityLabel.text = qualityNames[selectedQualityLevel];
     }
 
     void ApplyQualityLevel() 

@@ -58,7 +58,7 @@ public class ScenesLogic {
         if (scene >= 0) {
             PreloadScreen.Load(scene, null, MainMenuUi.SetProgress);
         } else {
-            PreloadScreen.Load((string)The.nextLevel.GetSceneString(), null, MainMenuUi.SetProgress);
+            PreloadScreen.Load(The.nextLevel.GetSceneString(), null, MainMenuUi.SetProgress);
         }
     }
 
@@ -296,7 +296,7 @@ public class ScenesLogic {
         else 
         {
             CampaignLevelIndex nextLevelAndCampaign = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
-            GuiBase.TryShowDifficultySelectorPopup(nextLevelAndCampaign, (false));
+            GuiBase.TryShowDifficultySelectorPopup(nextLevelAndCampaign, false);
         }
     }
 

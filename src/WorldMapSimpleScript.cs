@@ -36,8 +36,7 @@ public class WorldMapSimpleScript : MonoBehaviour
     private int MaxPages(Campaign nextCampaign)
     {
         var count = The.campaigns.GetLevelCount(nextCampaign);
-        var maxPages = (count - 1)/ perPage;
-        return maxPages;
+        return (count - 1) / perPage;
     }
 
     void NextPage()
