@@ -698,7 +698,7 @@ public class LevelButtonNewUnity : LevelButtonNew
                 break;
             case LevelSprite.LevelMapRequirementsCurrentMet:
                 NGUITools.SetActiveSelf(icon.gameObject, true);
-                icon.sprite = GetLevelMapRequirementsMet();
+                icon.sprite = GetLevelMapRequirementsCurrentMet();
                 if (currentGameObject != null)
                 {
                     NGUITools.SetActiveSelf(currentGameObject.gameObject, true);
@@ -714,7 +714,7 @@ public class LevelButtonNewUnity : LevelButtonNew
                 break;
             case LevelSprite.LevelMapRequirementsCurrentLocked:
                 NGUITools.SetActiveSelf(icon.gameObject, true);
-                icon.sprite = GetLevelMapRequirementsCurrent();
+                icon.sprite = GetLevelMapRequirementsCurrentLocked();
                 if (currentGameObject != null)
                 {
                     NGUITools.SetActiveSelf(currentGameObject.gameObject, true);
@@ -796,7 +796,7 @@ public class LevelButtonNewUnity : LevelButtonNew
         return LevelMapRequirementsLocked;
     }
 
-    private Sprite GetLevelMapRequirementsMet()
+    private Sprite GetLevelMapRequirementsCurrentMet()
     {
         return LevelMapRequirementsCurrentMet;
     }
@@ -811,7 +811,7 @@ public class LevelButtonNewUnity : LevelButtonNew
         return LevelMapRequirementsDone;
     }
 
-    private Sprite GetLevelMapRequirementsCurrent()
+    private Sprite GetLevelMapRequirementsCurrentLocked()
     {
         return LevelMapRequirementsCurrentLocked;
     }
