@@ -117,19 +117,19 @@ public class WorldMapLogic : MonoBehaviour
 
     void SetVerticalScrollBarEnabled(bool newEnabled)
     {
-        var rec = verticalScrollBar;
-        if (rec != null)
+        var scrollBar = verticalScrollBar;
+        if (scrollBar != null)
         {
-            NGUITools.SetActiveSelf(rec.gameObject, newEnabled);
+            NGUITools.SetActiveSelf(scrollBar.gameObject, newEnabled);
         }
     }
 
     void SetHorizontalScrollBarEnabled(bool newEnabled)
     {
-        var rec = horizontalScrollBar;
-        if (rec != null)
+        var scrollBar = horizontalScrollBar;
+        if (scrollBar != null)
         {
-            NGUITools.SetActiveSelf(rec.gameObject, newEnabled);
+            NGUITools.SetActiveSelf(scrollBar.gameObject, newEnabled);
         }
     }
 
@@ -475,18 +475,18 @@ public class WorldMapLogic : MonoBehaviour
         {
             CampaignsMap.SetCollider();
             CampaignsMap.Resize();
-            Vector2 val = CampaignsMap.GetScreenSizePercent();
+            Vector2 screenSizePercent = CampaignsMap.GetScreenSizePercent();
 
-            var rec = verticalScrollBar;
-            var rec1 = horizontalScrollBar;
+            var verticalBar = verticalScrollBar;
+            var horizontalBar = horizontalScrollBar;
 
-            if (rec != null)
+            if (verticalBar != null)
             {
-                rec.barSize = val.y;
+                verticalBar.barSize = screenSizePercent.y;
             }
-            if (rec1 != null)
+            if (horizontalBar != null)
             {
-                rec1.barSize = val.x;
+                horizontalBar.barSize = screenSizePercent.x;
             }
         }
 	}
@@ -649,10 +649,10 @@ public class WorldMapLogic : MonoBehaviour
 		{
 			return;
 		}
-        var rec = instance.horizontalScrollBar;
-        if (rec != null)
+        var scrollBar = instance.horizontalScrollBar;
+        if (scrollBar != null)
         {
-            rec.value = f;
+            scrollBar.value = f;
 		}
 	}
 
@@ -662,10 +662,10 @@ public class WorldMapLogic : MonoBehaviour
 		{
 			return;
 		}
-        var rec = instance.verticalScrollBar;
-        if (rec != null)
+        var scrollBar = instance.verticalScrollBar;
+        if (scrollBar != null)
         {
-            rec.value = f;
+            scrollBar.value = f;
 		}
 	}
 

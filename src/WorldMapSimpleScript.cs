@@ -41,26 +41,26 @@ public class WorldMapSimpleScript : MonoBehaviour
 
     void NextPage()
     {
-        int iNewPage = currentPage + 1;
+        int newPage = currentPage + 1;
         Campaign nextCampaign = currentCampaign;
         int maxPages = MaxPages(nextCampaign);
         
 
-        if (iNewPage > maxPages)
+        if (newPage > maxPages)
         {
             // select next
             Campaign campaign = The.campaignSetup.GetNextCampaign(nextCampaign);
             if (campaign != Campaign.None)
             {
                 nextCampaign = campaign;
-                iNewPage = 0;
+                newPage = 0;
             } else
             {
-                iNewPage = maxPages;
+                newPage = maxPages;
             }
         }
 
-        SetCampaign(nextCampaign, iNewPage);
+        SetCampaign(nextCampaign, newPage);
     }
 
     void SelectCampaign()
@@ -70,24 +70,24 @@ public class WorldMapSimpleScript : MonoBehaviour
 
     void PrevPage()
     {
-        int iNewPage = currentPage - 1;
-        Campaign iNewCampaign = currentCampaign;
+        int newPage = currentPage - 1;
+        Campaign newCampaign = currentCampaign;
 
-        if (iNewPage < 0)
+        if (newPage < 0)
         {
             // select previous
-            Campaign campaign = The.campaignSetup.GetPrevCampaign(iNewCampaign);
+            Campaign campaign = The.campaignSetup.GetPrevCampaign(newCampaign);
             if (campaign != Campaign.None)
             {
-                iNewCampaign = campaign;
-                iNewPage = MaxPages(iNewCampaign);
+                newCampaign = campaign;
+                newPage = MaxPages(newCampaign);
             } else
             {
-                iNewPage = 0;
+                newPage = 0;
             }
         }
         
-        SetCampaign(iNewCampaign, iNewPage);
+        SetCampaign(newCampaign, newPage);
     }
 
     public void SetCampaign(Campaign campaign)
