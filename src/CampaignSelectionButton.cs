@@ -71,17 +71,17 @@ using UnityEngine;
 			}
 			if (stars != null)
 			{
-				string listStarEnbino="";
+				string starIcon="";
 				if(listStar){
-					listStarEnbino=" [star]";
+					starIcon=" [star]";
 				}
-				stars.text = ProgressLogic.GetStarsInCampaign(campaign) + "/" + The.campaigns.GetMaxStarsInCampaign(campaign)+listStarEnbino;				
+				stars.text = ProgressLogic.GetStarsInCampaign(campaign) + "/" + The.campaigns.GetMaxStarsInCampaign(campaign)+starIcon;				
 			}
-			UIButton component = GetComponent<UIButton>();
-			if (component != null)
+			UIButton button = GetComponent<UIButton>();
+			if (button != null)
 			{
-				component.onClick.Clear();
-				EventDelegate.Set(component.onClick, StartCampaign);
+				button.onClick.Clear();
+				EventDelegate.Set(button.onClick, StartCampaign);
 			}
 		}
 
@@ -119,10 +119,10 @@ using UnityEngine;
 
 		public void Disable()
 		{
-			UIButtonScale[] components = transform.GetComponents<UIButtonScale>();
-			foreach (UIButtonScale uIButtonScale in components)
+			UIButtonScale[] buttonScales = transform.GetComponents<UIButtonScale>();
+			foreach (UIButtonScale buttonScale in buttonScales)
 			{
-				uIButtonScale.enabled = false;
+				buttonScale.enabled = false;
 			}
 			UIUtils.SetEnabled(transform, false);
 		}

@@ -165,14 +165,14 @@ public class CampaignUnlockPopup : IngamePopup
     public void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind)
     {
         VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-        TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-        if (component != null)
+        TweenPosition tween = unitTexture.GetComponent<TweenPosition>();
+        if (tween != null)
         {
             // Rewinding the tween to its start makes the slide-in play again on each show of the
             // reused popup.
-            component.tweenFactor = 0f;
-            component.PlayForward();
-            component.enabled = true;
+            tween.tweenFactor = 0f;
+            tween.PlayForward();
+            tween.enabled = true;
         }
     }
 

@@ -185,46 +185,46 @@ public class GamePrefabs : GamePrefabsAbstract
 
     public string GetIntegrityCheckError()
     {
-        string error1 = null;
-        if ((error1 = IsFilled(jelly, 4, "jelly")) != null)
+        string error = null;
+        if ((error = IsFilled(jelly, 4, "jelly")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(creme, 4, "creme")) != null)
+        if ((error = IsFilled(creme, 4, "creme")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(playingObjectPrefabs, 7, "playingObjectPrefabs")) != null)
+        if ((error = IsFilled(playingObjectPrefabs, 7, "playingObjectPrefabs")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(fantikPrefabs, 7, "fantikPrefabs")) != null)
+        if ((error = IsFilled(fantikPrefabs, 7, "fantikPrefabs")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(horizontalPrefabs, 7, "horizontalPrefabs")) != null)
+        if ((error = IsFilled(horizontalPrefabs, 7, "horizontalPrefabs")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(verticalPrefabs, 7, "verticalPrefabs")) != null)
+        if ((error = IsFilled(verticalPrefabs, 7, "verticalPrefabs")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(Harvest, 3, "Harvest")) != null)
+        if ((error = IsFilled(Harvest, 3, "Harvest")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(chocolatePrefabs, 1, "chocolatePrefabs")) != null)
+        if ((error = IsFilled(chocolatePrefabs, 1, "chocolatePrefabs")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(chocolateGenerator, 1, "chocolateGenerator")) != null)
+        if ((error = IsFilled(chocolateGenerator, 1, "chocolateGenerator")) != null)
         {
-            return error1;
+            return error;
         }
-        if ((error1 = IsFilled(Cake, 1, "Cake")) != null)
+        if ((error = IsFilled(Cake, 1, "Cake")) != null)
         {
-            return error1;
+            return error;
         }
         return null;
     }

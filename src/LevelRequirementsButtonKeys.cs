@@ -112,10 +112,10 @@ using UnityEngine;
 					}
 				}
 				PriceButton.text = GetKeysPrice().ToString();
-				int keys = ProgressLogic.GetKeys(currentLevelConfig.Campaign, currentLevelConfig.Index);
-				int keys2 = levelRequirements.GetKeys();
-				keyAmount.text = string.Format(Localization.Get("keyAmount"), keys, keys2);
-				AddFriends (keys, keys2);
+				int currentKeys = ProgressLogic.GetKeys(currentLevelConfig.Campaign, currentLevelConfig.Index);
+				int neededKeys = levelRequirements.GetKeys();
+				keyAmount.text = string.Format(Localization.Get("keyAmount"), currentKeys, neededKeys);
+				AddFriends (currentKeys, neededKeys);
 			}
 			else
 			{
