@@ -25,13 +25,13 @@ public class LevelRequirementsButton : MonoBehaviour {
 
 	internal void HideButton ()
 	{
-		Debug.Log ("Disabling:" + base.name, base.gameObject);
-		NGUITools.SetActive (base.gameObject, false);
+		Debug.Log ("Disabling:" + name, gameObject);
+		NGUITools.SetActive (gameObject, false);
 	}
 
 	public virtual void DisableButton ()
 	{
-		Debug.Log ("Virtual Hiding:" + base.name, base.gameObject);
+		Debug.Log ("Virtual Hiding:" + name, gameObject);
 	}
 
 	internal void HideUnlockButton ()
