@@ -503,18 +503,18 @@ public static class GlobalLogic
 		if (The.gameKind == GameKind.Campaign)
 		{
 			var levelConfig = The.levelAbstract;
-			var campaign = ProgressLogic.GetCampaignProgress(levelConfig.Campaign);
-			LevelProgress level;
-			if (!campaign.levelProgress.TryGetValue(levelConfig.Index, out level))
+			var campaignProgress = ProgressLogic.GetCampaignProgress(levelConfig.Campaign);
+			LevelProgress levelProgress;
+			if (!campaignProgress.levelProgress.TryGetValue(levelConfig.Index, out levelProgress))
 			{
-				level = new LevelProgress();
-				level.UnlockLevel();
-				campaign.levelProgress[levelConfig.Index] = level;
+				levelProgress = new LevelProgress();
+				levelProgress.UnlockLevel();
+				campaignProgress.levelProgress[levelConfig.Index] = levelProgress;
 			}
 
 			if (condition != LostCondition.ManualLost)
 			{
-				level.TimesFailed++;
+				levelProgress.TimesFailed++;
 			}
 
 			Saves.SaveProgressToServer();

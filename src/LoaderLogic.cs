@@ -87,8 +87,8 @@ public class LoaderLogic : MonoBehaviour {
       cornerObject.localPosition = new Vector3((width / 2) - margin, -height / 2 + margin, 0);
     }
     if (bottomObject != null) {
-      var margin2 = 0.2f;
-      bottomObject.localPosition = new Vector3(0, -height / 2 + margin2, 0);
+      var bottomMargin = 0.2f;
+      bottomObject.localPosition = new Vector3(0, -height / 2 + bottomMargin, 0);
     }
   }
 

@@ -137,8 +137,8 @@ public class LoaderWithLogo : MonoBehaviour
         }
         if (bottomObject != null)
         {
-            var margin2 = 0.2f;
-            bottomObject.localPosition = new Vector3(0, -height / 2 + margin2, 0);
+            var bottomMargin = 0.2f;
+            bottomObject.localPosition = new Vector3(0, -height / 2 + bottomMargin, 0);
         }
     }
 
