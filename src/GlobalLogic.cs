@@ -503,18 +503,18 @@ public static class GlobalLogic
 		if (The.gameKind == GameKind.Campaign)
 		{
 			var levelConfig = The.levelAbstract;
-			var campaign = ProgressLogic.GetCampaignProgress(levelConfig.Campaign);
-			LevelProgress level;
-			if (!campaign.levelProgress.TryGetValue(levelConfig.Index, out level))
+			var campaignProgress = ProgressLogic.GetCampaignProgress(levelConfig.Campaign);
+			LevelProgress levelProgress;
+			if (!campaignProgress.levelProgress.TryGetValue(levelConfig.Index, out levelProgress))
 			{
-				level = new LevelProgress();
-				level.UnlockLevel();
-				campaign.levelProgress[levelConfig.Index] = level;
+				levelProgress = new LevelProgress();
+				levelProgress.UnlockLevel();
+				campaignProgress.levelProgress[levelConfig.Index] = levelProgress;
 			}
 
 			if (condition != LostCondition.ManualLost)
 			{
-				level.TimesFailed++;
+				levelProgress.TimesFailed++;
 			}
 
 			Saves.SaveProgressToServer();
@@ -528,12 +528,12 @@ public static class GlobalLogic
 	{
 		if (The.config.HasFlag(Flag.MULTIPLE_WORLDMAPS))
 		{
-			int result = 3 + (int)campaign - 1;
+			int result = (int)Scenes.WorldMap + (int)campaign - 1;
 			Debug.Log("Going to map: " + campaign + " index:" + result);
 			return result;
 		} else
 		{
-			return 3;
+			return (int)Scenes.WorldMap;
 		}
 	}
 
