@@ -748,8 +748,7 @@ public abstract class CandyObject : MonoBehaviour
 		{
 			if (!ignoreCellOnKilled)
 			{
-				var jelly = killJelly;
-				OnCandyKilled(comboId, killNeighbours, killJelly: jelly);
+				OnCandyKilled(comboId, killNeighbours, killJelly: killJelly);
 			}
 			KillSilent(stopCoroutines, effect);
 

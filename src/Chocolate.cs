@@ -192,8 +192,7 @@ public class Chocolate : CandyObject {
 
     public override void OnNeighbourKilled(int comboId) {
         if (!Cell.cage) {
-            int num = comboId;
-            BurnCoroutine(true, false, num);
+            BurnCoroutine(true, false, comboId);
         }
     }
 

@@ -42,14 +42,10 @@ public class LineCandy : ColorCandy {
         CandyKill(true, false, true, comboId);
         for (int i = 1; i < The.level.MaxSize; i++) {
             int burned = 0;
-            int num2 = i;
-            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column - num2, centerCell.row), comboId);
-            int number2 = i;
-            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column + number2, centerCell.row), comboId);
-            int number3 = i;
-            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column, centerCell.row - number3), comboId);
-            int number4 = i;
-            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column, centerCell.row + number4), comboId);
+            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column - i, centerCell.row), comboId);
+            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column + i, centerCell.row), comboId);
+            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column, centerCell.row - i), comboId);
+            burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(centerCell.column, centerCell.row + i), comboId);
             if (burned > 0) {
                 yield return new WaitForSeconds(0.05f);
             }
@@ -71,19 +67,14 @@ public class LineCandy : ColorCandy {
         for (int i = -1; i <= 1; i++) {
             int burned = 0;
             if (i != 0) {
-                int number = i;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column, cell.row + number), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column, cell.row + i), comboId);
             }
         }
         for (int j = 1; j < The.level.MaxSize; j++) {
             int burned = 0;
             for (int i = -1; i <= 1; i++) {
-                int number2 = j;
-                int number3 = i;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column - number2, cell.row + number3), comboId);
-                int number4 = j;
-                int number5 = i;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + number4, cell.row + number5), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column - j, cell.row + i), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + j, cell.row + i), comboId);
             }
             if (burned > 0) {
                 yield return new WaitForSeconds(0.05f);
@@ -94,19 +85,14 @@ public class LineCandy : ColorCandy {
         for (int i = -1; i <= 1; i++) {
             int burned = 0;
             if (i != 0) {
-                int number6 = i;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + number6, cell.row), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + i, cell.row), comboId);
             }
         }
         for (int k = 1; k < The.level.MaxSize; k++) {
             int burned = 0;
             for (int i = -1; i <= 1; i++) {
-                int number7 = i;
-                int number8 = k;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + number7, cell.row - number8), comboId);
-                int number9 = i;
-                int number10 = k;
-                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + number9, cell.row + number10), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + i, cell.row - k), comboId);
+                burned = BurnCandyOnLine(burned, The.gameLogic.GetCell(cell.column + i, cell.row + k), comboId);
             }
             if (burned > 0) {
                 yield return new WaitForSeconds(0.05f);
