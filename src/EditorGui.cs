@@ -202,15 +202,15 @@ public abstract class EditorGui
         GUILayout.BeginVertical();
         StringField("LevelAuthor", ref level.author, x =>
             {
-                return Utils.LimitLength(x, 40);
+                return Utils.LimitLength(x, LevelConfigAbstract.AuthorMaxLength);
             });
         StringField("LevelAuthorEmail", ref level.authorEmail, x =>
             {
-                return Utils.LimitLength(x, 50);
+                return Utils.LimitLength(x, LevelConfigAbstract.AuthorEmailMaxLength);
             });
         StringField("LevelDescription", ref level.description, x =>
             {
-                return Utils.LimitLength(x, 200);
+                return Utils.LimitLength(x, LevelConfigAbstract.DescriptionMaxLength);
             });
         IntField("EditorMoveLimit", ref level.MoveLimit);
         IntField("EditorTimeLimit", ref level.TimeLimit);

@@ -289,9 +289,9 @@ public class RuntimeLevelEditor : MonoBehaviour
 
     private void CreateMenu()
     {
-        The.editorGui.StringField("LevelAuthor", ref author, x => { return Utils.LimitLength(x, 40); });
-        The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x => { return Utils.LimitLength(x, 50); });
-        The.editorGui.StringField("LevelDescription", ref description, x => { return Utils.LimitLength(x, 200); });
+        The.editorGui.StringField("LevelAuthor", ref author, x => { return Utils.LimitLength(x, LevelConfigAbstract.AuthorMaxLength); });
+        The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x => { return Utils.LimitLength(x, LevelConfigAbstract.AuthorEmailMaxLength); });
+        The.editorGui.StringField("LevelDescription", ref description, x => { return Utils.LimitLength(x, LevelConfigAbstract.DescriptionMaxLength); });
         // Clamping keeps both sizes in 1..9, so typing 12 stores 9 and typing 0 stores 1.
         The.editorGui.IntField("EditorNumberOfColumns", ref numberOfColumns, x => Mathf.Clamp(x, 1, 9), true);
         The.editorGui.IntField("EditorNumberOfRows", ref numberOfRows, x => Mathf.Clamp(x, 1, 9), true);
