@@ -5,9 +5,9 @@ public abstract class AbstractCremeCandy : CandyObject
 {
 	ItemKind kind;
 
-	public void ManualStart(Cell cell, ItemKind kind1)
+	public void ManualStart(Cell cell, ItemKind kind)
 	{
-		kind = kind1;
+		this.kind = kind;
 		ManualStart(cell);
 		The.gameLogic.TotalNoOfCreme++;
 	}

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 public abstract class AbstractJelly : CellContent {
-	public override void ManualStart(Cell cell1) {
-		base.ManualStart(cell1);
+	public override void ManualStart(Cell cell) {
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfJellies++;
 	}
 

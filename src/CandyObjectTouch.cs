@@ -4,9 +4,9 @@ public class CandyObjectTouch : MonoBehaviour
 {
 	private Cell cell;
 
-	public void ManualStart(Cell cell1)
+	public void ManualStart(Cell cell)
 	{
-		cell = cell1;
+		this.cell = cell;
 	}
 
 	private bool choosen = false;

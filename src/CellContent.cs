@@ -7,9 +7,9 @@ public abstract class CellContent : MonoBehaviour {
 	// ignore combos with specified id
 	protected int ignoreCombo;
 
-	public virtual void ManualStart(Cell cell1) {
-		name = string.Format("{0} ({1}x{2}){3}", GetType().Name, cell1.column, cell1.row, nameIndex++);
-		cell = cell1;
+	public virtual void ManualStart(Cell cell) {
+		name = string.Format("{0} ({1}x{2}){3}", GetType().Name, cell.column, cell.row, nameIndex++);
+		this.cell = cell;
 	}
 
 	public abstract void OnCandyKilled();

@@ -3,9 +3,9 @@ using UnityEngine;
 class Creme2Candy : AbstractCremeCandy {
     private ItemKind transformToKind;
 
-    public void ManualStart(Cell cell, ItemKind kind1, ItemKind transformToKind1) {
-        transformToKind = transformToKind1;
-        base.ManualStart(cell, kind1);
+    public void ManualStart(Cell cell, ItemKind kind, ItemKind transformToKind) {
+        this.transformToKind = transformToKind;
+        base.ManualStart(cell, kind);
     }
 
     protected override void OnKill(int? comboId = null) {

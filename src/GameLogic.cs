@@ -2542,9 +2542,9 @@ public class GameLogic : GameLogicAbstract {
 	/// <summary>
 	/// Every later RandomRange call uses this seeded sequence.
 	/// </summary>
-	public void SetFixedRandom(int randomSeed1) {
+	public void SetFixedRandom(int seed) {
 		fixedRandomSeed = true;
-		fixedRandom = new System.Random(randomSeed1);
+		fixedRandom = new System.Random(seed);
 	}
 
 	/// <summary>

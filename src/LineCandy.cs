@@ -7,8 +7,8 @@ public class LineCandy : ColorCandy {
     public float speedVertical = 8f;
     public float speedHorizontal = 8f;
 
-    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation1, bool silent) {
-        orientation = orientation1;
+    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation, bool silent) {
+        this.orientation = orientation;
         ManualStart(cell, color);
         if (!silent) {
             SoundUtils.PlaySound(SoundFxManager.instance.TransformToLine, 1f);

@@ -4,9 +4,9 @@ using UnityEngine;
 // A jelly layer that, after every move, walks to a random neighbouring cell that holds a suitable candy.
 public class MovingJelly : CellContent
 {
-	public override void ManualStart(Cell cell1)
+	public override void ManualStart(Cell cell)
 	{
-		base.ManualStart(cell1);
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfMovingJellies++;
 	}
 

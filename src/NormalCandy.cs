@@ -7,9 +7,9 @@ public class NormalCandy : ColorCandy {
 
 	private int doubleScore = 1;
 
-	public void ManualStart (Cell cell, ColorKind color, CellConfig initialConfig2)
+	public void ManualStart (Cell cell, ColorKind color, CellConfig initialConfig)
 	{
-		initialConfig = initialConfig2;
+		this.initialConfig = initialConfig;
 		ManualStart(cell, color);
 	}
 
