@@ -1121,9 +1121,9 @@ public abstract class CandyObject : MonoBehaviour
 
 	public bool FitAs(ItemKind thisKind, ItemCount target)
 	{
-		var t = GetColor();
+		var color = GetColor();
 		var thisFit = (target.ItemKind == thisKind || ((target.ItemKind == ItemKind.AnyChangeling) && The.gameLogic.IsChangeling(this)));
-		var colorFit = target.Color == t || target.Color == ColorKind.Random;
+		var colorFit = target.Color == color || target.Color == ColorKind.Random;
 
         return thisFit && colorFit;
 	}

@@ -13,9 +13,9 @@ public class Changeling : MonoBehaviour {
 		}
 		for(var i = 0; i < 20; i++) {
 			// generate new random non-burning candy
-			var tmp = cell.candy;
-			tmp.ClearCell();
-			Destroy(tmp.gameObject);
+			var oldCandy = cell.candy;
+			oldCandy.ClearCell();
+			Destroy(oldCandy.gameObject);
 			The.gameLogic.Lock();
 			var newObj = The.gameLogic.GenerateNewChangelingObject();
 			cell.FillCandy(candy:newObj.candy, color:newObj.color);

@@ -45,7 +45,7 @@ public class Chocolate : CandyObject {
         if (victims.Count == 0) {
             return;
         }
-        var victims2 = new List<VictimInfo>();
+        var normalVictims = new List<VictimInfo>();
         foreach (var info in victims)
         {
             collection = new List<CandyObject>();
@@ -56,11 +56,11 @@ public class Chocolate : CandyObject {
                 }
             }
             if (collection.Count > 0) {
-                victims2.Add(new VictimInfo { Chocolate = info.Chocolate, Victims = collection});
+                normalVictims.Add(new VictimInfo { Chocolate = info.Chocolate, Victims = collection});
             }
         }
-        if (victims2.Count > 0) {
-            victims = victims2;
+        if (normalVictims.Count > 0) {
+            victims = normalVictims;
         }
 
         int index = The.gameLogic.RandomRange(0, victims.Count);
@@ -68,14 +68,14 @@ public class Chocolate : CandyObject {
         Chocolate chocolate = victimInfo.Chocolate;
         
         index = The.gameLogic.RandomRange(0, victimInfo.Victims.Count);
-        CandyObject candyObject2 = victimInfo.Victims[index];
-        chocolate.Eat(candyObject2);
+        CandyObject victim = victimInfo.Victims[index];
+        chocolate.Eat(victim);
     }
 
     public void SpawnColor(int color) {
         Transform transform = base.transform.FindChild("spawn_particles");
         if (transform != null) {
-            var component = transform.GetComponent<ParticleSystem>();
+            var particles = transform.GetComponent<ParticleSystem>();
             Color startColor;
             switch (color) {
                 case 1: {
@@ -107,8 +107,8 @@ public class Chocolate : CandyObject {
                     break;
                 }
             }
-            component.startColor = startColor;
-            component.Emit(30);
+            particles.startColor = startColor;
+            particles.Emit(30);
         }
     }
 

@@ -459,7 +459,7 @@ public abstract class EditorGui
                 kindToIntColor[kind] = kindToIntColorc;
                 intToKindColorc = new Dictionary<int, ColorKind>();
                 intToKindColor[kind] = intToKindColorc;
-                int num = 0;
+                int index = 0;
                 foreach (ColorKind x in Enum.GetValues(typeof(ColorKind)).Cast<ColorKind>().Distinct())
                 {
                     var k1 = kind;
@@ -468,9 +468,9 @@ public abstract class EditorGui
                         {
                             return prefabs.GetPrefab(k1, t, false);
                         }, string.Format("EditItemColor{0}x{1}", kind, x)));
-                    kindToIntColorc[x] = num;
-                    intToKindColorc[num] = x;
-                    num++;
+                    kindToIntColorc[x] = index;
+                    intToKindColorc[index] = x;
+                    index++;
                 }
 
                 countKindsColorArrayc = countKindsColorc.ToArray();
@@ -493,7 +493,7 @@ public abstract class EditorGui
     Dictionary<int, ItemKind> intToKind;
     Texture[] countKindsArray;
 
-    protected void EditItemKind(ref ItemKind color)
+    protected void EditItemKind(ref ItemKind kind)
     {
         if (countKinds == null)
         {
@@ -501,7 +501,7 @@ public abstract class EditorGui
             kindToInt = new Dictionary<ItemKind, int>();
             intToKind = new Dictionary<int, ItemKind>();
             var kinds = GetAllowedItemKindsForTarget();
-            int num = 0;
+            int index = 0;
             foreach (ItemKind x in kinds)
             {
                 var k1 = x;
@@ -509,9 +509,9 @@ public abstract class EditorGui
                     {
                         return prefabs.GetPrefab(k1, ColorKind.Random, true);
                     }, string.Format("EditItemKind{0}", x)));
-                kindToInt[x] = num;
-                intToKind[num] = x;
-                num++;
+                kindToInt[x] = index;
+                intToKind[index] = x;
+                index++;
             }
 
             countKindsArray = countKinds.ToArray();
@@ -519,13 +519,13 @@ public abstract class EditorGui
         GUILayout.BeginHorizontal();
 
         int current = 0;
-        kindToInt.TryGetValue(color, out current);
+        kindToInt.TryGetValue(kind, out current);
         GUIStyle buttonStyle = new GUIStyle(GUI.skin.button);
         buttonStyle.fixedWidth = 50;
         buttonStyle.fixedHeight = 50;
 
         current = GUILayout.SelectionGrid(current, countKindsArray, 5, buttonStyle);
-        intToKind.TryGetValue(current, out color);
+        intToKind.TryGetValue(current, out kind);
 
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();

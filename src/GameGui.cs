@@ -83,12 +83,12 @@ static void MassKill(int count)
 {
     for (int i = 0; i < count; i++)
         {
-            var cellConfig = The.gameLogic.GetCell(UnityEngine.Random.Range(0, The.level.numberOfColumns), UnityEngine.Random.Range(0, The.level.numberOfRows));
-            if (cellConfig != null)
+            var cell = The.gameLogic.GetCell(UnityEngine.Random.Range(0, The.level.numberOfColumns), UnityEngine.Random.Range(0, The.level.numberOfRows));
+            if (cell != null)
             {
-                if (cellConfig.candy != null)
+                if (cell.candy != null)
                 {
-                    cellConfig.candy.Kill();
+                    cell.candy.Kill();
                 }
             }
         }

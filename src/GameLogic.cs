@@ -410,9 +410,9 @@ public class GameLogic : GameLogicAbstract {
 
 		// A negative target count is replaced, after the fill, with the number of board candies
 		// that FitOnStart matches.
-		foreach (ItemCount temp in targetCandies) {
-			if (temp.Count < 0) {
-				temp.Count = GetCandyCountOnStart(temp);
+		foreach (ItemCount target in targetCandies) {
+			if (target.Count < 0) {
+				target.Count = GetCandyCountOnStart(target);
 			}
 		}
 
@@ -1102,8 +1102,8 @@ public class GameLogic : GameLogicAbstract {
 		foreach (Cell cell in cells) {
 			var candy = cell.candy;
 			if ((candy != null) && candy.CanMoveUser()) {
-				foreach (XY zz in Neighbours4) {
-					CandyObject neighbour = cell.GetNeighbour(zz.x, zz.y);
+				foreach (XY xy in Neighbours4) {
+					CandyObject neighbour = cell.GetNeighbour(xy.x, xy.y);
 					if ((neighbour != null) && CanSwap(candy, neighbour, checkReady)) {
 						var list = new List<CandyObject>();
 						list.Add(candy);
@@ -1142,12 +1142,12 @@ public class GameLogic : GameLogicAbstract {
 	/// The first pair with the top score wins ties; returns null only for an empty list.
 	/// </summary>
 	private List<CandyObject> GetBestMove(List<List<CandyObject>> hints) {
-		var sSwap = int.MinValue;
+		var bestScore = int.MinValue;
 		List<CandyObject> hintSwap = null;
 		foreach (var hi in hints) {
 			var score = GetComboScore(hi[0], hi[1]);
-			if (score > sSwap) {
-				sSwap = score;
+			if (score > bestScore) {
+				bestScore = score;
 				hintSwap = hi;
 			}
 		}
@@ -1307,8 +1307,8 @@ public class GameLogic : GameLogicAbstract {
 	/// A target list that is empty, or whose counts are all zero or less, wins at once.
 	/// </summary>
 	private bool WinByEmptyTargetItems() {
-		foreach (ItemCount temp in targetCandies) {
-			if (temp.Count > 0) {
+		foreach (ItemCount target in targetCandies) {
+			if (target.Count > 0) {
 				return false;
 			}
 		}
@@ -1460,8 +1460,8 @@ public class GameLogic : GameLogicAbstract {
 					firstPassed = true;
 				}
 				ProgressLogic.SetLevelCompleted(The.level.Campaign, The.level.Index, score);
-				var starts = ProgressLogic.GetStars(The.level);
-				LevelStat.CollectLevelStat(The.level.IndexTotal, score, starts, string.Empty, true, !firstPassed, UsedBoostersCount(), startingRubies, Wealth.Get(WealthType.RUBIES) - startingRubies, Wealth.Get(WealthType.RUBIES));
+				var stars = ProgressLogic.GetStars(The.level);
+				LevelStat.CollectLevelStat(The.level.IndexTotal, score, stars, string.Empty, true, !firstPassed, UsedBoostersCount(), startingRubies, Wealth.Get(WealthType.RUBIES) - startingRubies, Wealth.Get(WealthType.RUBIES));
 			}
 			GlobalLogic.ApplyReward(The.level, firstPassed);
 		}
@@ -1852,15 +1852,15 @@ public class GameLogic : GameLogicAbstract {
 			return null;
 		}
 
-		GameObject gameObject = (GameObject)Instantiate(prefab);
-		if (gameObject == null) {
+		GameObject child = (GameObject)Instantiate(prefab);
+		if (child == null) {
 			Debug.LogError("Adding child failed! Instantiate of " + prefab.name + " is null!");
 			return null;
 		}
-		gameObject.transform.parent = Board;
-		gameObject.transform.localPosition = localPosition;
-		gameObject.transform.localScale = prefab.transform.localScale;
-		return gameObject;
+		child.transform.parent = Board;
+		child.transform.localPosition = localPosition;
+		child.transform.localScale = prefab.transform.localScale;
+		return child;
 	}
 
 	/// <summary>
@@ -1900,8 +1900,8 @@ public class GameLogic : GameLogicAbstract {
 	/// which gives them a fresh combo id.
 	/// </summary>
 	public void OnNeighbourKilled(int column, int row, int comboId) {
-		foreach (XY zz in Neighbours4) {
-			Cell cell = GetCell(column + zz.x, row + zz.y);
+		foreach (XY xy in Neighbours4) {
+			Cell cell = GetCell(column + xy.x, row + xy.y);
 			if (cell != null) {
 				killedNeighbours.Add(cell);
 			}

@@ -24,18 +24,18 @@ public class JokerCandy : BaseColorCandy {
 
     protected override int GetBurnLineLength(bool checkReady) {
         ColorCandy candyObject;
-        int num = 0;
+        int length = 0;
         foreach (var xY in GameLogic.Neighbours4)
         {
             candyObject = GetNeighbour(xY.x, xY.y) as ColorCandy;
             if (candyObject != null) {
                 int maxLine = GetMaxLine(candyObject.Color, true);
                 if (maxLine >= 2) {
-                    num = maxLine + 1;
+                    length = maxLine + 1;
                 }
             }
         }
-        return num;
+        return length;
     }
 
     protected override List<CandyObject> GetBurnAffectedCandies() {

@@ -347,7 +347,7 @@ public class RuntimeLevelEditor : MonoBehaviour
     /// </summary>
     private Texture2D GetTexture2D(GameObject prefab)
     {
-        GameObject gameObject = null;
+        GameObject instance = null;
         try
         {
             var spriteRenderer = prefab.GetComponent<SpriteRenderer>();
@@ -355,8 +355,8 @@ public class RuntimeLevelEditor : MonoBehaviour
             // can be searched, and the finally block destroys it on every path.
             if (spriteRenderer == null)
             {
-                gameObject = Instantiate(prefab);
-                spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
+                instance = Instantiate(prefab);
+                spriteRenderer = instance.GetComponentInChildren<SpriteRenderer>();
             }
 
             if (spriteRenderer == null)
@@ -382,9 +382,9 @@ public class RuntimeLevelEditor : MonoBehaviour
         }
         finally
         {
-            if (gameObject != null)
+            if (instance != null)
             {
-                DestroyImmediate(gameObject);
+                DestroyImmediate(instance);
             }
         }
     }
