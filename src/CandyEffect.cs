@@ -3,11 +3,11 @@ using System.Collections;
 
 public class CandyEffect : MonoBehaviour {
 
-	private System.Action OnDestory = null;
+	private System.Action onDestroy = null;
 
 	public void ManualStart(System.Action onDestroy)
 	{
-		OnDestory = onDestroy;
+		this.onDestroy = onDestroy;
 		float duration = 0.5f;
 		ParticleSystem ps = GetComponent<ParticleSystem>();
 		if(ps)
@@ -21,7 +21,7 @@ public class CandyEffect : MonoBehaviour {
 	private IEnumerator Delete(float duration)
 	{
 		yield return new WaitForSeconds (duration);
-		OnDestory();
+		onDestroy();
 		Destroy (gameObject);
 	}
 }

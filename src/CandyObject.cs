@@ -35,7 +35,7 @@ public abstract class CandyObject : MonoBehaviour
 	bool checkBurnScheduled = false;
 	internal bool killed = false;
 	float velocity = 0;
-	int lastVecolityFrame = 0;
+	int lastVelocityFrame = 0;
 	Vector3 lastDirection;
 	internal bool killEffectPlayed = false;
 	bool animateInProcess = false;
@@ -462,7 +462,7 @@ public abstract class CandyObject : MonoBehaviour
 		float targetPath = direction.magnitude;
 		direction = direction.normalized;
 		float path = 0;
-		if (lastVecolityFrame + 1 < Time.frameCount)
+		if (lastVelocityFrame + 1 < Time.frameCount)
         {
             velocity = 0;
         }
@@ -511,7 +511,7 @@ public abstract class CandyObject : MonoBehaviour
 				yield return null;
 			}
 		}
-		lastVecolityFrame = Time.frameCount;
+		lastVelocityFrame = Time.frameCount;
 		if (Cell == null)
 		{
 			yield break;
@@ -543,7 +543,7 @@ public abstract class CandyObject : MonoBehaviour
 			transform.localPosition += direction * currentPath;
 			yield return null;
 		}
-		lastVecolityFrame = Time.frameCount;
+		lastVelocityFrame = Time.frameCount;
 		if (Cell != null)
 		{
 			transform.localPosition = Cell.localPosition;

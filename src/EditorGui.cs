@@ -239,7 +239,7 @@ public abstract class EditorGui
     {
         if (brushes == null)
         {
-            this.FillBushes();
+            this.FillBrushes();
         }
         if (brushes != null)
         {
@@ -322,7 +322,7 @@ public abstract class EditorGui
 
     public abstract List<ItemKind> GetAllowedItemKindsForTarget();
 
-    protected abstract void FillBushes();
+    protected abstract void FillBrushes();
 
     public abstract LevelConfigAbstract CreateNewLevel(int numberOfColumns, int numberOfRows);
 

@@ -205,11 +205,11 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	private int comboId;
 	/// <summary>
-	/// streakScireAccumulator sums the points of the current streak. nextScoreAction indexes the
+	/// streakScoreAccumulator sums the points of the current streak. nextScoreAction indexes the
 	/// first ScoresSetup.ScoreActions threshold not yet passed. ResetScoreMult zeroes both.
 	/// </summary>
 	private int nextScoreAction;
-	private int streakScireAccumulator;
+	private int streakScoreAccumulator;
 	/// <summary>
 	/// Cells next to a kill, collected by OnNeighbourKilled and handled in one batch by
 	/// KillNeighbours, which skips any cell also found in burned.
@@ -249,7 +249,7 @@ public class GameLogic : GameLogicAbstract {
 	/// Action of the last streak threshold passed, run once at the start of the next AfterMove.
 	/// While one is pending, points still add to the streak, but no new action is picked.
 	/// </summary>
-	private Action scheduledstreakScireAction;
+	private Action scheduledStreakScoreAction;
 	private HashSet<CandyObject> scheduledActivations = new HashSet<CandyObject>();
 	/// <summary>
 	/// Set by CastBooster and cleared by OnBoosterUsed. Boosters that finish inside CastBooster
@@ -466,7 +466,7 @@ public class GameLogic : GameLogicAbstract {
 			SyncCombo();
 		}
 		nextScoreAction = 0;
-		streakScireAccumulator = 0;
+		streakScoreAccumulator = 0;
 	}
 
 	private void SyncCombo() {
@@ -955,9 +955,9 @@ public class GameLogic : GameLogicAbstract {
 	/// a board Lock and starts its colour change.
 	/// </summary>
 	private void AfterMove() {
-		if (scheduledstreakScireAction != null) {
-			scheduledstreakScireAction();
-			scheduledstreakScireAction = null;
+		if (scheduledStreakScoreAction != null) {
+			scheduledStreakScoreAction();
+			scheduledStreakScoreAction = null;
 		}
 		KillNeighbours();
 		CheckBurn();
@@ -1915,14 +1915,14 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	public void AddScoreNoMult(int scores, GameObject context, ColorKind colorKind, bool useInStreak = true) {
 		if (useInStreak) {
-			streakScireAccumulator += scores;
-			if (scheduledstreakScireAction == null) {
+			streakScoreAccumulator += scores;
+			if (scheduledStreakScoreAction == null) {
 				Action actionToSchedule = null;
-				while ((nextScoreAction < ScoresSetup.ScoreActions.Count) && (ScoresSetup.ScoreActions[nextScoreAction].NeededScores < streakScireAccumulator)) {
+				while ((nextScoreAction < ScoresSetup.ScoreActions.Count) && (ScoresSetup.ScoreActions[nextScoreAction].NeededScores < streakScoreAccumulator)) {
 					actionToSchedule = ScoresSetup.ScoreActions[nextScoreAction].action;
 					nextScoreAction++;
 				}
-				scheduledstreakScireAction = actionToSchedule;
+				scheduledStreakScoreAction = actionToSchedule;
 			}
 		}
 		score += scores;

@@ -108,7 +108,7 @@ public class LevelEditorGui : EditorGui
 		return config.numberOfColumns;
 	}
 
-	protected override void FillBushes()
+	protected override void FillBrushes()
 	{
 		List<GUIContent> list = new List<GUIContent>();
 		brushKinds = new List<BrushKind>();
