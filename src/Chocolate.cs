@@ -118,7 +118,7 @@ public class Chocolate : CandyObject {
         int color = (int) victim.GetColor();
         Chocolate chocolate = cell.AddChocolate(color);
         chocolate.transform.localPosition = base.transform.localPosition;
-        chocolate.SetCell(cell, new Action(TargetReached), false, true, false);
+        chocolate.SetCell(cell, TargetReached, false, true, false);
         victim.KillWithoutAnimation();
         victim.Kill(false, null, false);
     }

@@ -30,15 +30,13 @@ public abstract class ColorCandy : BaseColorCandy {
     }
 
     protected override int GetBurnLineLength(bool checkReady = true) {
-        int a = GetMaxLine(Color, checkReady);
-        int b = 1 + a;
-        return b;
+        return 1 + GetMaxLine(Color, checkReady);
     }
 
     protected override List<CandyObject> GetBurnAffectedCandies() {
-        List<CandyObject> a = GetMaxLineCandies(Color, true);
-        a.Add(this);
-        return a;
+        List<CandyObject> candies = GetMaxLineCandies(Color, true);
+        candies.Add(this);
+        return candies;
     }
 
     public override bool FitColor(ColorKind checkColor) {

@@ -1117,8 +1117,7 @@ public class GameLogic : GameLogicAbstract {
 	}
 
 	private static List<CandyObject> GetRandomMove(List<List<CandyObject>> hints) {
-		var hintSwap = hints[Random.Range(0, hints.Count)];
-		return hintSwap;
+		return hints[Random.Range(0, hints.Count)];
 	}
 
 	/// <summary>
@@ -1227,8 +1226,7 @@ public class GameLogic : GameLogicAbstract {
 		if (!gameStarted || gameEnded || CheatsAi || PintHelper.WasHacked) {
 			return false;
 		}
-		bool win = IsWin();
-		if (win) {
+		if (IsWin()) {
 			Win();
 			return true;
 		}
@@ -1852,7 +1850,7 @@ public class GameLogic : GameLogicAbstract {
 			return null;
 		}
 
-		GameObject child = (GameObject)Instantiate(prefab);
+		GameObject child = Instantiate(prefab);
 		if (child == null) {
 			Debug.LogError("Adding child failed! Instantiate of " + prefab.name + " is null!");
 			return null;
@@ -1966,8 +1964,7 @@ public class GameLogic : GameLogicAbstract {
 		}
 		if ((The.level.WinCondition == WinCondition.DestroyTargetItems) || (The.level.WinCondition == WinCondition.ShowTargetItems)) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					if (The.level.WinCondition == WinCondition.DestroyTargetItems) {
 						itemCount.Decrease();
 					} else {
@@ -1986,8 +1983,7 @@ public class GameLogic : GameLogicAbstract {
 	public void OnCreateCandy(CandyObject candy) {
 		if (The.level.WinCondition == WinCondition.ShowTargetItems) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					itemCount.Decrease();
 					Debug.Log("Left " + itemCount);
 					UpdateGoal();
@@ -2007,8 +2003,7 @@ public class GameLogic : GameLogicAbstract {
 	public void OnHarvestCollected(CandyObject candy) {
 		if (The.level.WinCondition == WinCondition.CollectTargetItems) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					itemCount.Decrease();
 					Debug.Log("Left " + itemCount);
 					UpdateGoal();

@@ -162,7 +162,7 @@ public abstract class GameLogicAbstract : MonoBehaviour
 
         if (config != null)
         {
-            GameObject levelPrefab = (GameObject)GameObject.Instantiate(config.gameObject);
+            GameObject levelPrefab = GameObject.Instantiate(config.gameObject);
             The.levelAbstract = levelPrefab.GetComponent<LevelConfig>();
             The.level.Check(); // NOTE: Not all server levels are fine
             

@@ -11,9 +11,8 @@ public class Row {
 
 	public Row(int rowNumber, int maxColumnCount)
 	{
-		int columnCount = maxColumnCount;
 		cells = new List<CellConfig>();
-		for(int i=0; i<columnCount; ++i)
+		for(int i=0; i<maxColumnCount; ++i)
 		{
 			cells.Add(LevelConfigBoard.GetDefaultCell());
 		}

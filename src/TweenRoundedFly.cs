@@ -74,11 +74,10 @@ public class TweenRoundedFly : UITweener
         float offsetRoundedy = animDirection * currRadius * Mathf.Cos(angle);
         Vector3 offsetRounded = from + new Vector3(offsetRoundedx, offsetRoundedy, 0);
         Vector3 offsetNormal = from * (1 - factor) + to * factor;
-        float nfactor = factor;
         // Example with radius 300, scale 1, side 1, direction 1, from (0,0) and to (100,0): at
         // factor 0.5 the curve point is (−300,300) and the line point is (50,0), giving
         // (−125,150).
-        value = offsetRounded * (1 - nfactor) + offsetNormal * nfactor;
+        value = offsetRounded * (1 - factor) + offsetNormal * factor;
     }
 
     /// <summary>
@@ -92,9 +91,8 @@ public class TweenRoundedFly : UITweener
         comp.from = comp.value;
         comp.to = pos;
         comp.animDirection = 1;
-        var goPos = comp.from;
         // When the target is above the start, the vertical bulge is flipped downward.
-        if(goPos.y < comp.to.y)
+        if(comp.from.y < comp.to.y)
         {
             comp.animDirection = -1;
         }
