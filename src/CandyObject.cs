@@ -167,7 +167,7 @@ public abstract class CandyObject : MonoBehaviour
     #endregion
 
     #region activation
-    public bool ActvateOnSwap(CandyObject b)
+    public bool ActivateOnSwap(CandyObject b)
 	{        
 		return ActivateOnSwapPrivate(b);
     }

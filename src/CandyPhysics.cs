@@ -8,7 +8,7 @@ public class CandyPhysics : MonoBehaviour
     private const float distance = 0.2f;
     private const float time = 0.35f;
 
-    public void ApplayForce(CandyObject source, int comboId)
+    public void ApplyForce(CandyObject source, int comboId)
     {
         var self = GetComponent<CandyObject>();
         if (!self)

@@ -23,7 +23,7 @@ public class Chocolate : CandyObject {
         SoundUtils.PlaySound(SoundFxManager.instance.ChocolateSpawn, 1f);
     }
 
-    public static void EatNeighnour() {
+    public static void EatNeighbour() {
         if (Instances.Count == 0)
         {
             return;

@@ -157,7 +157,7 @@ public class FantikCandy : BombAbstractCandy {
             if (c.candy != null && c.CanBurnCandy()) {
               CandyPhysics cp = c.candy.gameObject.GetComponent<CandyPhysics>();
               if (cp) {
-                cp.ApplayForce(this, comboId);
+                cp.ApplyForce(this, comboId);
               } else
                 c.candy.BurnCoroutine(false, true, comboId);
             } else {

@@ -784,9 +784,9 @@ public class GameLogic : GameLogicAbstract {
 	protected void CheckActivate(CandyObject a, CandyObject b) {
 		Unlock();
 		if (a.IsUnlockedAndReadyInProgress() && b.IsUnlockedAndReadyInProgress()) {
-			if (!a.ActvateOnSwap(b)) {
+			if (!a.ActivateOnSwap(b)) {
 				if ((b != null) && (a != null)) {
-					b.ActvateOnSwap(a);
+					b.ActivateOnSwap(a);
 				}
 			}
 			a.CheckBurn(true);
@@ -919,7 +919,7 @@ public class GameLogic : GameLogicAbstract {
 		// only while the clock runs.
 		if (The.level.IsChocolateTimer && (chocolateNextSpawnTimer > The.level.ChocolateSpawnDelay)) {
 			chocolateNextSpawnTimer = 0f;
-			Chocolate.EatNeighnour();
+			Chocolate.EatNeighbour();
 			ResetHintTimer();
 		}
 		Cheats();
@@ -2514,7 +2514,7 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	public void CheckChocolate() {
 		if (!anyChocolateKilled && !The.level.IsChocolateTimer) {
-			Chocolate.EatNeighnour();
+			Chocolate.EatNeighbour();
 		}
 		anyChocolateKilled = false;
 	}
