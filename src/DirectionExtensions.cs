@@ -13,25 +13,25 @@ public static class DirectionExtensions
 	}
 
 	// i1 picks the line across gravity, i2 walks along it from the end that gravity leaves.
-	public static void TransposeIndeces(this GravityDirection direction, int i1, int i2, int numberOfColumns, int numberOfRows, out int jj, out int ii)
+	public static void TransposeIndeces(this GravityDirection direction, int i1, int i2, int numberOfColumns, int numberOfRows, out int column, out int row)
 	{
 		switch (direction)
 		{
 			case GravityDirection.Up:
-				jj = i1;
-				ii = numberOfRows - 1 - i2;
+				column = i1;
+				row = numberOfRows - 1 - i2;
 				break;
 			case GravityDirection.Right:
-				jj = i2;
-				ii = i1;
+				column = i2;
+				row = i1;
 				break;
 			case GravityDirection.Left:
-				jj = numberOfColumns - 1 - i2;
-				ii = i1;
+				column = numberOfColumns - 1 - i2;
+				row = i1;
 				break;
 			default:
-				jj = i1;
-				ii = i2;
+				column = i1;
+				row = i2;
 				break;
 		}
 	}

@@ -384,9 +384,9 @@ public class GameLogic : GameLogicAbstract {
 			int count2 = direction.Vertical() ? The.level.numberOfRows : The.level.numberOfColumns;
 			for (int i1 = 0; i1 < count1; i1++) {
 				for (int i2 = 0; i2 < count2; i2++) {
-					int jj, ii;
-					DirectionExtensions.TransposeIndeces(direction, i1, i2, The.level.numberOfColumns, The.level.numberOfRows, out jj, out ii);
-					Cell cell = cells[ii, jj];
+					int column, row;
+					DirectionExtensions.TransposeIndeces(direction, i1, i2, The.level.numberOfColumns, The.level.numberOfRows, out column, out row);
+					Cell cell = cells[row, column];
 					if (!cell.cellConfig.isAvalable) {
 						if (!cell.cellConfig.isPassable) {
 							break;
@@ -1768,7 +1768,7 @@ public class GameLogic : GameLogicAbstract {
 	/// pass, and diagonal falls only for candies that cannot fall straight.
 	/// </summary>
 	private void Fall() {
-		var existJelly = false;
+		var fallBusy = false;
 		for (int i = The.level.numberOfRows - 1; i >= 0; i--) {
 			for (int j = 0; j < The.level.numberOfColumns; j++) {
 				Cell cell = cells[i, j];
@@ -1784,11 +1784,11 @@ public class GameLogic : GameLogicAbstract {
 				if (cell.candy.IsUnlockedAndReadyInProgress()) {
 					cell.candy.CheckFallDown();
 				} else {
-					existJelly = true;
+					fallBusy = true;
 				}
 			}
 		}
-		if (!existJelly) {
+		if (!fallBusy) {
 			for (int j = 0; j < The.level.numberOfColumns; j++) {
 				for (int i = 0; i < The.level.numberOfRows; i++) {
 					Cell cell = cells[i, j];
@@ -2444,8 +2444,8 @@ public class GameLogic : GameLogicAbstract {
 		if ((The.level.WinCondition == WinCondition.CollectTargetItems) || (The.level.WinCondition == WinCondition.DestroyTargetItems)) {
 			// Check that it is possible complete
 			foreach (ItemCount target in targetCandies) {
-				var brainItems = target.ItemKind == ItemKind.Mega || target.ItemKind == ItemKind.Chocolate;
-				if (brainItems) {
+				var skippedKind = target.ItemKind == ItemKind.Mega || target.ItemKind == ItemKind.Chocolate;
+				if (skippedKind) {
 					continue;
 				}
 				if (target.Count > 0) {
