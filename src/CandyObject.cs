@@ -238,19 +238,19 @@ public abstract class CandyObject : MonoBehaviour
 	{
 		while (true)
 		{
-			var newScale = initialScale * 1.2f;
-			var newScale2 = initialScale / 1.2f;
+			var largeScale = initialScale * 1.2f;
+			var smallScale = initialScale / 1.2f;
 
 			var t = new Timer(0.8f);
 			while (!t.IsEnded())
 			{
-				transform.localScale = Vector3.Lerp(newScale2, newScale, t.GetCompletePercent());
+				transform.localScale = Vector3.Lerp(smallScale, largeScale, t.GetCompletePercent());
 				yield return null;
 			}
 			t = new Timer(0.8f);
 			while (!t.IsEnded())
 			{
-				transform.localScale = Vector3.Lerp(newScale, newScale2, t.GetCompletePercent());
+				transform.localScale = Vector3.Lerp(largeScale, smallScale, t.GetCompletePercent());
 				yield return null;
 			}
 			yield return null;

@@ -73,9 +73,9 @@ public class Chocolate : CandyObject {
     }
 
     public void SpawnColor(int color) {
-        Transform transform = base.transform.FindChild("spawn_particles");
-        if (transform != null) {
-            var particles = transform.GetComponent<ParticleSystem>();
+        Transform spawnParticles = transform.FindChild("spawn_particles");
+        if (spawnParticles != null) {
+            var particles = spawnParticles.GetComponent<ParticleSystem>();
             Color startColor;
             switch (color) {
                 case 1: {

@@ -11,7 +11,7 @@ public class EffectHV : MonoBehaviour {
 
 	public Transform flipTransform;
 
-	float tempTime;
+	float countdown;
 
 	/// <summary>
 	/// Read once in Awake, then written back onto the transform on every flip.
@@ -22,18 +22,18 @@ public class EffectHV : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		tempTime = speed;
+		countdown = speed;
 		if(flipTransform)
 			localScale = flipTransform.localScale;
 
 	}
 
 	public void LateUpdate () {
-		tempTime -= Time.smoothDeltaTime;
+		countdown -= Time.smoothDeltaTime;
 
-		if(tempTime <= 0){
+		if(countdown <= 0){
 			Animate();
-			tempTime = speed;
+			countdown = speed;
 		}
 	}
 
