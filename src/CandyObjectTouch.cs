@@ -9,7 +9,7 @@ public class CandyObjectTouch : MonoBehaviour
 		this.cell = cell;
 	}
 
-	private bool choosen = false;
+	private bool chosen = false;
 	private bool selected = false;
 
 	private int sx, sy;
@@ -92,14 +92,14 @@ public class CandyObjectTouch : MonoBehaviour
 			return;
 		}
 		Vector3 offset = GetMouseOffset();
-		if (!choosen && offset.magnitude > 0.2f)
+		if (!chosen && offset.magnitude > 0.2f)
 		{
 			//deselect candy
 			UnselectCandy();
 
 			float x = offset.x;
 			float y = -offset.y;
-			choosen = true;
+			chosen = true;
 			if (Mathf.Abs(x) > Mathf.Abs(y))
 			{
 				sx = x > 0 ? 1 : -1;
@@ -111,14 +111,14 @@ public class CandyObjectTouch : MonoBehaviour
 				sy = y > 0 ? 1 : -1;
 			}
 		}
-		if (choosen)
+		if (chosen)
 		{
-			CandyObject candy2 = cell.candy.GetNeighbour(sx, sy);
-			if (candy2 != null && candy2.CanMoveUser() && The.gameLogic.CanSwapHard(cell.candy, candy2))
+			CandyObject neighbour = cell.candy.GetNeighbour(sx, sy);
+			if (neighbour != null && neighbour.CanMoveUser() && The.gameLogic.CanSwapHard(cell.candy, neighbour))
 			{
 				float fx = sx * offset.x;
 				float fy = -sy * offset.y;
-				SwapTween(cell.candy, candy2, fx + fy);
+				SwapTween(cell.candy, neighbour, fx + fy);
 			}
 		}
 	}
@@ -139,28 +139,28 @@ public class CandyObjectTouch : MonoBehaviour
 		{
 			if (cell.candy == null)
 			{
-				choosen = false;
+				chosen = false;
 				selected = false;
 				return;
 			}
 			cell.candy.UnSelectMe();
 			Vector3 offset = GetMouseOffset();
 			bool success = false;
-			if (choosen)
+			if (chosen)
 			{
-				CandyObject candy2 = cell.candy.GetNeighbour(sx, sy);
-				if (candy2 != null)
+				CandyObject neighbour = cell.candy.GetNeighbour(sx, sy);
+				if (neighbour != null)
 				{
 					float fx = sx * offset.x;
 					float fy = -sy * offset.y;
 					float f = fx + fy;
 					if (f > 0.1f)
 					{
-						success = The.gameLogic.Swap(cell.candy, candy2);
+						success = The.gameLogic.Swap(cell.candy, neighbour);
 					}
 					if (!success)
 					{
-						candy2.NormalizePosition();
+						neighbour.NormalizePosition();
 					}
 					else
 					{
@@ -175,7 +175,7 @@ public class CandyObjectTouch : MonoBehaviour
 				}
 			}
 		}
-		choosen = false;
+		chosen = false;
 		selected = false;
 	}
 

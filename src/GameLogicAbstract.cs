@@ -162,8 +162,8 @@ public abstract class GameLogicAbstract : MonoBehaviour
 
         if (config != null)
         {
-            GameObject levelPrefab = GameObject.Instantiate(config.gameObject);
-            The.levelAbstract = levelPrefab.GetComponent<LevelConfig>();
+            GameObject levelObject = GameObject.Instantiate(config.gameObject);
+            The.levelAbstract = levelObject.GetComponent<LevelConfig>();
             The.level.Check(); // NOTE: Not all server levels are fine
             
             MoveLimit = GlobalLogic.GetLimitUsingDynamicDifficulty(The.level, The.level.MoveLimit);
