@@ -35,7 +35,7 @@ public abstract class CandyObject : MonoBehaviour
 	bool checkBurnScheduled = false;
 	internal bool killed = false;
 	float velocity = 0;
-	int lastVecolityFrame = 0;
+	int lastVelocityFrame = 0;
 	Vector3 lastDirection;
 	internal bool killEffectPlayed = false;
 	bool animateInProcess = false;
@@ -167,7 +167,7 @@ public abstract class CandyObject : MonoBehaviour
     #endregion
 
     #region activation
-    public bool ActvateOnSwap(CandyObject b)
+    public bool ActivateOnSwap(CandyObject b)
 	{        
 		return ActivateOnSwapPrivate(b);
     }
@@ -238,19 +238,19 @@ public abstract class CandyObject : MonoBehaviour
 	{
 		while (true)
 		{
-			var newScale = initialScale * 1.2f;
-			var newScale2 = initialScale / 1.2f;
+			var largeScale = initialScale * 1.2f;
+			var smallScale = initialScale / 1.2f;
 
 			var t = new Timer(0.8f);
 			while (!t.IsEnded())
 			{
-				transform.localScale = Vector3.Lerp(newScale2, newScale, t.GetCompletePercent());
+				transform.localScale = Vector3.Lerp(smallScale, largeScale, t.GetCompletePercent());
 				yield return null;
 			}
 			t = new Timer(0.8f);
 			while (!t.IsEnded())
 			{
-				transform.localScale = Vector3.Lerp(newScale, newScale2, t.GetCompletePercent());
+				transform.localScale = Vector3.Lerp(largeScale, smallScale, t.GetCompletePercent());
 				yield return null;
 			}
 			yield return null;
@@ -462,7 +462,7 @@ public abstract class CandyObject : MonoBehaviour
 		float targetPath = direction.magnitude;
 		direction = direction.normalized;
 		float path = 0;
-		if (lastVecolityFrame + 1 < Time.frameCount)
+		if (lastVelocityFrame + 1 < Time.frameCount)
         {
             velocity = 0;
         }
@@ -511,7 +511,7 @@ public abstract class CandyObject : MonoBehaviour
 				yield return null;
 			}
 		}
-		lastVecolityFrame = Time.frameCount;
+		lastVelocityFrame = Time.frameCount;
 		if (Cell == null)
 		{
 			yield break;
@@ -543,7 +543,7 @@ public abstract class CandyObject : MonoBehaviour
 			transform.localPosition += direction * currentPath;
 			yield return null;
 		}
-		lastVecolityFrame = Time.frameCount;
+		lastVelocityFrame = Time.frameCount;
 		if (Cell != null)
 		{
 			transform.localPosition = Cell.localPosition;
@@ -748,8 +748,7 @@ public abstract class CandyObject : MonoBehaviour
 		{
 			if (!ignoreCellOnKilled)
 			{
-				var jelly = killJelly;
-				OnCandyKilled(comboId, killNeighbours, killJelly: jelly);
+				OnCandyKilled(comboId, killNeighbours, killJelly: killJelly);
 			}
 			KillSilent(stopCoroutines, effect);
 
@@ -1122,9 +1121,9 @@ public abstract class CandyObject : MonoBehaviour
 
 	public bool FitAs(ItemKind thisKind, ItemCount target)
 	{
-		var t = GetColor();
+		var color = GetColor();
 		var thisFit = (target.ItemKind == thisKind || ((target.ItemKind == ItemKind.AnyChangeling) && The.gameLogic.IsChangeling(this)));
-		var colorFit = target.Color == t || target.Color == ColorKind.Random;
+		var colorFit = target.Color == color || target.Color == ColorKind.Random;
 
         return thisFit && colorFit;
 	}

@@ -205,11 +205,11 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	private int comboId;
 	/// <summary>
-	/// streakScireAccumulator sums the points of the current streak. nextScoreAction indexes the
+	/// streakScoreAccumulator sums the points of the current streak. nextScoreAction indexes the
 	/// first ScoresSetup.ScoreActions threshold not yet passed. ResetScoreMult zeroes both.
 	/// </summary>
 	private int nextScoreAction;
-	private int streakScireAccumulator;
+	private int streakScoreAccumulator;
 	/// <summary>
 	/// Cells next to a kill, collected by OnNeighbourKilled and handled in one batch by
 	/// KillNeighbours, which skips any cell also found in burned.
@@ -249,7 +249,7 @@ public class GameLogic : GameLogicAbstract {
 	/// Action of the last streak threshold passed, run once at the start of the next AfterMove.
 	/// While one is pending, points still add to the streak, but no new action is picked.
 	/// </summary>
-	private Action scheduledstreakScireAction;
+	private Action scheduledStreakScoreAction;
 	private HashSet<CandyObject> scheduledActivations = new HashSet<CandyObject>();
 	/// <summary>
 	/// Set by CastBooster and cleared by OnBoosterUsed. Boosters that finish inside CastBooster
@@ -384,9 +384,9 @@ public class GameLogic : GameLogicAbstract {
 			int count2 = direction.Vertical() ? The.level.numberOfRows : The.level.numberOfColumns;
 			for (int i1 = 0; i1 < count1; i1++) {
 				for (int i2 = 0; i2 < count2; i2++) {
-					int jj, ii;
-					DirectionExtensions.TransposeIndeces(direction, i1, i2, The.level.numberOfColumns, The.level.numberOfRows, out jj, out ii);
-					Cell cell = cells[ii, jj];
+					int column, row;
+					DirectionExtensions.TransposeIndeces(direction, i1, i2, The.level.numberOfColumns, The.level.numberOfRows, out column, out row);
+					Cell cell = cells[row, column];
 					if (!cell.cellConfig.isAvalable) {
 						if (!cell.cellConfig.isPassable) {
 							break;
@@ -410,9 +410,9 @@ public class GameLogic : GameLogicAbstract {
 
 		// A negative target count is replaced, after the fill, with the number of board candies
 		// that FitOnStart matches.
-		foreach (ItemCount temp in targetCandies) {
-			if (temp.Count < 0) {
-				temp.Count = GetCandyCountOnStart(temp);
+		foreach (ItemCount target in targetCandies) {
+			if (target.Count < 0) {
+				target.Count = GetCandyCountOnStart(target);
 			}
 		}
 
@@ -466,7 +466,7 @@ public class GameLogic : GameLogicAbstract {
 			SyncCombo();
 		}
 		nextScoreAction = 0;
-		streakScireAccumulator = 0;
+		streakScoreAccumulator = 0;
 	}
 
 	private void SyncCombo() {
@@ -784,9 +784,9 @@ public class GameLogic : GameLogicAbstract {
 	protected void CheckActivate(CandyObject a, CandyObject b) {
 		Unlock();
 		if (a.IsUnlockedAndReadyInProgress() && b.IsUnlockedAndReadyInProgress()) {
-			if (!a.ActvateOnSwap(b)) {
+			if (!a.ActivateOnSwap(b)) {
 				if ((b != null) && (a != null)) {
-					b.ActvateOnSwap(a);
+					b.ActivateOnSwap(a);
 				}
 			}
 			a.CheckBurn(true);
@@ -919,7 +919,7 @@ public class GameLogic : GameLogicAbstract {
 		// only while the clock runs.
 		if (The.level.IsChocolateTimer && (chocolateNextSpawnTimer > The.level.ChocolateSpawnDelay)) {
 			chocolateNextSpawnTimer = 0f;
-			Chocolate.EatNeighnour();
+			Chocolate.EatNeighbour();
 			ResetHintTimer();
 		}
 		Cheats();
@@ -955,9 +955,9 @@ public class GameLogic : GameLogicAbstract {
 	/// a board Lock and starts its colour change.
 	/// </summary>
 	private void AfterMove() {
-		if (scheduledstreakScireAction != null) {
-			scheduledstreakScireAction();
-			scheduledstreakScireAction = null;
+		if (scheduledStreakScoreAction != null) {
+			scheduledStreakScoreAction();
+			scheduledStreakScoreAction = null;
 		}
 		KillNeighbours();
 		CheckBurn();
@@ -1102,8 +1102,8 @@ public class GameLogic : GameLogicAbstract {
 		foreach (Cell cell in cells) {
 			var candy = cell.candy;
 			if ((candy != null) && candy.CanMoveUser()) {
-				foreach (XY zz in Neighbours4) {
-					CandyObject neighbour = cell.GetNeighbour(zz.x, zz.y);
+				foreach (XY xy in Neighbours4) {
+					CandyObject neighbour = cell.GetNeighbour(xy.x, xy.y);
 					if ((neighbour != null) && CanSwap(candy, neighbour, checkReady)) {
 						var list = new List<CandyObject>();
 						list.Add(candy);
@@ -1117,8 +1117,7 @@ public class GameLogic : GameLogicAbstract {
 	}
 
 	private static List<CandyObject> GetRandomMove(List<List<CandyObject>> hints) {
-		var hintSwap = hints[Random.Range(0, hints.Count)];
-		return hintSwap;
+		return hints[Random.Range(0, hints.Count)];
 	}
 
 	/// <summary>
@@ -1142,12 +1141,12 @@ public class GameLogic : GameLogicAbstract {
 	/// The first pair with the top score wins ties; returns null only for an empty list.
 	/// </summary>
 	private List<CandyObject> GetBestMove(List<List<CandyObject>> hints) {
-		var sSwap = int.MinValue;
+		var bestScore = int.MinValue;
 		List<CandyObject> hintSwap = null;
 		foreach (var hi in hints) {
 			var score = GetComboScore(hi[0], hi[1]);
-			if (score > sSwap) {
-				sSwap = score;
+			if (score > bestScore) {
+				bestScore = score;
 				hintSwap = hi;
 			}
 		}
@@ -1227,8 +1226,7 @@ public class GameLogic : GameLogicAbstract {
 		if (!gameStarted || gameEnded || CheatsAi || PintHelper.WasHacked) {
 			return false;
 		}
-		bool win = IsWin();
-		if (win) {
+		if (IsWin()) {
 			Win();
 			return true;
 		}
@@ -1307,8 +1305,8 @@ public class GameLogic : GameLogicAbstract {
 	/// A target list that is empty, or whose counts are all zero or less, wins at once.
 	/// </summary>
 	private bool WinByEmptyTargetItems() {
-		foreach (ItemCount temp in targetCandies) {
-			if (temp.Count > 0) {
+		foreach (ItemCount target in targetCandies) {
+			if (target.Count > 0) {
 				return false;
 			}
 		}
@@ -1460,8 +1458,8 @@ public class GameLogic : GameLogicAbstract {
 					firstPassed = true;
 				}
 				ProgressLogic.SetLevelCompleted(The.level.Campaign, The.level.Index, score);
-				var starts = ProgressLogic.GetStars(The.level);
-				LevelStat.CollectLevelStat(The.level.IndexTotal, score, starts, string.Empty, true, !firstPassed, UsedBoostersCount(), startingRubies, Wealth.Get(WealthType.RUBIES) - startingRubies, Wealth.Get(WealthType.RUBIES));
+				var stars = ProgressLogic.GetStars(The.level);
+				LevelStat.CollectLevelStat(The.level.IndexTotal, score, stars, string.Empty, true, !firstPassed, UsedBoostersCount(), startingRubies, Wealth.Get(WealthType.RUBIES) - startingRubies, Wealth.Get(WealthType.RUBIES));
 			}
 			GlobalLogic.ApplyReward(The.level, firstPassed);
 		}
@@ -1770,7 +1768,7 @@ public class GameLogic : GameLogicAbstract {
 	/// pass, and diagonal falls only for candies that cannot fall straight.
 	/// </summary>
 	private void Fall() {
-		var existJelly = false;
+		var fallBusy = false;
 		for (int i = The.level.numberOfRows - 1; i >= 0; i--) {
 			for (int j = 0; j < The.level.numberOfColumns; j++) {
 				Cell cell = cells[i, j];
@@ -1786,11 +1784,11 @@ public class GameLogic : GameLogicAbstract {
 				if (cell.candy.IsUnlockedAndReadyInProgress()) {
 					cell.candy.CheckFallDown();
 				} else {
-					existJelly = true;
+					fallBusy = true;
 				}
 			}
 		}
-		if (!existJelly) {
+		if (!fallBusy) {
 			for (int j = 0; j < The.level.numberOfColumns; j++) {
 				for (int i = 0; i < The.level.numberOfRows; i++) {
 					Cell cell = cells[i, j];
@@ -1852,15 +1850,15 @@ public class GameLogic : GameLogicAbstract {
 			return null;
 		}
 
-		GameObject gameObject = (GameObject)Instantiate(prefab);
-		if (gameObject == null) {
+		GameObject child = Instantiate(prefab);
+		if (child == null) {
 			Debug.LogError("Adding child failed! Instantiate of " + prefab.name + " is null!");
 			return null;
 		}
-		gameObject.transform.parent = Board;
-		gameObject.transform.localPosition = localPosition;
-		gameObject.transform.localScale = prefab.transform.localScale;
-		return gameObject;
+		child.transform.parent = Board;
+		child.transform.localPosition = localPosition;
+		child.transform.localScale = prefab.transform.localScale;
+		return child;
 	}
 
 	/// <summary>
@@ -1900,8 +1898,8 @@ public class GameLogic : GameLogicAbstract {
 	/// which gives them a fresh combo id.
 	/// </summary>
 	public void OnNeighbourKilled(int column, int row, int comboId) {
-		foreach (XY zz in Neighbours4) {
-			Cell cell = GetCell(column + zz.x, row + zz.y);
+		foreach (XY xy in Neighbours4) {
+			Cell cell = GetCell(column + xy.x, row + xy.y);
 			if (cell != null) {
 				killedNeighbours.Add(cell);
 			}
@@ -1915,14 +1913,14 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	public void AddScoreNoMult(int scores, GameObject context, ColorKind colorKind, bool useInStreak = true) {
 		if (useInStreak) {
-			streakScireAccumulator += scores;
-			if (scheduledstreakScireAction == null) {
+			streakScoreAccumulator += scores;
+			if (scheduledStreakScoreAction == null) {
 				Action actionToSchedule = null;
-				while ((nextScoreAction < ScoresSetup.ScoreActions.Count) && (ScoresSetup.ScoreActions[nextScoreAction].NeededScores < streakScireAccumulator)) {
+				while ((nextScoreAction < ScoresSetup.ScoreActions.Count) && (ScoresSetup.ScoreActions[nextScoreAction].NeededScores < streakScoreAccumulator)) {
 					actionToSchedule = ScoresSetup.ScoreActions[nextScoreAction].action;
 					nextScoreAction++;
 				}
-				scheduledstreakScireAction = actionToSchedule;
+				scheduledStreakScoreAction = actionToSchedule;
 			}
 		}
 		score += scores;
@@ -1966,8 +1964,7 @@ public class GameLogic : GameLogicAbstract {
 		}
 		if ((The.level.WinCondition == WinCondition.DestroyTargetItems) || (The.level.WinCondition == WinCondition.ShowTargetItems)) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					if (The.level.WinCondition == WinCondition.DestroyTargetItems) {
 						itemCount.Decrease();
 					} else {
@@ -1986,8 +1983,7 @@ public class GameLogic : GameLogicAbstract {
 	public void OnCreateCandy(CandyObject candy) {
 		if (The.level.WinCondition == WinCondition.ShowTargetItems) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					itemCount.Decrease();
 					Debug.Log("Left " + itemCount);
 					UpdateGoal();
@@ -2007,8 +2003,7 @@ public class GameLogic : GameLogicAbstract {
 	public void OnHarvestCollected(CandyObject candy) {
 		if (The.level.WinCondition == WinCondition.CollectTargetItems) {
 			foreach (ItemCount itemCount in targetCandies) {
-				var fit = candy.Fit(itemCount);
-				if (fit) {
+				if (candy.Fit(itemCount)) {
 					itemCount.Decrease();
 					Debug.Log("Left " + itemCount);
 					UpdateGoal();
@@ -2449,8 +2444,8 @@ public class GameLogic : GameLogicAbstract {
 		if ((The.level.WinCondition == WinCondition.CollectTargetItems) || (The.level.WinCondition == WinCondition.DestroyTargetItems)) {
 			// Check that it is possible complete
 			foreach (ItemCount target in targetCandies) {
-				var brainItems = target.ItemKind == ItemKind.Mega || target.ItemKind == ItemKind.Chocolate;
-				if (brainItems) {
+				var skippedKind = target.ItemKind == ItemKind.Mega || target.ItemKind == ItemKind.Chocolate;
+				if (skippedKind) {
 					continue;
 				}
 				if (target.Count > 0) {
@@ -2519,7 +2514,7 @@ public class GameLogic : GameLogicAbstract {
 	/// </summary>
 	public void CheckChocolate() {
 		if (!anyChocolateKilled && !The.level.IsChocolateTimer) {
-			Chocolate.EatNeighnour();
+			Chocolate.EatNeighbour();
 		}
 		anyChocolateKilled = false;
 	}
@@ -2542,9 +2537,9 @@ public class GameLogic : GameLogicAbstract {
 	/// <summary>
 	/// Every later RandomRange call uses this seeded sequence.
 	/// </summary>
-	public void SetFixedRandom(int randomSeed1) {
+	public void SetFixedRandom(int seed) {
 		fixedRandomSeed = true;
-		fixedRandom = new System.Random(randomSeed1);
+		fixedRandom = new System.Random(seed);
 	}
 
 	/// <summary>

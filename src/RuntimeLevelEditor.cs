@@ -289,9 +289,9 @@ public class RuntimeLevelEditor : MonoBehaviour
 
     private void CreateMenu()
     {
-        The.editorGui.StringField("LevelAuthor", ref author, x => { return Utils.LimitLength(x, 40); });
-        The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x => { return Utils.LimitLength(x, 50); });
-        The.editorGui.StringField("LevelDescription", ref description, x => { return Utils.LimitLength(x, 200); });
+        The.editorGui.StringField("LevelAuthor", ref author, x => { return Utils.LimitLength(x, LevelConfigAbstract.AuthorMaxLength); });
+        The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x => { return Utils.LimitLength(x, LevelConfigAbstract.AuthorEmailMaxLength); });
+        The.editorGui.StringField("LevelDescription", ref description, x => { return Utils.LimitLength(x, LevelConfigAbstract.DescriptionMaxLength); });
         // Clamping keeps both sizes in 1..9, so typing 12 stores 9 and typing 0 stores 1.
         The.editorGui.IntField("EditorNumberOfColumns", ref numberOfColumns, x => Mathf.Clamp(x, 1, 9), true);
         The.editorGui.IntField("EditorNumberOfRows", ref numberOfRows, x => Mathf.Clamp(x, 1, 9), true);
@@ -347,7 +347,7 @@ public class RuntimeLevelEditor : MonoBehaviour
     /// </summary>
     private Texture2D GetTexture2D(GameObject prefab)
     {
-        GameObject gameObject = null;
+        GameObject instance = null;
         try
         {
             var spriteRenderer = prefab.GetComponent<SpriteRenderer>();
@@ -355,8 +355,8 @@ public class RuntimeLevelEditor : MonoBehaviour
             // can be searched, and the finally block destroys it on every path.
             if (spriteRenderer == null)
             {
-                gameObject = Instantiate(prefab);
-                spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
+                instance = Instantiate(prefab);
+                spriteRenderer = instance.GetComponentInChildren<SpriteRenderer>();
             }
 
             if (spriteRenderer == null)
@@ -382,9 +382,9 @@ public class RuntimeLevelEditor : MonoBehaviour
         }
         finally
         {
-            if (gameObject != null)
+            if (instance != null)
             {
-                DestroyImmediate(gameObject);
+                DestroyImmediate(instance);
             }
         }
     }
