@@ -37,25 +37,25 @@ internal class XiaomiPaymentService : StandalonePaymentService
 		Server.SendPostRequestArray(SyncFriendsRequest.CreateSyncFriendsRequest(null), list, delegate(WWWRequest request)
 		{
 			Debug.Log("Sync my friends done");
-			GetFriendsResponse @object = WWWRequestEncoder.DecodeResponse<GetFriendsResponse>(request, GetFriendsResponse.Deserialize);
-			Friends.UpdateFriends(@object.friends);
+			GetFriendsResponse response = WWWRequestEncoder.DecodeResponse<GetFriendsResponse>(request, GetFriendsResponse.Deserialize);
+			Friends.UpdateFriends(response.friends);
 		}, delegate
 		{
 			Debug.Log("SyncFriendsRequest Failed");
 		});
 		if (global::Auth.currentAuth == null)
 		{
-			List<FriendInfo> list2 = new List<FriendInfo>();
-			foreach (SyncFriend item2 in list)
+			List<FriendInfo> friends = new List<FriendInfo>();
+			foreach (SyncFriend syncFriend in list)
 			{
 				FriendInfo friendInfo = new FriendInfo();
-				friendInfo.uid = item2.uid;
-				friendInfo.name = item2.name;
-				friendInfo.lastName = item2.lastName;
-				friendInfo.photo = item2.photo;
-				list2.Add(friendInfo);
+				friendInfo.uid = syncFriend.uid;
+				friendInfo.name = syncFriend.name;
+				friendInfo.lastName = syncFriend.lastName;
+				friendInfo.photo = syncFriend.photo;
+				friends.Add(friendInfo);
 			}
-			Friends.UpdateFriends(list2);
+			Friends.UpdateFriends(friends);
 		}
 	}
 
