@@ -117,7 +117,7 @@ public class Chocolate : CandyObject {
         Cell cell = victim.Cell;
         int color = (int) victim.GetColor();
         Chocolate chocolate = cell.AddChocolate(color);
-        chocolate.transform.localPosition = base.transform.localPosition;
+        chocolate.transform.localPosition = transform.localPosition;
         chocolate.SetCell(cell, TargetReached, false, true, false);
         victim.KillWithoutAnimation();
         victim.Kill(false, null, false);

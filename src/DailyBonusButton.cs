@@ -26,7 +26,7 @@ public class DailyBonusButton : MonoBehaviour
 		{
 			if (texture == null)
 			{
-				texture = base.transform.GetComponentInChildren<TextureStates>();
+				texture = transform.GetComponentInChildren<TextureStates>();
 			}
 			if (label == null)
 			{
@@ -47,7 +47,7 @@ public class DailyBonusButton : MonoBehaviour
 			UIUtils.Localize(dayNumberLabel, "Daily" + (day + 1) + "day");
 			if (icon == null)
 			{
-				Transform iconTransform = base.transform.FindChild("Icon");
+				Transform iconTransform = transform.FindChild("Icon");
 				if (iconTransform != null)
 				{
 					icon = iconTransform.GetComponent<UISprite>();
