@@ -32,9 +32,9 @@ public class P : RequestDecoder<P>
 		if (giftsArray != null)
 		{
 			result.gifts = new List<GiftResponse>();
-			foreach (JSONValue var in giftsArray)
+			foreach (JSONValue value in giftsArray)
 			{
-				result.gifts.Add(GiftResponse.DeserializeJson(var.Obj));
+				result.gifts.Add(GiftResponse.DeserializeJson(value.Obj));
 			}
 		}
 		result.sl = (int)(source.GetLong("sl"));
@@ -42,9 +42,9 @@ public class P : RequestDecoder<P>
 		if (bonusesArray != null)
 		{
 			result.bonuses = new List<BonusResponse>();
-			foreach (JSONValue var in bonusesArray)
+			foreach (JSONValue value in bonusesArray)
 			{
-				result.bonuses.Add(BonusResponse.DeserializeJson(var.Obj));
+				result.bonuses.Add(BonusResponse.DeserializeJson(value.Obj));
 			}
 		}
 		result.OnDeserialized();
@@ -68,10 +68,10 @@ public class P : RequestDecoder<P>
 		if (gifts != null)
 		{
 			JSONArray giftsArray = new JSONArray();
-			foreach (GiftResponse var in gifts)
+			foreach (GiftResponse gift in gifts)
 			{
-				if (var != null)
-					giftsArray.Add(var.SerializeJson());
+				if (gift != null)
+					giftsArray.Add(gift.SerializeJson());
 				else
 					giftsArray.Add(new JSONValue((JsonObject)null));
 			}
@@ -82,10 +82,10 @@ public class P : RequestDecoder<P>
 		if (bonuses != null)
 		{
 			JSONArray bonusesArray = new JSONArray();
-			foreach (BonusResponse var in bonuses)
+			foreach (BonusResponse bonus in bonuses)
 			{
-				if (var != null)
-					bonusesArray.Add(var.SerializeJson());
+				if (bonus != null)
+					bonusesArray.Add(bonus.SerializeJson());
 				else
 					bonusesArray.Add(new JSONValue((JsonObject)null));
 			}

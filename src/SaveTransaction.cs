@@ -107,11 +107,11 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
         if (jsonObject != null)
         {
             result.transactions = new Dictionary<int, SaveTransaction>();
-            foreach (var var in jsonObject)
+            foreach (var pair in jsonObject)
             {
                 int key;
-                int.TryParse(var.Key.TrimStart('+'), out key);
-                SaveTransaction value = SaveTransaction.DeserializeJson(var.Value.Obj);
+                int.TryParse(pair.Key.TrimStart('+'), out key);
+                SaveTransaction value = SaveTransaction.DeserializeJson(pair.Value.Obj);
                 result.transactions.Add(key, value);
             }
         }
